@@ -1,0 +1,9 @@
+namespace PowerSeries.PresentationEntities
+{
+    public enum TestProgressItemType
+    {
+        Warning = 0,
+        Error,
+        Message
+    }
+}

@@ -1,0 +1,8 @@
+namespace NorveRex.PresentationEntities.Enums
+{
+    public enum BusMonitorItemType
+    {
+        Request = 0,
+        Response
+    }
+}

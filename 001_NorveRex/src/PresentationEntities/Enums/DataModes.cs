@@ -1,0 +1,8 @@
+namespace NorveRex.PresentationEntities.Enums
+{
+    public enum DataModes
+    {
+        Absolute = 0,
+        Relative
+    }
+}

@@ -1,0 +1,9 @@
+namespace NorveRex.PresentationEntities.Enums
+{
+    public enum ExecutionModes
+    {
+        RunNumOfTimes = 0,
+
+        Continuous
+    }
+}

@@ -1,0 +1,9 @@
+namespace NorveRex.PresentationEntities.Enums
+{
+    public enum StartPhaseAngleMode
+    {
+        Randomly,
+
+        SpecificPhaseAngle
+    }
+}

@@ -1,0 +1,8 @@
+namespace NorveRex.PresentationEntities.Enums
+{
+    public enum TriggerPulseMode
+    {
+        OnAllDataPoints = 0,
+        OnAssignedDataPoints
+    }
+}

@@ -1,0 +1,9 @@
+namespace NorveRex.PresentationEntities.Enums
+{
+    public enum TriggerSource
+    {
+        Immediate = 0,
+        External,
+        GPIBbusGet
+    }
+}

@@ -1,0 +1,8 @@
+namespace NorveRex.PresentationEntities.Enums
+{
+    public enum TriggerStep
+    {
+        Auto = 0,
+        Once
+    }
+}

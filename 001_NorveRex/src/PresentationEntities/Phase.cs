@@ -1,0 +1,9 @@
+namespace NorveRex.PresentationEntities
+{
+    public enum Phase
+    {
+        A=1,
+        B,
+        C
+    }
+}

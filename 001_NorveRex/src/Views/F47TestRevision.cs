@@ -1,0 +1,11 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Selection for Test Revision
+    /// </summary>
+    public enum F47TestRevision
+    {
+        Ed1,
+        Ed2
+    }
+}

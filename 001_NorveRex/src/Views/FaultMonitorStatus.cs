@@ -1,0 +1,9 @@
+namespace NorveRex.Views
+{   
+    public enum FaultMonitorStatus
+    {
+        Stopped,
+        Running,
+        Suspended
+    }
+}

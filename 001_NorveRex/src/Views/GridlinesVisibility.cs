@@ -1,0 +1,18 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Visibility of the chart gridlines
+    /// </summary>
+    public enum GridlinesVisibility
+    {
+        /// <summary>
+        /// Horizontal and Vertical GridLines
+        /// </summary>
+        XY,
+
+        /// <summary>
+        /// No GridLines
+        /// </summary>
+        none
+    }
+}

@@ -1,0 +1,8 @@
+namespace NorveRex.Views.Harmonics.Analysis.Entities
+{
+    public enum HarmonicNoType
+    {
+        Even,
+        Odd
+    }
+}

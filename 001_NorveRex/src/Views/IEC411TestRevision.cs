@@ -1,0 +1,11 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Selection for Test Revision
+    /// </summary>
+    public enum IEC411TestRevision
+    {
+        Ed1,
+        Ed2
+    }
+}

@@ -1,0 +1,8 @@
+namespace NorveRex.Views
+{
+    public enum ModulationType
+    {
+        Voltage,
+        Frequency
+    }
+}

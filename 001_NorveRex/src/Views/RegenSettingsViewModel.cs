@@ -1,0 +1,29 @@
+using System.Threading;
+using NorveRex.PresentationEntities;
+using PowerSeries.Core.Mvvm;
+using PowerSeries.UiPlugin.Core;
+
+namespace NorveRex.Views;
+
+/// <summary>
+/// View model for the regen screen. It has no state of its own and exposes the shared DeviceContext
+/// SteadyState.
+/// </summary>
+public class RegenSettingsViewModel : ViewModelBase, IViewModel
+{
+    private NorveRex.Controller.ApplicationController controller;
+
+    public CancellationTokenSource runTaskCancellationTokenSource;
+
+    public SteadyState SteadyState => DeviceContext.Instance.SteadyState;
+
+    /// <summary>
+    /// Registers itself with the application controller when it is created. The static field in the
+    /// view controller means this happens once.
+    /// </summary>
+    public RegenSettingsViewModel()
+    {
+        controller = DeviceContext.Instance.UnityContainer.Resolve(typeof(NorveRex.Controller.ApplicationController), "ApplicationController") as NorveRex.Controller.ApplicationController;
+        controller.RegisterViewModel(this);
+    }
+}

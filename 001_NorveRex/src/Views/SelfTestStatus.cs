@@ -1,0 +1,12 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Status of Self Test Diagnostic
+    /// </summary>
+    public enum SelfTestStatus
+    {
+        Idle,
+        Pass,
+        Fail
+    }
+}

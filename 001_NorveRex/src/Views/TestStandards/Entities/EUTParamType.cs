@@ -1,0 +1,15 @@
+namespace NorveRex.Views.TestStandards.Entities
+{
+    public enum EUTParamType
+    {
+        VoltRMS,         
+        CurrRMS,
+        AppPower,
+        InrushCurr,
+        Powerfactor,
+        CurrDist,
+        VoltDist
+    }
+
+   
+}

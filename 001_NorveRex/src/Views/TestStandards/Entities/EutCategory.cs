@@ -1,0 +1,9 @@
+namespace NorveRex.Views.TestStandards.Entities
+{
+    public enum EUTCategory
+    {
+        A, 
+        B,
+        C
+    }
+}

@@ -1,0 +1,8 @@
+namespace NorveRex.Views.TestStandards.Entities
+{
+    public enum ParamResult
+    {
+        Pass,
+        Fail
+    }
+}

@@ -1,0 +1,102 @@
+using PowerSeries.UiPlugin.Core;
+using NorveRex.Views.TestStandards.MIL704.Software;
+using PowerSeries.Common;
+using System;
+using System.Linq;
+using System.Reflection;
+using System.IO;
+
+namespace NorveRex.Views.TestStandards.MIL704.Software.Revisions
+{
+    /// <summary>
+    /// MIL704 revision A: four equipment categories (SAC, LDC ripple, TAC, LDC), with settings
+    /// files under TestLibrary\MIL704\MS704_RevA.
+    /// </summary>
+    public class MIL704TestRevisionA : TestStandardRevision
+    {
+        public override string RevisionName { get; set; }
+        public override string WaveformsListFileName { get; set; }
+        public override ITestStandard TestStandard { get; set; }
+        public override string IniFolderPath { get; set; }
+        public override string DistortionLimitsIniFileName { get; set; }
+
+        IniFileProviderForMil704Do160AbdBoeing787Test testDataProvider = new IniFileProviderForMil704Do160AbdBoeing787Test();
+
+        public MIL704TestRevisionA()
+        {
+            RevisionName = "MS704_RevA";
+            TestStandard = new TestStandard { TestStandardName = "MIL704" };
+            IniFolderPath = "TestLibrary\\MIL704\\MS704_RevA";
+            DistortionLimitsIniFileName = "MS704_Distortion_Limits.ini";
+            WaveformsListFileName = "MS704A_WaveformList.txt";
+        }
+
+        /// <summary>
+        /// Registers the equipment categories in a fixed order, and that order is the order they
+        /// are added to the list. Each settings file path is the assembly folder, then
+        /// IniFolderPath, then the category's file name.
+        /// </summary>
+        public override void LoadTestStandardContent()
+        {
+            //Load equipment category files content
+            string assemblyAndResourcesFolderPath = Assembly.GetExecutingAssembly().Location.Split('\\').Reverse().Skip(1).Reverse().Aggregate((a, b) => a + @"\" + b);
+            string equipmentCategorySpecificIniFilePath = string.Empty;
+
+            //SAC
+            TestEquipmentCategory category_SAC = new TestEquipmentCategory();
+            category_SAC.CategoryName = "SAC: 115/400 Hz CF AC 1 Phs";
+            category_SAC.CategoryType = "SAC";
+            category_SAC.AssociateInifile = "MS704_Structure_Tbl_SAC.ini";
+            category_SAC.VoltageRange.Min = 0;
+            category_SAC.VoltageRange.Max = 115;
+            category_SAC.FrequencyRange.Min = 0;
+            category_SAC.FrequencyRange.Max = 400;
+            equipmentCategorySpecificIniFilePath = Path.Combine(assemblyAndResourcesFolderPath, IniFolderPath) + "\\" + category_SAC.AssociateInifile;
+            AssignACDCVoltageModes(category_SAC);
+            AssignSinglePhaseMode(category_SAC);
+            AddEquipmentCategoryToList(category_SAC, equipmentCategorySpecificIniFilePath);
+
+            //LDC10x
+            TestEquipmentCategory category_LDC10x = new TestEquipmentCategory();
+            category_LDC10x.CategoryName = "LDC:  28V Voltage Distortation and Ripple";
+            category_LDC10x.AssociateInifile = "MS704_Structure_Tbl_LDC_103_104.ini";
+            category_LDC10x.CategoryType = "LDC";
+            category_LDC10x.VoltageRange.Min = 0;
+            category_LDC10x.VoltageRange.Max = 28;
+            category_LDC10x.FrequencyRange.Min = 0;
+            // The ripple category allows frequencies up to 5000 Hz, unlike the 400 Hz limit of the
+            // fixed-frequency AC categories.
+            category_LDC10x.FrequencyRange.Max = 5000.0;
+            equipmentCategorySpecificIniFilePath = Path.Combine(assemblyAndResourcesFolderPath, IniFolderPath) + "\\" + category_LDC10x.AssociateInifile;
+            AssignACDCVoltageModes(category_LDC10x);
+            AddEquipmentCategoryToList(category_LDC10x, equipmentCategorySpecificIniFilePath);
+
+            //TAC
+            TestEquipmentCategory category_TAC = new TestEquipmentCategory();
+            category_TAC.CategoryName = "TAC: 115/400 Hz CF AC 3Phs";
+            category_TAC.CategoryType = "TAC";
+            category_TAC.AssociateInifile = "MS704_Structure_Tbl_TAC.ini";
+            category_TAC.VoltageRange.Min = 0;
+            category_TAC.VoltageRange.Max = 115;
+            category_TAC.FrequencyRange.Min = 0;
+            category_TAC.FrequencyRange.Max = 400;
+            equipmentCategorySpecificIniFilePath = Path.Combine(assemblyAndResourcesFolderPath, IniFolderPath) + "\\" + category_TAC.AssociateInifile;
+            AssignACDCVoltageModes(category_TAC);
+            AssignThreePhaseMode(category_TAC);
+            AddEquipmentCategoryToList(category_TAC, equipmentCategorySpecificIniFilePath);
+
+            //LDC
+            TestEquipmentCategory category_LDC = new TestEquipmentCategory();
+            category_LDC.CategoryName = "LDC: 28V DC";
+            category_LDC.CategoryType = "LDC";
+            category_LDC.AssociateInifile = "MS704_Structure_Tbl_LDC.ini";
+            category_LDC.VoltageRange.Min = 0;
+            category_LDC.VoltageRange.Max = 28;
+            // DC categories leave FrequencyRange at its default value and take only DC voltage
+            // modes.
+            equipmentCategorySpecificIniFilePath = Path.Combine(assemblyAndResourcesFolderPath, IniFolderPath) + "\\" + category_LDC.AssociateInifile;
+            AssignDCVoltageModes(category_LDC);
+            AddEquipmentCategoryToList(category_LDC, equipmentCategorySpecificIniFilePath);
+        }
+    }
+}

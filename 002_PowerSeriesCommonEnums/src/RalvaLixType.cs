@@ -1,0 +1,11 @@
+namespace PowerSeries.Common.Enums
+{
+	/// <summary>
+	/// Default is 0, so an unset field of this type reads as Default.
+	/// </summary>
+	public enum RalvaLixType
+	{
+		Default = 0,
+		AtRegisterZero = 1
+	}
+}
