@@ -1,4 +1,3 @@
-using PowerSeries.Communication.NiVisa.Entities;
 using PowerSeries.Services;
 using PowerSeries.Common.Enums;
 
