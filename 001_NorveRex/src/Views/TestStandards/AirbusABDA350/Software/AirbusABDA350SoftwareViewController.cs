@@ -863,7 +863,7 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                 SaveFileDialog saveFileDialog = new SaveFileDialog();
                 saveFileDialog.DefaultExt = ".test";
                 saveFileDialog.Filter = "Test file (*.test)|*.test";
-                string fdPath = AppDomain.CurrentDomain.BaseDirectory + @"TestLibrary\DO160";
+                string fdPath = AppDomain.CurrentDomain.BaseDirectory + @"TestLibrary\AirbusABDA350";
                 saveFileDialog.InitialDirectory = System.IO.Path.GetFullPath(fdPath);
                 if (saveFileDialog.ShowDialog() == true)
                 {

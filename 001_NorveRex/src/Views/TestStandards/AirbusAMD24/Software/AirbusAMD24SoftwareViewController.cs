@@ -818,7 +818,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                 Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
                 dlg.DefaultExt = ".test"; // Default file extension
                 dlg.Filter = "Test file (*.test)|*.test"; // Filter files by extension
-                string testPath = AppDomain.CurrentDomain.BaseDirectory + "TestLibrary\\DO160";
+                string testPath = AppDomain.CurrentDomain.BaseDirectory + "TestLibrary\\AirbusAMD24";
                 dlg.InitialDirectory = Path.GetFullPath(testPath);
 
                 var result = dlg.ShowDialog();
@@ -998,7 +998,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
         {
             try
             {
-                var rev = DeviceContext.Instance.ExportedComponentProvider.TestRevisions.Where(x => x.TestStandard.TestStandardName == "MIL704");
+                var rev = DeviceContext.Instance.ExportedComponentProvider.TestRevisions.Where(x => x.TestStandard.TestStandardName == "AirbusAMD24");
                 if (rev != null)
                 {
                     if (rev.Count() > 0)

@@ -864,7 +864,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                 var saveFileDialog = new SaveFileDialog();
                 saveFileDialog.DefaultExt = ".test";
                 saveFileDialog.Filter = "Test file (*.test)|*.test";
-                var path = AppDomain.CurrentDomain.BaseDirectory + @"TestLibrary\DO160";
+                var path = AppDomain.CurrentDomain.BaseDirectory + @"TestLibrary\Boeing787";
                 saveFileDialog.InitialDirectory = Path.GetFullPath(path);
                 var result = saveFileDialog.ShowDialog();
                 if (result == true)

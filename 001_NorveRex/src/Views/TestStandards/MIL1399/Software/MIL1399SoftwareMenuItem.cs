@@ -1,10 +1,8 @@
 using System.ComponentModel.Composition;
 using NorveRex.Views.DeviceInterface;
-using NorveRex.Views.TestStandards.MIL1399.Software;
-
 using PowerSeries.UiPlugin.Core;
 
-namespace NorveRex.Views.TestStandards.MIL704.Software
+namespace NorveRex.Views.TestStandards.MIL1399.Software
 {
     /// <summary>
     /// Exported as IMenuItem so MEF composition discovers this entry without explicit registration.
@@ -42,7 +40,7 @@ namespace NorveRex.Views.TestStandards.MIL704.Software
 
         public string CommandParamter
         {
-            get => "MIL704Software";
+            get => "MIL1399Software";
             set { }
         }
 
