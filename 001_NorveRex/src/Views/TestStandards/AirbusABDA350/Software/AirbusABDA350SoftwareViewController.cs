@@ -89,6 +89,18 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
 
         public IView View => _view;
         public IViewModel ViewModel => _viewModel;
+
+        /// <summary>
+        /// Init and Run are part of IViewController and do nothing here, as in the sibling
+        /// controllers; setup happens in the constructors.
+        /// </summary>
+        public void Init(ref IView view, ref IViewModel viewModel)
+        {
+        }
+
+        public void Run()
+        {
+        }
         private AirbusABDA350TestReport AirbusABDA350TestReport;
 
         private bool bDontSwitchOnRelay = false;
@@ -1499,12 +1511,14 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
         {
             var revisionB = new AirbusABDA350TestRevisionB();
             var revisionC = new AirbusABDA350TestRevisionC();
+            var revisionD = new AirbusABDA350TestRevisionD();
 
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 _viewModel.Revisions.Add(revisionB);
                 _viewModel.Revisions.Add(revisionC);
-                // The last revision added, revision C, is selected by default.
+                _viewModel.Revisions.Add(revisionD);
+                // The last revision added, revision D, is selected by default.
                 _viewModel.SelectedTestStandardRevision = _viewModel.Revisions.LastOrDefault();
 
                 _viewModel.SelectedTestStandardRevision.IsChecked = true;
