@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using NewGendGUI.Share;
-using NewGendGUI.ViewModels;
 
 namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
 {
