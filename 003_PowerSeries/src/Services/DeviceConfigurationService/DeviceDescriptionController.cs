@@ -17,9 +17,10 @@ namespace PowerSeries.Services.DeviceConfigurationService
         private static DeviceModel deviceModel;
         /// <summary>
         /// Call before any getter. Each field is loaded only while null, so repeat calls keep
-        /// whatever model was selected since then, and the default range is ASTDC.
+        /// whatever model was selected since then, and the default range is the ProductRangeName
+        /// the program's flavour names ("AST" or "Privonex", case ignored).
         /// </summary>
-        public static void Initialize()
+        public static void Initialize(string productRangeName)
         {
             if (DeviceCore == null)
             {
@@ -27,7 +28,7 @@ namespace PowerSeries.Services.DeviceConfigurationService
             }
             if (PowerDevice == null)
             {
-                PowerDevice = DeviceDescriptionProvider.GetsDeviceDescription(ProductRangeName.ASTDC);
+                PowerDevice = DeviceDescriptionProvider.GetsDeviceDescription((ProductRangeName)Enum.Parse(typeof(ProductRangeName), productRangeName, true));
                 deviceModel = PowerDevice.DefualtDeviceMode;
             }
         }
