@@ -16,7 +16,7 @@ namespace Telerik.ReportViewer.Wpf
         public static readonly DependencyProperty ReportSourceProperty = DependencyProperty.Register(
             nameof(ReportSource), typeof(ReportSource), typeof(ReportViewer), new PropertyMetadata(null, OnReportSourceChanged));
 
-        private readonly TextBox page = new TextBox
+        private readonly System.Windows.Controls.TextBox page = new System.Windows.Controls.TextBox
         {
             IsReadOnly = true,
             FontFamily = new FontFamily("Consolas"),
