@@ -186,18 +186,13 @@ namespace Telerik.Windows.Controls
         }
 
         /// <summary>
-        /// Closes the pane: it leaves its group or its floating window.
+        /// Takes the pane out of its group; a floating pane's window closes with it.
         /// </summary>
-        public void Close()
+        public void RemoveFromParent()
         {
-            if (Window.GetWindow(this) is ToolWindow toolWindow)
-            {
-                toolWindow.Close();
-            }
-            else
-            {
-                RemoveFromGroup();
-            }
+            Window toolWindow = Window.GetWindow(this) as ToolWindow;
+            RemoveFromGroup();
+            toolWindow?.Close();
         }
 
         private void RemoveFromGroup()
@@ -216,7 +211,7 @@ namespace Telerik.Windows.Controls
             if (CanUserClose)
             {
                 Button close = new Button { Content = "\u00D7", Padding = new Thickness(4, 0, 4, 0), Margin = new Thickness(6, 0, 0, 0), ToolTip = "Close" };
-                close.Click += (sender, e) => Close();
+                close.Click += (sender, e) => RemoveFromParent();
                 header.Children.Add(close);
             }
 

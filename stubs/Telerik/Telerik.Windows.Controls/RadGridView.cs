@@ -173,6 +173,73 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>
+    /// Tells the value of a cell before and after an edit.
+    /// </summary>
+    public class GridViewCellEditEndedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GridViewCellEditEndedEventArgs"/> class.
+        /// </summary>
+        public GridViewCellEditEndedEventArgs(GridViewCellBase cell, object oldData, object newData)
+        {
+            Cell = cell;
+            OldData = oldData;
+            NewData = newData;
+        }
+
+        /// <summary>Gets the edited cell.</summary>
+        public GridViewCellBase Cell { get; }
+
+        /// <summary>Gets the value before the edit.</summary>
+        public object OldData { get; }
+
+        /// <summary>Gets the value after the edit.</summary>
+        public object NewData { get; }
+    }
+
+    /// <summary>
+    /// Tells the edited item of a row and its values before the edit, by column unique name.
+    /// </summary>
+    public class GridViewRowEditEndedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GridViewRowEditEndedEventArgs"/> class.
+        /// </summary>
+        public GridViewRowEditEndedEventArgs(object editedItem, IDictionary<string, object> oldValues)
+        {
+            EditedItem = editedItem;
+            OldValues = oldValues;
+        }
+
+        /// <summary>Gets the item of the edited row.</summary>
+        public object EditedItem { get; }
+
+        /// <summary>Gets the values of the row's columns before the edit.</summary>
+        public IDictionary<string, object> OldValues { get; }
+    }
+
+    /// <summary>
+    /// The current cell of a grid: its row's item and its column.
+    /// </summary>
+    public class GridViewCellInfo
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GridViewCellInfo"/> class.
+        /// </summary>
+        public GridViewCellInfo(object item, GridViewColumn column)
+        {
+            Item = item;
+            Column = column;
+        }
+
+        /// <summary>Gets the item of the cell's row, or null when no row is current.</summary>
+        public object Item { get; }
+
+        /// <summary>Gets the column of the cell.</summary>
+        public GridViewColumn Column { get; }
+    }
+
+    /// <summary>
     /// The file formats a grid exports to.
     /// </summary>
     public enum ExportFormat
@@ -220,52 +287,6 @@ namespace Telerik.Windows.Controls.GridView
 
         /// <summary>Gets the column of the cell.</summary>
         public GridViewColumn Column { get; }
-    }
-
-    /// <summary>
-    /// Tells the value of a cell before and after an edit.
-    /// </summary>
-    public class GridViewCellEditEndedEventArgs : EventArgs
-    {
-        /// <summary>
-        /// Initializes a new instance of the <see cref="GridViewCellEditEndedEventArgs"/> class.
-        /// </summary>
-        public GridViewCellEditEndedEventArgs(GridViewCellBase cell, object oldData, object newData)
-        {
-            Cell = cell;
-            OldData = oldData;
-            NewData = newData;
-        }
-
-        /// <summary>Gets the edited cell.</summary>
-        public GridViewCellBase Cell { get; }
-
-        /// <summary>Gets the value before the edit.</summary>
-        public object OldData { get; }
-
-        /// <summary>Gets the value after the edit.</summary>
-        public object NewData { get; }
-    }
-
-    /// <summary>
-    /// Tells the edited item of a row and its values before the edit, by column unique name.
-    /// </summary>
-    public class GridViewRowEditEndedEventArgs : EventArgs
-    {
-        /// <summary>
-        /// Initializes a new instance of the <see cref="GridViewRowEditEndedEventArgs"/> class.
-        /// </summary>
-        public GridViewRowEditEndedEventArgs(object editedItem, IDictionary<string, object> oldValues)
-        {
-            EditedItem = editedItem;
-            OldValues = oldValues;
-        }
-
-        /// <summary>Gets the item of the edited row.</summary>
-        public object EditedItem { get; }
-
-        /// <summary>Gets the values of the row's columns before the edit.</summary>
-        public IDictionary<string, object> OldValues { get; }
     }
 
     /// <summary>
@@ -319,6 +340,34 @@ namespace Telerik.Windows.Controls.GridView
         public new GridViewColumnCollection Columns
         {
             get { return columns; }
+        }
+
+        /// <summary>
+        /// Gets the current cell; its item is null when no row is current.
+        /// </summary>
+        public GridViewCellInfo CurrentCellInfo
+        {
+            get { return new GridViewCellInfo(CurrentItem == CollectionView.NewItemPlaceholder ? null : CurrentItem, CurrentColumn as GridViewColumn); }
+        }
+
+        /// <summary>
+        /// Ends an open edit and shows the items again from their source.
+        /// </summary>
+        public void Rebind()
+        {
+            CommitEdit(DataGridEditingUnit.Row, true);
+            Items.Refresh();
+        }
+
+        /// <summary>
+        /// Scrolls the row at the index into view.
+        /// </summary>
+        public void ScrollIndexIntoView(int index)
+        {
+            if (index >= 0 && index < Items.Count)
+            {
+                ScrollIntoView(Items[index]);
+            }
         }
 
         /// <summary>

@@ -61,6 +61,14 @@ namespace Telerik.Windows.Controls
         }
 
         /// <summary>
+        /// Gets the tab at the index.
+        /// </summary>
+        public RadTabItem this[int index]
+        {
+            get { return (Items[index] as RadTabItem) ?? (RadTabItem)ItemContainerGenerator.ContainerFromIndex(index); }
+        }
+
+        /// <summary>
         /// Creates a <see cref="RadTabItem"/> for an item that is not one.
         /// </summary>
         protected override DependencyObject GetContainerForItemOverride()
