@@ -413,13 +413,13 @@ namespace Telerik.Windows.Controls.GridView
         protected override void OnAutoGeneratingColumn(DataGridAutoGeneratingColumnEventArgs e)
         {
             base.OnAutoGeneratingColumn(e);
-            if (!e.Cancel && e.Column is DataGridBoundColumn bound && !(e.Column is GridViewColumn))
+            if (!e.Cancel && !(e.Column is GridViewColumn))
             {
                 e.Column = new GridViewDataColumn
                 {
                     Header = e.Column.Header,
                     UniqueName = e.PropertyName,
-                    DataMemberBinding = bound.Binding,
+                    DataMemberBinding = new Binding(e.PropertyName),
                     IsReadOnly = e.Column.IsReadOnly,
                 };
             }

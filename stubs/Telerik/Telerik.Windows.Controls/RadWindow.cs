@@ -1,5 +1,6 @@
 // Stands in for Telerik UI for WPF: the predefined Alert, Confirm and Prompt dialogs.
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls.Navigation;
@@ -190,7 +191,7 @@ namespace Telerik.Windows.Controls.Navigation
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
-            if (Owner != null)
+            if (Owner != null && !Owner.OwnedWindows.OfType<DialogWindow>().Any(w => w != this))
             {
                 Owner.IsEnabled = true;
                 Owner.Activate();
