@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 using NorveRex.Adapters;
 using NorveRex.CommonMethods;

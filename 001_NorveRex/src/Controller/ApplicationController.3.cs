@@ -19,7 +19,7 @@ using PowerSeries.UiPlugin.Core;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.DeviceDescription.Entities;
 
-using Microsoft.Practices.ObjectBuilder2;
+using PowerSeries.Core.Mvvm.Extensions;
 using Microsoft.Practices.Prism.ViewModel;
 using NorveRex.PresentationEntities;
 

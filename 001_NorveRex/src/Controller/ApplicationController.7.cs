@@ -29,7 +29,7 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using NorveRex.PresentationEntities.Enums;
 using Telerik.Windows.Controls;
-using Microsoft.Practices.ObjectBuilder2;
+using PowerSeries.Core.Mvvm.Extensions;
 using NorveRex.Views.TestStandards.MilStd704F;
 using NorveRex.Views.TestStandards.ZeroImpedance;
 using NorveRex.Views.TestStandards.ActiveMaintenance;

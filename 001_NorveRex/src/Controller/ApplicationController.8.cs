@@ -23,7 +23,7 @@ using System.Threading.Tasks;
 using System.Windows.Documents;
 using PowerSeries.NewGen.UiPlugin.Core.Interfaces;
 using System.Globalization;
-using Microsoft.Practices.ObjectBuilder2;
+using PowerSeries.Core.Mvvm.Extensions;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.Views.DeviceInterface;
 using NorveRex.Views.Triggering;

@@ -4,7 +4,7 @@ using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.UiPlugin.Core;
 using NorveRex.Common;
 using NorveRex.Entities;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.Views;
 using System.Windows.Media;
 using System.Collections.Generic;
@@ -77,7 +77,7 @@ namespace NorveRex.PresentationEntities
         /// </summary>
         public DeviceIdentificationInfo DeviceInfo { get; set; }
 
-        public Microsoft.Practices.Unity.IUnityContainer UnityContainer { get; set; }
+        public Unity.IUnityContainer UnityContainer { get; set; }
 
         /// <summary>
         /// These sub-model setters raise no notification. Replacing a whole object does not update

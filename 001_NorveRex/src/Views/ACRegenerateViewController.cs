@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Services;
 using System;

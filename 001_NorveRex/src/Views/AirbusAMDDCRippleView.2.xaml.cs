@@ -15,7 +15,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Charting;
 using Telerik.Windows.Controls;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.ComponentModel;
 using Telerik.Windows.Controls.Docking;
 using Telerik.Windows.Controls.ChartView;

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 using System.Threading.Tasks;
 //Power Series

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel.Composition;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.Interfaces;
 using NorveRex.PresentationEntities;
 using NorveRex.Services.Interface;

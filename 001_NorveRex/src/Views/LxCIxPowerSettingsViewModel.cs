@@ -1,7 +1,7 @@
 using System.Windows.Input;
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries.Common.Enums;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;

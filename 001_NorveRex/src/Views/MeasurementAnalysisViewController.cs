@@ -2,7 +2,7 @@ using PowerSeries.Core.Mvvm;
 using NorveRex.PresentationEntities;
 using System.Windows.Controls;
 using NorveRex.Controller;
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries.Common.Interfaces;
 using NorveRex.Common;
 

@@ -6,7 +6,7 @@ using NorveRex.PresentationEntities;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.UiPlugin.Core;
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries.Services;
 using NorveRex.Controls;
 using System.Linq;

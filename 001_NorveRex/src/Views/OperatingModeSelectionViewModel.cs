@@ -4,7 +4,7 @@ using PowerSeries.Common.Enums;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.UiPlugin.Core;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace NorveRex.Views
 {

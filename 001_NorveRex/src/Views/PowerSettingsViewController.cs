@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.Controller;
 using NorveRex.ViewModels;
 using PowerSeries.Core.Mvvm;

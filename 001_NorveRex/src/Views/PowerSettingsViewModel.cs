@@ -5,7 +5,7 @@ using NorveRex.Controller;
 using NorveRex.Entities;
 using NorveRex.PresentationEntities;
 using PowerSeries.UiPlugin.Core;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.MarkupExtensions;
 using PowerSeries.Common.Constants;
 using System.Xml.Serialization;

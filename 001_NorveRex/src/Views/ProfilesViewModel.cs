@@ -5,7 +5,7 @@ using PowerSeries.Services;
 using NorveRex.PresentationEntities;
 using NorveRex.Models;
 using NorveRex.Controller;
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries.Communication.Contracts.Exceptions;
 using NorveRex.Resources;
 using System.Windows;

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.Interfaces;
 using NorveRex.Models;
 using NorveRex.PresentationEntities;

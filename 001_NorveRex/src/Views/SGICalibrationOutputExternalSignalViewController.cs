@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Services;
 using NorveRex.Controller;

@@ -2,7 +2,7 @@ using NorveRex.Controller;
 using NorveRex.PresentationEntities;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.UiPlugin.Core;
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.DeviceDescription;

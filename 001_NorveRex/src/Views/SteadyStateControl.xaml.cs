@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 using NorveRex.Views.SteadyState.Base;
 using NorveRex.PresentationEntities;
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries.Core.Mvvm;
 using Telerik.Windows.Controls;
 namespace NorveRex.Views

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;

@@ -9,7 +9,7 @@ using PowerSeries.Communication.Contracts;
 using PowerSeries.Common.Helpers.OutMessageParser;
 using NorveRex.PresentationEntities.Base;
 using PowerSeries.Common.Helpers.GenerateRandomDeviceData;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.PresentationEntities.Enums;
 using System.Linq;
 using System.Text;

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.Controller;
 using NorveRex.PresentationEntities.Connection;
 using NorveRex.PresentationEntities;

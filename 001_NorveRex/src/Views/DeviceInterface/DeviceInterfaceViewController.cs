@@ -12,7 +12,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using LXIBrowser;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;

@@ -7,7 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;
 using PowerSeries.Common.Enums;

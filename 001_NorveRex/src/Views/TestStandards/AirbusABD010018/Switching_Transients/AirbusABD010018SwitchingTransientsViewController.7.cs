@@ -10,7 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Xml.Serialization;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.AdditionalFunctionUtility;
 using NorveRex.Controller;
 using NorveRex.Helpers;

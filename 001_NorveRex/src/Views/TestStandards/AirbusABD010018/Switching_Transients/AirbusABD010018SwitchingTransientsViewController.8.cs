@@ -1,6 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.PresentationEntities;
 using PowerSeries.Communication.Contracts;
 using System.Windows;

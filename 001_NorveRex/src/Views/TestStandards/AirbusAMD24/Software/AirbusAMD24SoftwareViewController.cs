@@ -32,7 +32,7 @@ using System.Timers;
 using PowerSeries.Common;
 using DeviceContext = NorveRex.PresentationEntities.DeviceContext;
 using System.ComponentModel;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 using PowerSeries.Services;
 using NorveRex.Views.TestStandards.AirbusAMD24.Software.Report;

@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows;
 using System.Xml.Serialization;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using NorveRex.Controller;
 using NorveRex.Controller.Message;

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.PresentationEntities;
 using NorveRex.SubVMs;
 using NorveRex.Views.EditWaveformWindow;

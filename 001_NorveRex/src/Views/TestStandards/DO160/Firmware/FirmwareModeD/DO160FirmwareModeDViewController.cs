@@ -15,7 +15,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Media;
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries;
 using NorveRex.PresentationEntities.Enums;
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;

@@ -13,7 +13,7 @@ using PowerSeries.Core.Mvvm.Messanger;
 using PowerSeries.Services;
 using System.Threading.Tasks;
 using Telerik.Reporting;
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.Controller;
 using NorveRex.Views.ScpiLogView;
 using NorveRex.Views.TestStandards.IEC61000_4_14.VoltageFluctuationsAndFlicker;
