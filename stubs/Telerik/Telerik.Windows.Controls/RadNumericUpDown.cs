@@ -201,7 +201,7 @@ namespace Telerik.Windows.Controls
         private void Step(double change)
         {
             CommitText();
-            Value = (Value ?? Minimum) + change;
+            SetCurrentValue(ValueProperty, (Value ?? Minimum) + change);
         }
 
         private void CommitText()
@@ -213,11 +213,11 @@ namespace Telerik.Windows.Controls
 
             if (string.IsNullOrWhiteSpace(textBox.Text))
             {
-                Value = null;
+                SetCurrentValue(ValueProperty, null);
             }
             else if (double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out double typed))
             {
-                Value = typed;
+                SetCurrentValue(ValueProperty, typed);
             }
 
             textBox.Text = FormatValue();
