@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using NorveRex.PresentationEntities;
@@ -25,9 +27,29 @@ namespace NorveRex
             InitializeComponent();
             viewModel = new MainWindowViewModel();
             viewModel.MainContentPlaceHoder = new ContentPlaceHoder(MainPaneGroup);
+            ((INotifyCollectionChanged)MainPaneGroup.Items).CollectionChanged += MainPaneGroup_ItemsChanged;
             DataContext = viewModel;
             BusMonitorPanel.DataContext = DeviceContext.Instance.UnityContainer.Resolve(typeof(ViewModelBase), "BusMonitorViewModel") as BusMonitorViewModel;
             Loaded += (sender, e) => viewModel.ShowDefaultView();
+        }
+
+        /// <summary>
+        /// Brings a tab that ShowTab has just added to the front.
+        /// </summary>
+        private void MainPaneGroup_ItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action == NotifyCollectionChangedAction.Add)
+            {
+                object pane = e.NewItems[0];
+                // Selected once the group has taken the pane in; the Fault Monitor pane floats off at once.
+                Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (MainPaneGroup.Items.Contains(pane))
+                    {
+                        MainPaneGroup.SelectedItem = pane;
+                    }
+                }));
+            }
         }
 
         /// <summary>
