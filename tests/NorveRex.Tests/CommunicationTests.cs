@@ -51,7 +51,7 @@ namespace NorveRex.Tests
         /// <summary>
         /// A model that has a device description.
         /// </summary>
-        private static DeviceModel DescribedModel()
+        private static DeviceModelBase DescribedModel()
         {
             return DeviceDescriptionProvider.GetsDeviceCore().DeviceProductRanges.SelectMany(x => x.SupportedDeviceModels).First();
         }
