@@ -336,10 +336,10 @@ namespace PowerSeries.Services
             try
             {
                 string identity;
+                RaiseRequest(true, "*IDN?");
                 lock (channelLock)
                 {
                     newChannel.Open();
-                    RaiseRequest(true, "*IDN?");
                     newChannel.Write("*IDN?");
                     identity = newChannel.Read();
                 }
