@@ -1,6 +1,6 @@
 // Stands in for a programmable AC/DC power source on the LAN. Starts the device on 127.0.0.1:
 //   PowerSource.exe [--model NAME] [--port SCPI_PORT] [--portmapper-port PORT]
-// defaults: model from the first description the tests use, SCPI port 5025, portmapper port 111.
+// defaults: model AST1501, SCPI port 5025, portmapper port 111 (privileged: pick a free port when not root).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,7 +18,7 @@ namespace PowerSource
         /// </summary>
         public static int Main(string[] args)
         {
-            var options = new Dictionary<string, string> { { "--model", "AST-STANDIN" }, { "--port", "5025" }, { "--portmapper-port", "111" } };
+            var options = new Dictionary<string, string> { { "--model", "AST1501" }, { "--port", "5025" }, { "--portmapper-port", "111" } };
             for (int index = 0; index + 1 < args.Length; index += 2)
             {
                 if (!options.ContainsKey(args[index]))
