@@ -3,18 +3,22 @@ using System.Text;
 namespace PowerSeries.Common.Entities
 {
     /// <summary>
-    /// One list-programming block of a software test section: the SCPI list commands for a run of
-    /// consecutive test steps. Each builder holds one command whose values end with a comma
-    /// ("list:dwell 1,0.5,"); the controllers trim the last comma before they send it.
+    /// The SCPI list commands that program one transient of a test section: each builder collects one list's command
+    /// with its values, comma-terminated, and StartStepNo is the grid row of the transient's first step.
     /// </summary>
     public class TransientStepScpiCommand
     {
+        /// <summary>
+        /// Creates a transient with empty command lists.
+        /// </summary>
         public TransientStepScpiCommand()
         {
             LoopCountBuilder = new StringBuilder();
             RepeatCountBuilder = new StringBuilder();
             FrequencyBuilder = new StringBuilder();
             FrequencySlewBuilder = new StringBuilder();
+            DwellTimeBuilder = new StringBuilder();
+            TriggerListBuilder = new StringBuilder();
             VoltABuilder = new StringBuilder();
             VoltASlewBuilder = new StringBuilder();
             VoltAFunctionBuilder = new StringBuilder();
@@ -24,52 +28,86 @@ namespace PowerSeries.Common.Entities
             VoltCBuilder = new StringBuilder();
             VoltCSlewBuilder = new StringBuilder();
             VoltCFunctionBuilder = new StringBuilder();
-            DwellTimeBuilder = new StringBuilder();
-            TriggerListBuilder = new StringBuilder();
         }
 
         /// <summary>
-        /// Index of the block's first step in the section's step list.
+        /// Index of the transient's first step among the section's steps.
         /// </summary>
         public int StartStepNo { get; set; }
 
         /// <summary>
-        /// "list:count n": how often the whole block runs.
+        /// List loop count command.
         /// </summary>
         public StringBuilder LoopCountBuilder { get; set; }
 
         /// <summary>
-        /// "list:rep a,b,…": repeat count of each step.
+        /// List repeat count command.
         /// </summary>
         public StringBuilder RepeatCountBuilder { get; set; }
 
+        /// <summary>
+        /// List frequency command.
+        /// </summary>
         public StringBuilder FrequencyBuilder { get; set; }
 
+        /// <summary>
+        /// List frequency slew command.
+        /// </summary>
         public StringBuilder FrequencySlewBuilder { get; set; }
 
-        public StringBuilder VoltABuilder { get; set; }
-
-        public StringBuilder VoltASlewBuilder { get; set; }
-
-        public StringBuilder VoltAFunctionBuilder { get; set; }
-
-        public StringBuilder VoltBBuilder { get; set; }
-
-        public StringBuilder VoltBSlewBuilder { get; set; }
-
-        public StringBuilder VoltBFunctionBuilder { get; set; }
-
-        public StringBuilder VoltCBuilder { get; set; }
-
-        public StringBuilder VoltCSlewBuilder { get; set; }
-
-        public StringBuilder VoltCFunctionBuilder { get; set; }
-
+        /// <summary>
+        /// List dwell time command.
+        /// </summary>
         public StringBuilder DwellTimeBuilder { get; set; }
 
         /// <summary>
-        /// "list:ttlt a,b,…": 1 where a step sends a trigger pulse, else 0.
+        /// List trigger output command.
         /// </summary>
         public StringBuilder TriggerListBuilder { get; set; }
+
+        /// <summary>
+        /// Phase A list voltage command.
+        /// </summary>
+        public StringBuilder VoltABuilder { get; set; }
+
+        /// <summary>
+        /// Phase A list voltage slew command.
+        /// </summary>
+        public StringBuilder VoltASlewBuilder { get; set; }
+
+        /// <summary>
+        /// Phase A list function command.
+        /// </summary>
+        public StringBuilder VoltAFunctionBuilder { get; set; }
+
+        /// <summary>
+        /// Phase B list voltage command.
+        /// </summary>
+        public StringBuilder VoltBBuilder { get; set; }
+
+        /// <summary>
+        /// Phase B list voltage slew command.
+        /// </summary>
+        public StringBuilder VoltBSlewBuilder { get; set; }
+
+        /// <summary>
+        /// Phase B list function command.
+        /// </summary>
+        public StringBuilder VoltBFunctionBuilder { get; set; }
+
+        /// <summary>
+        /// Phase C list voltage command.
+        /// </summary>
+        public StringBuilder VoltCBuilder { get; set; }
+
+        /// <summary>
+        /// Phase C list voltage slew command.
+        /// </summary>
+        public StringBuilder VoltCSlewBuilder { get; set; }
+
+        /// <summary>
+        /// Phase C list function command.
+        /// </summary>
+        public StringBuilder VoltCFunctionBuilder { get; set; }
     }
 }
