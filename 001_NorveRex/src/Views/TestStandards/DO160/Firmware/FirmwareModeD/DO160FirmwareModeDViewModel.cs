@@ -36,7 +36,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
         private string freqSelectedValue;
         private string voltageSelectedValue;
         private string powerSelectedValue;
-        private double powerRepeatationValue;
+        private int powerRepeatationValue;
         private FontFamily digitalfont;
         private UserData userData;
         private RelayCommand<string> startCommand;
@@ -185,7 +185,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
         /// <summary>
         /// How often the power interruption test is repeated.
         /// </summary>
-        public double PowerRepeatationValue
+        public int PowerRepeatationValue
         {
             get { return powerRepeatationValue; }
             set { powerRepeatationValue = value; RaisePropertyChanged("PowerRepeatationValue"); }
