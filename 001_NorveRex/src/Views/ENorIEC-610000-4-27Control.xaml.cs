@@ -1,4 +1,3 @@
-using NorveRex.ViewModels;
 using NorveRex.Views.IecTestStandards;
 using Telerik.Windows.Controls;
 using System.Windows.Controls;
