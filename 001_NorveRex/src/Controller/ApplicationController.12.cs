@@ -13,6 +13,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows;
+using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 namespace NorveRex.Controller
 {

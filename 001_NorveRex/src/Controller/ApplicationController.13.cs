@@ -9,6 +9,7 @@ using PowerSeries.Services;
 using System;
 using System.Globalization;
 using System.Linq;
+using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 namespace NorveRex.Controller
 {

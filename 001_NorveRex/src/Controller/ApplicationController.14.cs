@@ -6,14 +6,13 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 using NorveRex.Adapters;
 using NorveRex.CommonMethods;
 using NorveRex.HandlerMethods;
 using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
-using NorveRex.Utilities;
 using NorveRex.Views;
 
 using PowerSeries.Common;

@@ -6,7 +6,6 @@ using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.Core.Mvvm.Messaging;
 using PowerSeries.Services;
 using PowerSeries.UiPlugin.Core.Services;
-using ServiceStrings = NorveRex.PresentationEntities.ServiceStrings;
 using Telerik.Windows.Controls;
 using Telerik.Reporting;
 using NorveRex.PresentationEntities;

@@ -20,6 +20,7 @@ using PowerSeries.Services;
 using PowerSeries.UiPlugin.Core;
 
 using Telerik.Windows.Controls.GridView;
+using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 namespace NorveRex.Controller
 {

@@ -7,7 +7,7 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Forms;
 using Microsoft.Practices.ObjectBuilder2;
-using Microsoft.Practices.Unity;
+using Unity;
 using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm;
@@ -24,6 +24,7 @@ using NorveRex.ViewModels;
 using NorveRex.Views;
 using Form = System.Windows.Forms.Form;
 using Message = PowerSeries.DeviceDescription.Model.Message;
+using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 
 namespace NorveRex.Controller

@@ -11,6 +11,7 @@ using PowerSeries.Core.Mvvm;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
 using CommonEnums = PowerSeries.Common.Enums;
+using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 namespace NorveRex.Controller
 {

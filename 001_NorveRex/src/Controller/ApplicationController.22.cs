@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
 using NorveRex.Views;

@@ -26,6 +26,7 @@ namespace NorveRex.Controller
     using PowerSeries.DeviceDescription.Entities;
     using PowerSeries.Services;
     using PowerSeries.UiPlugin.Core;
+    using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
     public partial class ApplicationController : PropertyChangedBase
     {

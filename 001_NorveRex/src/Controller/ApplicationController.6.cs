@@ -39,6 +39,7 @@ namespace NorveRex.Controller
     using PowerSeries.DeviceDescription.Entities.ProductRangeCollections;
     using PowerSeries.Security;
     using NorveRex.Converters;
+    using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
     public partial class ApplicationController : PropertyChangedBase
     {

@@ -36,6 +36,7 @@ using NorveRex.Views.TestStandards.ActiveMaintenance;
 using NorveRex.Views.TestStandards.ActiveMaintenance.Make_Before_Break;
 using NorveRex.PresentationEntities.MsfEntities;
 using NorveRex.Views.TestStandard;
+using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 namespace NorveRex.Controller
 {
     public partial class ApplicationController : PropertyChangedBase

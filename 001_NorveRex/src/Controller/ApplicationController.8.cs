@@ -17,7 +17,6 @@ using PowerSeries.Core.Mvvm;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.NewGen.UiPlugin.Core;
 using PowerSeries.Services;
-using NorveRex.Utilities;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Documents;
@@ -28,6 +27,7 @@ using NorveRex.PresentationEntities.Enums;
 using NorveRex.Views.DeviceInterface;
 using NorveRex.Views.Triggering;
 using Telerik.Windows.Data;
+using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 
 namespace NorveRex.Controller

@@ -17,7 +17,6 @@ using NorveRex.PresentationEntities.Enums;
 using NorveRex.SweepView;
 using NorveRex.TableMode;
 using NorveRex.ToolStrip;
-using NorveRex.UserLimit;
 using NorveRex.Views;
 
 using PowerSeries.Common;

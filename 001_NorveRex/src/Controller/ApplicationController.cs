@@ -1,7 +1,7 @@
 namespace NorveRex.Controller
 {
     using Microsoft.Win32;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using NorveRex.Helpers;
     using NorveRex.PresentationEntities;
     using NorveRex.PresentationEntities.DataContracts;
