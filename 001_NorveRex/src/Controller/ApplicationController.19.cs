@@ -6,7 +6,7 @@ using System.Threading;
 using System.Timers;
 using System.Windows;
 using System.Windows.Forms;
-using Microsoft.Practices.ObjectBuilder2;
+using PowerSeries.Core.Mvvm.Extensions;
 using Unity;
 using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts.Exceptions;
@@ -24,7 +24,6 @@ using NorveRex.ViewModels;
 using NorveRex.Views;
 using Form = System.Windows.Forms.Form;
 using Message = PowerSeries.DeviceDescription.Model.Message;
-using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 
 namespace NorveRex.Controller

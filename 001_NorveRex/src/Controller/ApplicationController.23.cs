@@ -12,7 +12,6 @@ using PowerSeries.Common.Logging;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.UiPlugin.Core;
-using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 namespace NorveRex.Controller
 {

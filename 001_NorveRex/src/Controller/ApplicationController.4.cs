@@ -26,7 +26,6 @@ namespace NorveRex.Controller
     using PowerSeries.DeviceDescription.Entities;
     using PowerSeries.Services;
     using PowerSeries.UiPlugin.Core;
-    using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
     public partial class ApplicationController : PropertyChangedBase
     {

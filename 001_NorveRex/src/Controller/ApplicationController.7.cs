@@ -29,14 +29,13 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using NorveRex.PresentationEntities.Enums;
 using Telerik.Windows.Controls;
-using Microsoft.Practices.ObjectBuilder2;
+using PowerSeries.Core.Mvvm.Extensions;
 using NorveRex.Views.TestStandards.MilStd704F;
 using NorveRex.Views.TestStandards.ZeroImpedance;
 using NorveRex.Views.TestStandards.ActiveMaintenance;
 using NorveRex.Views.TestStandards.ActiveMaintenance.Make_Before_Break;
 using NorveRex.PresentationEntities.MsfEntities;
 using NorveRex.Views.TestStandard;
-using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 namespace NorveRex.Controller
 {
     public partial class ApplicationController : PropertyChangedBase
