@@ -1,17 +1,12 @@
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Helpers;
-using NorveRex.DataModel;
 using PowerSeries.Common;
 using PowerSeries.Common.Enums;
-using PowerSeries.Common.Enums.E1;
-using PowerSeries.Common.Errors;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.DeviceDescription;
 using PowerSeries.Services;
 using NorveRex.PresentationEntities;
 using NorveRex.Views;
-using PowerSeriesGUI.Interface;
-using PowerSeriesGUI.ViewModels;
 using System;
 using System.ComponentModel.Composition;
 using System.Diagnostics;
@@ -21,7 +16,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Instanceenums = PowerSeries.DeviceDescription.Instanceenums;
 
 namespace NorveRex.Controller
 {

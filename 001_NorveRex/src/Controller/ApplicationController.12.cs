@@ -76,7 +76,7 @@ namespace NorveRex.Controller
                                 deviceEnumValueTemp.Description = result.DeviceValue;
                             }
 
-                            var voltageRangeItem = Utilities.GetRadioButtonOption(deviceEnumValueTemp, DeviceSettingProvider.Instance.HvVoltageRange);
+                            var voltageRangeItem = Utilities.GetRadioButtonOption<VoltageRangeMode>(deviceEnumValueTemp, DeviceSettingProvider.Instance.HvVoltageRange);
                             voltageRangeItem.IsChecked = false;
                             Application.Current.Dispatcher.Invoke(() => { steadyStateViewModel.VoltageRanges.Add(voltageRangeItem); });
                         }
@@ -104,7 +104,7 @@ namespace NorveRex.Controller
                                 deviceEnumValueTemp.DeviceValue = result.DeviceValue;
                                 deviceEnumValueTemp.Description = result.DeviceValue;
                             }
-                            var voltageRangeItem = Utilities.GetRadioButtonOption(deviceEnumValueTemp, DeviceSettingProvider.Instance.HvVoltageRange);
+                            var voltageRangeItem = Utilities.GetRadioButtonOption<VoltageRangeMode>(deviceEnumValueTemp, DeviceSettingProvider.Instance.HvVoltageRange);
                             voltageRangeItem.IsChecked = false;
                             Application.Current.Dispatcher.Invoke(() => { steadyStateViewModel.VoltageRanges.Add(voltageRangeItem); });
                         }
@@ -113,7 +113,7 @@ namespace NorveRex.Controller
                     {
                         foreach (var item in DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues)
                         {
-                            var voltageRangeItem = Utilities.GetRadioButtonOption(item, DeviceSettingProvider.Instance.HvVoltageRange);
+                            var voltageRangeItem = Utilities.GetRadioButtonOption<VoltageRangeMode>(item, DeviceSettingProvider.Instance.HvVoltageRange);
                             voltageRangeItem.IsChecked = false;
                             Application.Current.Dispatcher.Invoke(() => { steadyStateViewModel.VoltageRanges.Add(voltageRangeItem); });
                         }
@@ -147,7 +147,7 @@ namespace NorveRex.Controller
                             int temp = 0, HVS_Min_Range;
                             int.TryParse(result.DeviceValue, out temp);
                             HVS_Min_Range = temp;
-                            var voltageRangeItem = Utilities.GetRadioButtonOption(new DeviceEnumValue() { ID = "LOW", DeviceValue = HVS_Min_Range.ToString(), Description = HVS_Min_Range.ToString() }, OpMode);
+                            var voltageRangeItem = Utilities.GetRadioButtonOption<VoltageRangeMode>(new DeviceEnumValue() { ID = "LOW", DeviceValue = HVS_Min_Range.ToString(), Description = HVS_Min_Range.ToString() }, OpMode);
                             voltageRangeItem.IsChecked = false;
                             // These adds and the ones just below run on the calling thread, while
                             // the other changes to VoltageRanges go through the dispatcher.
@@ -160,7 +160,7 @@ namespace NorveRex.Controller
                             int temp = 0, HVS_Max_Range;
                             int.TryParse(result.DeviceValue, out temp);
                             HVS_Max_Range = temp;
-                            var voltageRangeItem = Utilities.GetRadioButtonOption(new DeviceEnumValue() { ID = "HIGH", DeviceValue = HVS_Max_Range.ToString(), Description = HVS_Max_Range.ToString() }, OpMode);
+                            var voltageRangeItem = Utilities.GetRadioButtonOption<VoltageRangeMode>(new DeviceEnumValue() { ID = "HIGH", DeviceValue = HVS_Max_Range.ToString(), Description = HVS_Max_Range.ToString() }, OpMode);
                             voltageRangeItem.IsChecked = false;
                             steadyStateViewModel.VoltageRanges.Add(voltageRangeItem);
                         }
@@ -171,7 +171,7 @@ namespace NorveRex.Controller
                         {
                             // The EHV values are turned into options against the HV setting, not
                             // the EHV one.
-                            var voltageRangeItem = Utilities.GetRadioButtonOption(item, DeviceSettingProvider.Instance.HvVoltageRange);
+                            var voltageRangeItem = Utilities.GetRadioButtonOption<VoltageRangeMode>(item, DeviceSettingProvider.Instance.HvVoltageRange);
                             voltageRangeItem.IsChecked = false;
                             Application.Current.Dispatcher.Invoke(() => { steadyStateViewModel.VoltageRanges.Add(voltageRangeItem); });
                         }

@@ -8,10 +8,6 @@ using System.Windows.Threading;
 
 using Unity;
 
-using NorveRex.Adapters;
-using NorveRex.CommonMethods;
-using NorveRex.HandlerMethods;
-using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
 using NorveRex.Views;
 

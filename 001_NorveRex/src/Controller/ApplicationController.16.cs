@@ -6,12 +6,10 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Windows;
 
-using NorveRex.Commands;
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.Views;
-using NorveRex.Views.ViewModels;
 
 using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts.Exceptions;

@@ -12,18 +12,11 @@ using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.DeviceDescription;
-using PowerSeries.DeviceDescription.Model;
 using PowerSeries.Services;
-using Shell;
 using NorveRex;
-using NorveRex.Configuration;
-using NorveRex.Events;
-using NorveRex.Menu;
 using NorveRex.PresentationEntities;
-using NorveRex.ViewModels;
 using NorveRex.Views;
 using Form = System.Windows.Forms.Form;
-using Message = PowerSeries.DeviceDescription.Model.Message;
 
 
 namespace NorveRex.Controller

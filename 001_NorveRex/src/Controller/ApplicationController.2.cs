@@ -24,8 +24,7 @@ namespace NorveRex.Controller
         private void UpdateMenuWhenFrequencyModeIsSetExternal()
         {
 
-            var deviceDescriptionController = DeviceConfigurationService.DeviceDescriptionController;
-            var model = deviceDescriptionController.GetCurrentDeviceModel();
+            var model = DeviceConfigurationService.DeviceDescriptionController.GetCurrentDeviceModel();
             string productRangeId = model.ProductRangeID;
 
             // Transient and additional-feature groups are matched on lowercase literal IDs, while

@@ -9,7 +9,6 @@ using PowerSeries.Core.Mvvm;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
-using PowerSeries.Services.DeviceLogService;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

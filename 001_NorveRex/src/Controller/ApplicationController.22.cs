@@ -1,8 +1,6 @@
 using Unity;
-using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
 using NorveRex.Views;
-using PowerSeries.Common.Constants.Globals;
 using PowerSeries.Common.Enums;
 using PowerSeries.Common.Logging;
 using PowerSeries.Communication.Contracts.Exceptions;
@@ -11,7 +9,6 @@ using PowerSeries.Core.Mvvm.Helpers;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
-using PowerSeries.UiPlugin.Core.ScpiController;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -7,20 +7,13 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 
 using NorveRex.Views;
-using NorveRex.Services;
-using NorveRex.ViewModels;
-using NorveRex.EventSink;
-using NorveRex.Resources;
-using NorveRex.ApplicationTrace;
 
-using PowerSeries.Common.Helpers;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.UiPlugin.Core;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.DeviceDescription.Entities;
 
 using PowerSeries.Core.Mvvm.Extensions;
-using Microsoft.Practices.Prism.ViewModel;
 using NorveRex.PresentationEntities;
 
 namespace NorveRex.Controller

@@ -6,21 +6,12 @@ using System.Linq;
 using NorveRex.Views;
 using NorveRex.PresentationEntities;
 using PowerSeries.Communication.Contracts.Exceptions;
-using NorveRex.Common;
 using PowerSeries.Common.Enums;
 using System;
 using System.Globalization;
-using PowerSeries.Communication.Contracts.Data;
-using NorveRex.Common.Constants;
-using NorveRex.Common.CommonServiceLocator;
-using NorveRex.Common.CommonMessages;
 using System.Windows;
 using PowerSeries.UiPlugin.Core;
-using NorveRex.PresentationEntities.Measurements;
-using NorveRex.PresentationEntities.Events;
-using NorveRex.PresentationEntities.Helper;
 using System.Windows.Threading;
-using NorveRex.PresentationEntities.Models;
 namespace NorveRex.Controller
 {
     public partial class ApplicationController : PropertyChangedBase    

@@ -6,39 +6,20 @@ namespace NorveRex.Controller
     using System.Linq;
     using System.Windows;
     using PowerSeries.Communication.Contracts.Exceptions;
-    using PowerSeries.Communication.Contracts.Interface;
     using PowerSeries.Core.Mvvm;
     using PowerSeries.DeviceDescription.Entities;
-    using PowerSeries.DeviceDescription.Interface;
     using PowerSeries.Services;
     using PowerSeries.UiPlugin.Core;
     using Telerik.Windows.Controls.GridView;
     using System.Windows.Controls;
-    using PowerSeries.Common.Configuration;
-    using PowerSeries.Common.Constants;
     using PowerSeries.Common.Logging;
-    using PowerSeries.Common.Utilities;
     using Telerik.Windows.Controls.ChartView;
-    using NorveRex.CommandHandlers;
-    using NorveRex.Constants;
     using NorveRex.PresentationEntities;
-    using Common.Events;
     using NorveRex.PresentationEntities.Enums;
-    using NorveRex.ReportDataSource;
-    using NorveRex.Shared.Formatters;
-    using NorveRex.ViewModels;
-    using NorveRex.ViewModels.MeasToleranceViewModels;
     using NorveRex.Views;
-    using NorveRex.Views.AdvancedOptionsViewModels;
-    using NorveRex.Views.AdvancedSetup;
     using Telerik.Reporting;
     using Telerik.Windows.Controls;
-    using NorveRex.PresentationEntities.Events;
     using PowerSeries.Common.Enums;
-    using PowerSeries.Common.Services.Interfaces;
-    using PowerSeries.DeviceDescription.Entities.ProductRangeCollections;
-    using PowerSeries.Security;
-    using NorveRex.Converters;
 
     public partial class ApplicationController : PropertyChangedBase
     {

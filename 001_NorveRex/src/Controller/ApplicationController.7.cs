@@ -1,18 +1,7 @@
 using NorveRex.Controller;
-using NorveRex.Controller.Tests;
-using NorveRex.Controller.TestSequenceExecution;
-using NorveRex.Models;
 using NorveRex.PresentationEntities;
-using NorveRex.PresentationEntities.UdtEntities;
-using NorveRex.Services;
-using NorveRex.Timers;
 using NorveRex.Views;
-using NorveRex.Views.DialogWindows;
 using NorveRex.Views.TestStandards;
-using NorveRex.Views.TestStandards.ARINC429;
-using NorveRex.Views.TestStandards.MilStd1275D;
-using NorveRex.Views.TestStandards.MIL_STD_1553.Cyclic;
-using NorveRex.Views.TestStandards.MIL_STD_1553.MilStd1553DataEntities;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Common;
@@ -30,12 +19,6 @@ using System.Xml.Serialization;
 using NorveRex.PresentationEntities.Enums;
 using Telerik.Windows.Controls;
 using PowerSeries.Core.Mvvm.Extensions;
-using NorveRex.Views.TestStandards.MilStd704F;
-using NorveRex.Views.TestStandards.ZeroImpedance;
-using NorveRex.Views.TestStandards.ActiveMaintenance;
-using NorveRex.Views.TestStandards.ActiveMaintenance.Make_Before_Break;
-using NorveRex.PresentationEntities.MsfEntities;
-using NorveRex.Views.TestStandard;
 namespace NorveRex.Controller
 {
     public partial class ApplicationController : PropertyChangedBase

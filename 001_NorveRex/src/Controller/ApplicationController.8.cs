@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Diagnostics;
 using NorveRex.Properties;
 using NorveRex.Views;
-using NorveRex.Views.Graphs;
 using NorveRex.PresentationEntities;
 using Telerik.Windows.Controls;
 using PowerSeries.Common.Enums;
@@ -25,8 +24,6 @@ using System.Globalization;
 using PowerSeries.Core.Mvvm.Extensions;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.Views.DeviceInterface;
-using NorveRex.Views.Triggering;
-using Telerik.Windows.Data;
 
 
 namespace NorveRex.Controller

@@ -6,34 +6,20 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 
-using NorveRex.AlcOff;
-using NorveRex.Alert;
-using NorveRex.Impedance;
-using NorveRex.MemoryStore;
-using NorveRex.MenuExtender;
-using NorveRex.NotificationView;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;
-using NorveRex.SweepView;
-using NorveRex.TableMode;
-using NorveRex.ToolStrip;
 using NorveRex.Views;
 
 using PowerSeries.Common;
 using PowerSeries.Common.Enums;
-using PowerSeries.Common.Instrument;
 using PowerSeries.Common.Logging;
-using PowerSeries.Common.MeasuredValue;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm;
-using PowerSeries.Core.Mvvm.Delegates;
 using PowerSeries.Core.Mvvm.Helpers;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
-using PowerSeries.UiPlugin.Core.EventArgs;
 
-using Telerik.Windows.Data;
 
 namespace NorveRex.Controller
 {

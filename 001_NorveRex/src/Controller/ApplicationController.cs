@@ -2,13 +2,9 @@ namespace NorveRex.Controller
 {
     using Microsoft.Win32;
     using Unity;
-    using NorveRex.Helpers;
     using NorveRex.PresentationEntities;
-    using NorveRex.PresentationEntities.DataContracts;
     using NorveRex.Properties;
-    using NorveRex.UiPlugins;
     using NorveRex.Views;
-    using NorveRex.Views.Common;
     using NorveRex.Views.DeviceInterface;
     using System;
     using System.Collections.Generic;
@@ -24,7 +20,6 @@ namespace NorveRex.Controller
     using System.Windows.Threading;
 
     using PowerSeries.Common;
-    using PowerSeries.Common.Authorization.DataContracts;
     using PowerSeries.Communication.Contracts;
     using PowerSeries.Communication.Contracts.Events;
     using PowerSeries.Communication.Contracts.Exceptions;
