@@ -120,11 +120,15 @@ namespace NorveRex.Controller
         /// Makes the given model the current device model, as chosen on the model selection screen, and rebuilds the
         /// settings and the menu for it. The screens built for the previous model are closed.
         /// </summary>
-        public void SetDeviceModel(DeviceModel model)
+        public void SetDeviceModel(DeviceModelBase model)
         {
             DeviceConfigurationService.DeviceDescriptionController.SetDeviceModelByModelId(model.ID);
-            DeviceConfigurationService.DeviceDescriptionController.SetDeviceModel(model);
-            DeviceContext.Instance.SelectedPowerModel = model;
+            DeviceModel deviceModel = model as DeviceModel;
+            if (deviceModel != null)
+            {
+                DeviceConfigurationService.DeviceDescriptionController.SetDeviceModel(deviceModel);
+            }
+            DeviceContext.Instance.SelectedPowerModel = DeviceConfigurationService.DeviceDescriptionController.GetCurrentDeviceModel();
             Application.Current.Dispatcher.Invoke(delegate
             {
                 this.Initialize();

@@ -158,7 +158,9 @@ namespace NorveRex.PresentationEntities
         {
             OperatingMode = new OptionItem<OperatingMode>();
             VoltageMode = new OptionItem<VoltageMode>();
-            PhaseMode = new OptionItem<PhaseMode>();
+            // PhaseMode has no member of value 0, and XmlSerializer cannot write an enum value
+            // that is no member, so a new steady state starts single phase.
+            PhaseMode = new OptionItem<PhaseMode> { Value = PowerSeries.Common.Enums.PhaseMode.ONE };
             VoltageRangeMode = new OptionItem<VoltageRangeMode>();
             ELoadMode = new OptionItem<ELoadMode>();
             ClockSyncMode = new OptionItem<FrequencyMode>();
