@@ -472,13 +472,13 @@ namespace NorveRex.Views
             {
                 command = "func " + phase.WaveformName;
             }
-            else if (e.PropertyName == "PhaseAngle")
+            else if (e.PropertyName == "PhaseAngle" && DeviceSettingProvider.Instance.PhaseAngle != null)
             {
-                command = "phase " + phase.PhaseAngle.ToString(CultureInfo.InvariantCulture);
+                command = DeviceSettingProvider.Instance.PhaseAngle.DeviceCommunicationSettings[0].ScpiWriteCommand + " " + phase.PhaseAngle.ToString(CultureInfo.InvariantCulture);
             }
-            else if (e.PropertyName == "DcOffset" && SteadyState.UserActionState.IsDCOffsetChangedByUserAction == UserActionValue.FromUI)
+            else if (e.PropertyName == "DcOffset" && DeviceSettingProvider.Instance.DCOffset != null && SteadyState.UserActionState.IsDCOffsetChangedByUserAction == UserActionValue.FromUI)
             {
-                command = "volt:offs " + phase.DcOffset.ToString(CultureInfo.InvariantCulture);
+                command = DeviceSettingProvider.Instance.DCOffset.DeviceCommunicationSettings[0].ScpiWriteCommand + " " + phase.DcOffset.ToString(CultureInfo.InvariantCulture);
             }
             if (command != null)
             {
