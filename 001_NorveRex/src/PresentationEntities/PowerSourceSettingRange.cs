@@ -9,7 +9,6 @@ namespace NorveRex.PresentationEntities
     /// Every setter raises PropertyChanged on each assignment.
     /// </summary>
     [Serializable]
-    [XmlType(Namespace = "NorveRex.PresentationEntities")]
     public class PowerSourceSettingRange : DeviceSettingRange
     {
         private double currentValue;
