@@ -25,6 +25,7 @@ namespace NorveRex.Views
         ExternalSync,
         Auxiliary,
         FullScale,
-        FullScaleHighFrequency
+        FullScaleHighFrequency,
+        DCFullScale = DCPosFullScale
     }
 }

@@ -2,10 +2,11 @@ using NorveRex.PresentationEntities;
 using PowerSeries.Core.Mvvm;
 using NorveRex.Helpers;
 using System.Collections.ObjectModel;
+using System.Runtime.CompilerServices;
 
 namespace NorveRex.Views
 {
-    public class ConfigurationViewModel : PropertyChangedBase
+    public partial class ConfigurationViewModel
     {
         #region User Range Properties
 
@@ -30,22 +31,18 @@ namespace NorveRex.Views
             }
         }
 
-        private ObservableCollection<PowerSourceSettingRange> frequencyUserLimits;
         /// <summary>
-        /// Gets the FrequencyUserLimits which is built from the Model response ie, csv/user limits file.
+        /// Stores the value in the field and raises PropertyChanged for the calling property when it changed.
         /// </summary>
-        public ObservableCollection<PowerSourceSettingRange> FrequencyUserLimits
+        protected void SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
-            get
+            if (Equals(field, value))
             {
-                // Same rule as VoltageUserLimits. Frequency limit lookups expect this collection
-                // to already hold Low and High range entries.
-                return frequencyUserLimits ?? new ObservableCollection<PowerSourceSettingRange>();
+                return;
             }
-            set
-            {
-                SetProperty(ref frequencyUserLimits, value);
-            }
+
+            field = value;
+            RaisePropertyChanged(propertyName);
         }
 
         #endregion

@@ -137,9 +137,9 @@ namespace NorveRex.Views
 
             viewModel.SelectedTestFile = DeviceContext.Instance.IEC32Mode.SelectedTestFile;
 
-            this.viewModel.HarmonicsDataCollectionA = DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionA;
+            viewModel.HarmonicsDataCollectionA = DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionA;
             this.ViewModel.HarmonicsDataCollectionB = DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionB;
-            this.viewModel.HarmonicsDataCollectionC = DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionC;
+            viewModel.HarmonicsDataCollectionC = DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionC;
           
         }
 
@@ -161,9 +161,9 @@ namespace NorveRex.Views
 
             // Collections are assigned by reference, so the model and the view model share the
             // same row objects.
-            DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionA = this.viewModel.HarmonicsDataCollectionA;
+            DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionA = viewModel.HarmonicsDataCollectionA;
             DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionB = this.ViewModel.HarmonicsDataCollectionB;
-            DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionC = this.viewModel.HarmonicsDataCollectionC;
+            DeviceContext.Instance.IEC32Mode.HarmonicsDataCollectionC = viewModel.HarmonicsDataCollectionC;
            
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
@@ -207,11 +207,11 @@ namespace NorveRex.Views
             {
                 if (viewModel.SelectedTestFile.Text.ToLowerInvariant().Contains("iec32_classd_steady"))
                 {
-                    this.viewModel.ClassDVisible = true;
+                    viewModel.ClassDVisible = true;
                 }
                 else
                 {
-                    this.viewModel.ClassDVisible = false;
+                    viewModel.ClassDVisible = false;
                 }
 
             }
@@ -497,7 +497,7 @@ namespace NorveRex.Views
                                 // Limit, PerLimit and Compare are strings so a row can show blank
                                 // instead of a number. Number strings use the invariant culture,
                                 // so the parse below reads them back the same way.
-                                if (x) { this.viewModel.HarmonicsDataCollectionA[i - 1].Limit = ""; }
+                                if (x) { viewModel.HarmonicsDataCollectionA[i - 1].Limit = ""; }
                                 else { viewModel.HarmonicsDataCollectionA[i - 1].Limit = Convert.ToString(limitval, CultureInfo.InvariantCulture); }
 
                                 if (!x)
@@ -506,7 +506,7 @@ namespace NorveRex.Views
                                     {
                                         // PerLimit = |Actual| × 100 / limit. An Actual of 0.5
                                         // against a limit of 2 gives 25.
-                                        viewModel.HarmonicsDataCollectionA[i - 1].PerLimit = Convert.ToString((Math.Abs(this.viewModel.HarmonicsDataCollectionA[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
+                                        viewModel.HarmonicsDataCollectionA[i - 1].PerLimit = Convert.ToString((Math.Abs(viewModel.HarmonicsDataCollectionA[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
@@ -521,7 +521,7 @@ namespace NorveRex.Views
                                 }
                                 // A row fails only when PerLimit is strictly above 100. Exactly
                                 // 100 passes.
-                                if (!x && Convert.ToDouble(this.viewModel.HarmonicsDataCollectionA[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
+                                if (!x && Convert.ToDouble(viewModel.HarmonicsDataCollectionA[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
                                 {
                                     viewModel.HarmonicsDataCollectionA[i - 1].Compare = "Fail";
                                 }
@@ -538,7 +538,7 @@ namespace NorveRex.Views
                             {
                                 // A harmonic with no row in the limit file gets a blank limit and
                                 // no verdict.
-                                this.viewModel.HarmonicsDataCollectionA[i - 1].Limit = "";
+                                viewModel.HarmonicsDataCollectionA[i - 1].Limit = "";
                                 viewModel.HarmonicsDataCollectionA[i - 1].PerLimit = " ";
                                 viewModel.HarmonicsDataCollectionA[i - 1].Compare = " ";
                             }
@@ -596,14 +596,14 @@ namespace NorveRex.Views
                                     x = true;
                                 }
 
-                                if (x) { this.viewModel.HarmonicsDataCollectionB[i - 1].Limit = ""; }
+                                if (x) { viewModel.HarmonicsDataCollectionB[i - 1].Limit = ""; }
                                 else { viewModel.HarmonicsDataCollectionB[i - 1].Limit = Convert.ToString(limitval, CultureInfo.InvariantCulture); }
 
                                 if (!x)
                                 {
                                     if (limitval > 0)
                                     {
-                                        viewModel.HarmonicsDataCollectionB[i - 1].PerLimit = Convert.ToString((Math.Abs(this.viewModel.HarmonicsDataCollectionB[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
+                                        viewModel.HarmonicsDataCollectionB[i - 1].PerLimit = Convert.ToString((Math.Abs(viewModel.HarmonicsDataCollectionB[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
@@ -615,7 +615,7 @@ namespace NorveRex.Views
                                     viewModel.HarmonicsDataCollectionB[i - 1].PerLimit = " ";
                                 }
                                 
-                                if (!x && Convert.ToDouble(this.viewModel.HarmonicsDataCollectionB[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
+                                if (!x && Convert.ToDouble(viewModel.HarmonicsDataCollectionB[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
                                 {
                                     viewModel.HarmonicsDataCollectionB[i - 1].Compare = "Fail";
                                 }
@@ -631,7 +631,7 @@ namespace NorveRex.Views
                             }
                             else
                             {
-                                this.viewModel.HarmonicsDataCollectionB[i - 1].Limit = "";
+                                viewModel.HarmonicsDataCollectionB[i - 1].Limit = "";
                                 viewModel.HarmonicsDataCollectionB[i - 1].PerLimit = " ";
                                 viewModel.HarmonicsDataCollectionB[i - 1].Compare = " ";
                             }
@@ -686,14 +686,14 @@ namespace NorveRex.Views
                                     x = true;
                                 }
 
-                                if (x == true) { this.viewModel.HarmonicsDataCollectionC[i - 1].Limit = ""; }
+                                if (x == true) { viewModel.HarmonicsDataCollectionC[i - 1].Limit = ""; }
                                 else { viewModel.HarmonicsDataCollectionC[i - 1].Limit = Convert.ToString(limitval); }
 
                                 if (!x)
                                 {
                                     if (limitval > 0)
                                     {
-                                        viewModel.HarmonicsDataCollectionC[i - 1].PerLimit = Convert.ToString((Math.Abs(this.viewModel.HarmonicsDataCollectionC[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
+                                        viewModel.HarmonicsDataCollectionC[i - 1].PerLimit = Convert.ToString((Math.Abs(viewModel.HarmonicsDataCollectionC[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
@@ -705,7 +705,7 @@ namespace NorveRex.Views
                                     viewModel.HarmonicsDataCollectionC[i - 1].PerLimit = " ";
                                 }
                                 
-                                if (!x && Convert.ToDouble(this.viewModel.HarmonicsDataCollectionC[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
+                                if (!x && Convert.ToDouble(viewModel.HarmonicsDataCollectionC[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
                                 {
                                     viewModel.HarmonicsDataCollectionC[i - 1].Compare = "Fail";
                                 }
@@ -720,7 +720,7 @@ namespace NorveRex.Views
                             }
                             else
                             {
-                                this.viewModel.HarmonicsDataCollectionC[i - 1].Limit = "";
+                                viewModel.HarmonicsDataCollectionC[i - 1].Limit = "";
                                 viewModel.HarmonicsDataCollectionC[i - 1].PerLimit = " ";
                                 viewModel.HarmonicsDataCollectionC[i - 1].Compare = " ";
                             }
@@ -780,7 +780,7 @@ namespace NorveRex.Views
                                     x = true;
                                 }
 
-                                if (x == true) { this.viewModel.HarmonicsDataCollectionA[i - 1].Limit = ""; }
+                                if (x == true) { viewModel.HarmonicsDataCollectionA[i - 1].Limit = ""; }
                                 else { viewModel.HarmonicsDataCollectionA[i - 1].Limit = Convert.ToString(limitval, CultureInfo.InvariantCulture); }
 
                                 
@@ -788,7 +788,7 @@ namespace NorveRex.Views
                                 {
                                     if (limitval > 0)
                                     {
-                                        viewModel.HarmonicsDataCollectionA[i - 1].PerLimit = Convert.ToString((Math.Abs(this.viewModel.HarmonicsDataCollectionA[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
+                                        viewModel.HarmonicsDataCollectionA[i - 1].PerLimit = Convert.ToString((Math.Abs(viewModel.HarmonicsDataCollectionA[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
@@ -799,7 +799,7 @@ namespace NorveRex.Views
                                 {
                                     viewModel.HarmonicsDataCollectionA[i - 1].PerLimit = " ";
                                 }
-                                if (!x && Convert.ToDouble(this.viewModel.HarmonicsDataCollectionA[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
+                                if (!x && Convert.ToDouble(viewModel.HarmonicsDataCollectionA[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
                                 {
                                     viewModel.HarmonicsDataCollectionA[i - 1].Compare = "Fail";
                                 }
@@ -814,7 +814,7 @@ namespace NorveRex.Views
                             }
                             else
                             {
-                                this.viewModel.HarmonicsDataCollectionA[i - 1].Limit = "";
+                                viewModel.HarmonicsDataCollectionA[i - 1].Limit = "";
                                 viewModel.HarmonicsDataCollectionA[i - 1].PerLimit = " ";
                                 viewModel.HarmonicsDataCollectionA[i - 1].Compare = " ";
                             }
@@ -866,14 +866,14 @@ namespace NorveRex.Views
                                     x = true;
                                 }
 
-                                if (x == true) { this.viewModel.HarmonicsDataCollectionB[i - 1].Limit = ""; }
+                                if (x == true) { viewModel.HarmonicsDataCollectionB[i - 1].Limit = ""; }
                                 else { viewModel.HarmonicsDataCollectionB[i - 1].Limit = Convert.ToString(limitval, CultureInfo.InvariantCulture); }
 
                                 if (!x)
                                 {
                                     if (limitval > 0)
                                     {
-                                        viewModel.HarmonicsDataCollectionB[i - 1].PerLimit = Convert.ToString((Math.Abs(this.viewModel.HarmonicsDataCollectionB[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
+                                        viewModel.HarmonicsDataCollectionB[i - 1].PerLimit = Convert.ToString((Math.Abs(viewModel.HarmonicsDataCollectionB[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
@@ -885,7 +885,7 @@ namespace NorveRex.Views
                                     viewModel.HarmonicsDataCollectionB[i - 1].PerLimit = " ";
                                 }
 
-                                if (!x && Convert.ToDouble(this.viewModel.HarmonicsDataCollectionB[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
+                                if (!x && Convert.ToDouble(viewModel.HarmonicsDataCollectionB[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
                                 {
                                     viewModel.HarmonicsDataCollectionB[i - 1].Compare = "Fail";
                                 }
@@ -900,7 +900,7 @@ namespace NorveRex.Views
                             }
                             else
                             {
-                                this.viewModel.HarmonicsDataCollectionB[i - 1].Limit = "";
+                                viewModel.HarmonicsDataCollectionB[i - 1].Limit = "";
                                 viewModel.HarmonicsDataCollectionB[i - 1].PerLimit = " ";
                                 viewModel.HarmonicsDataCollectionB[i - 1].Compare = " ";
                             }
@@ -954,14 +954,14 @@ namespace NorveRex.Views
                                     x = true;
                                 }
 
-                                if (x == true) { this.viewModel.HarmonicsDataCollectionC[i - 1].Limit = ""; }
+                                if (x == true) { viewModel.HarmonicsDataCollectionC[i - 1].Limit = ""; }
                                 else { viewModel.HarmonicsDataCollectionC[i - 1].Limit = Convert.ToString(limitval, CultureInfo.InvariantCulture); }
 
                                 if (!x)
                                 {
                                     if (limitval > 0)
                                     {
-                                        viewModel.HarmonicsDataCollectionC[i - 1].PerLimit = Convert.ToString((Math.Abs(this.viewModel.HarmonicsDataCollectionC[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
+                                        viewModel.HarmonicsDataCollectionC[i - 1].PerLimit = Convert.ToString((Math.Abs(viewModel.HarmonicsDataCollectionC[i - 1].Actual) * 100 / limitval), CultureInfo.InvariantCulture);
                                     }
                                     else
                                     {
@@ -973,7 +973,7 @@ namespace NorveRex.Views
                                     viewModel.HarmonicsDataCollectionC[i - 1].PerLimit = " ";
                                 }
 
-                                if (!x && Convert.ToDouble(this.viewModel.HarmonicsDataCollectionC[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
+                                if (!x && Convert.ToDouble(viewModel.HarmonicsDataCollectionC[i - 1].PerLimit, CultureInfo.InvariantCulture) > 100)
                                 {
                                     viewModel.HarmonicsDataCollectionC[i - 1].Compare = "Fail";
                                 }
@@ -988,7 +988,7 @@ namespace NorveRex.Views
                             }
                             else
                             {
-                                this.viewModel.HarmonicsDataCollectionC[i - 1].Limit = "";
+                                viewModel.HarmonicsDataCollectionC[i - 1].Limit = "";
                                 viewModel.HarmonicsDataCollectionC[i - 1].PerLimit = " ";
                                 viewModel.HarmonicsDataCollectionC[i - 1].Compare = " ";
                             }

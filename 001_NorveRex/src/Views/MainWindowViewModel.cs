@@ -1800,7 +1800,7 @@ namespace NorveRex.Views
                     {
                         TransientFileConversionController transientFileConversionController = TransientFileConversionController.Instance;
                         transientFileConversionController.Initialize();
-                        this.ShowTab(menuItem.DisplayName, transientFileConversionController.View);
+                        this.ShowTab(menuItem.DisplayName, (IView)transientFileConversionController.View);
                     }
                     else if (menuItem.CommandParamter == typeof(OutputSeqViewController).Name)
                     {
@@ -1830,7 +1830,7 @@ namespace NorveRex.Views
                     {
                         CalibrationOutputViewController calibrationOutputViewController = CalibrationOutputViewController.Instance;
                         calibrationOutputViewController.Initialize();
-                        this.ShowTab(menuItem.DisplayName, calibrationOutputViewController.View);
+                        this.ShowTab(menuItem.DisplayName, (IView)calibrationOutputViewController.View);
                     }
                     else if (menuItem.CommandParamter == typeof(CSWCalibrationOutputViewController).Name)
                     {
@@ -1842,7 +1842,7 @@ namespace NorveRex.Views
                     {
                         CalMeasurementViewController calMeasurementViewController = CalMeasurementViewController.Instance;
                         calMeasurementViewController.Initialize();
-                        this.ShowTab(menuItem.DisplayName, calMeasurementViewController.View);
+                        this.ShowTab(menuItem.DisplayName, (IView)calMeasurementViewController.View);
                     }
                     else if (menuItem.CommandParamter == typeof(CSWCalMeasurementViewController).Name)
                     {
@@ -2244,7 +2244,7 @@ namespace NorveRex.Views
                         SelfTestController selfTestController = SelfTestController.Instance;
                         if (selfTestController.CheckforTestPrerequisites(true).IsOperationSuccessful)
                         {
-                            this.ShowTab(menuItem.DisplayName, selfTestController.View);
+                            this.ShowTab(menuItem.DisplayName, (IView)selfTestController.View);
                             selfTestController.Initialize();
                         }
                     }

@@ -1,5 +1,4 @@
 using PowerSeries.UiPlugin.Core;
-using PowerSeries.Mvvm.Commands;
 
 
 using PowerSeries.Communication.Contracts;
@@ -9,15 +8,8 @@ using PowerSeries.Common;
 
 namespace NorveRex.Views
 {
-    public class PowerSettingsViewController: IViewController
+    public partial class PowerSettingsViewController: IViewController
     {
-        /// <summary>
-        /// Static, so all controller instances share this view and view model.
-        /// </summary>
-        private static PowerSettingsControl view;
-        private static PowerSettingsViewModel viewModel;
-
-       
         /// <summary>
         /// Neither ref argument is reassigned, so callers keep what they passed.
         /// </summary>

@@ -74,16 +74,16 @@ namespace NorveRex.Views
                 (commandArgument) => CanSaveCommandHandler(commandArgument));
             this.ViewModel.OpenCommand = new PowerSeries.Core.Mvvm.RelayCommand<string>((commandArgument) => OpenCommandHandler(commandArgument),
                 (commandArgument) => CanOpenCommandHandler(commandArgument));
-            this.viewModel.InsertAboveCommand = new PowerSeries.Core.Mvvm.RelayCommand<TransientListItem>((commandArgument) => InsertAboveCommandHandler(commandArgument),
+            viewModel.InsertAboveCommand = new PowerSeries.Core.Mvvm.RelayCommand<TransientListItem>((commandArgument) => InsertAboveCommandHandler(commandArgument),
                 (commandArgument) => this.CanInsertAboveCommandHandler(commandArgument));
-            this.viewModel.InsertBelowCommand = new PowerSeries.Core.Mvvm.RelayCommand<TransientListItem>((commandArgument) => this.InsertBelowCommandHandler(commandArgument),
+            viewModel.InsertBelowCommand = new PowerSeries.Core.Mvvm.RelayCommand<TransientListItem>((commandArgument) => this.InsertBelowCommandHandler(commandArgument),
                 (commandArgument) => this.CanInsertBelowCommandHandler(commandArgument));
-            this.viewModel.DeleteCommand = new PowerSeries.Core.Mvvm.RelayCommand<TransientListItem>((commandArgument) => this.DeleteCommandHandler(commandArgument),
+            viewModel.DeleteCommand = new PowerSeries.Core.Mvvm.RelayCommand<TransientListItem>((commandArgument) => this.DeleteCommandHandler(commandArgument),
                 (commandArgument) => this.CanDeleteCommandHandler(commandArgument));
-            this.viewModel.ClearCommand = new PowerSeries.Core.Mvvm.RelayCommand<string>((commandArgument) => this.ClearCommandHandler(commandArgument),
+            viewModel.ClearCommand = new PowerSeries.Core.Mvvm.RelayCommand<string>((commandArgument) => this.ClearCommandHandler(commandArgument),
                 (commandArgument) => this.CanClearCommandHandler(commandArgument));
-            this.viewModel.ShowTestReportCommand = new PowerSeries.Core.Mvvm.RelayCommand<string>((commandArgument) => this.ShowReportCommandHandler(), (commandArgument) => { return this.CanExecuteShowReportCommand(); });
-            this.viewModel.PrintCommand = new PowerSeries.Core.Mvvm.RelayCommand<string>((commandArgument) => this.ShowReportTabCommandHandler(), (commandArgument) => { return this.CanExecuteShowReportTabCommandHandler(); });
+            viewModel.ShowTestReportCommand = new PowerSeries.Core.Mvvm.RelayCommand<string>((commandArgument) => this.ShowReportCommandHandler(), (commandArgument) => { return this.CanExecuteShowReportCommand(); });
+            viewModel.PrintCommand = new PowerSeries.Core.Mvvm.RelayCommand<string>((commandArgument) => this.ShowReportTabCommandHandler(), (commandArgument) => { return this.CanExecuteShowReportTabCommandHandler(); });
             this.ViewModel.ReadSourceListCommand = new PowerSeries.Core.Mvvm.RelayCommand<string>((commandArgument) => this.ReadSourceListCommandHandler(commandArgument),
                 (commandArgument) => this.CanReadSourceListCommandHandler(commandArgument));
             this.ViewModel.WriteSourceListCommand = new PowerSeries.Core.Mvvm.RelayCommand<string>((commandArgument) => this.WriteSourceListCommandHandler(commandArgument),
@@ -92,71 +92,71 @@ namespace NorveRex.Views
             // is already validated when edited.
             this.View.TransientGrid.CellValidating += TransientGrid_CellValidating;
 
-            this.viewModel.TransientOptions = new TransientOptions();
-            this.viewModel.ChartData = new ObservableCollectionEx<PowerSeries.PresentationEntities.ChartDataItem<double>>();
-            this.viewModel.TransientListItems = new ObservableCollectionEx<TransientListItem>();
-            this.viewModel.SelectedTransientListItem = new TransientListItem();
+            viewModel.TransientOptions = new TransientOptions();
+            viewModel.ChartData = new ObservableCollectionEx<PowerSeries.PresentationEntities.ChartDataItem<double>>();
+            viewModel.TransientListItems = new ObservableCollectionEx<TransientListItem>();
+            viewModel.SelectedTransientListItem = new TransientListItem();
 
             PowerSeries.Core.Mvvm.Messanger.Messenger.Default.Register<PhaseModeMessage>(this, phaseModeChanged);
             PowerSeries.Core.Mvvm.Messanger.Messenger.Default.Register<SteadyStateVoltageModeMessage>(this, voltageModes_Selected);
 
-            this.viewModel.TriggerPulseModes = new ObservableCollectionEx<OptionItem<TestStandardTriggerOptions>>();
-            this.viewModel.TriggerSources = new ObservableCollectionEx<OptionItem<TriggerSource>>();
-            this.viewModel.TriggerSteps = new ObservableCollectionEx<OptionItem<TriggerStep>>();
-            this.viewModel.Phases = new ObservableCollectionEx<OptionItem<Phase>>();
-            this.viewModel.StartPhaseAngleModes = new ObservableCollectionEx<OptionItem<StartPhaseAngleMode>>();
-            this.viewModel.DataModes = new ObservableCollectionEx<OptionItem<DataModes>>();
-            this.viewModel.ExecutionModes = new ObservableCollectionEx<OptionItem<ExecutionModes>>();
+            viewModel.TriggerPulseModes = new ObservableCollectionEx<OptionItem<TestStandardTriggerOptions>>();
+            viewModel.TriggerSources = new ObservableCollectionEx<OptionItem<TriggerSource>>();
+            viewModel.TriggerSteps = new ObservableCollectionEx<OptionItem<TriggerStep>>();
+            viewModel.Phases = new ObservableCollectionEx<OptionItem<Phase>>();
+            viewModel.StartPhaseAngleModes = new ObservableCollectionEx<OptionItem<StartPhaseAngleMode>>();
+            viewModel.DataModes = new ObservableCollectionEx<OptionItem<DataModes>>();
+            viewModel.ExecutionModes = new ObservableCollectionEx<OptionItem<ExecutionModes>>();
 
             // Each option list starts with exactly one item checked, and the matching Selected
             // property is taken from that checked item with FirstOrDefault; if no item were
             // checked the selection would be null.
-            this.viewModel.TriggerPulseModes.Add(new OptionItem<TestStandardTriggerOptions>() { Text = "On All Data points", Value = TestStandardTriggerOptions.OnAllDataPoints, IsChecked = true });
-            this.viewModel.TriggerPulseModes.Add(new OptionItem<TestStandardTriggerOptions>() { Text = "Only On Assigned Data points", Value = TestStandardTriggerOptions.OnlyOnAssignedDataPoints });
+            viewModel.TriggerPulseModes.Add(new OptionItem<TestStandardTriggerOptions>() { Text = "On All Data points", Value = TestStandardTriggerOptions.OnAllDataPoints, IsChecked = true });
+            viewModel.TriggerPulseModes.Add(new OptionItem<TestStandardTriggerOptions>() { Text = "Only On Assigned Data points", Value = TestStandardTriggerOptions.OnlyOnAssignedDataPoints });
             // The ItemPropertyChanged handler is attached after the items are added but before the
             // initial selection is read, so later checks by the user update the selection through
             // the handler.
-            this.viewModel.TriggerPulseModes.ItemPropertyChanged += TriggerPulseModes_ItemPropertyChanged;
-            this.viewModel.SelectedTriggerOptionMode = this.viewModel.TriggerPulseModes.FirstOrDefault(x => x.IsChecked);
+            viewModel.TriggerPulseModes.ItemPropertyChanged += TriggerPulseModes_ItemPropertyChanged;
+            viewModel.SelectedTriggerOptionMode = viewModel.TriggerPulseModes.FirstOrDefault(x => x.IsChecked);
 
-            this.viewModel.TriggerSources.Add(new OptionItem<TriggerSource>() { Text = "Immediate", Value = TriggerSource.Immediate, IsChecked = true });
-            this.viewModel.TriggerSources.Add(new OptionItem<TriggerSource>() { Text = "External Trigger", Value = TriggerSource.External });
-            this.viewModel.TriggerSources.Add(new OptionItem<TriggerSource>() { Text = "GPIB bus GET", Value = TriggerSource.GPIBbusGet });
-            this.viewModel.TriggerSources.ItemPropertyChanged += TriggerSources_ItemPropertyChanged;
-            this.viewModel.SelectedTriggerSource = this.viewModel.TriggerSources.FirstOrDefault(x => x.IsChecked);
+            viewModel.TriggerSources.Add(new OptionItem<TriggerSource>() { Text = "Immediate", Value = TriggerSource.Immediate, IsChecked = true });
+            viewModel.TriggerSources.Add(new OptionItem<TriggerSource>() { Text = "External Trigger", Value = TriggerSource.External });
+            viewModel.TriggerSources.Add(new OptionItem<TriggerSource>() { Text = "GPIB bus GET", Value = TriggerSource.GPIBbusGet });
+            viewModel.TriggerSources.ItemPropertyChanged += TriggerSources_ItemPropertyChanged;
+            viewModel.SelectedTriggerSource = viewModel.TriggerSources.FirstOrDefault(x => x.IsChecked);
 
-            this.viewModel.TriggerSteps.Add(new OptionItem<TriggerStep>() { Text = "Auto", Value = TriggerStep.Auto, IsChecked = true });
-            this.viewModel.TriggerSteps.Add(new OptionItem<TriggerStep>() { Text = "Once", Value = TriggerStep.Once });
-            this.viewModel.TriggerSteps.ItemPropertyChanged += TriggerSteps_ItemPropertyChanged;
-            this.viewModel.SelectedTriggerSteps = this.viewModel.TriggerSteps.FirstOrDefault(x => x.IsChecked);
+            viewModel.TriggerSteps.Add(new OptionItem<TriggerStep>() { Text = "Auto", Value = TriggerStep.Auto, IsChecked = true });
+            viewModel.TriggerSteps.Add(new OptionItem<TriggerStep>() { Text = "Once", Value = TriggerStep.Once });
+            viewModel.TriggerSteps.ItemPropertyChanged += TriggerSteps_ItemPropertyChanged;
+            viewModel.SelectedTriggerSteps = viewModel.TriggerSteps.FirstOrDefault(x => x.IsChecked);
 
-            this.viewModel.DataModes.Add(new OptionItem<DataModes>() { Text = "Absolute", Value = DataModes.Absolute, IsChecked = true });
-            this.viewModel.DataModes.Add(new OptionItem<DataModes>() { Text = "Relative (%)", Value = DataModes.Relative });
+            viewModel.DataModes.Add(new OptionItem<DataModes>() { Text = "Absolute", Value = DataModes.Absolute, IsChecked = true });
+            viewModel.DataModes.Add(new OptionItem<DataModes>() { Text = "Relative (%)", Value = DataModes.Relative });
 
-            this.viewModel.ExecutionModes.Add(new OptionItem<ExecutionModes>() { Text = "Run:", Value = ExecutionModes.RunNumOfTimes, IsChecked = true });
-            this.viewModel.ExecutionModes.Add(new OptionItem<ExecutionModes>() { Text = "Continuous", Value = ExecutionModes.Continuous });
+            viewModel.ExecutionModes.Add(new OptionItem<ExecutionModes>() { Text = "Run:", Value = ExecutionModes.RunNumOfTimes, IsChecked = true });
+            viewModel.ExecutionModes.Add(new OptionItem<ExecutionModes>() { Text = "Continuous", Value = ExecutionModes.Continuous });
 
             // The repeat count starts at 1 to match the default "Run:" execution mode, which runs
             // the list a set number of times.
             this.ViewModel.RepeatCount = 1;
 
-            this.viewModel.StartPhaseAngleModes.Add(new OptionItem<StartPhaseAngleMode>() { Text = "Start Randomly", Value = StartPhaseAngleMode.Randomly, IsChecked = true });
-            this.viewModel.StartPhaseAngleModes.Add(new OptionItem<StartPhaseAngleMode>() { Text = "Start at:", Value = StartPhaseAngleMode.SpecificPhaseAngle });
+            viewModel.StartPhaseAngleModes.Add(new OptionItem<StartPhaseAngleMode>() { Text = "Start Randomly", Value = StartPhaseAngleMode.Randomly, IsChecked = true });
+            viewModel.StartPhaseAngleModes.Add(new OptionItem<StartPhaseAngleMode>() { Text = "Start at:", Value = StartPhaseAngleMode.SpecificPhaseAngle });
 
             // All three phases start checked, so a new list applies to phases A, B and C until the
             // user clears one.
-            this.viewModel.Phases.Add(new OptionItem<Phase>() { Text = "ØA", IsChecked = true, Value = Phase.A });
-            this.viewModel.Phases.Add(new OptionItem<Phase>() { Text = "ØB", IsChecked = true, Value = Phase.B });
-            this.viewModel.Phases.Add(new OptionItem<Phase>() { Text = "ØC", IsChecked = true, Value = Phase.C });
+            viewModel.Phases.Add(new OptionItem<Phase>() { Text = "ØA", IsChecked = true, Value = Phase.A });
+            viewModel.Phases.Add(new OptionItem<Phase>() { Text = "ØB", IsChecked = true, Value = Phase.B });
+            viewModel.Phases.Add(new OptionItem<Phase>() { Text = "ØC", IsChecked = true, Value = Phase.C });
 
             // The column collection is shared with the view model, and the trigger pulse column is
             // hidden at start because the default trigger pulse mode applies to all data points.
-            this.viewModel.Columns = this.View.TransientGrid.Columns;
-            this.viewModel.Columns["IsTriggerPulseApplicable"].IsVisible = false;
-            this.viewModel.Phases.ItemPropertyChanged += Phases_ItemPropertyChanged;
+            viewModel.Columns = this.View.TransientGrid.Columns;
+            viewModel.Columns["IsTriggerPulseApplicable"].IsVisible = false;
+            viewModel.Phases.ItemPropertyChanged += Phases_ItemPropertyChanged;
             this.View.Loaded += view_Loaded;
-            this.viewModel.DataModes.ItemPropertyChanged += DataModes_ItemPropertyChanged;
-            this.viewModel.PropertyChanged += viewModel_PropertyChanged;
+            viewModel.DataModes.ItemPropertyChanged += DataModes_ItemPropertyChanged;
+            viewModel.PropertyChanged += viewModel_PropertyChanged;
             this.View.TransientGrid.CellEditEnded += TransientGrid_CellEditEnded;
             // The list always starts with one empty row so the grid has a row to edit and to
             // insert above or below.
@@ -203,7 +203,7 @@ namespace NorveRex.Views
                 var triggerStepsOptionItem = sender as OptionItem<TriggerStep>;
                 if (triggerStepsOptionItem.IsChecked)
                 {
-                    this.viewModel.SelectedTriggerSteps = triggerStepsOptionItem;
+                    viewModel.SelectedTriggerSteps = triggerStepsOptionItem;
                 }
             }
         }

@@ -164,17 +164,6 @@ namespace NorveRex.Views.Calibration
         DCOffsetAdjust
     }
 
-    public enum CalibrationOutputParameter
-    {
-        ACFullScale60Hz,
-        ACFullScale400Hz,
-        ACDCOffset,
-        DCDCOffset,
-        DCPosFullScale,
-        DCNegFullScale,
-        PhaseCalibration
-    }
-
     public enum TemperatureType
     {
         Ambient =0,

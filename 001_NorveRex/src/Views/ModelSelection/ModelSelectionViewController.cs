@@ -78,7 +78,7 @@ namespace NorveRex.Views.ModelSelection
                 }
                 else if (productRanges.Count > 0 && productRanges[0] != null)
                 {
-                    this.viewModel.SelectedProductRange = productRanges[0];
+                    viewModel.SelectedProductRange = productRanges[0];
                 }
 
             }
@@ -101,9 +101,9 @@ namespace NorveRex.Views.ModelSelection
         /// </summary>
         private void UpdateSelectedModel()
         {
-            if (this.viewModel.SelectedModel != null)
+            if (viewModel.SelectedModel != null)
             {
-                PowerSeries.Services.DeviceConfigurationService.DeviceDescriptionController.SetDeviceModelByModelId(this.viewModel.SelectedModel.ID);
+                PowerSeries.Services.DeviceConfigurationService.DeviceDescriptionController.SetDeviceModelByModelId(viewModel.SelectedModel.ID);
             }
         }
         #region Properties
@@ -204,7 +204,7 @@ namespace NorveRex.Views.ModelSelection
 
         private bool CanSetModelCommand(string param)
         {
-            return this.viewModel.SelectedModel != null;
+            return viewModel.SelectedModel != null;
         }
 
         /// <summary>
@@ -218,14 +218,14 @@ namespace NorveRex.Views.ModelSelection
             // the following actions to stop feeding, switch to simulation mode and connect to a device with a selected ID.
             Task t = new Task(() =>
             {
-                this.viewModel.IsBusy = true;
+                viewModel.IsBusy = true;
                 controller.SteadyStateViewModel.SetUserActionState(UserActionValue.FromCode);
                 // Order matters: the running process is stopped before the model is changed, and
                 // the switch to simulation happens only after the new model is set.
                 this.controller.StopFM();
-                this.controller.SetDeviceModel(this.viewModel.SelectedModel);
+                this.controller.SetDeviceModel(viewModel.SelectedModel);
                 this.controller.ChangeToSimulation();
-                this.viewModel.IsBusy = false;
+                viewModel.IsBusy = false;
             });
             t.Start();
         }

@@ -121,13 +121,6 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
         public double ActualUserLimitFreqBeforeChange = -1;
         public double ActualFreqBeforeChange = -1;
 
-        public string Name
-        {
-            get
-            {
-                return "Switching Transients";
-            }
-        }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="AirbusABD010018SwitchingTransientsViewController"/> class.
@@ -142,32 +135,32 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             communicationService = DeviceContext.Instance.UnityContainer.Resolve(typeof(DeviceCommunicationService), "DeviceCommunicationService") as DeviceCommunicationService;
 
             //Command handlers.
-            this.viewModel.StartCommand = new RelayCommand<object>(commandArgument => { this.StartCommandHandler(); }, commandArgument => { return this.CanExecuteStartCommand(); });
-            this.viewModel.AbortCommand = new RelayCommand<object>(commandArgument => { this.AbortCommandHandler(); }, commandArgument => { return this.CanExecuteAbortCommand(); });
-            this.viewModel.SaveCommand = new RelayCommand<object>(commandArgument => { this.SaveCommandHandler(); }, commandArgument => { return this.CanExecuteSaveCommand(); });
-            this.viewModel.OpenCommand = new RelayCommand<object>(commandArgument => { this.OpenCommandHandler(); }, commandArgument => { return this.CanExecuteOpenCommand(); });
-            this.viewModel.PrintReportCommand = new RelayCommand<object>(commandArgument => { this.PrintReportCommandHandler(); }, commandArgument => { return this.CanExecutePrintReportCommand(); });
+            viewModel.StartCommand = new RelayCommand<object>(commandArgument => { this.StartCommandHandler(); }, commandArgument => { return this.CanExecuteStartCommand(); });
+            viewModel.AbortCommand = new RelayCommand<object>(commandArgument => { this.AbortCommandHandler(); }, commandArgument => { return this.CanExecuteAbortCommand(); });
+            viewModel.SaveCommand = new RelayCommand<object>(commandArgument => { this.SaveCommandHandler(); }, commandArgument => { return this.CanExecuteSaveCommand(); });
+            viewModel.OpenCommand = new RelayCommand<object>(commandArgument => { this.OpenCommandHandler(); }, commandArgument => { return this.CanExecuteOpenCommand(); });
+            viewModel.PrintReportCommand = new RelayCommand<object>(commandArgument => { this.PrintReportCommandHandler(); }, commandArgument => { return this.CanExecutePrintReportCommand(); });
 
-            this.viewModel.TestInterruptCheckedCommand = new RelayCommand<object>(commandArgument => { this.TestInterruptCheckedCommandHanlder(commandArgument); }, commandArg => { return true; });
-            this.viewModel.ClearTransientCommand = new RelayCommand<string>(commandArgument => { ClearTransientCommandHandler(commandArgument); }, commandArgument => { return CanClearTransientCommandHandler(commandArgument); });
+            viewModel.TestInterruptCheckedCommand = new RelayCommand<object>(commandArgument => { this.TestInterruptCheckedCommandHanlder(commandArgument); }, commandArg => { return true; });
+            viewModel.ClearTransientCommand = new RelayCommand<string>(commandArgument => { ClearTransientCommandHandler(commandArgument); }, commandArgument => { return CanClearTransientCommandHandler(commandArgument); });
 
-            this.viewModel.ABD010018SwitchingTransientsReport.ReportGraphDataCollection = new ObservableCollectionEx<PermutationsGraph>();
-            this.viewModel.ABD010018SwitchingTransientsReport.ReportGraphCollection = new ObservableCollectionEx<ReportGraph>();
+            viewModel.ABD010018SwitchingTransientsReport.ReportGraphDataCollection = new ObservableCollectionEx<PermutationsGraph>();
+            viewModel.ABD010018SwitchingTransientsReport.ReportGraphCollection = new ObservableCollectionEx<ReportGraph>();
 
-            this.viewModel.TransientOptions = new PresentationEntities.TransientListItem.TransientOptions();
+            viewModel.TransientOptions = new PresentationEntities.TransientListItem.TransientOptions();
             
 
-            this.viewModel.DataModes = new ObservableCollectionEx<OptionItem<PresentationEntities.Enums.DataModes>>();
+            viewModel.DataModes = new ObservableCollectionEx<OptionItem<PresentationEntities.Enums.DataModes>>();
             viewModel.DataModes.Add(new OptionItem<PresentationEntities.Enums.DataModes>() { Text = "Absolute", Value = PresentationEntities.Enums.DataModes.Absolute, IsChecked = true });
             viewModel.DataModes.Add(new OptionItem<PresentationEntities.Enums.DataModes>() { Text = "Relative (%)", Value = PresentationEntities.Enums.DataModes.Relative,  });
 
             view.TransientGrid.CellEditEnded += TransientGrid_CellEditEnded;
                         
-            this.viewModel.TransientListItems = new ObservableCollectionEx<PresentationEntities.TransientListItem.TransientListItem>();
+            viewModel.TransientListItems = new ObservableCollectionEx<PresentationEntities.TransientListItem.TransientListItem>();
             // Starts with one empty transient row so the grid has an editable row.
-            this.viewModel.TransientListItems.Add(new PresentationEntities.TransientListItem.TransientListItem());
+            viewModel.TransientListItems.Add(new PresentationEntities.TransientListItem.TransientListItem());
 
-            this.viewModel.SelectedTransientListItem = new PresentationEntities.TransientListItem.TransientListItem();
+            viewModel.SelectedTransientListItem = new PresentationEntities.TransientListItem.TransientListItem();
 
             viewModel.TestNumberDeviceSettings = new Dictionary<N_OptionsEnum, Dictionary<T_InterruptEnum, TestNumberDeviceSetting>>();
             // The settings dictionary must be filled before the tree is built from it.
@@ -175,8 +168,8 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 
             this.CreateN_T_TreeView();
 
-            this.viewModel.TransientColumns = this.View.TransientGrid.Columns;
-            this.viewModel.TransientColumns["IsTriggerPulseApplicable"].IsVisible = false;
+            viewModel.TransientColumns = this.View.TransientGrid.Columns;
+            viewModel.TransientColumns["IsTriggerPulseApplicable"].IsVisible = false;
             
             view.Loaded += view_Loaded;
             
@@ -208,27 +201,27 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             viewModel.Phases.ItemPropertyChanged += Phases_ItemPropertyChanged;
             viewModel.TransparencyTests.ItemPropertyChanged += TransparencyTests_ItemPropertyChanged;
 
-            this.viewModel.PropertyChanged += this.viewModel_PropertyChanged;
+            viewModel.PropertyChanged += this.viewModel_PropertyChanged;
 
             view.rgvTransientGrid.RowEditEnded += this.rgvTransientGrid_RowEditEnded;
             view.rgvTransientGrid.CellValidating += this.rgvTransientGrid_CellValidating;
 
             
-            this.viewModel.NominalVoltage = DeviceContext.Instance.SteadyState.Voltage.CurrentValue.ToString(CultureInfo.InvariantCulture);
+            viewModel.NominalVoltage = DeviceContext.Instance.SteadyState.Voltage.CurrentValue.ToString(CultureInfo.InvariantCulture);
 
 
             // A single new row is expected to have zero dwell time, which leaves the transient
             // marked as running until rows with dwell time are entered.
-            if (this.viewModel.TransientListItems.Sum(x => x.DwellTime) > 0)
+            if (viewModel.TransientListItems.Sum(x => x.DwellTime) > 0)
             {
-                this.viewModel.IsTransientNotRunning = true;
+                viewModel.IsTransientNotRunning = true;
             }
             else
             {
-                this.viewModel.IsTransientNotRunning = false;
+                viewModel.IsTransientNotRunning = false;
             }
 
-            this.viewModel.StartPhaseAngleModes = new ObservableCollectionEx<OptionItem<StartPhaseAngleMode>>();
+            viewModel.StartPhaseAngleModes = new ObservableCollectionEx<OptionItem<StartPhaseAngleMode>>();
             viewModel.StartPhaseAngleModes.Add(new OptionItem<StartPhaseAngleMode>() { Text = "Start Randomly", Value = PresentationEntities.Enums.StartPhaseAngleMode.Randomly, IsChecked = true });
             viewModel.StartPhaseAngleModes.Add(new OptionItem<StartPhaseAngleMode>() { Text = "Start at:", Value = PresentationEntities.Enums.StartPhaseAngleMode.SpecificPhaseAngle });
 

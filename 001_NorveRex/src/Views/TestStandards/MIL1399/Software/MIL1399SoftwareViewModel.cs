@@ -22,21 +22,6 @@ using NorveRex.Views.TestStandards.Entities;
 using NorveRex.Views.TestStandards.Core;
 namespace NorveRex.Views.TestStandards.MIL1399.Software
 {
-   /// <summary>
-   /// Holds one rendered waveform image and the phase number it belongs to.
-   /// </summary>
-   public class WaveformImage
-    
-    {
-        
-        public int PhaseNo { get; set; }
-        
-        
-        public System.Drawing.Image Image { get; set; }
-
-    }
-
-
     /// <summary>
     /// View model for the MIL1399 software test screen. It builds the test frequency list and the
     /// per-phase load parameter rows that the screen shows.
