@@ -123,7 +123,7 @@ namespace NorveRex.Views
         /// notice for it is raised in this class, so a binding keeps the value it read until it is
         /// re-read.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get
             {

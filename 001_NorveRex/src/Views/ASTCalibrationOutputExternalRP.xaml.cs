@@ -81,7 +81,7 @@ public class ASTCalibrationOutputExternalRPVViewModel : BaseViewModel, IViewMode
         /// Read straight from the shared device context on every get and never raised here, so
         /// bindings do not refresh when the device state object is replaced.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get
             {

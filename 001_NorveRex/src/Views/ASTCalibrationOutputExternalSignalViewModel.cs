@@ -76,7 +76,7 @@ namespace NorveRex.Views
         /// Read through from the shared device context on every get, with no change notification,
         /// so bindings will not see later changes unless something raises it.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

@@ -137,7 +137,7 @@ namespace NorveRex.Views
         /// change notification of their own, so the screen refreshes them only when something else
         /// prompts a re-read.
         /// </summary>
-        public SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
+        public PresentationEntities.SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
         public HardwareLimit HardwareLimit { get { return DeviceContext.Instance.HardwareLimit; } }
         /// <summary>
         /// The collections have public setters that raise no PropertyChanged; assigning a new

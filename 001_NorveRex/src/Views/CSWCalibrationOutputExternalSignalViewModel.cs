@@ -125,7 +125,7 @@ namespace NorveRex.Views
         /// whatever that context holds at the time. No change notification is raised from here, so
         /// a view bound to it sees a new value only when it reads again.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get
             {

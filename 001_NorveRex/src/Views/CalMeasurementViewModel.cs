@@ -150,7 +150,7 @@ namespace NorveRex.Views
         /// SteadyState. No change notification is raised from here, so a binding refreshes only
         /// when something else raises it.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get
             {

@@ -47,7 +47,7 @@ namespace NorveRex.Views
         /// change notification for it, so bindings see a replaced SteadyState only if something
         /// else notifies.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

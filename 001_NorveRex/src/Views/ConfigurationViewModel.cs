@@ -183,7 +183,7 @@ namespace NorveRex.Views
 
 
 
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

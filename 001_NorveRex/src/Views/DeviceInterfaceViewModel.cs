@@ -197,7 +197,7 @@ namespace NorveRex.Views
         /// Reads through to the shared DeviceContext on each access; this view model keeps no copy
         /// and raises no change for it.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get
             {

@@ -147,7 +147,7 @@ namespace NorveRex.Views
         /// Read-only pass-through to the shared device context. It raises no notification of its
         /// own, so the view sees changes only if SteadyState reports them itself.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }           
         }

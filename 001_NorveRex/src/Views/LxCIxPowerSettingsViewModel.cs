@@ -68,7 +68,7 @@ namespace NorveRex.Views
 
         public ICommand LoadFromDeviceCommand { get; set; }
 
-        public SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
+        public PresentationEntities.SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
        
     }
 

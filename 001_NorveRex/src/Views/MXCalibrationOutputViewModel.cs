@@ -107,7 +107,7 @@ namespace NorveRex.Views
         /// raise no change notification of their own. A binding sees a replaced instance only if
         /// some other property change makes the view read them again.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

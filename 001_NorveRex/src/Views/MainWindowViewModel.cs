@@ -125,7 +125,7 @@ namespace NorveRex.Views
         /// <remarks>
         /// Gets the SteadyStateSettings
         /// </remarks>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get
             {

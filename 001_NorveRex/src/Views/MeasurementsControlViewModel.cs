@@ -29,7 +29,7 @@ namespace NorveRex.Views
 
         #region Properties
 
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

@@ -30,7 +30,7 @@ namespace NorveRex.Views
             ELoadModes = new ObservableCollectionEx<Options<ELoadMode>>();
         }
 
-        public SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
+        public PresentationEntities.SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
 
         /* Public Properties */
 

@@ -39,7 +39,7 @@ namespace NorveRex.Views
         /// Both properties forward to DeviceContext on every read and raise no change notification
         /// of their own.
         /// </summary>
-        public SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
+        public PresentationEntities.SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
 
         public HardwareLimit HardwareLimit { get { return DeviceContext.Instance.HardwareLimit; } }
 

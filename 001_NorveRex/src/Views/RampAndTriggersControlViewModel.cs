@@ -39,7 +39,7 @@ namespace NorveRex.Views
         /// Read from the shared device context on every access. This class raises no change notice
         /// for it, so a replaced SteadyState is not pushed to bindings from here.
         /// </summary>
-        public SteadyState SteadyState => DeviceContext.Instance.SteadyState;
+        public PresentationEntities.SteadyState SteadyState => DeviceContext.Instance.SteadyState;
 
         /// <summary>
         /// Command properties raise no change notice, so a command assigned after the view has

@@ -15,7 +15,7 @@ public class RegenSettingsViewModel : ViewModelBase, IViewModel
 
     public CancellationTokenSource runTaskCancellationTokenSource;
 
-    public SteadyState SteadyState => DeviceContext.Instance.SteadyState;
+    public PresentationEntities.SteadyState SteadyState => DeviceContext.Instance.SteadyState;
 
     /// <summary>
     /// Registers itself with the application controller when it is created. The static field in the

@@ -64,7 +64,7 @@ namespace NorveRex.Views
         /// Nothing in this class raises "SteadyState", so a binding shows a newer device value only
         /// when it reads the property again.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

@@ -134,7 +134,7 @@ namespace NorveRex.Views
         /// notification, so the view only sees a new instance when another property triggers a
         /// rebind.
         /// </summary>
-        public SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
+        public PresentationEntities.SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
 
 
         /// <summary>

@@ -13,7 +13,7 @@ public class SyncSettingsViewModel : ViewModelBase, IViewModel
 {
     private NorveRex.Controller.ApplicationController controller;
 
-    public SteadyState SteadyState => DeviceContext.Instance.SteadyState;
+    public PresentationEntities.SteadyState SteadyState => DeviceContext.Instance.SteadyState;
 
     public SyncSettingsViewModel()
     {

@@ -75,7 +75,7 @@ namespace NorveRex.Views
 
         public GridViewColumnCollection Columns { get; set; }
 
-        public SteadyState SteadyState => DeviceContext.Instance.SteadyState;
+        public PresentationEntities.SteadyState SteadyState => DeviceContext.Instance.SteadyState;
 
         public WaveFormViewController WaveFormViewController { get; set; }
 

@@ -16,6 +16,7 @@ using System.Text;
 using System.Globalization;
 using System.Windows.Forms;
 using NorveRex.PresentationEntities.Props;
+using TransientListItem = NorveRex.PresentationEntities.TransientListItem;
 
 namespace NorveRex.Views
 {

@@ -11,6 +11,7 @@ using PowerSeries.Core;
 using System.Resources;
 using PowerSeries.Services;
 using NorveRex.PresentationEntities.TransientListItem;
+using TransientListItem = NorveRex.PresentationEntities.TransientListItem;
 using PowerSeries.Communication.Contracts.Context;
 using PowerSeries.Common.Enums;
 using System.Windows.Controls;
@@ -84,7 +85,7 @@ namespace NorveRex.Views
         public Telerik.Windows.Controls.GridViewColumnCollection Columns { get; set; }
 
 
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             // Read live from DeviceContext.Instance on every get.
             get { return DeviceContext.Instance.SteadyState; }

@@ -77,7 +77,7 @@ namespace NorveRex.Views
         /// Read-only pass-through to the shared device context; it raises no change notification,
         /// so the view sees a new SteadyState only when it re-reads this property.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

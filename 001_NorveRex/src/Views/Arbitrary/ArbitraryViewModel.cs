@@ -20,7 +20,7 @@ namespace NorveRex.Views.Arbitrary
         /// This reads through to the shared device context on every access, so it always reflects
         /// the current instance's steady state and is never a copy held by this view model.
         /// </summary>
-        public SteadyState SteadyState => DeviceContext.Instance.SteadyState;
+        public PresentationEntities.SteadyState SteadyState => DeviceContext.Instance.SteadyState;
 
         private ObservableCollectionEx<HarmonicType> arbitraryDataCollection;
         public ObservableCollectionEx<HarmonicType> ArbitraryDataCollection

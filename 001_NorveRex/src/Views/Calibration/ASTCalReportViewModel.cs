@@ -20,7 +20,7 @@ namespace NorveRex.Views.Calibration
         /// This reads the DeviceContext singleton on every access rather than caching it, so it
         /// always reflects the current instance.
         /// </summary>
-        public SteadyState SteadyState => DeviceContext.Instance.SteadyState;
+        public PresentationEntities.SteadyState SteadyState => DeviceContext.Instance.SteadyState;
 
         private bool _isRunning;
         private string _messageText;

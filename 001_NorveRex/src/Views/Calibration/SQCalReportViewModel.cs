@@ -50,7 +50,7 @@ namespace NorveRex.Views.Calibration
         /// <summary>
         /// Returns the steady state data of the device context.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             // Read through on every access, so this always reflects the shared device context and
             // never a copy held by this view model.

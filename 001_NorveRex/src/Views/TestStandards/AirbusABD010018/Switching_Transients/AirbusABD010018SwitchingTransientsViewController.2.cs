@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using NorveRex.PresentationEntities;
 using Common = PowerSeries.Common;
+using TransientListItem = NorveRex.PresentationEntities.TransientListItem;
 
 namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 {

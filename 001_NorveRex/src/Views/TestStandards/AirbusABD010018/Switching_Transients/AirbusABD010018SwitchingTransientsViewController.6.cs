@@ -6,7 +6,6 @@ using NorveRex.PresentationEntities.TransientListItem;
 using NorveRex.PresentationEntities.WaveFormGeneration;
 using NorveRex.PresentationEntities.WaveFormGeneration.Aircraft__Le_Main_France;
 using NorveRex.Responses;
-using NorveRex.Utilities;
 using NorveRex.ViewModels;
 using NorveRex.Views;
 using NorveRex.Views.Permutation;

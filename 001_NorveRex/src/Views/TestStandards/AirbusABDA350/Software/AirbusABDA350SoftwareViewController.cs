@@ -1273,7 +1273,7 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                 TestStandardTriggerOptions testStandardTriggerOptions = testStandardCommonController.GetSelectedTriggerOption();
                 // Retrigger and return-to-steady-state are off. After the list the source is put
                 // back in fixed mode explicitly by ProgramSourceToFixedMode.
-                TransientListItem.TransientOptions option = new TransientListItem.TransientOptions()
+                PresentationEntities.TransientListItem.TransientOptions option = new PresentationEntities.TransientListItem.TransientOptions()
                 {
                     TriggerOption = testStandardTriggerOptions,
                     IsRetrigger = false,

@@ -1269,7 +1269,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
 
                     var triggerOption = testStandardCommonController.GetSelectedTriggerOption();
 
-                    TransientListItem.TransientOptions softwareTransientOptions = new TransientListItem.TransientOptions()
+                    PresentationEntities.TransientListItem.TransientOptions softwareTransientOptions = new PresentationEntities.TransientListItem.TransientOptions()
                     {
                         TriggerOption = triggerOption,
                         IsRetrigger = false,

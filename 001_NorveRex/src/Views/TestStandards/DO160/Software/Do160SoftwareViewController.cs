@@ -1465,7 +1465,7 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                 var triggerOptions = testStandardCommonController.GetSelectedTriggerOption();
                // The list neither retriggers nor returns to steady state by itself; return to
                // steady state is done in software after the run.
-               var transientOptions = new TransientListItem.TransientOptions
+               var transientOptions = new PresentationEntities.TransientListItem.TransientOptions
                {
                    TriggerOption = triggerOptions,
                    IsRetrigger = false,
