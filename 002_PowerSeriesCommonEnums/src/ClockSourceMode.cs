@@ -38,6 +38,15 @@ namespace PowerSeries.Common.Enums
 		///  Pageset  OUTP:SYNC:OUTP:SOUR AUX
 		///  This option used for sync the control reference mode of the auxiliary power supply
 		/// </summary>
-		AUX = 4
+		AUX = 4,
+		// Other names the screens use for the clock sources above.
+		OnlyLOCAL = INT,
+		Standard = STAN,
+		Master = MAST,
+		Auxillary = AUX,
+		// Clock modes the device reports by these names.
+		MODEX = 5,
+		MODEP = 6,
+		MODOFF = 7
 	}
 }

@@ -6,6 +6,15 @@ namespace PowerSeries.Common.Enums
     public enum CurrentMode
     {
         PhaseShift,
-        PF
+        PF,
+        // Other names the screens use for phase-shift programming.
+        PHASESHIFT = PhaseShift,
+        PHASE = PhaseShift,
+        Resistive = PhaseShift,
+        Programmable = PhaseShift,
+        // Other names for power-factor programming.
+        POWERFACTOR = PF,
+        ConstantPower = PF,
+        Simulated = PF
     }
 }

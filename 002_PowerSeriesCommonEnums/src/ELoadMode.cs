@@ -7,6 +7,22 @@ namespace PowerSeries.Common.Enums
     {
         Current,
         RLC,
-        Power
+        Power,
+        // Other names the screens use for current programming.
+        CURRENT = Current,
+        CurrenT = Current,
+        ConstantCurrent = Current,
+        E_Loadprog = Current,
+        Off = Current,
+        // Other names for the RLC (impedance) load.
+        PowerRLC = RLC,
+        On = RLC,
+        DC = RLC,
+        ELoad2Quad = RLC,
+        // Other names for power programming.
+        POWER = Power,
+        Constantpower = Power,
+        AC = Power,
+        ELoad2D = Power
     }
 }

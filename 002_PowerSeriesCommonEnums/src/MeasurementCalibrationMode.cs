@@ -6,6 +6,8 @@ namespace PowerSeries.Common.Enums
      public  enum MeasurementCalibrationMode
         {
             Voltage,
-            Current
-        }
+            Current,
+        VoltageCalibration = Voltage,
+        CurrentCalibration = Current
+    }
 }

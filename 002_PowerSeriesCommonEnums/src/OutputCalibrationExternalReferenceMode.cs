@@ -13,6 +13,9 @@ namespace PowerSeries.Common.Enums
 		/// <summary>
 		/// Referenced to the real time waveform currently being output.
 		/// </summary>
-		Waveform = 1
+		Waveform = 1,
+		ExternalGainControlRPV = RPV,
+		ExternalSignalInput = Waveform,
+		ExternalSource = Waveform
 	}
 }

@@ -6,6 +6,9 @@ namespace PowerSeries.Common.Enums
 	public enum OutputRelayState
 	{
 		OFF = 0,
-		ON = 1
+		ON = 1,
+		Off = OFF,
+		Open = OFF,
+		Closed = ON
 	}
 }

@@ -6,6 +6,11 @@ namespace PowerSeries.Common.Enums
 	public enum RalvaLixType
 	{
 		Default = 0,
-		AtRegisterZero = 1
+		AtRegisterZero = 1,
+		// Other names: default settings are the reset state ("RST"), register zero the last state ("rcl0").
+		RalvaLixWithDefaultSetting = Default,
+		Reset = Default,
+		RalvaLixWithPreviouslyLoadedRegisterNumberZero = AtRegisterZero,
+		LastState = AtRegisterZero
 	}
 }

@@ -10,6 +10,8 @@ namespace PowerSeries.Common.Enums
         /// </summary>
         INT,
         EXT,
-        RPV
+        RPV,
+        Internal = INT,
+        External = EXT
     }
 }

@@ -6,6 +6,8 @@ namespace PowerSeries.Common.Enums
 	public enum SenseMode
 	{
 		INT = 0,
-		EXT = 1
+		EXT = 1,
+		Internal = INT,
+		External = EXT
 	}
 }

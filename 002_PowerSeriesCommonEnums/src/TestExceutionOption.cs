@@ -7,6 +7,20 @@ namespace PowerSeries.Common.Enums
 	{
 		AllSteps = 0,
 		SingleStep = 1,
-		LoopOnStep = 2
+		LoopOnStep = 2,
+		// Other names the test screens use for running all steps.
+		All = AllSteps,
+		FullTest = AllSteps,
+		Auto = AllSteps,
+		EntireTestSection = AllSteps,
+		// Other names for running the selected step once.
+		Step = SingleStep,
+		TransitionStepOnce = SingleStep,
+		Manual = SingleStep,
+		// Other names for repeating the selected step.
+		Loop = LoopOnStep,
+		TransitionalStepAndContinous = LoopOnStep,
+		Continuous = LoopOnStep,
+		RepeatSingleStep = LoopOnStep
 	}
 }

@@ -8,5 +8,28 @@ namespace PowerSeries.Common.Enums
 		LOW = 0,
 		HIGH = 1,
 		OPT = 2,
+		// Other names the screens use for the low range.
+		Low = LOW,
+		L = LOW,
+		LRange = LOW,
+		LowRange = LOW,
+		LowVoltageRange = LOW,
+		Low120 = LOW,
+		Minimum = LOW,
+		// Other names for the high range.
+		High = HIGH,
+		H = HIGH,
+		HRange = HIGH,
+		HighRange = HIGH,
+		HighVoltageRange = HIGH,
+		High240 = HIGH,
+		Maximum = HIGH,
+		// Other names for the optional third (extra-high or user) range.
+		HV_EXTRAHIGH = OPT,
+		HVHX = OPT,
+		User = OPT,
+		// Ranges of their own: automatic ranging and the 600 V range.
+		AutoRange = 3,
+		SixHundred = 4
 	}
 }

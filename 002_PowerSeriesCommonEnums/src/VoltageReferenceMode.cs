@@ -7,6 +7,9 @@ namespace PowerSeries.Common.Enums
     {
         INT,
         EXT,
-        RPV
+        RPV,
+        // RMS is the internal reference.
+        RMS = INT,
+        External = EXT
     }
 }

@@ -8,6 +8,10 @@ namespace PowerSeries.Common.Enums
 		Zero = 0,
 		One = 1,
 		Two = 2,
-		Three = 3
+		Three = 3,
+		WaveformGroup0 = Zero,
+		WaveformGroup1 = One,
+		WaveformGroup2 = Two,
+		WaveformGroup3 = Three
 	}
 }

@@ -330,8 +330,8 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
 
         private void _view_Loaded(object sender, RoutedEventArgs e)
         {
-            // Single phase mode enables phases A and C; phase B is disabled and hidden.
-            if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+            // Split phase mode enables phases A and C; phase B is disabled and hidden.
+            if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
             {
                 _viewModel.CurrGraph_Phases[0].IsEnabled = true;
                 _viewModel.CurrGraph_Phases[1].IsEnabled = false;
@@ -1106,16 +1106,16 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
 
                 if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.DC)
                 {
-                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                     {
                         if (bIsAdvOptFeatEnbled)
                         {
-                            // Phases[0..2] map to instruments 1..3. In Single phase mode
+                            // Phases[0..2] map to instruments 1..3. In Split phase mode
                             // instrument 2 (phase B) is not written. With the advanced option the
                             // waveform is also reset to sine.
                             scpistr = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString() + ";:func sin";
                             this.communicationService.Write(scpistr);
-                            if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Single)
+                            if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Split)
                             {
                                 scpistr = "inst:nsel 2;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString() + ";:func sin";
                                 this.communicationService.Write(scpistr);
@@ -1127,7 +1127,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                         {
                             scpistr = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
                             this.communicationService.Write(scpistr);
-                            if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Single)
+                            if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Split)
                             {
                                 scpistr = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
                                 this.communicationService.Write(scpistr);
@@ -1153,11 +1153,11 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                 }
                 else
                 {
-                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                     {
                         scpistr = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
                         this.communicationService.Write(scpistr);
-                        if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Single)
+                        if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Split)
                         {
                             scpistr = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
                             this.communicationService.Write(scpistr);
@@ -1381,7 +1381,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                 _viewModel.TestReportDataSource.EUTObservations = _viewModel.EUTObservations;
                 if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.DC)
                 {
-                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                     {
                         // PhaseNo counts only checked phases and selects the image with the same
                         // PhaseNo.
@@ -1640,15 +1640,15 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                         writeOperationResult = this.communicationService.Write(freqStr);
                     }
                     string scpiStr = string.Empty;
-                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                     {
                         scpiStr = "inst:coup none";
                         writeOperationResult = this.communicationService.Write(scpiStr);
-                        // In Single phase mode only instruments 1 and 3 (phases A and C) are
+                        // In Split phase mode only instruments 1 and 3 (phases A and C) are
                         // programmed. Stepping by 2 skips phase B, matching the phase B column
                         // being disabled for that mode.
                         int inc = 1;
-                        if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+                        if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                         {
                             inc = 2;
                         }
@@ -1859,7 +1859,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                     _view.TestEutParameter.XAxis.MajorTickInterval = (int)(_viewModel.MeasTriggerOption.DataPoints / 10);
                 }, DispatcherPriority.Send);
 
-                if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+                if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                 {
                     // A return inside this lambda only ends the current phase; ForEach still moves
                     // on to the next checked phase.
@@ -1993,11 +1993,11 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                 {
                     WaveformImagePhase.Add(new WaveformImage { Image = CaptureWaveformImage(0), PhaseNo = 0 });
                 }, DispatcherPriority.Send);
-                // Waveform images are stored with PhaseNo 0 and 2 in Single mode, and 0, 1 and 2
-                // in Three mode. Phase B is skipped in Single mode.
-                if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+                // Waveform images are stored with PhaseNo 0 and 2 in Split mode, and 0, 1 and 2
+                // in Three mode. Phase B is skipped in Split mode.
+                if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                 {
-                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Single)
+                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Split)
                     {
                         System.Windows.Application.Current.Dispatcher.Invoke((Action)delegate
                         {
@@ -2038,9 +2038,9 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                     CurrGraphImagePhase.Add(new WaveformImage { Image = CaptureCurrGraphImage(0), PhaseNo = 0 });
                 }, DispatcherPriority.Send);
                 // Harmonic graph images follow the same phase pattern as the waveform images.
-                if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+                if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                 {
-                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Single)
+                    if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Split)
                     {
                         System.Windows.Application.Current.Dispatcher.Invoke((Action)delegate
                         {
@@ -2344,14 +2344,14 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                         DeviceContext.Instance.SteadyState.Frequency.CurrentValue = double.Parse(readOperationResult.DeviceValue, CultureInfo.InvariantCulture);
                         _viewModel.Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
                     }
-                    // One reads one phase. Single and Three both span three phases, and Single
+                    // One reads one phase. Split and Three both span three phases, and Split
                     // steps by 2 so only indices 0 and 2 are read.
                     switch (phMode)
                     {
                         case PhaseMode.One:
                             num_of_ph = 1;
                             break;
-                        case PhaseMode.Single:
+                        case PhaseMode.Split:
                             num_of_ph = 3;
                             break;
                         case PhaseMode.Three:
@@ -2359,7 +2359,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                             break;
                     }
                     iphn = 1;
-                    if (phMode == PhaseMode.Single)
+                    if (phMode == PhaseMode.Split)
                     {
                         //only phases A and C are read in this mode
                         iphn = 2;
@@ -2380,7 +2380,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                         }
                         FetchScalarMeasurements(i);
                         // TotalVA is the sum over the phases read. For example, 500 VA on A and
-                        // 700 VA on C give 1200 in Single mode.
+                        // 700 VA on C give 1200 in Split mode.
                         appPower += _viewModel.appPower[i];
                     }
                    
@@ -2425,8 +2425,8 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                     _view.TestEutParameter.XAxis.MajorTickInterval = (int)(_viewModel.MeasTriggerOption.DataPoints / 10);
                 }, DispatcherPriority.Send);
 
-                // Phase B is skipped in Single mode, as in the scalar reads.
-                if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Single)
+                // Phase B is skipped in Split mode, as in the scalar reads.
+                if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                 {
                     DeviceContext.Instance.SteadyState.Phases.ToList().ForEach(
                         (phaseentity) =>

@@ -152,9 +152,9 @@ namespace NorveRex.Views.TestStandards.MIL1399.Software
                     }
 
                     // The current device frequency and the default selection are only set when the
-                    // source is not in single voltage mode. Otherwise the selection is left
+                    // source is not in DC voltage mode. Otherwise the selection is left
                     // unchanged.
-                    if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.Single)
+                    if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.DC)
                     {
                         Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
                         if (extremeFreqindex < 0)
