@@ -44,6 +44,7 @@ namespace NorveRex.PresentationEntities
         FrequencyTransient,
         VoltMinimum,
         VoltMaximum,
-        VoltageDrop
+        VoltageDrop,
+        Dips = VoltageTest
     }
 }

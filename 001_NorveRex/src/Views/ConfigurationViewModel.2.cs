@@ -299,7 +299,7 @@ namespace NorveRex.Views
                 string tempCurrentLow = "";
                 // On a mocked connection each query is sent on its own rather than as the compound
                 // command.
-                if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == ConnectionStatus.Mocked)
+                if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == PresentationEntities.Enums.DeviceConnectionStatusMode.Simulation)
                 {
                     this.controller.ReadFromDevice("volt:rang?");
                     tempCurrentMax = this.controller.ReadFromDevice("curr?max");

@@ -111,7 +111,7 @@ namespace NorveRex.Views {
             // When offline there is no hardware limit read back, so the maximum current is
             // computed from the power rating and the derating percentage. When no derating setting
             // exists, the previous value stays.
-            if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == Instrument.ConnectionStatus.Disconnected)
+            if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == PresentationEntities.Enums.DeviceConnectionStatusMode.Offline)
             {
                 if (DeviceSettingProvider.Instance.MaxCurrentAtVoltagePercentage != null) {
                     double maxAt300VPer = controller.GetMaxCurrDeratingPercentage();
@@ -227,7 +227,7 @@ namespace NorveRex.Views {
                 // Offline with the third voltage range HV_EXTRAHIGH checked, the high current and
                 // maximum values come from that range's text instead of a device query. The
                 // minimum is still queried.
-                if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == Instrument.ConnectionStatus.Disconnected) {
+                if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == PresentationEntities.Enums.DeviceConnectionStatusMode.Offline) {
                     if (this.SteadyStateViewModel.VoltageRanges.Count == 3 && this.SteadyStateViewModel.VoltageRanges[2].Value == PowerSeries.Common.Enums.VoltageRangeMode.HV_EXTRAHIGH && this.SteadyStateViewModel.VoltageRanges[2].IsChecked) {
                         var r = this.SteadyStateViewModel.VoltageRanges[2].Text;
                         vHighMin = controller.ReadFromDevice("volt:high?min");

@@ -561,7 +561,7 @@ namespace NorveRex.Views
                 var option = VoltageModes.FirstOrDefault(x => x.Text == item.Text);
                 if (modelType.ToUpperInvariant() == "SEQUOIA")
                 {
-                    if (DeviceContext.Instance.SteadyState.OperatingMode.Value == OperatingMode.PowerSourceMode && DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == PowerSeries.Communication.Contracts.ConnectionState.Connected)
+                    if (DeviceContext.Instance.SteadyState.OperatingMode.Value == OperatingMode.PowerSourceMode && DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == PresentationEntities.Enums.DeviceConnectionStatusMode.Live)
                     {
                         if (DeviceContext.Instance.SteadyState.VoltageMode.Value == VoltageMode.DC_COMP)
                         {

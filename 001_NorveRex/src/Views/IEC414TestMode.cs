@@ -6,7 +6,8 @@ namespace NorveRex.Views
     public enum F47TestMode
     {
         DipsInterruption,
-        Variations
+        Variations,
+        Dip = DipsInterruption
     }
 
     /// <summary>

@@ -38,6 +38,7 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Text;
+using Enums = NorveRex.PresentationEntities.Enums;
 using NorveRex.View;
 using NorveRex.Views.Calibration.LXLS.Main;
 using NorveRex.Views.CalCheck;

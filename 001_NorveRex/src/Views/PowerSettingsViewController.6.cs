@@ -34,7 +34,7 @@ namespace NorveRex.Views
             // For sequoia and tahoe in DC mode when not connected, the values are read from the configuration file
             if (voltageMode == VoltageMode.DC && 
                 (productRangeID.ToUpperInvariant() == "SEQUOIA" || productRangeID.ToUpperInvariant() == "TAHOE") &&
-                DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == CommunicationStatus.Offline)
+                DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == PresentationEntities.Enums.DeviceConnectionStatusMode.Offline)
             {
                 // The range bounds are taken from the ACOffset user-limit setting's allowed
                 // values, looking up the entries whose IDs are the names "Minimum" and "Maximum".

@@ -5,5 +5,9 @@ namespace NorveRex.PresentationEntities.Enums
         Simulation = 0,
         Live,
         InTransient,
+        // Other names the screens use for the state before a live connection.
+        OFF = Simulation,
+        Offline = Simulation,
+        Init = Simulation,
     }
 }

@@ -39,6 +39,11 @@ namespace NorveRex.PresentationEntities.Enums
         /// <summary>
         /// Delay Transient Entry on Transient Page
         /// </summary>
-        Delay
+        Delay,
+
+        /// <summary>
+        /// Another name for Empty
+        /// </summary>
+        None = Empty
     }
 }

@@ -4,6 +4,7 @@ namespace NorveRex.PresentationEntities.Enums
     {
         Immediate = 0,
         External,
-        GPIBbusGet
+        GPIBbusGet,
+        Manual = Immediate
     }
 }
