@@ -256,14 +256,14 @@ namespace NorveRex.Views {
                 // voltage range: LOW uses the low-range bounds, and HIGH or OPT use the high-range
                 // bounds. Any other range mode keeps the previous bounds.
                 if (name.ToUpperInvariant() == "SEQUOIA" || name.ToUpperInvariant() == "TAHOE") {
-                    if (this.SteadyState.VoltageRangeMode.Value.ToString() == "LOW") {
+                    if (this.SteadyState.VoltageRangeMode.Value == PowerSeries.Common.Enums.VoltageRangeMode.LOW) {
                         acVoltageLowRange.Max = volLowMaxRange;
                         acVoltageLowRange.Min = volLowMinRange;
                         acVoltageHighRange.Max = volLowMaxRange;
                         acVoltageHighRange.Min = volLowMinRange;
                     }
 
-                    if (this.SteadyState.VoltageRangeMode.Value.ToString() == "HIGH" || this.SteadyState.VoltageRangeMode.Value.ToString() == "OPT") {
+                    if (this.SteadyState.VoltageRangeMode.Value == PowerSeries.Common.Enums.VoltageRangeMode.HIGH || this.SteadyState.VoltageRangeMode.Value == PowerSeries.Common.Enums.VoltageRangeMode.OPT) {
                         acVoltageLowRange.Max = volHighMaxRange;
                         acVoltageLowRange.Min = volHighMinRange;
                         acVoltageHighRange.Max = volHighMaxRange;

@@ -27,8 +27,8 @@ namespace NorveRex.Views
 
             // FirstOrDefault yields null when no allowed value has this ID, and the comparisons
             // below then dereference it.
-            var setting1 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.LowVoltageRange.ToString());
-            var setting2 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.HighVoltageRange.ToString());
+            var setting1 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
+            var setting2 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
 
             // The matching is done on display text, so the range Text has to be the same string as
             // the setting's DeviceValue.
@@ -39,8 +39,8 @@ namespace NorveRex.Views
             // just one of them differs, the standard setting is kept.
             if (setting1.DeviceValue != range1.Text && setting2.DeviceValue != range2.Text && DeviceSettingProvider.Instance.HvVoltageRange != null)
             {
-                var xSetting1 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.LowVoltageRange.ToString());
-                var xSetting2 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.HighVoltageRange.ToString());
+                var xSetting1 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
+                var xSetting2 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
                 
                 // HV is chosen only when both of its low and high values equal the shown range
                 // texts. EHV is tried only when HV does not match.
@@ -48,8 +48,8 @@ namespace NorveRex.Views
                     deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.HvAcVoltageUserLimitState);
                 else if (DeviceSettingProvider.Instance.EHvVoltageRange != null)
                 {
-                    var xxSetting1 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.LowVoltageRange.ToString());
-                    var xxSetting2 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.HighVoltageRange.ToString());
+                    var xxSetting1 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
+                    var xxSetting2 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
                 
                     if (xxSetting1.DeviceValue == range1.Text && xxSetting2.DeviceValue == range2.Text)
                         deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.EHvAcVoltageUserLimitState);
@@ -65,23 +65,23 @@ namespace NorveRex.Views
         {
             DeviceSetting deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.DcVoltageUserLimitState);
 
-            var setting1 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.LowVoltageRange.ToString());
-            var setting2 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.HighVoltageRange.ToString());
+            var setting1 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
+            var setting2 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
 
             var range1 = controller.SteadyStateViewModel.VoltageRanges.FirstOrDefault(x => x.Value == VoltageRangeMode.LowVoltageRange);
             var range2 = controller.SteadyStateViewModel.VoltageRanges.FirstOrDefault(x => x.Value == VoltageRangeMode.HighVoltageRange);
 
             if (setting1.DeviceValue != range1.Text && setting2.DeviceValue != range2.Text && DeviceSettingProvider.Instance.HvVoltageRange != null)
             {
-                var xSetting1 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.LowVoltageRange.ToString());
-                var xSetting2 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.HighVoltageRange.ToString());
+                var xSetting1 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
+                var xSetting2 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
                 
                 if (xSetting1.DeviceValue == range1.Text && xSetting2.DeviceValue == range2.Text)
                     deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.HvAcVoltageUserLimitState);
                 else if (DeviceSettingProvider.Instance.EHvVoltageRange != null)
                 {
-                    var xxSetting1 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.LowVoltageRange.ToString());
-                    var xxSetting2 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.HighVoltageRange.ToString());
+                    var xxSetting1 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
+                    var xxSetting2 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
                 
                     if (xxSetting1.DeviceValue == range1.Text && xxSetting2.DeviceValue == range2.Text)
                         deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.EHvAcVoltageUserLimitState);

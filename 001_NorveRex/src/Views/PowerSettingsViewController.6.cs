@@ -39,8 +39,8 @@ namespace NorveRex.Views
                 // The range bounds are taken from the ACOffset user-limit setting's allowed
                 // values, looking up the entries whose IDs are the names "Minimum" and "Maximum".
                 var configFileSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.ACOffset);
-                var minValue = configFileSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.Minimum.ToString());
-                var maxValue = configFileSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.Maximum.ToString());
+                var minValue = configFileSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.Minimum));
+                var maxValue = configFileSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.Maximum));
 
                 // Both bounds must be present to overwrite the displayed range. If either is
                 // missing, the min and max texts keep what they showed before, so one bound is
