@@ -8,6 +8,7 @@ using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.DeviceDescription.Core;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
+using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 
 namespace NorveRex.Views {
@@ -17,8 +18,7 @@ namespace NorveRex.Views {
         /// device context after a read. Rows missing from a voltage list are skipped.
         /// </summary>
         public void UpdateUIwithHardwareLimitsAfterDeviceRead() {
-            var deviceDescController = DeviceConfigurationService.DeviceDescriptionController;
-            var model = deviceDescController.GetCurrentDeviceModel();
+            var model = DeviceConfigurationService.DeviceDescriptionController.GetCurrentDeviceModel();
             var name = model.ProductRangeID;
             var voltageHardwareLimitLow = VoltageHardwareLimits.FirstOrDefault(x => x.Type == HardwareLimitType.LOW);
             var voltageHardwareLimitHigh = VoltageHardwareLimits.FirstOrDefault(x => x.Type == HardwareLimitType.HIGH);

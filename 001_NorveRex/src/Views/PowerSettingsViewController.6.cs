@@ -10,6 +10,7 @@ namespace NorveRex.Views
     using System;
     using System.Linq;
     using Telerik.Windows.Controls;
+    using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
     /// <summary>
     ///     Controller for the PowerSettings View
