@@ -8,7 +8,6 @@ using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.DeviceDescription.Core;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
-using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 
 namespace NorveRex.Views {

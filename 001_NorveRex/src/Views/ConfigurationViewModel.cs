@@ -11,7 +11,6 @@ using PowerSeries.Core.Mvvm.Extensions;
 using System.ComponentModel;
 using Telerik.Windows.Controls.GridView;
 using System.Windows.Controls;
-using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
 namespace NorveRex.Views
 {

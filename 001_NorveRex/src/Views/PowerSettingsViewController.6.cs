@@ -10,7 +10,6 @@ namespace NorveRex.Views
     using System;
     using System.Linq;
     using Telerik.Windows.Controls;
-    using DeviceConfigurationService = PowerSeries.Services.DeviceConfigurationService;
 
     /// <summary>
     ///     Controller for the PowerSettings View
