@@ -8,7 +8,6 @@ using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.PresentationEntities.TransientListItem;
 using NorveRex.PresentationEntities.WaveForm;
-using NorveRex.Utilities;
 using NorveRex.Views.TransientListEditor;
 using NorveRex.Views.WaveForm;
 using System;
