@@ -2,6 +2,7 @@ using System;
 using System.Xml.Serialization;
 using Unity;
 using NorveRex.PresentationEntities;
+using NorveRex.Views.TestStandards.Entities;
 using PowerSeries.Communication.Contracts;
 using System.Windows;
 using System.Linq;

@@ -1,6 +1,7 @@
 using Unity;
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;
+using NorveRex.Views.TestStandards.Entities;
 using NorveRex.Views.ServiceLog;
 using NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients.Report;
 using PowerSeries.Common.Ftp;
