@@ -14,15 +14,18 @@ namespace PowerSeries.Common.Enums
         ConstantCurrent = Current,
         E_Loadprog = Current,
         Off = Current,
+        CurrentSink = Current,
         // Other names for the RLC (impedance) load.
         PowerRLC = RLC,
         On = RLC,
         DC = RLC,
         ELoad2Quad = RLC,
+        Impedance = RLC,
         // Other names for power programming.
         POWER = Power,
         Constantpower = Power,
         AC = Power,
-        ELoad2D = Power
+        ELoad2D = Power,
+        PowerSink = Power
     }
 }
