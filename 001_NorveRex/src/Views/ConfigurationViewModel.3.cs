@@ -5,7 +5,6 @@ using NorveRex.Controller;
 using NorveRex.PresentationEntities;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Core.Mvvm.Extensions;
-using PowerSeries.DeviceDescription.Core;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
 

@@ -1,13 +1,10 @@
 using NorveRex.Controller;
-using NorveRex.Converters;
 using NorveRex.PresentationEntities;
 using PowerSeries.Common;
 using PowerSeries.Common.Enums;
-using PowerSeries.Core.Mvvm.Commands;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.DeviceDescription;
 using PowerSeries.DeviceDescription.Entities;
-using PowerSeries.Services.Contracts;
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,6 +1,5 @@
 using NorveRex.PresentationEntities;
 using PowerSeries.Core.Mvvm;
-using NorveRex.Helpers;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 

@@ -1,5 +1,4 @@
 using PowerSeries.Communication.Contracts;
-using PowerSeries.Core.Mvvm.ValidationUtils;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 namespace NorveRex.Views
 {
-    using PowerSeries.Communication.Services.ViewModels;
     using PowerSeries.UiPlugin.Core;
     /// <summary>
     /// Interaction logic for LxCIxPowerSettingsControl.xaml

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 namespace NorveRex.Views
 {
     using PowerSeries.UiPlugin.Core;
-    using PowerSeries.Common.Message.ViewModels;
     /// <summary>
     /// Interaction logic for OperatingModeSelection.xaml
     /// </summary>

@@ -3,23 +3,12 @@ using System.Linq;
 using System.Windows;
 
 using NorveRex.Controller;
-using NorveRex.LookupValue;
 using NorveRex.PresentationEntities;
-using NorveRex.Services;
-using NorveRex.UserControls;
-using NorveRex.ViewModels.SteadyState;
 
 using PowerSeries.Common.Enums;
-using PowerSeries.Common.EventAggregator;
-using PowerSeries.Common.EventAggregator.DeviceStatusPublisher;
 using PowerSeries.Common.Logging;
-using PowerSeries.Common.Session;
 using PowerSeries.Core.Mvvm;
-using PowerSeries.Core.Mvvm.CommonRequest;
 using PowerSeries.Core.Mvvm.Helpers;
-using PowerSeries.Core.Mvvm.Interfaces;
-using PowerSeries.Core.Mvvm.Navigation;
-using PowerSeries.Core.Mvvm.Prompts;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services.DeviceConfigurationService;
 using PowerSeries.UiPlugin.Core;

@@ -1,13 +1,8 @@
-using NorveRex.Common;
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;
-using NorveRex.Views.SettingsView;
-using PowerSeries.Common.DataContracts.EventAggregatorContracts;
 using PowerSeries.Common.Enums;
 using PowerSeries.DeviceDescription;
 using PowerSeries.Services;
-using PowerSeries.Services.Contracts;
-using PowerSeries.Services.Threading;
 using PowerSeries.UiPlugin.Core;
 using System;
 using System.ComponentModel;

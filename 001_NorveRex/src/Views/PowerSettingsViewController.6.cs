@@ -2,7 +2,6 @@ namespace NorveRex.Views
 {
     using NorveRex.Controller;
     using NorveRex.PresentationEntities;
-    using NorveRex.ViewModels;
     using PowerSeries.Common.Enums;
     using PowerSeries.DeviceDescription.Entities;
     using PowerSeries.Services;

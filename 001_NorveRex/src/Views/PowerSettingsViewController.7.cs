@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;
-using NorveRex.ViewModels;
 using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Services;

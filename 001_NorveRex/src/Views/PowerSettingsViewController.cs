@@ -1,19 +1,14 @@
 using Unity;
 using NorveRex.Controller;
-using NorveRex.ViewModels;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Services;
 using PowerSeries.UiPlugin.Core;
-using PowerSeries.UiPlugin.Infrastructure.EventsArg;
 using System;
 using System.ComponentModel;
 using NorveRex.PresentationEntities;
-using NorveRex.Resources;
 using System.Windows;
 using PowerSeries.Communication;
 using PowerSeries.Common;
-using NorveRex.PresentationHelpers;
-using PowerSeries.Services.Mapper;
 using PowerSeries.DeviceDescription;
 using PowerSeries.Communication.Contracts;
 

@@ -1,28 +1,18 @@
 using System;
 using System.Linq;
-using Telerik.Windows.Controls.Chart;
 using System.Resources;
 using PowerSeries.PresentationEntities;
 using Telerik.Windows.Controls;
-using PowerSeries.Communication.Contracts.Context;
 using PowerSeries.Core;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;
-using NorveRex.TransientListItem;
-using NorveRex.PresentationEntities.ReportEntities;
-using NorveRex.PresentationEntities.TransientListEntities.Report;
 using System.Windows;
 using System.Collections.Generic;
-using NorveRex.PresentationEntities.TransientListEntities;
 using PowerSeries.Core.Mvvm.Extensions;
-using NorveRex.PresentationEntities.Context;
-using NorveRex.Framework;
 using NorveRex.Views.Report;
 using Telerik.Reporting.Processing;
 using Telerik.Reporting;
 using System.Drawing.Printing;
-using NorveRex.Views.UnifiedSetup;
-using NorveRex.Views.UnifiedSetup.DwellTime;
 
 namespace NorveRex.Views
 {

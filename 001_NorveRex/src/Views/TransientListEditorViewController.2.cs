@@ -1,8 +1,5 @@
-using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;
-using NorveRex.PresentationEntities.Events;
-using NorveRex.PresentationEntities.Transient;
 using NorveRex.PresentationEntities.TransientListItem;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Common;

@@ -12,14 +12,11 @@ namespace NorveRex.Views
     using NorveRex.PresentationEntities;
     using NorveRex.PresentationEntities.Enums;
     using NorveRex.PresentationEntities.TransientListItem;
-    using NorveRex.Report;
-    using NorveRex.Report.TestReportGenerator;
     using PowerSeries.Common.Enums;
     using PowerSeries.Common.Logging;
     using PowerSeries.Services;
     using Telerik.Windows.Controls;
     using Telerik.Windows.Controls.GridView;
-    using Telerik.Windows.Controls.Input;
 
     public partial class TransientListEditorViewController
     {

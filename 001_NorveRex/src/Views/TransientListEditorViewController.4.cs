@@ -1,10 +1,7 @@
 using Unity;
 using NorveRex.Controller;
-using NorveRex.Event;
-using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.TransientListItem;
-using NorveRex.PresentationEntities.WaveformModel;
 using PowerSeries.Common.Enums;
 using PowerSeries.Services;
 using System.Linq;

@@ -7,8 +7,6 @@ using NorveRex.Controller;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.PresentationEntities.TransientListItem;
-using NorveRex.PresentationEntities.WaveForm;
-using NorveRex.Views.TransientListEditor;
 using NorveRex.Views.WaveForm;
 using System;
 using System.Dynamic;
@@ -17,10 +15,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using Telerik.Windows.Controls;
-using NorveRex.Constants;
 using PowerSeries.Communication.Contracts.Exceptions;
 using System.Globalization;
-using NorveRex.Views.ListTable;
 
 namespace NorveRex.Views
 {

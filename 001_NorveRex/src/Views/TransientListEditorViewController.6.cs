@@ -1,21 +1,14 @@
 using System;
 using Telerik.Windows.Controls;
-using NorveRex.Helpers;
-using PowerSeries.Communication.Contracts.Base;
-using PowerSeries.Common.Helpers;
 using PowerSeries.DeviceDescription;
 using NorveRex.PresentationEntities;
 using PowerSeries.Communication.Contracts;
-using PowerSeries.Common.Helpers.OutMessageParser;
-using NorveRex.PresentationEntities.Base;
-using PowerSeries.Common.Helpers.GenerateRandomDeviceData;
 using Unity;
 using NorveRex.PresentationEntities.Enums;
 using System.Linq;
 using System.Text;
 using System.Globalization;
 using System.Windows.Forms;
-using NorveRex.PresentationEntities.Props;
 using TransientListItem = NorveRex.PresentationEntities.TransientListItem;
 
 namespace NorveRex.Views

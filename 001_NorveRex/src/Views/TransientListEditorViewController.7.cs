@@ -1,7 +1,6 @@
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.PresentationEntities.TransientListItem;
-using NorveRex.ViewModels.EditorViewModels;
 using System;
 using System.Globalization;
 using System.Linq;

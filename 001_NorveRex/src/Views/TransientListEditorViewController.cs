@@ -1,20 +1,12 @@
 using Unity;
 using NorveRex.Controller;
-using NorveRex.PresentationEntities.Connection;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.PresentationEntities.TransientListItem;
 using NorveRex.Views.Report;
 using PowerSeries.Common.Enums;
-using PowerSeries.Communication.Contracts.Commands.Device;
-using PowerSeries.Communication.Contracts.Commands.TransientList;
-using PowerSeries.Communication.Contracts.Data.TransientList;
-using PowerSeries.Communication.Contracts.Interfaces;
-using PowerSeries.Core.Contracts.Logging;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.Core.Mvvm.Messanger;
-using PowerSeries.Core.Servies;
-using PowerSeries.Core.Servies.Utility;
 using PowerSeries.UiPlugin.Core;
 using PowerSeries.Services;
 using System;
@@ -27,8 +19,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.TabControl;
-using Telerik.Windows.Data;
 
 namespace NorveRex.Views
 {

@@ -1,15 +1,8 @@
 namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 {
     using Application.Controller.SwitchingTransients;
-    using NorveRex.Core.Contracts.Exceptions;
-    using NorveRex.Infrastructure.Exceptions;
-    using NorveRex.Models.Messages;
     using NorveRex.PresentationEntities;
-    using NorveRex.PresentationEntities.Assemblers;
     using NorveRex.PresentationEntities.TransientListItem;
-    using NorveRex.Shell.Managers;
-    using NorveRex.Shell.ViewModels;
-    using NorveRex.Shell.Views;
     using System;
     using System.Windows;
     using System.Threading;

@@ -1,15 +1,7 @@
 using NorveRex.Controller;
-using NorveRex.Converters;
-using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.TransientListItem;
-using NorveRex.PresentationEntities.WaveFormGeneration;
-using NorveRex.PresentationEntities.WaveFormGeneration.Aircraft__Le_Main_France;
-using NorveRex.Responses;
-using NorveRex.ViewModels;
 using NorveRex.Views;
-using NorveRex.Views.Permutation;
-using NorveRex.Views.Transient;
 using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Services;

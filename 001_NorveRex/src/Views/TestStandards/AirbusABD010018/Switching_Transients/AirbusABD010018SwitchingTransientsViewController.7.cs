@@ -11,20 +11,12 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using Unity;
-using NorveRex.AdditionalFunctionUtility;
 using NorveRex.Controller;
-using NorveRex.Helpers;
-using NorveRex.Interface;
 using NorveRex.PresentationEntities;
-using NorveRex.PresentationEntities.DeviceStartupSettings;
 using NorveRex.Views.TestStandards.AirbusABD010018;
 using NorveRex.Views.TestStandards.AirbusABD010018.Permutations;
-using NorveRex.Views.TestStandards.Factories;
 using PowerSeries.Common.Enums;
-using Services;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.TabControl;
-using Telerik.Windows.Data;
 
 namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 {
