@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.PresentationEntities.TransientListItem.Txt;
+using PowerSeries.Common.Enums;
 using TransientListItem = NorveRex.PresentationEntities.TransientListItem.TransientListItem;
 
 namespace NorveRex.Views
@@ -37,7 +38,7 @@ namespace NorveRex.Views
             {
                 var values = new string[FieldCount];
                 counts[(int)TxtIndex.OperatingMode] = (int)item.TransientType;
-                values[(int)TxtIndex.OperatingMode] = Quote(item.TransientType.ToString());
+                values[(int)TxtIndex.OperatingMode] = Quote(item.TransientType.ToDeviceString());
                 Put(values, counts, TxtIndex.DwellTimeMs, item.DwellTime != 0 ? item.DwellTime : (double?)null);
                 Put(values, counts, TxtIndex.DelayTimeMs, item.DelayTime != 0 ? item.DelayTime : (double?)null);
                 Put(values, counts, TxtIndex.FrequencyHz, item.Frequency);
