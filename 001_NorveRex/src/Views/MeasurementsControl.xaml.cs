@@ -1,0 +1,19 @@
+using System.Windows.Controls;
+
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Interaction logic for MeasurementsControl.xaml: the phases, the measure mode and interval,
+    /// the data log file and the table of readings per phase. It binds to MeasurementsViewModel.
+    /// </summary>
+    public partial class MeasurementsControl : UserControl
+    {
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public MeasurementsControl()
+        {
+            InitializeComponent();
+        }
+    }
+}
