@@ -1,0 +1,34 @@
+namespace NorveRex.Views.Report
+{
+    /// <summary>
+    /// Transient list report for all three phases: the steps of the list with the voltage, current and
+    /// function of each. Its data source is one TransientListReportSource.
+    /// </summary>
+    public class TransientListReport : Telerik.Reporting.Report
+    {
+        /// <summary>
+        /// Builds the layout.
+        /// </summary>
+        public TransientListReport()
+        {
+            Telerik.Reporting.DetailSection detail = ReportLayout.Create(this, "TransientListReport", "Transient List Report");
+            ReportLayout.AddTable(
+                detail,
+                "transientTable",
+                0,
+                "TransientListCollection",
+                "Type", "TransientType",
+                "Dwell Time", "DwellTime",
+                "Frequency", "Frequency",
+                "Voltage A", "VoltageA",
+                "Voltage B", "VoltageB",
+                "Voltage C", "VoltageC",
+                "Current A", "CurrentA",
+                "Current B", "CurrentB",
+                "Current C", "CurrentC",
+                "Function A", "FunctionA",
+                "Function B", "FunctionB",
+                "Function C", "FunctionC");
+        }
+    }
+}
