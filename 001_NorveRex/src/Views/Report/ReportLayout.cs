@@ -100,6 +100,43 @@ namespace NorveRex.Views.Report
             return top;
         }
 
+        /// <summary>
+        /// Adds a table of graphs, one row per item of the collection named by dataSourceField:
+        /// its Title above the picture bound to its GraphImage. Returns the position below it.
+        /// </summary>
+        public static double AddGraphTable(DetailSection section, string name, double top, string dataSourceField)
+        {
+            Table table = new Table();
+            table.Name = name;
+            TextBox title = NewTextBox(name + "Title", "=Fields.Title", 0, PageWidth);
+            title.Style.Font.Bold = true;
+            PictureBox picture = new PictureBox();
+            picture.Name = name + "Picture";
+            picture.Size = new SizeU(Unit.Inch(PageWidth), Unit.Inch(3.5));
+            picture.Sizing = ImageSizeMode.ScaleProportional;
+            picture.Bindings.Add(new Telerik.Reporting.Binding("Value", "=Fields.GraphImage"));
+            table.Body.Columns.Add(new TableBodyColumn(Unit.Inch(PageWidth)));
+            table.Body.Rows.Add(new TableBodyRow(Unit.Inch(RowHeight)));
+            table.Body.Rows.Add(new TableBodyRow(Unit.Inch(3.5)));
+            table.Body.SetCellContent(0, 0, title);
+            table.Body.SetCellContent(1, 0, picture);
+            TableGroup columnGroup = new TableGroup();
+            columnGroup.Name = name + "Group";
+            table.ColumnGroups.Add(columnGroup);
+            TableGroup detailGroup = new TableGroup();
+            detailGroup.Name = name + "DetailGroup";
+            detailGroup.Groupings.Add(new Grouping(null));
+            table.RowGroups.Add(detailGroup);
+            table.Items.AddRange(new ReportItemBase[] { title, picture });
+            table.Bindings.Add(new Telerik.Reporting.Binding("DataSource", "=Fields." + dataSourceField));
+            table.Location = new PointU(Unit.Inch(0), Unit.Inch(top));
+            table.Size = new SizeU(Unit.Inch(PageWidth), Unit.Inch(3.5 + RowHeight));
+            section.Items.AddRange(new ReportItemBase[] { table });
+            top += 3.5 + RowHeight + 0.1;
+            Grow(section, top);
+            return top;
+        }
+
         private static TextBox NewTextBox(string name, string value, double top, double width)
         {
             TextBox textBox = new TextBox();
