@@ -18,7 +18,7 @@ namespace NorveRex.Views.Arbitrary.Entities
             GraphParams = new ObservableCollectionEx<ArbitraryGraphParams>();
         }
 
-        [XmlAttribute("GraphParams")]
+        [XmlArray("GraphParams")]
         public ObservableCollectionEx<ArbitraryGraphParams> GraphParams { get; set; }
 
         [XmlElement("WaveformName")]
