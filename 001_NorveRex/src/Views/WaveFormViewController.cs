@@ -193,7 +193,7 @@ namespace NorveRex.Views
 
             communicationService.Write("sens:swe:offs:poin 0");
             ReadOperationResult interval = communicationService.Read("sens:swe:tint?");
-            double samplingInterval;
+            double samplingInterval = 0;
             if (interval.IsOperationSuccessful && double.TryParse(interval.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out samplingInterval) && samplingInterval > 0)
             {
                 viewModel.MeasTriggerOption.SamplingInterval = samplingInterval;
