@@ -20,7 +20,7 @@ namespace NorveRex.Views
     /// PropertyChanged under its own name, so a binding breaks if a property is renamed without
     /// changing the string passed to RaisePropertyChanged.
     /// </summary>
-    public class ASTCalibrationOutputViewModel : BaseViewModel, IViewModel
+    public class ASTCalibrationOutputViewModel : BaseViewModel, IViewModel, IOutputCalibrationViewModel
     {
         private string _calibrationMessage;
         private string _calibrationText;

@@ -16,7 +16,7 @@ namespace NorveRex.Views
     /// bindings stop updating.
     /// </summary>
     public class CSWCalibrationOutputViewModel : PresentationEntities.BaseViewModel,
-        IViewModel
+        IViewModel, IOutputCalibrationViewModel
     {
         private string _calibrationMessage;
 

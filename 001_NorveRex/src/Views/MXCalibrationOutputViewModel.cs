@@ -17,7 +17,7 @@ namespace NorveRex.Views
     /// notification under its own property name, so a renamed property must keep the string in its
     /// setter in step or the bound view stops updating.
     /// </summary>
-    public class MXCalibrationOutputViewModel : BaseViewModel, IViewModel
+    public class MXCalibrationOutputViewModel : BaseViewModel, IViewModel, IOutputCalibrationViewModel
     {
         private string _calibrationMessage;
         private string _calibrationText;

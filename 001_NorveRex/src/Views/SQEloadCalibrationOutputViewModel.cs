@@ -14,7 +14,7 @@ namespace NorveRex.Views
     /// the commands the view binds to. Every setter raises change notification unconditionally,
     /// even when the value is unchanged.
     /// </summary>
-    public class SQEloadCalibrationOutputViewModel : BaseViewModel, IViewModel
+    public class SQEloadCalibrationOutputViewModel : BaseViewModel, IViewModel, IOutputCalibrationViewModel
     {
         private string _calibrationMessage;
         private string _calibrationText;

@@ -1,0 +1,25 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Output calibration of the AST sources, on ASTCalOutputControl.
+    /// </summary>
+    public class ASTCalibrationOutputViewController : OutputCalibrationController
+    {
+        public static readonly ASTCalibrationOutputViewController Instance = new ASTCalibrationOutputViewController();
+
+        private ASTCalibrationOutputViewController()
+            : base(new ASTCalOutputControl(), new ASTCalibrationOutputViewModel())
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(ASTCalibrationOutputViewController).Name; }
+        }
+
+        public override string ViewName
+        {
+            get { return "Output Calibration"; }
+        }
+    }
+}

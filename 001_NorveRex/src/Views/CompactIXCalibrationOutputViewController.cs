@@ -1,0 +1,25 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Output calibration of the CompactIX sources, on CompactIXCalOutputControl.
+    /// </summary>
+    public class CompactIXCalibrationOutputViewController : OutputCalibrationController
+    {
+        public static readonly CompactIXCalibrationOutputViewController Instance = new CompactIXCalibrationOutputViewController();
+
+        private CompactIXCalibrationOutputViewController()
+            : base(new CompactIXCalOutputControl(), new CompactIXCalibrationOutputViewModel())
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(CompactIXCalibrationOutputViewController).Name; }
+        }
+
+        public override string ViewName
+        {
+            get { return "Output Calibration"; }
+        }
+    }
+}

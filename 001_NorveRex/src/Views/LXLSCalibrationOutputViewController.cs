@@ -1,0 +1,25 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Output calibration of the LX and LS sources, on LXLSCalOutputControl.
+    /// </summary>
+    public class LXLSCalibrationOutputViewController : OutputCalibrationController
+    {
+        public static readonly LXLSCalibrationOutputViewController Instance = new LXLSCalibrationOutputViewController();
+
+        private LXLSCalibrationOutputViewController()
+            : base(new LXLSCalOutputControl(), new LXLSCalibrationOutputViewModel())
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(LXLSCalibrationOutputViewController).Name; }
+        }
+
+        public override string ViewName
+        {
+            get { return "Output Calibration"; }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Output calibration of the MX sources, on MXCalOutputControl.
+    /// </summary>
+    public class MXCalibrationOutputViewController : OutputCalibrationController
+    {
+        public static readonly MXCalibrationOutputViewController Instance = new MXCalibrationOutputViewController();
+
+        private MXCalibrationOutputViewController()
+            : base(new MXCalOutputControl(), new MXCalibrationOutputViewModel())
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(MXCalibrationOutputViewController).Name; }
+        }
+
+        public override string ViewName
+        {
+            get { return "Output Calibration"; }
+        }
+    }
+}

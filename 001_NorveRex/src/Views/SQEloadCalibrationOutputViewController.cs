@@ -1,0 +1,25 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Output calibration of the SEQUOIA e-load sources, on SQEloadCalOutputControl.
+    /// </summary>
+    public class SQEloadCalibrationOutputViewController : OutputCalibrationController
+    {
+        public static readonly SQEloadCalibrationOutputViewController Instance = new SQEloadCalibrationOutputViewController();
+
+        private SQEloadCalibrationOutputViewController()
+            : base(new SQEloadCalOutputControl(), new SQEloadCalibrationOutputViewModel())
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(SQEloadCalibrationOutputViewController).Name; }
+        }
+
+        public override string ViewName
+        {
+            get { return "E-Load Output Calibration"; }
+        }
+    }
+}
