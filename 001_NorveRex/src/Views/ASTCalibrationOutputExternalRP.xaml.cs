@@ -11,7 +11,7 @@ namespace NorveRex.Views {
 /// state and change notification only, and the commands are assigned from outside since none is
 /// created here.
 /// </summary>
-public class ASTCalibrationOutputExternalRPVViewModel : BaseViewModel, IViewModel
+public class ASTCalibrationOutputExternalRPVViewModel : BaseViewModel, IViewModel, IExternalCalibrationViewModel
     {
         public ASTCalibrationOutputExternalRPVViewModel()
         {

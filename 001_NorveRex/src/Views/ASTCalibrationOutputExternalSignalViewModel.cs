@@ -12,7 +12,7 @@ namespace NorveRex.Views
     /// selections, before/after values and visibility flags, while the commands are assigned
     /// elsewhere and stay null until then.
     /// </summary>
-    public class ASTCalibrationOutputExternalSignalViewModel : BaseViewModel, IViewModel
+    public class ASTCalibrationOutputExternalSignalViewModel : BaseViewModel, IViewModel, IExternalCalibrationViewModel
     {
 
         public ASTCalibrationOutputExternalSignalViewModel()

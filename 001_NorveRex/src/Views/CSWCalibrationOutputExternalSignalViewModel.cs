@@ -30,7 +30,7 @@ namespace NorveRex.Views
     /// its own name, so a renamed property must have its string renamed too, or bound controls stop
     /// updating without any error.
     /// </summary>
-    public class CSWCalibrationOutputExternalSignalViewModel : BaseViewModel, IViewModel
+    public class CSWCalibrationOutputExternalSignalViewModel : BaseViewModel, IViewModel, IExternalCalibrationViewModel
     {
         private string _calibrationMessage;
         private SettingRangeWithValue _adjustMent;

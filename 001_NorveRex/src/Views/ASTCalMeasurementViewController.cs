@@ -1,0 +1,19 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Measurement calibration of the AST sources.
+    /// </summary>
+    public class ASTCalMeasurementViewController : MeasurementCalibrationController
+    {
+        public static readonly ASTCalMeasurementViewController Instance = new ASTCalMeasurementViewController();
+
+        private ASTCalMeasurementViewController()
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(ASTCalMeasurementViewController).Name; }
+        }
+    }
+}

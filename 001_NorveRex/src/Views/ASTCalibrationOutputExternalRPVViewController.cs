@@ -1,0 +1,25 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Calibration of the external gain control (RPV) of the AST sources.
+    /// </summary>
+    public class ASTCalibrationOutputExternalRPVViewController : ExternalCalibrationController
+    {
+        public static readonly ASTCalibrationOutputExternalRPVViewController Instance = new ASTCalibrationOutputExternalRPVViewController();
+
+        private ASTCalibrationOutputExternalRPVViewController()
+            : base(new ASTCalibrationOutputExternalRPVViewModel(), "External Gain Control (RPV)")
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(ASTCalibrationOutputExternalRPVViewController).Name; }
+        }
+
+        protected override bool IsRemoteProgrammingVoltage
+        {
+            get { return true; }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Calibration of the external signal input of the AST sources.
+    /// </summary>
+    public class ASTCalibrationOutputExternalSignalViewController : ExternalCalibrationController
+    {
+        public static readonly ASTCalibrationOutputExternalSignalViewController Instance = new ASTCalibrationOutputExternalSignalViewController();
+
+        private ASTCalibrationOutputExternalSignalViewController()
+            : base(new ASTCalibrationOutputExternalSignalViewModel(), "External Signal Input")
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(ASTCalibrationOutputExternalSignalViewController).Name; }
+        }
+
+        protected override bool IsRemoteProgrammingVoltage
+        {
+            get { return false; }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Calibration of the external gain control (RPV) of the CSW sources.
+    /// The CSW screen keeps the same state as the AST one, so it uses its view model.
+    /// </summary>
+    public class CSWCalibrationOutputExternalRPVViewController : ExternalCalibrationController
+    {
+        public static readonly CSWCalibrationOutputExternalRPVViewController Instance = new CSWCalibrationOutputExternalRPVViewController();
+
+        private CSWCalibrationOutputExternalRPVViewController()
+            : base(new ASTCalibrationOutputExternalRPVViewModel(), "External Gain Control (RPV)")
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(CSWCalibrationOutputExternalRPVViewController).Name; }
+        }
+
+        protected override bool IsRemoteProgrammingVoltage
+        {
+            get { return true; }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Calibration of the external signal input of the CSW sources.
+    /// </summary>
+    public class CSWCalibrationOutputExternalSignalViewController : ExternalCalibrationController
+    {
+        public static readonly CSWCalibrationOutputExternalSignalViewController Instance = new CSWCalibrationOutputExternalSignalViewController();
+
+        private CSWCalibrationOutputExternalSignalViewController()
+            : base(new CSWCalibrationOutputExternalSignalViewModel(), "External Signal Input")
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(CSWCalibrationOutputExternalSignalViewController).Name; }
+        }
+
+        protected override bool IsRemoteProgrammingVoltage
+        {
+            get { return false; }
+        }
+    }
+}

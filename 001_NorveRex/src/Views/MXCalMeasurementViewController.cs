@@ -1,0 +1,19 @@
+namespace NorveRex.Views
+{
+    /// <summary>
+    /// Measurement calibration of the MX sources.
+    /// </summary>
+    public class MXCalMeasurementViewController : MeasurementCalibrationController
+    {
+        public static readonly MXCalMeasurementViewController Instance = new MXCalMeasurementViewController();
+
+        private MXCalMeasurementViewController()
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(MXCalMeasurementViewController).Name; }
+        }
+    }
+}
