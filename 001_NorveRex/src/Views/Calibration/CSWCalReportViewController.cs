@@ -1,0 +1,19 @@
+namespace NorveRex.Views.Calibration
+{
+    /// <summary>
+    /// Calibration report of the CSW sources.
+    /// </summary>
+    public class CSWCalReportViewController : CalibrationReportController
+    {
+        public static readonly CSWCalReportViewController Instance = new CSWCalReportViewController();
+
+        private CSWCalReportViewController()
+        {
+        }
+
+        public override string Name
+        {
+            get { return typeof(CSWCalReportViewController).Name; }
+        }
+    }
+}
