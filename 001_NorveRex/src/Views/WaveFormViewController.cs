@@ -386,11 +386,13 @@ namespace NorveRex.Views
             return bitmap;
         }
 
+        /// <summary>
+        /// Zooms the time axis: the graphs show the first 1/zoom of the acquisition.
+        /// </summary>
         private void SetZoom(double newZoom)
         {
             zoom = newZoom;
-            view.WaveFormGraphControl.VCchart.Zoom = new Size(zoom, 1);
-            graphControl.VCchart.Zoom = new Size(zoom, 1);
+            RefreshGraph();
         }
 
         /// <summary>
@@ -428,11 +430,12 @@ namespace NorveRex.Views
             });
         }
 
-        private static LineSeries NewSeries(IEnumerable<ChartItem<double, float>> points, Brush stroke)
+        private LineSeries NewSeries(IEnumerable<ChartItem<double, float>> points, Brush stroke)
         {
+            List<ChartItem<double, float>> shown = points.ToList();
             return new LineSeries
             {
-                ItemsSource = points,
+                ItemsSource = shown.Take(Math.Max(2, (int)Math.Ceiling(shown.Count / zoom))).ToList(),
                 CategoryBinding = new PropertyNameDataPointBinding("Category"),
                 ValueBinding = new PropertyNameDataPointBinding("Value"),
                 Stroke = stroke,

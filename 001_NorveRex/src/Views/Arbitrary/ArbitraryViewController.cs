@@ -305,7 +305,7 @@ namespace NorveRex.Views.Arbitrary
             view.chart.Series.Clear();
             if (viewModel.GraphView[0].IsChecked)
             {
-                view.chart.Series.Add(new LineSeries { ItemsSource = viewModel.GraphParamsCollection, CategoryBinding = new PropertyNameDataPointBinding("Phase"), ValueBinding = new PropertyNameDataPointBinding("Voltage") });
+                view.chart.Series.Add(new LineSeries { ItemsSource = viewModel.GraphParamsCollection.Take(Math.Max(2, (int)Math.Ceiling(viewModel.GraphParamsCollection.Count / zoom))).ToList(), CategoryBinding = new PropertyNameDataPointBinding("Phase"), ValueBinding = new PropertyNameDataPointBinding("Voltage") });
             }
             else
             {
@@ -314,10 +314,13 @@ namespace NorveRex.Views.Arbitrary
             }
         }
 
+        /// <summary>
+        /// Zooms the phase axis: the V-T graph shows the first 1/zoom of the cycle.
+        /// </summary>
         private void SetZoom(double newZoom)
         {
             zoom = newZoom;
-            view.chart.Zoom = new Size(zoom, 1);
+            UpdateGraph();
         }
 
         private void OnClearCommand()
