@@ -95,42 +95,6 @@ namespace NorveRex.Views
         }
 
         /// <summary>
-        /// Sample n of one cycle: the sum of each harmonic's sine, in percent of the fundamental.
-        /// </summary>
-        public static double[] BuildWaveform(IEnumerable<HarmonicType> harmonics, int points)
-        {
-            var terms = new List<Tuple<int, double, double>>();
-            foreach (HarmonicType row in harmonics)
-            {
-                AddTerm(terms, row.OddHSno, row.OddHAmpl, row.OddHPhase);
-                AddTerm(terms, row.EvenHSno, row.EvenHAmpl, row.EvenHPhase);
-            }
-
-            double[] samples = new double[points];
-            for (int i = 0; i < points; i++)
-            {
-                double angle = 2 * Math.PI * i / points;
-                samples[i] = terms.Sum(x => x.Item2 * Math.Sin(x.Item1 * angle + x.Item3 * Math.PI / 180));
-            }
-
-            return samples;
-        }
-
-        private static void AddTerm(List<Tuple<int, double, double>> terms, string number, string amplitude, string phase)
-        {
-            int harmonic;
-            double amplitudeValue;
-            double phaseValue;
-            if (int.TryParse(number, NumberStyles.Integer, CultureInfo.InvariantCulture, out harmonic)
-                && double.TryParse(amplitude, NumberStyles.Float, CultureInfo.InvariantCulture, out amplitudeValue)
-                && amplitudeValue != 0)
-            {
-                double.TryParse(phase, NumberStyles.Float, CultureInfo.InvariantCulture, out phaseValue);
-                terms.Add(Tuple.Create(harmonic, amplitudeValue / 100, phaseValue));
-            }
-        }
-
-        /// <summary>
         /// Puts back the table of harmonics 1 to 50 with a pure fundamental.
         /// </summary>
         private void ResetHarmonics()
@@ -158,7 +122,7 @@ namespace NorveRex.Views
         /// </summary>
         private void UpdateGraph()
         {
-            double[] samples = BuildWaveform(viewModel.HarmonicsDataCollection, WaveformPoints);
+            double[] samples = WaveformMath.BuildWaveform(viewModel.HarmonicsDataCollection, WaveformPoints);
             double peak = samples.Length == 0 ? 0 : samples.Max(x => Math.Abs(x));
             double scale = peak > 0 ? viewModel.VoltageAnnotationValue * Math.Sqrt(2) / peak : 0;
             viewModel.MaxAmplitude = peak * 100;
@@ -257,7 +221,7 @@ namespace NorveRex.Views
             }
 
             viewModel.IsDialogShown = false;
-            double[] samples = BuildWaveform(viewModel.HarmonicsDataCollection, WaveformPoints);
+            double[] samples = WaveformMath.BuildWaveform(viewModel.HarmonicsDataCollection, WaveformPoints);
             await Task.Run(() => WaveformMemory.Transfer(communicationService, waveformName, samples));
             controller.LoadWaveformsFromDevice();
             LoadWaveformList();

@@ -121,106 +121,6 @@ namespace NorveRex.Views.Arbitrary
         }
 
         /// <summary>
-        /// One cycle of the named function, with the peak at 1 for the full amplitude.
-        /// </summary>
-        public static double[] BuildFunction(string function, int points, double percent, double crestFactor, Random random)
-        {
-            double[] samples = new double[points];
-            double exponent = function == "Crest Factor" ? CrestFactorExponent(crestFactor) : 1;
-            for (int i = 0; i < points; i++)
-            {
-                double angle = 2 * Math.PI * i / points;
-                double sine = Math.Sin(angle);
-                switch (function)
-                {
-                    case "Triangle":
-                        samples[i] = (2 / Math.PI) * Math.Asin(sine);
-                        break;
-                    case "Twelve Step Sine":
-                        samples[i] = Math.Sin((Math.Floor(angle / (Math.PI / 6)) + 0.5) * Math.PI / 6);
-                        break;
-                    case "Noisy Sine":
-                        samples[i] = sine + (percent / 100) * (2 * random.NextDouble() - 1);
-                        break;
-                    case "Clipped Sine":
-                        double clip = 1 - percent / 100;
-                        samples[i] = Math.Max(-clip, Math.Min(clip, sine));
-                        break;
-                    case "Crest Factor":
-                        samples[i] = Math.Sign(sine) * Math.Pow(Math.Abs(sine), exponent);
-                        break;
-                    default:
-                        samples[i] = (percent / 100) * sine;
-                        break;
-                }
-            }
-
-            return samples;
-        }
-
-        /// <summary>
-        /// The exponent k for which sign(sin)·|sin|^k has the given peak to RMS ratio: 0 gives a
-        /// square wave (1), 1 a sine (1.414), and larger values narrower peaks.
-        /// </summary>
-        public static double CrestFactorExponent(double crestFactor)
-        {
-            double low = 0;
-            double high = 50;
-            for (int iteration = 0; iteration < 60; iteration++)
-            {
-                double middle = (low + high) / 2;
-                double sum = 0;
-                for (int i = 0; i < WaveformPoints; i++)
-                {
-                    sum += Math.Pow(Math.Abs(Math.Sin(2 * Math.PI * i / WaveformPoints)), 2 * middle);
-                }
-
-                double rms = Math.Sqrt(sum / WaveformPoints);
-                if (1 / rms < crestFactor)
-                {
-                    low = middle;
-                }
-                else
-                {
-                    high = middle;
-                }
-            }
-
-            return (low + high) / 2;
-        }
-
-        /// <summary>
-        /// Amplitude (in percent of the fundamental) and phase of harmonics 1 to harmonics of one
-        /// cycle, by discrete Fourier transform.
-        /// </summary>
-        public static List<Tuple<double, double>> Harmonics(double[] samples, int harmonics)
-        {
-            var result = new List<Tuple<double, double>>();
-            double fundamental = 0;
-            for (int harmonic = 1; harmonic <= harmonics; harmonic++)
-            {
-                double sine = 0;
-                double cosine = 0;
-                for (int i = 0; i < samples.Length; i++)
-                {
-                    double angle = 2 * Math.PI * harmonic * i / samples.Length;
-                    sine += samples[i] * Math.Sin(angle);
-                    cosine += samples[i] * Math.Cos(angle);
-                }
-
-                double amplitude = 2 * Math.Sqrt(sine * sine + cosine * cosine) / samples.Length;
-                if (harmonic == 1)
-                {
-                    fundamental = amplitude;
-                }
-
-                result.Add(Tuple.Create(fundamental > 0 ? 100 * amplitude / fundamental : 0, Math.Atan2(cosine, sine) * 180 / Math.PI));
-            }
-
-            return result;
-        }
-
-        /// <summary>
         /// Draws the checked function into the cycle; "Go to:" instead sets the level over the
         /// chosen part of the present cycle.
         /// </summary>
@@ -240,7 +140,7 @@ namespace NorveRex.Views.Arbitrary
 
             double percent = name == "Noisy Sine" ? viewModel.NoisySinePercent : name == "Clipped Sine" ? viewModel.ClippedSinePercent : viewModel.SinePercent;
             string shape = viewModel.IsCrestFactorOptionSelected && name == "Sine" ? "Crest Factor" : name;
-            double[] samples = BuildFunction(shape, WaveformPoints, percent, viewModel.CrestFactorValue, random);
+            double[] samples = WaveformMath.BuildFunction(shape, WaveformPoints, percent, viewModel.CrestFactorValue, random);
             viewModel.GraphParamList = samples.Select((x, i) => new ArbitraryGraphParams { Phase = Math.Round(360.0 * i / WaveformPoints, 2), Voltage = x }).ToList();
             viewModel.SelectedGraphParamsCollection.Clear();
             UpdateGraph();
@@ -281,7 +181,7 @@ namespace NorveRex.Views.Arbitrary
             viewModel.GraphParamsCollection.Clear();
             viewModel.GraphParamList.ForEach(x => viewModel.GraphParamsCollection.Add(new ArbitraryGraphParams { Phase = x.Phase, Voltage = x.Voltage * scale, Current = x.Current }));
 
-            List<Tuple<double, double>> harmonics = Harmonics(samples, 2 * HarmonicRows);
+            List<Tuple<double, double>> harmonics = WaveformMath.Harmonics(samples, 2 * HarmonicRows);
             viewModel.ArbitraryDataCollection.Clear();
             viewModel.OddArbitraryData.Clear();
             viewModel.EvenArbitraryData.Clear();
