@@ -510,7 +510,7 @@ namespace NorveRex.Views
                         {
                             view.GridPhaseA.Export(stream, new GridViewExportOptions()
                             {
-                                Format = ExportFormat.ExcelML,
+                                Format = ExportFormat.Text,
                                 ShowColumnHeaders = true,
                                 ShowColumnFooters = false,
                                 ShowGroupFooters = false,
@@ -520,7 +520,7 @@ namespace NorveRex.Views
                         {
                             view.GridPhaseB.Export(stream, new GridViewExportOptions()
                             {
-                                Format = ExportFormat.ExcelML,
+                                Format = ExportFormat.Text,
                                 ShowColumnHeaders = true,
                                 ShowColumnFooters = false,
                                 ShowGroupFooters = false,
@@ -530,7 +530,7 @@ namespace NorveRex.Views
                         {
                             view.GridPhaseC.Export(stream, new GridViewExportOptions()
                             {
-                                Format = ExportFormat.ExcelML,
+                                Format = ExportFormat.Text,
                                 ShowColumnHeaders = true,
                                 ShowColumnFooters = false,
                                 ShowGroupFooters = false,
