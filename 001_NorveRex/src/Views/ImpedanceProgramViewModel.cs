@@ -1,3 +1,4 @@
+using NorveRex.PresentationEntities;
 using PowerSeries.Core.Mvvm;
 
 namespace NorveRex.Views

@@ -2014,7 +2014,7 @@ namespace NorveRex.Views
                         // The tab is shown before Initialize here, unlike most branches, so
                         // initialization runs with the view already in the docking tree.
                         MeasurementsViewController measurementsViewController = MeasurementsViewController.Instance;
-                        this.ShowTab(menuItem.DisplayName, measurementsViewController.View);
+                        this.ShowTab(menuItem.DisplayName, (IView)measurementsViewController.View);
                         measurementsViewController.Initialize();
                     }
                     else if (menuItem.CommandParamter == typeof(HarmonicAnalysisViewController).Name)

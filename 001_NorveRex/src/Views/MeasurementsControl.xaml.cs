@@ -1,3 +1,4 @@
+using PowerSeries.UiPlugin.Core;
 using System.Windows.Controls;
 
 namespace NorveRex.Views
@@ -6,7 +7,7 @@ namespace NorveRex.Views
     /// Interaction logic for MeasurementsControl.xaml: the phases, the measure mode and interval,
     /// the data log file and the table of readings per phase. It binds to MeasurementsViewModel.
     /// </summary>
-    public partial class MeasurementsControl : UserControl
+    public partial class MeasurementsControl : UserControl, IView
     {
         /// <summary>
         /// Constructor
@@ -14,6 +15,22 @@ namespace NorveRex.Views
         public MeasurementsControl()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Name of the view
+        /// </summary>
+        public string ViewName
+        {
+            get { return typeof(MeasurementsControl).Name; }
+        }
+
+        /// <summary>
+        /// Title of the view
+        /// </summary>
+        public string ViewTitle
+        {
+            get { return "Standard Measurements"; }
         }
     }
 }
