@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using NorveRex.DataModel.Validation;
 using Telerik.Windows.Controls;
 
 namespace NorveRex.Views

@@ -1,16 +1,10 @@
-using NorveRex.RemoteServices;
 using PowerSeries.Core.Mvvm.Extensions;
 using NorveRex.PresentationEntities;
-using PowerSeries.Common.ValueObjects.Configuration;
-using PowerSeries.Core.Mvvm.Commands;
 using PowerSeries.UiPlugin.Core;
 using PowerSeries.Common;
 using System.Windows;
 using System.Windows.Input;
-using PowerSeries.Common.ValueObjects.Feedbacks;
 using PowerSeries.Common.Enums;
-using PowerSeries.Common.ValueObjects.Calibrations;
-using PowerSeries.Common.Extensions;
 
 namespace NorveRex.Views
 {

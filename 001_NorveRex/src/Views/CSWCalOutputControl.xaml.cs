@@ -8,11 +8,9 @@ using Microsoft.Windows.Shell;
 #else
 using System.Windows.Shell;
 #endif
-using NorveRex.Controls.Base;
 using NorveRex.Controls;
 using System.Media;
 using System.Windows.Threading;
-using Event = PowerSeries.Common.DataModels.Event;
 using Telerik.Windows.Data;
 using Telerik.Windows.Controls;
 using PowerSeries.UiPlugin.Core;

@@ -18,7 +18,7 @@ namespace NorveRex.Views
     using PresentationEntities;
     using System.Windows;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Win32;
     using PowerSeries.Common.Enums;
     using PowerSeries.Core.Mvvm;

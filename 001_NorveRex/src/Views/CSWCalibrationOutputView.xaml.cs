@@ -1,7 +1,6 @@
 #region NameSpaces
 
 using NorveRex.Controller;
-using NorveRex.Processor;
 using PowerSeries.Common.Enums;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.UiPlugin.Core;

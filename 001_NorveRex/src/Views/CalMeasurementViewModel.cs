@@ -1,14 +1,9 @@
 using System.Windows.Input;
-using NorveRex.Infrastructure;
 using NorveRex.PresentationEntities;
-using NorveRex.UIInfrastructure;
-using NorveRex.Commands;
 using NorveRex.Views.Calibration;
 using PowerSeries.Common.Enums;
-using PowerSeries.Core.Mvvm.Commands;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.DeviceDescription;
-using PowerSeries.Services.Utilities;
 using PowerSeries.UiPlugin.Core;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Navigation;

@@ -1,6 +1,6 @@
 namespace NorveRex.Views
 {
-    using Microsoft.Practices.Unity;
+    using Unity;
     using PowerSeries.Communication.Contracts.Exceptions;
     using PowerSeries.Core.Mvvm;
     using PowerSeries.Services;

@@ -1,12 +1,7 @@
-using PowerSeries.Common.Log;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
-using NorveRex.CalibrationRoutineViews.CompactIX;
-using NorveRex.ViewModel.Calibration.CompactIX;
-using NorveRex.CalibrationControls.CompactIX;
-using NorveRex.ViewModel.Calibration;
 using PowerSeries.UiPlugin.Core;
 
 namespace NorveRex.Views

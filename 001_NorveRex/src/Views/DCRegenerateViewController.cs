@@ -1,8 +1,6 @@
 using NorveRex.Controller;
-using NorveRex.Core;
 using NorveRex.PresentationEntities;
 using PowerSeries.Services;
-using NorveRex.Util;
 using System.Linq;
 using System;
 using System.Windows;

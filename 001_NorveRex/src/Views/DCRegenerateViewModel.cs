@@ -1,14 +1,5 @@
-using NorveRex.AppConfiguration;
-using NorveRex.DeviceBusiness;
-using NorveRex.DeviceEntities._Internal;
-using NorveRex.DeviceEnums;
-using NorveRex.Enums;
-using NorveRex.ExcepHandling.Warnings;
-using NorveRex.NavigationFramework;
 using NorveRex.PresentationEntities;
 using NorveRex.Views;
-using NorveRex.ViewTypes;
-using NorveRex.Util;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 

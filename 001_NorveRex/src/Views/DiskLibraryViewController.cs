@@ -17,7 +17,6 @@ using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Threading;
 using System.Text;
-using PowerSeries.Core.Helpers;
 using System.Globalization;
 using System.Windows.Threading;
 

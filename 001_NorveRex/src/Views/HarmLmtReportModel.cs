@@ -1,13 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using PowerSeries.Services.Contracts;
-using PowerSeries.DeviceDescription.Models;
 using PowerSeries.UiPlugin.Core;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using PowerSeries.Core.Mvvm.Extensions;
-using PowerSeries.Core.Mvvm.Commands;
 
 
 namespace NorveRex.Views

@@ -1,4 +1,3 @@
-using NorveRex.ViewModels.Harmonics.Analysis;
 using PowerSeries.UiPlugin.Core;
 using System.Windows.Controls;
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using NorveRex.ViewModels;
 using Telerik.Reporting;
 using Telerik.Windows.Controls;
 

@@ -1,5 +1,4 @@
 using NorveRex.PresentationEntities;
-using NorveRex.ViewSettings;
 using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm;

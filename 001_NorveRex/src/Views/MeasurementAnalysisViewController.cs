@@ -3,8 +3,6 @@ using NorveRex.PresentationEntities;
 using System.Windows.Controls;
 using NorveRex.Controller;
 using Unity;
-using PowerSeries.Common.Interfaces;
-using NorveRex.Common;
 
 namespace NorveRex.Views
 {

@@ -1,6 +1,4 @@
-using NorveRex.Common;
 using NorveRex.Controller;
-using PowerSeries.Communication.Contracts.IScpi;
 using PowerSeries.Communication.Contracts.Exceptions;
 using NorveRex.PresentationEntities;
 using PowerSeries.Core.Mvvm;
@@ -12,7 +10,6 @@ using NorveRex.Controls;
 using System.Linq;
 using Telerik.Windows.Controls;
 using System.Globalization;
-using PowerSeries.Communication.Contracts.Enums;
 using System.Threading;
 using System.Timers;
 using System.Windows;

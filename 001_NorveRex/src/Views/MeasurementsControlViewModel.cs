@@ -1,4 +1,3 @@
-using NorveRex.Common;
 using NorveRex.Controller;
 using NorveRex.Controls;
 using PowerSeries.Core.Mvvm;

@@ -3,7 +3,6 @@ using PowerSeries.Common.Enums;
 using NorveRex.PresentationEntities;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.Core.Mvvm;
-using NorveRex.Common;
 
 namespace NorveRex.Views
 {

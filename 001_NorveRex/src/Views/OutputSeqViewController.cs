@@ -23,7 +23,7 @@ namespace NorveRex.Views
     using System.Drawing.Printing;
     using System.Threading.Tasks;
     using Microsoft.Win32;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// Singleton controller for the Output Sequencer screen. It owns the per-phase step lists, runs

@@ -1,5 +1,4 @@
 using NorveRex.PresentationEntities;
-using NorveRex.ViewModels;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 using System.Windows;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Input;
-using NorveRex.CommonUI;
 using NorveRex.PresentationEntities;
 using PowerSeries.Common.Enums;
 using PowerSeries.Core.Mvvm.Extensions;

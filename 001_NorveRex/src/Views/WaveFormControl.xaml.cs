@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using PowerSeries.Common.Data.DataModels;
-using PowerSeries.Common.I18N;
 using PowerSeries.UiPlugin.Core;
 using Telerik.Windows.Charting;
 

@@ -1,8 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows;
-using PowerSeries.Common.UserCredential;
 using PowerSeries.Services;
-using PowerSeries.UiPlugin.Core.Interfaces;
 using Telerik.ReportViewer.Wpf;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;

@@ -1,5 +1,3 @@
-using NorveRex.Constraints;
-using NorveRex.Engine.Helpers;
 using NorveRex.PresentationEntities;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Common.Enums;

@@ -1,28 +1,11 @@
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Input;
-using NorveRex.Application_Services;
-using NorveRex.Core.CommandBase;
-using NorveRex.Core.Events;
-using NorveRex.Core.Helpers;
-using NorveRex.Core.Interfaces;
-using NorveRex.Core.SharedViewModels;
-using NorveRex.EventManagement;
 using NorveRex.PresentationEntities;
-using NorveRex.Resources;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Common;
-using NorveRex.Repository_Services;
-using NorveRex.Constraints;
 using PowerSeries.Common.Enums;
-using NorveRex.Engine.Helpers;
-using NorveRex.PresentationEntities.BaseEntities;
-using PowerSeries.UiPlugin.Core.Interfaces;
-using PowerSeries.UiPlugin.Core.Enum;
-using PowerSeries.UiPlugin.Core.NotificationItems;
-using NorveRex.PresentationEntities.Shared;
 using PowerSeries.Core.Mvvm;
-using NorveRex.Engine.Services;
 
 namespace NorveRex.Views.Calibration
 {

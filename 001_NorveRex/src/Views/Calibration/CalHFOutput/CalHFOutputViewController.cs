@@ -1,6 +1,5 @@
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;
-using NorveRex.UnityConfig;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Services;
 using System;
@@ -12,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using System.Globalization;
-using PowerSeries.Core.EditorEx;
 using PowerSeries.Common.Enums;
 
 namespace NorveRex.Views.Calibration.CalHFOutput
