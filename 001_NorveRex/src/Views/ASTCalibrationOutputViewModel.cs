@@ -1,16 +1,10 @@
-using NorveRex.RemoteServices;
 using PowerSeries.Core.Mvvm.Extensions;
 using NorveRex.PresentationEntities;
-using PowerSeries.Common.ValueObjects.Configuration;
-using PowerSeries.Core.Mvvm.Commands;
 using PowerSeries.UiPlugin.Core;
 using PowerSeries.Common;
 using System.Windows;
 using System.Windows.Input;
-using PowerSeries.Common.ValueObjects.Feedbacks;
 using PowerSeries.Common.Enums;
-using PowerSeries.Common.ValueObjects.Calibrations;
-using PowerSeries.Common.Extensions;
 
 namespace NorveRex.Views
 {
@@ -20,7 +14,7 @@ namespace NorveRex.Views
     /// PropertyChanged under its own name, so a binding breaks if a property is renamed without
     /// changing the string passed to RaisePropertyChanged.
     /// </summary>
-    public class ASTCalibrationOutputViewModel : BaseViewModel, IViewModel
+    public class ASTCalibrationOutputViewModel : BaseViewModel, IViewModel, IOutputCalibrationViewModel
     {
         private string _calibrationMessage;
         private string _calibrationText;
