@@ -12,7 +12,7 @@ namespace NorveRex.Views
     /// selections, before/after values and visibility flags, while the commands are assigned
     /// elsewhere and stay null until then.
     /// </summary>
-    public class ASTCalibrationOutputExternalSignalViewModel : BaseViewModel, IViewModel
+    public class ASTCalibrationOutputExternalSignalViewModel : BaseViewModel, IViewModel, IExternalCalibrationViewModel
     {
 
         public ASTCalibrationOutputExternalSignalViewModel()
@@ -76,7 +76,7 @@ namespace NorveRex.Views
         /// Read through from the shared device context on every get, with no change notification,
         /// so bindings will not see later changes unless something raises it.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

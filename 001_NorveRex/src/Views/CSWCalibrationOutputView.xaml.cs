@@ -1,7 +1,6 @@
 #region NameSpaces
 
 using NorveRex.Controller;
-using NorveRex.Processor;
 using PowerSeries.Common.Enums;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.UiPlugin.Core;
@@ -16,7 +15,7 @@ namespace NorveRex.Views
     /// bindings stop updating.
     /// </summary>
     public class CSWCalibrationOutputViewModel : PresentationEntities.BaseViewModel,
-        IViewModel
+        IViewModel, IOutputCalibrationViewModel
     {
         private string _calibrationMessage;
 

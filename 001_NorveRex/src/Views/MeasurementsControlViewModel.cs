@@ -1,4 +1,3 @@
-using NorveRex.Common;
 using NorveRex.Controller;
 using NorveRex.Controls;
 using PowerSeries.Core.Mvvm;
@@ -29,7 +28,7 @@ namespace NorveRex.Views
 
         #region Properties
 
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

@@ -2,7 +2,6 @@ namespace NorveRex.Views
 {
     using NorveRex.Controller;
     using NorveRex.PresentationEntities;
-    using NorveRex.ViewModels;
     using PowerSeries.Common.Enums;
     using PowerSeries.DeviceDescription.Entities;
     using PowerSeries.Services;
@@ -34,13 +33,13 @@ namespace NorveRex.Views
             // For sequoia and tahoe in DC mode when not connected, the values are read from the configuration file
             if (voltageMode == VoltageMode.DC && 
                 (productRangeID.ToUpperInvariant() == "SEQUOIA" || productRangeID.ToUpperInvariant() == "TAHOE") &&
-                DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == CommunicationStatus.Offline)
+                DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == PresentationEntities.Enums.DeviceConnectionStatusMode.Offline)
             {
                 // The range bounds are taken from the ACOffset user-limit setting's allowed
                 // values, looking up the entries whose IDs are the names "Minimum" and "Maximum".
                 var configFileSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.ACOffset);
-                var minValue = configFileSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.Minimum.ToString());
-                var maxValue = configFileSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == VoltageRangeMode.Maximum.ToString());
+                var minValue = configFileSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.Minimum));
+                var maxValue = configFileSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.Maximum));
 
                 // Both bounds must be present to overwrite the displayed range. If either is
                 // missing, the min and max texts keep what they showed before, so one bound is
