@@ -1,6 +1,8 @@
 using NorveRex.PresentationEntities.Enums;
 using PowerSeries.Core.Mvvm;
 using System;
+using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace NorveRex.PresentationEntities.TransientListItem
 {
@@ -34,6 +36,20 @@ namespace NorveRex.PresentationEntities.TransientListItem
         private bool isPhaseAApplicable = true;
         private bool isPhaseBApplicable = true;
         private bool isPhaseCApplicable = true;
+
+        /// <summary>
+        /// A new row offers every transient type.
+        /// </summary>
+        public TransientListItem()
+        {
+            TransientTypes = new ObservableCollection<OptionItem<TransientType>>();
+            GetAllTransientTypes();
+        }
+
+        /// <summary>
+        /// Gets the transient types the row can take in the present state of the source.
+        /// </summary>
+        public ObservableCollection<OptionItem<TransientType>> TransientTypes { get; private set; }
 
         /// <summary>
         /// Gets or sets the kind of transient this row runs.
@@ -240,6 +256,55 @@ namespace NorveRex.PresentationEntities.TransientListItem
         {
             get { return isPhaseCApplicable; }
             set { isPhaseCApplicable = value; RaisePropertyChanged("IsPhaseCApplicable"); }
+        }
+
+        /// <summary>
+        /// Offers every transient type.
+        /// </summary>
+        public void GetAllTransientTypes()
+        {
+            SetTransientTypes(Enum.GetValues(typeof(TransientType)).Cast<TransientType>().Distinct().ToArray());
+        }
+
+        /// <summary>
+        /// Offers the current transients, for an e-load in current mode.
+        /// </summary>
+        public void GetTransientTypesInEloadCurrent()
+        {
+            SetTransientTypes(TransientType.Empty, TransientType.CurrentDrop, TransientType.CurrentStep, TransientType.CurrentSurgeOrSag, TransientType.CurrentSweep, TransientType.Delay);
+        }
+
+        /// <summary>
+        /// Offers the voltage transients, while the frequency follows an external sync.
+        /// </summary>
+        public void GetTransientTypesInFreqExternal()
+        {
+            SetTransientTypes(TransientType.Empty, TransientType.VoltageDrop, TransientType.VoltageStep, TransientType.VoltageSurgeOrSag, TransientType.VoltageSweep, TransientType.Delay);
+        }
+
+        /// <summary>
+        /// Offers the frequency transients, while an AC voltage follows an external reference.
+        /// </summary>
+        public void GetTransientTypesInVoltageExternal()
+        {
+            SetTransientTypes(TransientType.Empty, TransientType.FrequencyStep, TransientType.FrequencySurgeOrSag, TransientType.FrequencySweep, TransientType.Delay);
+        }
+
+        /// <summary>
+        /// Offers only delays, while a DC voltage follows an external reference (nothing the list could change).
+        /// </summary>
+        public void GetTransientTypesInVoltExternalandDCMode()
+        {
+            SetTransientTypes(TransientType.Empty, TransientType.Delay);
+        }
+
+        private void SetTransientTypes(params TransientType[] transientTypes)
+        {
+            TransientTypes.Clear();
+            foreach (TransientType transientType in transientTypes)
+            {
+                TransientTypes.Add(new OptionItem<TransientType> { Text = transientType.ToString(), Value = transientType });
+            }
         }
     }
 }
