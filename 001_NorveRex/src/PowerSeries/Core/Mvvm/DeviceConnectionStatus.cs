@@ -10,7 +10,7 @@ namespace PowerSeries.Core.Mvvm
     {
         private DeviceConnectionStatusMode connectionStatus;
         private string connectionString;
-        private PropertyChangedBase connectionSettings;
+        private object connectionSettings;
 
         /// <summary>
         /// Gets or sets the connection state. A new status is Simulation.
@@ -33,7 +33,7 @@ namespace PowerSeries.Core.Mvvm
         /// <summary>
         /// Gets or sets the serial, USB-serial or IEEE-488 settings the device was connected with.
         /// </summary>
-        public PropertyChangedBase ConnectionSettings
+        public object ConnectionSettings
         {
             get { return connectionSettings; }
             set { connectionSettings = value; RaisePropertyChanged("ConnectionSettings"); }
