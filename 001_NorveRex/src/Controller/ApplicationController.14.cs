@@ -8,12 +8,7 @@ using System.Windows.Threading;
 
 using Unity;
 
-using NorveRex.Adapters;
-using NorveRex.CommonMethods;
-using NorveRex.HandlerMethods;
-using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
-using NorveRex.Utilities;
 using NorveRex.Views;
 
 using PowerSeries.Common;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Diagnostics;
 using NorveRex.Properties;
 using NorveRex.Views;
-using NorveRex.Views.Graphs;
 using NorveRex.PresentationEntities;
 using Telerik.Windows.Controls;
 using PowerSeries.Common.Enums;
@@ -17,7 +16,6 @@ using PowerSeries.Core.Mvvm;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.NewGen.UiPlugin.Core;
 using PowerSeries.Services;
-using NorveRex.Utilities;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Documents;
@@ -26,8 +24,6 @@ using System.Globalization;
 using PowerSeries.Core.Mvvm.Extensions;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.Views.DeviceInterface;
-using NorveRex.Views.Triggering;
-using Telerik.Windows.Data;
 
 
 namespace NorveRex.Controller

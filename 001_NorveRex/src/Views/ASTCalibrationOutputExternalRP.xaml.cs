@@ -11,7 +11,7 @@ namespace NorveRex.Views {
 /// state and change notification only, and the commands are assigned from outside since none is
 /// created here.
 /// </summary>
-public class ASTCalibrationOutputExternalRPVViewModel : BaseViewModel, IViewModel
+public class ASTCalibrationOutputExternalRPVViewModel : BaseViewModel, IViewModel, IExternalCalibrationViewModel
     {
         public ASTCalibrationOutputExternalRPVViewModel()
         {
@@ -81,7 +81,7 @@ public class ASTCalibrationOutputExternalRPVViewModel : BaseViewModel, IViewMode
         /// Read straight from the shared device context on every get and never raised here, so
         /// bindings do not refresh when the device state object is replaced.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get
             {

@@ -18,7 +18,7 @@ namespace NorveRex.Views
     using PresentationEntities;
     using System.Windows;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Win32;
     using PowerSeries.Common.Enums;
     using PowerSeries.Core.Mvvm;
@@ -30,7 +30,7 @@ namespace NorveRex.Views
     /// its own name, so a renamed property must have its string renamed too, or bound controls stop
     /// updating without any error.
     /// </summary>
-    public class CSWCalibrationOutputExternalSignalViewModel : BaseViewModel, IViewModel
+    public class CSWCalibrationOutputExternalSignalViewModel : BaseViewModel, IViewModel, IExternalCalibrationViewModel
     {
         private string _calibrationMessage;
         private SettingRangeWithValue _adjustMent;
@@ -125,7 +125,7 @@ namespace NorveRex.Views
         /// whatever that context holds at the time. No change notification is raised from here, so
         /// a view bound to it sees a new value only when it reads again.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get
             {

@@ -5,7 +5,6 @@ using NorveRex.Controller;
 using NorveRex.PresentationEntities;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Core.Mvvm.Extensions;
-using PowerSeries.DeviceDescription.Core;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
 
@@ -17,8 +16,7 @@ namespace NorveRex.Views {
         /// device context after a read. Rows missing from a voltage list are skipped.
         /// </summary>
         public void UpdateUIwithHardwareLimitsAfterDeviceRead() {
-            var deviceDescController = DeviceConfigurationService.DeviceDescriptionController;
-            var model = deviceDescController.GetCurrentDeviceModel();
+            var model = DeviceConfigurationService.DeviceDescriptionController.GetCurrentDeviceModel();
             var name = model.ProductRangeID;
             var voltageHardwareLimitLow = VoltageHardwareLimits.FirstOrDefault(x => x.Type == HardwareLimitType.LOW);
             var voltageHardwareLimitHigh = VoltageHardwareLimits.FirstOrDefault(x => x.Type == HardwareLimitType.HIGH);
@@ -111,7 +109,7 @@ namespace NorveRex.Views {
             // When offline there is no hardware limit read back, so the maximum current is
             // computed from the power rating and the derating percentage. When no derating setting
             // exists, the previous value stays.
-            if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == Instrument.ConnectionStatus.Disconnected)
+            if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == PresentationEntities.Enums.DeviceConnectionStatusMode.Offline)
             {
                 if (DeviceSettingProvider.Instance.MaxCurrentAtVoltagePercentage != null) {
                     double maxAt300VPer = controller.GetMaxCurrDeratingPercentage();
@@ -227,7 +225,7 @@ namespace NorveRex.Views {
                 // Offline with the third voltage range HV_EXTRAHIGH checked, the high current and
                 // maximum values come from that range's text instead of a device query. The
                 // minimum is still queried.
-                if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == Instrument.ConnectionStatus.Disconnected) {
+                if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == PresentationEntities.Enums.DeviceConnectionStatusMode.Offline) {
                     if (this.SteadyStateViewModel.VoltageRanges.Count == 3 && this.SteadyStateViewModel.VoltageRanges[2].Value == PowerSeries.Common.Enums.VoltageRangeMode.HV_EXTRAHIGH && this.SteadyStateViewModel.VoltageRanges[2].IsChecked) {
                         var r = this.SteadyStateViewModel.VoltageRanges[2].Text;
                         vHighMin = controller.ReadFromDevice("volt:high?min");
@@ -256,14 +254,14 @@ namespace NorveRex.Views {
                 // voltage range: LOW uses the low-range bounds, and HIGH or OPT use the high-range
                 // bounds. Any other range mode keeps the previous bounds.
                 if (name.ToUpperInvariant() == "SEQUOIA" || name.ToUpperInvariant() == "TAHOE") {
-                    if (this.SteadyState.VoltageRangeMode.Value.ToString() == "LOW") {
+                    if (this.SteadyState.VoltageRangeMode.Value == PowerSeries.Common.Enums.VoltageRangeMode.LOW) {
                         acVoltageLowRange.Max = volLowMaxRange;
                         acVoltageLowRange.Min = volLowMinRange;
                         acVoltageHighRange.Max = volLowMaxRange;
                         acVoltageHighRange.Min = volLowMinRange;
                     }
 
-                    if (this.SteadyState.VoltageRangeMode.Value.ToString() == "HIGH" || this.SteadyState.VoltageRangeMode.Value.ToString() == "OPT") {
+                    if (this.SteadyState.VoltageRangeMode.Value == PowerSeries.Common.Enums.VoltageRangeMode.HIGH || this.SteadyState.VoltageRangeMode.Value == PowerSeries.Common.Enums.VoltageRangeMode.OPT) {
                         acVoltageLowRange.Max = volHighMaxRange;
                         acVoltageLowRange.Min = volHighMinRange;
                         acVoltageHighRange.Max = volHighMaxRange;

@@ -17,7 +17,7 @@ namespace NorveRex.Views
     /// notification under its own property name, so a renamed property must keep the string in its
     /// setter in step or the bound view stops updating.
     /// </summary>
-    public class MXCalibrationOutputViewModel : BaseViewModel, IViewModel
+    public class MXCalibrationOutputViewModel : BaseViewModel, IViewModel, IOutputCalibrationViewModel
     {
         private string _calibrationMessage;
         private string _calibrationText;
@@ -107,7 +107,7 @@ namespace NorveRex.Views
         /// raise no change notification of their own. A binding sees a replaced instance only if
         /// some other property change makes the view read them again.
         /// </summary>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get { return DeviceContext.Instance.SteadyState; }
         }

@@ -38,6 +38,7 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Text;
+using Enums = NorveRex.PresentationEntities.Enums;
 using NorveRex.View;
 using NorveRex.Views.Calibration.LXLS.Main;
 using NorveRex.Views.CalCheck;
@@ -125,7 +126,7 @@ namespace NorveRex.Views
         /// <remarks>
         /// Gets the SteadyStateSettings
         /// </remarks>
-        public SteadyState SteadyState
+        public PresentationEntities.SteadyState SteadyState
         {
             get
             {
@@ -1800,7 +1801,7 @@ namespace NorveRex.Views
                     {
                         TransientFileConversionController transientFileConversionController = TransientFileConversionController.Instance;
                         transientFileConversionController.Initialize();
-                        this.ShowTab(menuItem.DisplayName, transientFileConversionController.View);
+                        this.ShowTab(menuItem.DisplayName, (IView)transientFileConversionController.View);
                     }
                     else if (menuItem.CommandParamter == typeof(OutputSeqViewController).Name)
                     {
@@ -1830,7 +1831,7 @@ namespace NorveRex.Views
                     {
                         CalibrationOutputViewController calibrationOutputViewController = CalibrationOutputViewController.Instance;
                         calibrationOutputViewController.Initialize();
-                        this.ShowTab(menuItem.DisplayName, calibrationOutputViewController.View);
+                        this.ShowTab(menuItem.DisplayName, (IView)calibrationOutputViewController.View);
                     }
                     else if (menuItem.CommandParamter == typeof(CSWCalibrationOutputViewController).Name)
                     {
@@ -1842,7 +1843,7 @@ namespace NorveRex.Views
                     {
                         CalMeasurementViewController calMeasurementViewController = CalMeasurementViewController.Instance;
                         calMeasurementViewController.Initialize();
-                        this.ShowTab(menuItem.DisplayName, calMeasurementViewController.View);
+                        this.ShowTab(menuItem.DisplayName, (IView)calMeasurementViewController.View);
                     }
                     else if (menuItem.CommandParamter == typeof(CSWCalMeasurementViewController).Name)
                     {
@@ -2014,7 +2015,7 @@ namespace NorveRex.Views
                         // The tab is shown before Initialize here, unlike most branches, so
                         // initialization runs with the view already in the docking tree.
                         MeasurementsViewController measurementsViewController = MeasurementsViewController.Instance;
-                        this.ShowTab(menuItem.DisplayName, measurementsViewController.View);
+                        this.ShowTab(menuItem.DisplayName, (IView)measurementsViewController.View);
                         measurementsViewController.Initialize();
                     }
                     else if (menuItem.CommandParamter == typeof(HarmonicAnalysisViewController).Name)
@@ -2244,7 +2245,7 @@ namespace NorveRex.Views
                         SelfTestController selfTestController = SelfTestController.Instance;
                         if (selfTestController.CheckforTestPrerequisites(true).IsOperationSuccessful)
                         {
-                            this.ShowTab(menuItem.DisplayName, selfTestController.View);
+                            this.ShowTab(menuItem.DisplayName, (IView)selfTestController.View);
                             selfTestController.Initialize();
                         }
                     }

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Input;
-using NorveRex.CommonUI;
 using NorveRex.PresentationEntities;
 using PowerSeries.Common.Enums;
 using PowerSeries.Core.Mvvm.Extensions;
@@ -14,7 +13,7 @@ namespace NorveRex.Views
     /// the commands the view binds to. Every setter raises change notification unconditionally,
     /// even when the value is unchanged.
     /// </summary>
-    public class SQEloadCalibrationOutputViewModel : BaseViewModel, IViewModel
+    public class SQEloadCalibrationOutputViewModel : BaseViewModel, IViewModel, IOutputCalibrationViewModel
     {
         private string _calibrationMessage;
         private string _calibrationText;
@@ -134,7 +133,7 @@ namespace NorveRex.Views
         /// notification, so the view only sees a new instance when another property triggers a
         /// rebind.
         /// </summary>
-        public SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
+        public PresentationEntities.SteadyState SteadyState { get { return DeviceContext.Instance.SteadyState; } }
 
 
         /// <summary>

@@ -22,21 +22,6 @@ using NorveRex.Views.TestStandards.Entities;
 using NorveRex.Views.TestStandards.Core;
 namespace NorveRex.Views.TestStandards.MIL1399.Software
 {
-   /// <summary>
-   /// Holds one rendered waveform image and the phase number it belongs to.
-   /// </summary>
-   public class WaveformImage
-    
-    {
-        
-        public int PhaseNo { get; set; }
-        
-        
-        public System.Drawing.Image Image { get; set; }
-
-    }
-
-
     /// <summary>
     /// View model for the MIL1399 software test screen. It builds the test frequency list and the
     /// per-phase load parameter rows that the screen shows.
@@ -167,9 +152,9 @@ namespace NorveRex.Views.TestStandards.MIL1399.Software
                     }
 
                     // The current device frequency and the default selection are only set when the
-                    // source is not in single voltage mode. Otherwise the selection is left
+                    // source is not in DC voltage mode. Otherwise the selection is left
                     // unchanged.
-                    if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.Single)
+                    if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.DC)
                     {
                         Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
                         if (extremeFreqindex < 0)
