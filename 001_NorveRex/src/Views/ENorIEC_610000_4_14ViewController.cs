@@ -29,6 +29,12 @@ namespace NorveRex.Views
         private static readonly ENorIEC_610000_4_14Control view;
         private static readonly ENorIEC_610000_4_14ViewModel viewModel;
 
+        /// <summary>
+        /// Result of the last run (BUSY, PASS, ABORT or FAIL) for the report; the view model has no
+        /// status property, so the screen shows the progress text and this stays here.
+        /// </summary>
+        private string testStatus = string.Empty;
+
         static ENorIEC_610000_4_14ViewController()
         {
             view = new ENorIEC_610000_4_14Control();
@@ -130,7 +136,7 @@ namespace NorveRex.Views
             viewModel.EnableStart = false;
             viewModel.EnableDelete = false;
             viewModel.EnableClear = false;
-            viewModel.TestStatus = "BUSY";
+            testStatus = "BUSY";
             viewModel.TestProgressHeading = "Test is in Progress";
             viewModel.IEC414ReportModel.TestTimeStarted = DateTime.Now.ToString(CultureInfo.InvariantCulture);
             SetDeviceBusy(true);
@@ -138,19 +144,19 @@ namespace NorveRex.Views
             try
             {
                 RunTest();
-                viewModel.TestStatus = "PASS";
+                testStatus = "PASS";
                 viewModel.TextProgress = "Test is completed";
                 AddTestprogressMessage("EN/IEC 61000-4-14 test completed", TestProgressItemType.Message);
             }
             catch (OperationCanceledException)
             {
-                viewModel.TestStatus = "ABORT";
+                testStatus = "ABORT";
                 AddTestprogressMessage("EN/IEC 61000-4-14 test aborted", TestProgressItemType.Warning);
             }
             catch (Exception ex)
             {
                 Logger.Log(ex, ex.Message);
-                viewModel.TestStatus = "FAIL";
+                testStatus = "FAIL";
                 AddTestprogressMessage(ex.Message, TestProgressItemType.Error);
             }
             finally
@@ -203,7 +209,7 @@ namespace NorveRex.Views
             pauseEvent.Set();
             communicationService.Write("abort");
             viewModel.TextProgress = "Test Execution is Aborted";
-            viewModel.TestStatus = "ABORT";
+            testStatus = "ABORT";
             viewModel.ShowMsg = true;
             viewModel.IsTestRunning = false;
             controller.NotifyToStatusBar("EN/IEC 61000-4-14 test aborted by user");
@@ -274,7 +280,7 @@ namespace NorveRex.Views
         private void OnPrintReport()
         {
             var report = viewModel.IEC414ReportModel;
-            FillCommonReportFields(report, viewModel.UserData, viewModel.OperatorObservations, viewModel.TestStatus);
+            FillCommonReportFields(report, viewModel.UserData, viewModel.OperatorObservations, testStatus);
             report.SelectedTestType = "Voltage Fluctuation Test";
             report.TestStdEdition = "EN/IEC 61000-4-14";
             report.NominalVolt = viewModel.Voltage.ToString(CultureInfo.InvariantCulture) + " Vrms";

@@ -1,11 +1,8 @@
-using NorveRex.ViewModels.TestStandards.IEC;
-using PowerSeries.UiPlugin.Core;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Charting;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Data;
 
 namespace NorveRex.Views
 {

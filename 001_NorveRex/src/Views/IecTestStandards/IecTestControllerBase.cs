@@ -254,7 +254,7 @@ namespace NorveRex.Views.IecTestStandards
         /// <summary>
         /// Shows the report with its one data record in the screen's report viewer.
         /// </summary>
-        protected static void ShowReport(Report report, object reportData, Telerik.ReportViewer.Wpf.ReportViewer reportViewer)
+        protected static void ShowReport(Telerik.Reporting.Report report, object reportData, Telerik.ReportViewer.Wpf.ReportViewer reportViewer)
         {
             Application.Current.Dispatcher.Invoke(() =>
             {

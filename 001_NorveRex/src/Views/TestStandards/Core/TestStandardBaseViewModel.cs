@@ -84,7 +84,7 @@ namespace NorveRex.Views.TestStandards.Core
             TestFrequencies = new ObservableCollection<double>();
             EUTParametersCollections = new ObservableCollection<EUTParameters>();
             EUTParamMeasurements = new ObservableCollection<EUTParamMeasurent>();
-            PhaseSpecificChartData = new ObservableCollection<PhaseSpecificChartData>();
+            PhaseSpecificChartData = new List<PhaseSpecificChartData>();
             PhaseSpecificCurrentSpectrum = new ObservableCollection<PhaseSpecificCurrentSpectrum>();
             ChartVoltData = new ObservableCollection<ChartItem<double, float>>();
             ChartCurrentData = new ObservableCollection<ChartItem<double, float>>();
@@ -340,7 +340,12 @@ namespace NorveRex.Views.TestStandards.Core
 
         public ObservableCollectionEx<OptionItem<Phase>> CurrGraph_Phases { get; set; }
 
-        public ObservableCollection<PhaseSpecificChartData> PhaseSpecificChartData { get; set; }
+        /// <summary>
+        /// Captured waveforms, one per phase. A List, not an observable collection: the controllers store
+        /// it as is in TestStandardSoftwareMeasurementsData.WaveFormData (a List) when a test is saved, and
+        /// the view shows the selected phase through ChartVoltData/ChartCurrentData.
+        /// </summary>
+        public List<PhaseSpecificChartData> PhaseSpecificChartData { get; set; }
 
         public ObservableCollection<ChartItem<double, float>> ChartVoltData
         {

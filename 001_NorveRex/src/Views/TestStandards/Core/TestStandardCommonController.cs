@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using NorveRex.Controller;
-using NorveRex.Enums;
 using NorveRex.PresentationEntities;
 using NorveRex.Views.TestStandards.Entities;
 using PowerSeries.Common.Entities;

@@ -9,7 +9,7 @@ namespace NorveRex.Views.TestStandards.Core
     /// page header, then in the detail section one "label: value" line per field of the report's data
     /// object and one table per collection of it.
     /// </summary>
-    public abstract class TestStandardReportBase : Report
+    public abstract class TestStandardReportBase : Telerik.Reporting.Report
     {
         private const double RowHeight = 0.25;
         private readonly DetailSection detailSection;

@@ -14,7 +14,6 @@ using System.Windows;
 using System.Xml.Serialization;
 using Microsoft.Win32;
 using NorveRex.Controller;
-using NorveRex.Enums;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.Views.TestStandards.Core;
