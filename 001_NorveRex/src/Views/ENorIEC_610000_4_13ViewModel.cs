@@ -7,6 +7,7 @@ using NorveRex.ReusableUserControl.ViewModel;
 using NorveRex.Services;
 using NorveRex.Services.Print;
 using NorveRex.Views.Arbitrary;
+using NorveRex.Views.EN_or_IEC_610000_4_13;
 using NorveRex.Views.IEC413;
 using NorveRex.Views.TestStandards;
 using NorveRex.Views.TestStandards.Entities;

@@ -304,18 +304,6 @@ namespace NorveRex.Views
             measurement.Power.Value = ReadDouble("meas:pow:dc?");
         }
 
-        private double ReadDouble(string query)
-        {
-            var result = communicationService.Read(query);
-            double value;
-            if (result == null || !result.IsOperationSuccessful || result.DeviceValue == null
-                || !double.TryParse(result.DeviceValue.Split(',')[0].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-            {
-                return 0;
-            }
-            return Math.Round(value, 3);
-        }
-
         /// <summary>
         /// Acquires one voltage record per phase ("init:acq", "fetc:arr:volt?") for the Graph tab; the
         /// time axis comes from the sampling interval "sens:swe:tint?" (microseconds).

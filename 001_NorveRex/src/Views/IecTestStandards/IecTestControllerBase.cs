@@ -297,6 +297,45 @@ namespace NorveRex.Views.IecTestStandards
         }
 
         /// <summary>
+        /// Sends a query and returns the first number of the answer, rounded to 3 decimals; 0 when the
+        /// source gives no answer or no number.
+        /// </summary>
+        protected double ReadDouble(string query)
+        {
+            ReadOperationResult result = communicationService.Read(query);
+            double value;
+            if (result == null || !result.IsOperationSuccessful || result.DeviceValue == null
+                || !double.TryParse(result.DeviceValue.Split(',')[0].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                return 0;
+            }
+            return Math.Round(value, 3);
+        }
+
+        /// <summary>
+        /// Sends a query whose answer is a comma-separated list of numbers (an acquisition or a
+        /// harmonics array) and returns them; unreadable entries are left out.
+        /// </summary>
+        protected List<double> ReadArray(string query)
+        {
+            var values = new List<double>();
+            ReadOperationResult result = communicationService.Read(query);
+            if (result == null || !result.IsOperationSuccessful || string.IsNullOrEmpty(result.DeviceValue))
+            {
+                return values;
+            }
+            foreach (string item in result.DeviceValue.Split(','))
+            {
+                double value;
+                if (double.TryParse(item.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                {
+                    values.Add(value);
+                }
+            }
+            return values;
+        }
+
+        /// <summary>
         /// True when the source answers that its voltage is within 2 % of the nominal value.
         /// </summary>
         protected bool IsOutputRegulated(double nominalVoltage, out double measuredVoltage)
