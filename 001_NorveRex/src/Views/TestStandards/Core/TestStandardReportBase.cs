@@ -55,7 +55,8 @@ namespace NorveRex.Views.TestStandards.Core
 
         /// <summary>
         /// A table with one row per item of the collection field; each column is "Header|Expression",
-        /// where the expression is read on the item (for example "Name|=Fields.Name").
+        /// where the expression is read on the item (for example "Name|=Fields.Name"); a column
+        /// "Header|Expression|image" shows the expression's image (a System.Drawing.Image).
         /// </summary>
         protected void AddTable(string collectionFieldName, params string[] columns)
         {
@@ -67,7 +68,15 @@ namespace NorveRex.Views.TestStandards.Core
                 string[] column = columns[i].Split('|');
                 var header = new TextBox { Name = "textBox" + (++itemNo), Value = column[0] };
                 header.Style.Font.Bold = true;
-                var cell = new TextBox { Name = "textBox" + (++itemNo), Value = column[1] };
+                ReportItem cell;
+                if (column.Length > 2 && column[2] == "image")
+                {
+                    cell = new PictureBox { Name = "pictureBox" + (++itemNo), Value = column[1], Sizing = ImageSizeMode.ScaleProportional };
+                }
+                else
+                {
+                    cell = new TextBox { Name = "textBox" + (++itemNo), Value = column[1] };
+                }
                 table.Body.Columns.Add(new TableBodyColumn(Unit.Inch(7.3 / columns.Length)));
                 table.Body.SetCellContent(0, i, cell);
                 table.ColumnGroups.Add(new TableGroup { Name = "tableGroup" + i, ReportItem = header });

@@ -1,8 +1,7 @@
 using System;
-using PowerSeries.Common.Extensions;
 using System.Windows;
 using PowerSeries.Core.Mvvm.Extensions;
-using PowerSeries.Services.NewGen.Download;
+using NorveRex.Views.TestStandards.Entities;
 
 namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 {

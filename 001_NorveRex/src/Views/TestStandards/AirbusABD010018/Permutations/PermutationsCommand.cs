@@ -1,0 +1,42 @@
+using System.Globalization;
+using NorveRex.PresentationEntities;
+
+namespace NorveRex.Views.TestStandards.AirbusABD010018.Permutations
+{
+    /// <summary>
+    /// Builds the permutation command lines of the switching test.
+    /// </summary>
+    public static class PermutationsCommand
+    {
+        /// <summary>
+        /// Adds one permutation to the command line and returns it: "PERM" with the test type, cycle,
+        /// phase (1..3), nominal voltage of the phase, transient time (µs), frequency from and to, and
+        /// the phase's user options, joined by ARG_DELIMITER; several permutations of one line are
+        /// separated by a space. The caller ends the line with CLI_DELIMITER.
+        /// </summary>
+        public static string SendPermCommand(string commandLine, double transient, double frequencyFrom, double frequencyTo, Phase phase, SteadyStateControlViewModel steadyStateViewModel, string cycle, string testType)
+        {
+            double nominalVoltage = 0;
+            if (steadyStateViewModel != null && steadyStateViewModel.SteadyState != null)
+            {
+                nominalVoltage = steadyStateViewModel.SteadyState.Voltage.CurrentValue;
+            }
+            string d = PowerSeriesConstants.ARG_DELIMITER;
+            string command = "PERM " + testType + d + cycle + d + ((int)phase).ToString(CultureInfo.InvariantCulture)
+                + d + nominalVoltage.ToString(CultureInfo.InvariantCulture)
+                + d + transient.ToString(CultureInfo.InvariantCulture)
+                + d + frequencyFrom.ToString(CultureInfo.InvariantCulture)
+                + d + frequencyTo.ToString(CultureInfo.InvariantCulture);
+            string options = UserDefinedFunctionsUtility.GetUserPhaseOptions(phase);
+            if (options.Length > 0)
+            {
+                command += d + options;
+            }
+            if (string.IsNullOrEmpty(commandLine) || commandLine.EndsWith(PowerSeriesConstants.CLI_DELIMITER))
+            {
+                return (commandLine ?? string.Empty) + command;
+            }
+            return commandLine + " " + command;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using NorveRex.PresentationEntities;
+
+namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients.Report
+{
+    /// <summary>
+    /// An interrupt case node of the test tree; SelectedInterrupt (test number, interrupt case) is
+    /// the parameter of the screen's TestInterruptCheckedCommand.
+    /// </summary>
+    public class T_InterruptTest
+    {
+        public string Name { get; set; }
+
+        public Tuple<N_OptionsEnum, T_InterruptEnum> SelectedInterrupt { get; set; }
+    }
+}
