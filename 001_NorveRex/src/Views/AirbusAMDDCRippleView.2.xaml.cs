@@ -19,7 +19,6 @@ using Unity;
 using System.ComponentModel;
 using Telerik.Windows.Controls.Docking;
 using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Controls.Charting;
 
 namespace NorveRex.Views
 {

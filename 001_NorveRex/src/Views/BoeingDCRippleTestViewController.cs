@@ -1,14 +1,10 @@
 using Unity;
 using NorveRex.Controller;
-using NorveRex.Features;
 using NorveRex.PresentationEntities;
-using NorveRex.ViewModels;
 using PowerSeries.Communication.Contracts.Exceptions;
-using PowerSeries.Core.Contracts;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.Core.Mvvm.Messanger;
-using PowerSeries.Core.Shared;
 using PowerSeries.Services;
 using System;
 using System.Collections.Generic;
@@ -19,7 +15,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Data;
 
 namespace NorveRex.Views
 {
