@@ -17,7 +17,6 @@ using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm.Helpers;
 using PowerSeries.Core.Mvvm.Messanger;
 using NorveRex.PresentationEntities;
-using NorveRex.Validation;
 using NorveRex.Views;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.PresentationEntities;

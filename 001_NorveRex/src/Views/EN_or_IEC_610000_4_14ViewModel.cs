@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows;
 using NorveRex.PresentationEntities;
-using NorveRex.Views.CommonViews;
 using NorveRex.Views.EN_or_IEC_610000_4_14;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;

@@ -1,6 +1,4 @@
 using NorveRex;
-using NorveRex.ViewModels.TestStandards.IEC;
-using PowerSeries.Services.Telerik;
 using PowerSeries.UiPlugin.Core;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,17 +1,9 @@
-using IEC413;
-using NorveRex.Core.PU.Payload;
 using NorveRex.PresentationEntities;
 using NorveRex.Properties;
-using NorveRex.ReusableUserControl.Model;
-using NorveRex.ReusableUserControl.ViewModel;
-using NorveRex.Services;
-using NorveRex.Services.Print;
 using NorveRex.Views.Arbitrary;
 using NorveRex.Views.EN_or_IEC_610000_4_13;
-using NorveRex.Views.IEC413;
 using NorveRex.Views.TestStandards;
 using NorveRex.Views.TestStandards.Entities;
-using PowerSeries.Communication.Contracts.Resonance;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.PresentationEntities;

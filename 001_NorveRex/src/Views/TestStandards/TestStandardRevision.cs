@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using NorveRex.EntitiesWrapper;
 using NorveRex.PresentationEntities;
 using PowerSeries.Common;
 using PowerSeries.Common.Entities;

@@ -1,7 +1,5 @@
-using NorveRex.Models;
 using NorveRex.PresentationEntities;
 using PowerSeries.Common.Entities;
-using PowerSeries.Common.Entities.TestReportEntities.BoeingMil704And704And160EntityCollections;
 using PowerSeries.Core.Mvvm;
 using System;
 using System.Collections.ObjectModel;

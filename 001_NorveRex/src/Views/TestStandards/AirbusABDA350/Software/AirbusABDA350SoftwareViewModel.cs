@@ -1,11 +1,9 @@
 namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
 {
     using NorveRex.PresentationEntities;
-    using NorveRex.Util;
     using NorveRex.Views.TestStandards.AirbusABDA350.Software.Revisions;
     using NorveRex.Views.TestStandards.Core;
     using NorveRex.Views.TestStandards.Entities;
-    using NorveRex.Views.TestStandards.Helpers;
     using PowerSeries.Common.Enums;
     using PowerSeries.Common.Logging;
     using System;

@@ -1,6 +1,6 @@
 namespace NorveRex.Views.TestStandards.Boeing787.Software
 {
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Win32;
     using NorveRex.Controller;
     using NorveRex.PresentationEntities;

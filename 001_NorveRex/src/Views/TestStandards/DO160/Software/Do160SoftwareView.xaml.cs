@@ -1,4 +1,3 @@
-using NorveRex.ViewModels;
 using NorveRex.Views.TestStandards.SubViews;
 using PowerSeries.UiPlugin.Core;
 using System.Windows;

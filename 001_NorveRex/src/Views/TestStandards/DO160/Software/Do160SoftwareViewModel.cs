@@ -1,16 +1,10 @@
 using Unity;
 using NorveRex.PresentationEntities;
-using NorveRex.SubVMs;
-using NorveRex.Views.EditWaveformWindow;
 using NorveRex.Views.TestStandards.Core;
 using NorveRex.Views.TestStandards.Entities;
 using PowerSeries.Common;
-using PowerSeries.Common.Constants;
 using PowerSeries.Common.Enums;
 using PowerSeries.Common.Logging;
-using PowerSeries.Communication.Contracts.AcSource;
-using PowerSeries.Communication.Contracts.AcSource.Messages;
-using PowerSeries.Core.Core;
 using PowerSeries.Core.Mvvm;
 using System;
 using System.Linq;

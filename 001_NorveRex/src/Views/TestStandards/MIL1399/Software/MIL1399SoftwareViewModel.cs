@@ -8,16 +8,10 @@ using System.Security.Permissions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using NorveRex.DeviceService.Contracts;
 using NorveRex.PresentationEntities;
 using System.Timers;
 using System.Windows.Threading;
-using NorveRex.Core.HelperMethods;
 using Microsoft.Win32;
-using NorveRex.WaveformGenerator;
-using NorveRex.Helpers;
-using NorveRex.DeviceService;
-using NorveRex.ConfigService;
 using NorveRex.Views.TestStandards.Entities;
 using NorveRex.Views.TestStandards.Core;
 namespace NorveRex.Views.TestStandards.MIL1399.Software

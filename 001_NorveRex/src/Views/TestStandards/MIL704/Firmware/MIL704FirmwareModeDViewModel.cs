@@ -10,7 +10,6 @@ using PowerSeries.Services;
 using NorveRex.Views.TestStandards.MIL704.Firmware.FirmwareModeDE;
 using PowerSeries.Common.Enums;
 using PowerSeries.PresentationEntities;
-using PowerSeries.Services.Providers;
 
 namespace NorveRex.Views.TestStandards.MIL704.Firmware
 {

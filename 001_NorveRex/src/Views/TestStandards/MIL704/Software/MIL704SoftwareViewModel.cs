@@ -1,22 +1,13 @@
 namespace NorveRex.Views.TestStandards.MIL704.Software
 {
     using NorveRex.PresentationEntities;
-    using NorveRex.Shell;
-    using PowerSeries.Common.DataConversionLibrary;
     using NorveRex.Views.TestStandards.Core;
     using NorveRex.Views.TestStandards.Entities;
     using PowerSeries.Common;
     using PowerSeries.Common.Enums;
-    using PowerSeries.Common.IniFileHandlers;
-    using PowerSeries.Common.IniFileProviders;
     using PowerSeries.Common.Logging;
     using PowerSeries.Core.Mvvm;
-    using PowerSeries.Core.Mvvm.Command;
-    using PowerSeries.Device.Common.Services;
-    using PowerSeries.Device.Contracts;
     using PowerSeries.DeviceDescription;
-    using PowerSeries.DeviceDescription.Configuration;
-    using PowerSeries.Services.Contracts;
     using Telerik.Reporting;
     using Telerik.Windows.Controls;
     using System;
@@ -24,7 +15,6 @@ namespace NorveRex.Views.TestStandards.MIL704.Software
     using System.Runtime.Serialization.Json;
     using System.Threading;
     using System.Windows;
-    using SplashScreen = PowerSeries.Common.WPF.Controls.WaitScreen.SplashScreen;
     using Timer = System.Timers.Timer;
 
     /// <summary>

@@ -2,8 +2,6 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software.Revisions
 {
     using NorveRex.PresentationEntities;
     using NorveRex.Views.TestStandards.Entities;
-    using NorveRex.Views.TestStandards.Helpers;
-    using NorveRex.Views.TestStandards.Utility;
     using PowerSeries.Common;
     using PowerSeries.Common.Enums;
     using PowerSeries.Common.Logging;

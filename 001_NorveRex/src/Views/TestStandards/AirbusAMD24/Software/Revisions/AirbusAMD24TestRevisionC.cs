@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using NorveRex.Views.TestStandards.Core;
-using NorveRex.Views.TestStandards.MilStd704.Software.UserControls;
 using PowerSeries.Common;
 using PowerSeries.UiPlugin.Core;
 

@@ -1,6 +1,4 @@
-using NorveRex.Messaging;
 using PowerSeries.Common;
-using PowerSeries.Common.Constants;
 using System;
 using System.Linq;
 using System.Reflection;

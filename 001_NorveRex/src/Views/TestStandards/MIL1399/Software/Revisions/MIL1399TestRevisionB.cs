@@ -1,16 +1,10 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using NorveRex.Core.HelperMethods;
-using NorveRex.Core.FunctionalTestStep;
-using NorveRex.DeviceService;
-using NorveRex.DeviceService.Contracts;
 using PowerSeries.Common;
 using PowerSeries.Common.Enums;
 using System.IO;
-using NorveRex.ConfigService;
 using PowerSeries.UiPlugin.Core;
-using NorveRex.Core.ViewModel;
 
 namespace NorveRex.Views.TestStandards.MIL1399.Software.Revisions
 {

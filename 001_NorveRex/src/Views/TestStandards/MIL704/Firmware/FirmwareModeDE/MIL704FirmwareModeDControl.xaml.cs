@@ -1,5 +1,3 @@
-using NorveRex.ViewModel.TestStandards.MIL704.Firmware.FirmwareModeDE;
-using PowerSeries.UI.Components.DataReport.Client;
 using System.Windows.Controls;
 
 namespace NorveRex.Views.TestStandards.MIL704.Firmware.FirmwareModeDE

@@ -15,8 +15,6 @@ using System.Threading.Tasks;
 using Telerik.Reporting;
 using Unity;
 using NorveRex.Controller;
-using NorveRex.Views.ScpiLogView;
-using NorveRex.Views.TestStandards.IEC61000_4_14.VoltageFluctuationsAndFlicker;
 using PowerSeries.Common;
 using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts.Exceptions;
@@ -26,7 +24,6 @@ using Microsoft.Win32;
 using System.Windows.Media;
 using Telerik.Reporting.Processing;
 using NorveRex.Views.TestStandards.MIL704.Firmware.FirmwareModeDE.Report;
-using NorveRex.Views.OperationTab.TestReport;
 using PowerSeries;
 
 
