@@ -220,7 +220,7 @@ namespace NorveRex.Controller
                 string result = "";
                 string valCurLimitHigh = "";
                 string valCurLimitLow = "";
-                if ((int)DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus ==(int) ConnectionStatus.Offline)
+                if ((int)DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus ==(int) PresentationEntities.Enums.DeviceConnectionStatusMode.Offline)
                 {
                     result = ReadFromDevice("curr?max");
                     valCurLimitHigh = ReadFromDevice("curr:high?");

@@ -2,8 +2,6 @@ using PowerSeries.Communication.Contracts;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.UiPlugin.Core;
-using NorveRex.Common;
-using NorveRex.Entities;
 using Unity;
 using NorveRex.Views;
 using System.Windows.Media;

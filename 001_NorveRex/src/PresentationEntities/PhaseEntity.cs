@@ -29,6 +29,7 @@ namespace NorveRex.PresentationEntities
         private double inductiveLoad;
         private double activePower;
         private double reactivePower;
+        private double power;
         private double voltage;
 
         private Phase phase;
@@ -89,6 +90,16 @@ namespace NorveRex.PresentationEntities
         {
             get { return current; }
             set { if (current != value) { current = value; RaisePropertyChanged("Current"); } }
+        }
+
+        /// <summary>
+        /// Gets or sets the measured output power of the phase, in kW.
+        /// </summary>
+        [XmlAttribute]
+        public double Power
+        {
+            get { return power; }
+            set { if (power != value) { power = value; RaisePropertyChanged("Power"); } }
         }
 
         [XmlAttribute]

@@ -11,7 +11,6 @@ using System.Windows.Shell;
 using NorveRex.Controls;
 using System.Media;
 using System.Windows.Threading;
-using Telerik.Windows.Data;
 using Telerik.Windows.Controls;
 using PowerSeries.UiPlugin.Core;
 

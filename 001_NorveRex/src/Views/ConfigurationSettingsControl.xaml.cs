@@ -1,15 +1,4 @@
-using NorveRex.Common.Dialogs.ConfigurationSettingsConfirmDeleteDialog;
-using NorveRex.Common.Dialogs.ConfigurationSettingsDefaultProfileDialog;
-using NorveRex.Common.Dialogs.ConfigurationSettingsInformationDialog;
-using NorveRex.Common.Dialogs.ConfigurationSettingsRenameDialog;
-using NorveRex.Common.Dialogs.ConfigurationSettingsRenameInformationDialog;
-using NorveRex.Common.Dialogs.ConfigurationSettingsSaveAsDialog;
-using NorveRex.Common.Dialogs.ConfigurationSettingsSaveAsInformationDialog;
-using NorveRex.Common.Views;
-using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
-using NorveRex.ViewModels;
-using PowerSeries.Common.Common_Enums;
 using PowerSeries.UiPlugin.Core;
 using System.Windows;
 using System.Windows.Controls;

@@ -10,9 +10,7 @@ using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Services;
 using System.Windows;
 using System.Timers;
-using PowerSeries.Communication.Contracts.IScpi;
 using PowerSeries.Common;
-using NorveRex.Common;
 
 namespace NorveRex.Views
 {

@@ -1,5 +1,3 @@
-using NorveRex.ViewModels;
-using NorveRex.Global;
 using PowerSeries.UiPlugin.Core;
 using Telerik.Windows.Controls;
 using System;

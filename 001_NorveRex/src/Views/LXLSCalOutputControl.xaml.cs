@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Telerik.Windows.Controls;
 using PowerSeries.UiPlugin.Core;
-using Telerik.Windows.Controls.Input;
 
 namespace NorveRex.Views
 {

@@ -18,7 +18,6 @@ namespace NorveRex.Views
     using NorveRex.Views.OutputSequencer;
     using Telerik.Windows.Controls;
     using NorveRex.Views.OutputSequencer.Report;
-    using Telerik.Windows.Data;
     using Telerik.Reporting;
     using System.Drawing.Printing;
     using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using NorveRex.Controller;
-using NorveRex.Resources;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Services;
@@ -13,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using NorveRex.PresentationEntities;
 using Telerik.Windows.Controls;
-using NorveRex.Models;
 using PowerSeries.Common;
 
 namespace NorveRex.Views

@@ -3,11 +3,9 @@ using PowerSeries.UiPlugin.Core;
 using PowerSeries.Services;
 
 using NorveRex.PresentationEntities;
-using NorveRex.Models;
 using NorveRex.Controller;
 using Unity;
 using PowerSeries.Communication.Contracts.Exceptions;
-using NorveRex.Resources;
 using System.Windows;
 using PowerSeries.Common;
 using System.Collections.ObjectModel;

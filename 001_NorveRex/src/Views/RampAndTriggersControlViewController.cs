@@ -1,6 +1,5 @@
 using NorveRex.Controller;
 using NorveRex.PresentationEntities;
-using NorveRex.Resources;
 using PowerSeries.Common;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm;

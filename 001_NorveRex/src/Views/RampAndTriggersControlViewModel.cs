@@ -1,11 +1,5 @@
 using Unity;
-using NorveRex.Interfaces;
-using NorveRex.Models;
 using NorveRex.PresentationEntities;
-using NorveRex.Services;
-using NorveRex.Utilites;
-using PowerSeries.Communication.Contracts.DataContracts.Channel_Services;
-using PowerSeries.Communication.Contracts.DataContracts.Q_Series.From_UUT;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Services.CommunicationService;
 using System;

@@ -1,8 +1,4 @@
-using NorveRex.Common.Views;
-using NorveRex.Events.Window;
-using NorveRex.Helpers;
 using NorveRex.PresentationEntities;
-using NorveRex.ViewModels;
 using PowerSeries.Common.Enums;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;

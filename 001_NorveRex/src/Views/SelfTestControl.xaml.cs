@@ -1,5 +1,3 @@
-using PowerSeries.Common.Log;
-using PowerSeries.DeviceDescription.Standards.AirbusAMD24Standard;
 using PowerSeries.UiPlugin.Core;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,10 +1,6 @@
-using Telerik.Windows.Data;
 using System.Windows.Controls;
-using NorveRex.Models.Transient;
 using System.Windows;
 using PowerSeries.UiPlugin.Core;
-using NorveRex.Models;
-using NorveRex.Formatters;
 
 namespace NorveRex.Views
 {

@@ -1,10 +1,8 @@
 using NorveRex.PresentationEntities;
 using System;
 using PowerSeries.PresentationEntities;
-using Telerik.Windows.Controls.Data.PropertyGrid;
 using PowerSeries.Core.Mvvm;
 using System.Linq;
-using NorveRex.PresentationEntities.Context;
 using System.Windows;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Core;
@@ -12,13 +10,10 @@ using System.Resources;
 using PowerSeries.Services;
 using NorveRex.PresentationEntities.TransientListItem;
 using TransientListItem = NorveRex.PresentationEntities.TransientListItem;
-using PowerSeries.Communication.Contracts.Context;
 using PowerSeries.Common.Enums;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using NorveRex.PresentationEntities.Enums;
-using NorveRex.PresentationEntities.TransientListEntities.Report;
-using NorveRex.PresentationEntities.ReportEntities;
 using PowerSeries.Core.Mvvm.Extensions;
 
 

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using PowerSeries.Core.Mvvm;
 
-using PowerSeries.Services.Facades.UI.Authentication;
 using PowerSeries.Common;
 
 
@@ -9,7 +8,6 @@ using System.Xml.Serialization;
 
 using PowerSeries.Core.Mvvm.Extensions;
 using NorveRex.PresentationEntities;
-using NorveRex.PresentationEntities.Misc;
 using System.Drawing;
 
 namespace NorveRex.Views

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using PowerSeries.UiPlugin.Core;
-using Telerik.Windows.Charting;
 
 namespace NorveRex.Views
 {

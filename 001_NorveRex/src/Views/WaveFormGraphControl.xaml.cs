@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Telerik.Windows.Charting;
 
 namespace NorveRex.Views
 {

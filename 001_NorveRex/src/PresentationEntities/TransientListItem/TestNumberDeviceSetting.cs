@@ -42,5 +42,13 @@ namespace NorveRex.PresentationEntities.TransientListItem
         {
             return string.Join("_", T_Lists.OrderBy(x => x.Key).Select(x => x.Key + "_" + x.Value));
         }
+
+        /// <summary>
+        /// Text shown for the case in the test tree, its timings in T order, e.g. "T1=2, T2=1, T3=1".
+        /// </summary>
+        public string DisplayText()
+        {
+            return string.Join(", ", T_Lists.OrderBy(x => x.Key).Select(x => x.Key + "=" + x.Value));
+        }
     }
 }

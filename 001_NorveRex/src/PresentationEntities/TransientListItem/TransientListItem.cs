@@ -259,6 +259,46 @@ namespace NorveRex.PresentationEntities.TransientListItem
         }
 
         /// <summary>
+        /// Gets or sets the switching test type (ABD0100.1.8 permutations) the row belongs to.
+        /// </summary>
+        public string TestType { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the row takes part in its switching test.
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>
+        /// Gets or sets the 1-based cycle of the switching test, as text.
+        /// </summary>
+        public string Cycle { get; set; }
+
+        /// <summary>
+        /// Gets or sets the phase the permutation row drives.
+        /// </summary>
+        public Phase Phase { get; set; }
+
+        /// <summary>
+        /// Gets or sets the time of the frequency/voltage change, in microseconds.
+        /// </summary>
+        public double FreqVoltChangeInMicroSec { get; set; }
+
+        /// <summary>
+        /// Gets or sets the time of the voltage change, in microseconds.
+        /// </summary>
+        public double VoltageChangeInMicroSec { get; set; }
+
+        /// <summary>
+        /// Gets or sets the time of the waveform change, in microseconds.
+        /// </summary>
+        public double WaveformChangeInMicroSec { get; set; }
+
+        /// <summary>
+        /// Gets or sets the time of the phase change, in microseconds.
+        /// </summary>
+        public double PhaseChangeInMicroSec { get; set; }
+
+        /// <summary>
         /// Offers every transient type.
         /// </summary>
         public void GetAllTransientTypes()

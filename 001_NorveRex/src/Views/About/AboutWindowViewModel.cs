@@ -1,5 +1,4 @@
 using NorveRex.PresentationEntities;
-using PowerSeries.Common.Constants;
 using PowerSeries.Core.Mvvm;
 using System;
 using System.Windows;

@@ -21,7 +21,6 @@ using System.Drawing.Printing;
 using System.IO;
 using NorveRex.PresentationEntities.Enums;
 using PowerSeries.DeviceDescription.Entities;
-using Telerik.Windows.Data;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Communication.Contracts.Exceptions;
 

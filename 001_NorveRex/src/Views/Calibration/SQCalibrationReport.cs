@@ -5,7 +5,6 @@ using Telerik.Windows.Controls;
 using NorveRex.Views.TestStandards;
 using Telerik.Windows.Controls.GridView;
 using System.Windows;
-using Telerik.Windows.Controls.Input;
 using Telerik.Reporting;
 
 namespace NorveRex.Views.Calibration

@@ -1,5 +1,4 @@
 using System.Windows;
-using NorveRex.Model;
 
 namespace NorveRex.Views.SteadyState.SubViews
 {

@@ -1,6 +1,5 @@
 namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 {
-    using Application.Controller.SwitchingTransients;
     using NorveRex.PresentationEntities;
     using NorveRex.PresentationEntities.TransientListItem;
     using System;
@@ -13,7 +12,6 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
     using System.Linq;
     using PowerSeries.Common.Enums;
     using NorveRex.PresentationEntities.Enums;
-    using Exceptions;
     using PowerSeries.Services;
     using Telerik.Windows.Controls;
     using Enums = NorveRex.PresentationEntities.Enums;
