@@ -66,8 +66,9 @@ namespace NorveRex.Views
         }
 
         /// <summary>
-        /// Reads a list file written by Save (or by the switching screen) and returns its transients; the options
-        /// come back through the out parameters.
+        /// Reads a list file written by Save, by the switching screen or by the transient file converter (whose
+        /// starting-phase-angle line may be empty and whose rows may stop before the start phase) and returns its
+        /// transients; the options come back through the out parameters.
         /// </summary>
         public static List<TransientListItem> Load(string fileName, out int repeatCount, out bool[] phases, out bool[] startPhaseAngleModes, out double startingPhaseAngle)
         {
@@ -76,7 +77,7 @@ namespace NorveRex.Views
             repeatCount = int.Parse(options[0], CultureInfo.InvariantCulture);
             phases = new[] { options[2] == "1", options[3] == "1", options[4] == "1" };
             startPhaseAngleModes = new[] { options[5] == "-1", options[6] == "-1" };
-            startingPhaseAngle = double.Parse(lines[2], CultureInfo.InvariantCulture);
+            startingPhaseAngle = Number(lines[2].Trim()) ?? 0;
 
             var items = new List<TransientListItem>();
             foreach (string line in lines.Skip(4).Where(x => x.Trim().Length > 0))
@@ -100,7 +101,7 @@ namespace NorveRex.Views
                     FunctionC = Text(values[(int)TxtIndex.FunctionC]),
                     Repeat = (int)(Number(values[(int)TxtIndex.Repeat]) ?? 0),
                     IsTriggerPulseApplicable = values[(int)TxtIndex.IsTriggerPulseApplicable] == "1",
-                    StartPhase = Number(values[StartPhaseField])
+                    StartPhase = values.Length > StartPhaseField ? Number(values[StartPhaseField]) : null
                 };
                 items.Add(item);
             }
