@@ -1,5 +1,6 @@
 // Stands in for the SCPI command processor of a programmable AC/DC power source: it keeps every value set and
-// answers a query with it, and answers *IDN? with the model it was started as.
+// answers a query with it, and answers *IDN? with the model it was started as; a list run ends at once (TRIG:STAT?
+// answers IDLE).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -64,6 +65,8 @@ namespace PowerSource
                 case "syst:err":
                 case "syst:error":
                     return "0,\"No error\"";
+                case "trig:stat":
+                    return "IDLE";
                 default:
                     string value;
                     return settings.TryGetValue(query, out value) ? value : string.Empty;

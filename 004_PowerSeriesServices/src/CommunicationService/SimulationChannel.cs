@@ -15,7 +15,8 @@ namespace PowerSeries.Services.CommunicationService
     /// selected phase's value; a phase never set answers what was last set on any phase (so
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
-    /// limits. "?all" gives the value of each phase joined by commas.
+    /// limits. "?all" gives the value of each phase joined by commas. A transient or list run ends
+    /// at once: TRIG:STAT? answers IDLE.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
     {
@@ -130,6 +131,8 @@ namespace PowerSeries.Services.CommunicationService
                 case "syst:err":
                 case "syst:error":
                     return "0,\"No error\"";
+                case "trig:stat":
+                    return "IDLE";
                 case "inst:nsel":
                 case "instrument:nselect":
                     return selectedPhase.ToString(CultureInfo.InvariantCulture);

@@ -4,12 +4,12 @@ using NorveRex.PresentationEntities;
 namespace NorveRex.Views.TestStandards.AirbusABD010018.Permutations
 {
     /// <summary>
-    /// Builds the permutation command lines of the switching test.
+    /// Sends the permutation commands of the switching test and keeps the command lines they form.
     /// </summary>
     public static class PermutationsCommand
     {
         /// <summary>
-        /// Adds one permutation to the command line and returns it: "PERM" with the test type, cycle,
+        /// Sends one permutation to the source, adds it to the command line and returns the line: "PERM" with the test type, cycle,
         /// phase (1..3), nominal voltage of the phase, transient time (µs), frequency from and to, and
         /// the phase's user options, joined by ARG_DELIMITER; several permutations of one line are
         /// separated by a space. The caller ends the line with CLI_DELIMITER.
@@ -32,6 +32,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Permutations
             {
                 command += d + options;
             }
+            new SwitchingTestExecutionController().Execute(command);
             if (string.IsNullOrEmpty(commandLine) || commandLine.EndsWith(PowerSeriesConstants.CLI_DELIMITER))
             {
                 return (commandLine ?? string.Empty) + command;
