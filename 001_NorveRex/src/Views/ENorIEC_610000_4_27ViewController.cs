@@ -286,7 +286,7 @@ namespace NorveRex.Views
             {
                 return;
             }
-            var settings = DeviceContext.Instance.IEC61000427Mode;
+            var settings = DeviceContext.Instance.IEC61000427Mode ?? (DeviceContext.Instance.IEC61000427Mode = new IEC61000427Model());
             var eutClass = viewModel.EutEmc.FirstOrDefault(x => x.IsChecked);
             settings.NoOfUnbalanceSequence = viewModel.NoOfUnBalanceSeq;
             settings.DelayBtwnSequence = viewModel.DelayBetweenSeq;
