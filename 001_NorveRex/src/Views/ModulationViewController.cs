@@ -86,14 +86,14 @@ namespace NorveRex.Views
             string prefix = Prefix();
             communicationService.Write(prefix + ":mod:dept " + viewModel.Depth.ToString(CultureInfo.InvariantCulture));
             communicationService.Write(prefix + ":mod:freq " + viewModel.Rate.ToString(CultureInfo.InvariantCulture));
-            communicationService.Write(prefix + ":mod:stat on");
+            communicationService.Write(prefix + ":mod:stat 1");
             viewModel.IsModulationOn = true;
             viewModel.StatusMessage = "Modulation is on";
         }
 
         private void StopModulation()
         {
-            communicationService.Write(Prefix() + ":mod:stat off");
+            communicationService.Write(Prefix() + ":mod:stat 0");
             viewModel.IsModulationOn = false;
             viewModel.StatusMessage = "Modulation is off";
         }
