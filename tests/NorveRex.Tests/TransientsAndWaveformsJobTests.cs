@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using NorveRex.PresentationEntities.Enums;
+using NorveRex.PresentationEntities.TransientListItem;
 using NorveRex.Views;
 using NorveRex.Views.Arbitrary;
 using NorveRex.Views.Arbitrary.Entities;
@@ -103,6 +104,30 @@ namespace NorveRex.Tests
             Assert.Equal(TransientType.VoltageStep, lxItems.Single().TransientType);
             Assert.Null(lxItems.Single().Frequency);
             Assert.Null(lxItems.Single().StartPhase);
+        }
+
+        [Fact]
+        public void DirectTransientListSavedAsXmlOpensWithItsRows()
+        {
+            string file = Path.Combine(folder, "direct.xml");
+            var rows = new List<DirectTransitListItems>
+            {
+                new DirectTransitListItems { TransientType = TransientType.VoltageSurgeOrSag, DwellTime = 0.1, VoltageA = 80, VoltageSlewA = 5, FunctionB = "CLIPPED" },
+                new DirectTransitListItems { TransientType = TransientType.Delay, DelayTime = 2, Repeat = 3 },
+            };
+
+            ObjectXMLSerializer<List<DirectTransitListItems>>.Save(rows, file);
+            List<DirectTransitListItems> read = ObjectXMLSerializer<List<DirectTransitListItems>>.Load(file, SerializedFormat.Xml);
+
+            Assert.Equal(2, read.Count);
+            Assert.Equal(TransientType.VoltageSurgeOrSag, read[0].TransientType);
+            Assert.Equal(TransientType.Delay, read[1].TransientType);
+            Assert.Equal(new double?[] { 80, null }, read.Select(x => x.VoltageA));
+            Assert.Equal(5, read[0].VoltageSlewA);
+            Assert.Equal("CLIPPED", read[0].FunctionB);
+            Assert.Equal(new[] { 0.1, 0 }, read.Select(x => x.DwellTime));
+            Assert.Equal(new[] { 0, 2.0 }, read.Select(x => x.DelayTime));
+            Assert.Equal(3, read[1].Repeat);
         }
 
         [Fact]

@@ -274,9 +274,9 @@ namespace NorveRex.PresentationEntities.TransientListItem
         public string Cycle { get; set; }
 
         /// <summary>
-        /// Gets or sets the phase the permutation row drives.
+        /// Gets or sets the phase the permutation row drives; A until set, so that a list saved as XML holds a phase.
         /// </summary>
-        public Phase Phase { get; set; }
+        public Phase Phase { get; set; } = Phase.A;
 
         /// <summary>
         /// Gets or sets the time of the frequency/voltage change, in microseconds.
