@@ -111,13 +111,13 @@ namespace NorveRex.Views
 
 
         /// <summary>
-        /// Fills the product-range list for the current application flavour. It only adds and never
-        /// clears, so calling it twice duplicates every entry. If neither flag is set, the list
-        /// stays empty and SelectedProductRange stays null, so OnConvertFileCommand writes only the
-        /// header line.
+        /// Fills the product-range list for the current application flavour, anew on every call. If
+        /// neither flag is set, the list stays empty and SelectedProductRange stays null, so
+        /// OnConvertFileCommand writes only the header line.
         /// </summary>
         public void Initialize()
         {
+            viewModel.ProductRanges.Clear();
             if (DeviceContext.Instance.SteadyState.IsCyrivikApp)
             {
                 viewModel.ProductRanges.Add("LX/LS");
