@@ -215,8 +215,7 @@ namespace NorveRex.Views
             communicationService.Write("inst:nsel " + (int)phase.Value);
             controller.MakeOutputRelayOnOff(false, true);
             communicationService.Write("SOURCE:MODE " + (isAC ? "AC" : "DC") + ";VOLT:RANG " + range.Text);
-            communicationService.Write("VOLT:REF:SOUR " + (IsRemoteProgrammingVoltage ? "VOLT" : "WAV"));
-            communicationService.Write("VOLT:REF EXT");
+            communicationService.Write("volt:ref " + (IsRemoteProgrammingVoltage ? "RPV" : "EXT"));
             communicationService.Write("VOLT:REF:FSC " + level.Value);
             controller.MakeOutputRelayOnOff(true, true);
 
@@ -266,7 +265,7 @@ namespace NorveRex.Views
             viewModel.IsAdjustControlEnabled = false;
             await Task.Run(() =>
             {
-                communicationService.Write("VOLT:REF INT");
+                communicationService.Write("volt:ref INT");
                 controller.MakeOutputRelayOnOff(false, true);
                 communicationService.Write("inst:coup all");
             });
@@ -280,7 +279,7 @@ namespace NorveRex.Views
             viewModel.IsCalibrationInProgress = false;
             viewModel.IsAdjustControlEnabled = false;
             communicationService.Write("abort");
-            communicationService.Write("VOLT:REF INT");
+            communicationService.Write("volt:ref INT");
             controller.MakeOutputRelayOnOff(false, true);
             controller.NotifyToStatusBar("Calibration aborted");
             viewModel.IsRunning = false;

@@ -41,6 +41,7 @@ namespace NorveRex.Views
         protected readonly DeviceCommunicationService communicationService;
         private CancellationTokenSource runTaskCancellationTokenSource = new CancellationTokenSource();
         private string scpiAdjustCommand = string.Empty;
+        private string scpiPhaseInput = string.Empty;
         private double[] steadyStateVoltages = new double[3];
         private double steadyStateFrequency;
         private VoltageMode steadyStateVoltageMode;
@@ -131,8 +132,8 @@ namespace NorveRex.Views
             }
             else if (mode == OutputCalibrationMode.CurrentCalibration)
             {
-                AddParameter("Current Offset", isAC ? CalibrationOutputParameter.ACIMONOffset : CalibrationOutputParameter.DCIMONOffset);
-                AddParameter("Current Full Scale", CalibrationOutputParameter.FullScale);
+                AddParameter(isAC ? "AC Zero Adjust" : "DC Zero Adjust", isAC ? CalibrationOutputParameter.ACOffset : CalibrationOutputParameter.DCOffset);
+                AddParameter("Output Cal Factor", isAC ? CalibrationOutputParameter.FullScale : CalibrationOutputParameter.DCPosFullScale);
             }
             else if (isAC)
             {
@@ -172,39 +173,44 @@ namespace NorveRex.Views
         }
 
         /// <summary>
-        /// The adjust command of a parameter: LRAN or HRAN names the constants of the low or high
-        /// range, as in the generic output calibration.
+        /// The adjust command of a parameter, as the calibration report reads it back (cal:volt or,
+        /// for the electronic load, cal:curr, in the range the output is set to); the AC zero and
+        /// the negative DC full scale name the low or high range (LRAN/HRAN) and the high-frequency
+        /// factor is CAL:VOLT:HFR, as in the generic output calibration. Every phase is CAL:PHASE.
         /// </summary>
         protected virtual string AdjustCommand(CalibrationOutputParameter parameter, OptionItem<VoltageRangeMode> range)
         {
             string qualifier = range.Value == VoltageRangeMode.Low120 || range.Value == VoltageRangeMode.LowRange ? "LRAN" : "HRAN";
+            string quantity = SelectedCalibrationMode() == OutputCalibrationMode.CurrentCalibration ? "cal:curr" : "cal:volt";
             switch (parameter)
             {
                 case CalibrationOutputParameter.ACOffset:
-                    return "CAL:VOLT:AC:" + qualifier + ":ZERO";
+                    return quantity + ":" + qualifier.ToLowerInvariant() + ":zero";
                 case CalibrationOutputParameter.FullScaleHighFrequency:
                     return "CAL:VOLT:HFR";
                 case CalibrationOutputParameter.DCOffset:
-                    return "CAL:VOLT:DC:" + qualifier + ":ZERO";
+                    return quantity + ":dc:zero";
                 case CalibrationOutputParameter.DCPosFullScale:
-                    return "CAL:VOLT:DC:" + qualifier;
+                    return quantity + ":dc";
                 case CalibrationOutputParameter.DCNegFullScale:
                     return "CAL:VOLT:DC:" + qualifier + ":NEG";
                 case CalibrationOutputParameter.OutputPhase:
-                    return "CAL:PHASE";
                 case CalibrationOutputParameter.ExternalSync:
-                    return "CAL:PHASE:EXT";
                 case CalibrationOutputParameter.Auxiliary:
-                    return "CAL:PHASE:AUX";
-                case CalibrationOutputParameter.ACIMONOffset:
-                    return "CAL:CURR:AC:" + qualifier + ":ZERO";
-                case CalibrationOutputParameter.DCIMONOffset:
-                    return "CAL:CURR:DC:" + qualifier + ":ZERO";
+                    return "cal:phase";
                 default:
-                    return SelectedCalibrationMode() == OutputCalibrationMode.CurrentCalibration
-                        ? "CAL:CURR:" + (SelectedOutputMode() == VoltageMode.DC ? "DC:" : "AC:") + qualifier + ":FSC"
-                        : "CAL:VOLT:AC:" + qualifier + ":FSC";
+                    return quantity + ":fsc";
             }
+        }
+
+        /// <summary>
+        /// The phase of the external sync input is read as "cal:phase? sense" and the auxiliary
+        /// one as "cal:phase? ext" (the calibration report's queries); the same word follows the
+        /// value when it is written. Other parameters have no such word.
+        /// </summary>
+        public static string PhaseInput(CalibrationOutputParameter parameter)
+        {
+            return parameter == CalibrationOutputParameter.ExternalSync ? "sense" : parameter == CalibrationOutputParameter.Auxiliary ? "ext" : string.Empty;
         }
 
         private void Selection_ItemPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -224,7 +230,7 @@ namespace NorveRex.Views
             if (e.PropertyName == "CurrentValue" && viewModel.IsCalibrationInProgress && !string.IsNullOrEmpty(scpiAdjustCommand))
             {
                 double value = viewModel.IsPhaseCalibration ? viewModel.AdjustMent.CurrentValue / 10 : viewModel.AdjustMent.CurrentValue;
-                communicationService.Write(scpiAdjustCommand + " " + value.ToString(CultureInfo.InvariantCulture));
+                communicationService.Write(scpiAdjustCommand + " " + value.ToString(CultureInfo.InvariantCulture) + (scpiPhaseInput.Length > 0 ? "," + scpiPhaseInput : string.Empty));
             }
         }
 
@@ -309,10 +315,11 @@ namespace NorveRex.Views
 
             communicationService.Write("cal:pass \"5000\"");
             scpiAdjustCommand = AdjustCommand(parameter.Value, range);
+            scpiPhaseInput = PhaseInput(parameter.Value);
             bool isPhase = mode.Value == OutputCalibrationMode.PhaseCalibration;
             viewModel.AdjustMent.Min = isPhase ? -360 : -32767;
             viewModel.AdjustMent.Max = isPhase ? 360 : 32768;
-            viewModel.BeforeCalCofficient = ReadValue(scpiAdjustCommand + "?");
+            viewModel.BeforeCalCofficient = ReadValue((scpiAdjustCommand + "? " + scpiPhaseInput).TrimEnd());
             viewModel.BeforeCalVoltage = MeasureOutput(isAC);
             viewModel.AfterCalCofficient = viewModel.BeforeCalCofficient;
             viewModel.AfterCalVoltage = viewModel.BeforeCalVoltage;
@@ -364,7 +371,7 @@ namespace NorveRex.Views
             viewModel.IsRunning = true;
             await Task.Run(() =>
             {
-                viewModel.AfterCalCofficient = ReadValue(scpiAdjustCommand + "?");
+                viewModel.AfterCalCofficient = ReadValue((scpiAdjustCommand + "? " + scpiPhaseInput).TrimEnd());
                 viewModel.AfterCalVoltage = MeasureOutput(SelectedOutputMode() != VoltageMode.DC);
                 viewModel.CalibrationText = viewModel.CalibrationParameter + ": coefficient " + viewModel.BeforeCalCofficient.ToString(CultureInfo.InvariantCulture)
                     + " -> " + viewModel.AfterCalCofficient.ToString(CultureInfo.InvariantCulture) + ", output "
@@ -385,7 +392,7 @@ namespace NorveRex.Views
                 communicationService.Write("*rst");
                 if (!string.IsNullOrEmpty(scpiAdjustCommand))
                 {
-                    viewModel.AfterCalCofficient = ReadValue(scpiAdjustCommand + "?");
+                    viewModel.AfterCalCofficient = ReadValue((scpiAdjustCommand + "? " + scpiPhaseInput).TrimEnd());
                 }
 
                 ReturnToSteadyStateSettings();
@@ -479,7 +486,7 @@ namespace NorveRex.Views
             ReadOperationResult result = communicationService.Read(query);
             if (result.IsOperationSuccessful && !string.IsNullOrEmpty(result.DeviceValue))
             {
-                double.TryParse(result.DeviceValue.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+                double.TryParse(result.DeviceValue.Trim().Split(',')[0], NumberStyles.Float, CultureInfo.InvariantCulture, out value);
             }
 
             return value;

@@ -167,6 +167,15 @@ namespace NorveRex.Views
         }
 
         /// <summary>
+        /// The calibration password under the name the shared CalibrationPwdTemplate binds.
+        /// </summary>
+        public string CalibrationInput
+        {
+            get { return CalibrationPassword; }
+            set { CalibrationPassword = value; }
+        }
+
+        /// <summary>
         /// This property returns validation message
         /// </summary>
         public string ValidationMessage

@@ -181,7 +181,6 @@ namespace NorveRex.Views.Calibration
 
             Application.Current.Dispatcher.Invoke(() =>
             {
-                view.tabReport.IsSelected = true;
                 CheckOutputReport = new CalCheckOutput.Report.CalCheckOutputReport();
                 Telerik.Reporting.ObjectDataSource objectDataSource1 = new Telerik.Reporting.ObjectDataSource();
                 viewModel.CalChkOutputReportSource.OutputFreq = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
@@ -212,6 +211,7 @@ namespace NorveRex.Views.Calibration
 
                 }
 
+                view.tabReport.IsSelected = true;
                 // Telerik's ObjectDataSource binds to a list, so the single report source is
                 // wrapped in a one-item list.
                 var reportDataList = new List<CalChkOutputReportSource> { ViewModel.CalChkOutputReportSource };
