@@ -1,5 +1,6 @@
 // Stands in for the SCPI command processor of a programmable AC/DC power source: it keeps every value set and
-// answers a query with it, and answers *IDN? with the model it was started as.
+// answers a query with it, answers *IDN? with the model it was started as, and ends every operation at once
+// (*OPC? and STAT:OPER:EVEN? answer 1).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -60,6 +61,7 @@ namespace PowerSource
                 case "*idn":
                     return "PowerSource stand-in," + Model + ",SN0001,1.0-1";
                 case "*opc":
+                case "stat:oper:even":
                     return "1";
                 case "syst:err":
                 case "syst:error":

@@ -15,7 +15,8 @@ namespace PowerSeries.Services.CommunicationService
     /// selected phase's value; a phase never set answers what was last set on any phase (so
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
-    /// limits. "?all" gives the value of each phase joined by commas.
+    /// limits. "?all" gives the value of each phase joined by commas. An operation ends at once:
+    /// *OPC? and the operation event register (STAT:OPER:EVEN?) answer 1.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
     {
@@ -124,6 +125,7 @@ namespace PowerSeries.Services.CommunicationService
                 case "*idn":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? ",,," : DeviceDescriptionController.GetModelInfo().ToString();
                 case "*opc":
+                case "stat:oper:even":
                     return "1";
                 case "*opt":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? string.Empty : string.Join(",", DeviceDescriptionController.GetDeviceOptions().Where(x => x.IsAvailable).Select(x => x.DeviceValue));
