@@ -117,7 +117,7 @@ namespace NorveRex.Views
         /// <summary>
         /// The parameters a mode offers: offset, full scale and high-frequency full scale in AC,
         /// offset and both full scales in DC, the output, external-sync and auxiliary phase, or the
-        /// current offset and full scale.
+        /// electronic load current zero and output cal factor of the AC or DC mode.
         /// </summary>
         protected virtual void FillCalibrationParameters()
         {

@@ -153,7 +153,7 @@ namespace NorveRex.Views
         /// <summary>
         /// This property returns Calibrationpassword
         /// </summary>
-        public string CalibrationPassword
+        public string CalibrationInput
         {
             get
             {
@@ -162,17 +162,8 @@ namespace NorveRex.Views
             set
             {
                 _calibrationPassword = value;
-                RaisePropertyChanged("CalibrationPassword");
+                RaisePropertyChanged("CalibrationInput");
             }
-        }
-
-        /// <summary>
-        /// The calibration password under the name the shared CalibrationPwdTemplate binds.
-        /// </summary>
-        public string CalibrationInput
-        {
-            get { return CalibrationPassword; }
-            set { CalibrationPassword = value; }
         }
 
         /// <summary>

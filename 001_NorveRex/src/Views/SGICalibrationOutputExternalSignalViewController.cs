@@ -99,7 +99,7 @@ namespace NorveRex.Views
 
             // The screen always starts at password entry, with an empty password and no message.
             viewModel.UIItemTemplate = CalibrationPwdTemplate;
-            viewModel.CalibrationPassword = string.Empty;
+            viewModel.CalibrationInput = string.Empty;
             viewModel.ValidationMessage = string.Empty;
             viewModel.InitCalibrationCommand = new RelayCommand<string>(
               (commandParamter) => OnInitializeCalibrationCommand(commandParamter));
@@ -743,7 +743,7 @@ namespace NorveRex.Views
         /// </summary>
         private void OnValidatePasswordCommand(string commandParamter)
         {
-            if (viewModel.CalibrationPassword == CAL_PASSWORD)
+            if (viewModel.CalibrationInput == CAL_PASSWORD)
             {
                 viewModel.ValidationMessage = string.Empty;
                 viewModel.UIItemTemplate = InitializeCalibrationemplate;
