@@ -1,6 +1,5 @@
 // Stands in for the SCPI command processor of a programmable AC/DC power source: it keeps every value set and
-// answers a query with it, answers *IDN? with the model it was started as, and ends every operation at once
-// (*OPC? and STAT:OPER:EVEN? answer 1).
+// answers a query with it, and answers *IDN? with the model it was started as.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -61,6 +60,7 @@ namespace PowerSource
                 case "*idn":
                     return "PowerSource stand-in," + Model + ",SN0001,1.0-1";
                 case "*opc":
+                // An operation ends at once, so the operation event register reads 1 too.
                 case "stat:oper:even":
                     return "1";
                 case "syst:err":

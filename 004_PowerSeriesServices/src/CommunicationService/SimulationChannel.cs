@@ -15,8 +15,7 @@ namespace PowerSeries.Services.CommunicationService
     /// selected phase's value; a phase never set answers what was last set on any phase (so
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
-    /// limits. "?all" gives the value of each phase joined by commas. An operation ends at once:
-    /// *OPC? and the operation event register (STAT:OPER:EVEN?) answer 1.
+    /// limits. "?all" gives the value of each phase joined by commas.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
     {
@@ -125,6 +124,7 @@ namespace PowerSeries.Services.CommunicationService
                 case "*idn":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? ",,," : DeviceDescriptionController.GetModelInfo().ToString();
                 case "*opc":
+                // An operation ends at once, so the operation event register reads 1 too.
                 case "stat:oper:even":
                     return "1";
                 case "*opt":
