@@ -17,6 +17,11 @@ namespace NorveRex.Views
             get { return typeof(CompactIXCalibrationOutputViewController).Name; }
         }
 
+        protected override bool NamesRangeInCommands
+        {
+            get { return true; }
+        }
+
         public override string ViewName
         {
             get { return "Output Calibration"; }

@@ -15,5 +15,10 @@ namespace NorveRex.Views
         {
             get { return typeof(MXCalMeasurementViewController).Name; }
         }
+
+        protected override bool HasAmbientCoefficients
+        {
+            get { return true; }
+        }
     }
 }

@@ -160,10 +160,26 @@ namespace NorveRex.Views
         }
 
         /// <summary>
-        /// The measurement coefficient of a parameter; the current offsets have one per range.
+        /// True for sources that keep one set of measurement constants at ambient temperature, which
+        /// CalMeasurementViewController writes (cal:meas:volt:amb:…).
         /// </summary>
-        public static string CalibrationCommand(ASTMeasurementCalibrationParameter parameter, bool isCurrent, bool isLowRange)
+        protected virtual bool HasAmbientCoefficients
         {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// The measurement coefficient of a parameter, as the calibration report reads it; the
+        /// current offsets have one per range. With ambient coefficients: cal:meas:volt:amb:ac, :dc
+        /// or, for the DC offset, :dc:zero.
+        /// </summary>
+        private string CalibrationCommand(ASTMeasurementCalibrationParameter parameter, bool isCurrent, bool isLowRange)
+        {
+            if (HasAmbientCoefficients)
+            {
+                return "cal:meas:volt:amb:" + (parameter == ASTMeasurementCalibrationParameter.ACFullScale || parameter == ASTMeasurementCalibrationParameter.ACCurrOffset ? "ac" : parameter == ASTMeasurementCalibrationParameter.DCCurrOffset ? "dc:zero" : "dc");
+            }
+
             string quantity = isCurrent ? "cal:meas:curr" : "cal:meas:volt";
             switch (parameter)
             {

@@ -173,10 +173,20 @@ namespace NorveRex.Views
         }
 
         /// <summary>
+        /// True for sources whose output constants are named by range, as CalibrationOutputViewController
+        /// writes them (CAL:VOLT:AC:LRAN:ZERO, CAL:VOLT:DC:HRAN, …).
+        /// </summary>
+        protected virtual bool NamesRangeInCommands
+        {
+            get { return false; }
+        }
+
+        /// <summary>
         /// The adjust command of a parameter, as the calibration report reads it back (cal:volt or,
-        /// for the electronic load, cal:curr, in the range the output is set to); the AC zero and
-        /// the negative DC full scale name the low or high range (LRAN/HRAN) and the high-frequency
-        /// factor is CAL:VOLT:HFR, as in the generic output calibration. Every phase is CAL:PHASE.
+        /// for the electronic load, cal:curr, in the range the output is set to), or named by range
+        /// (LRAN/HRAN) where NamesRangeInCommands; the AC zero and the negative DC full scale always
+        /// name the range and the high-frequency factor is CAL:VOLT:HFR, as in the generic output
+        /// calibration. Every phase is CAL:PHASE.
         /// </summary>
         protected virtual string AdjustCommand(CalibrationOutputParameter parameter, OptionItem<VoltageRangeMode> range)
         {
@@ -185,13 +195,13 @@ namespace NorveRex.Views
             switch (parameter)
             {
                 case CalibrationOutputParameter.ACOffset:
-                    return quantity + ":" + qualifier.ToLowerInvariant() + ":zero";
+                    return NamesRangeInCommands ? "CAL:VOLT:AC:" + qualifier + ":ZERO" : quantity + ":" + qualifier.ToLowerInvariant() + ":zero";
                 case CalibrationOutputParameter.FullScaleHighFrequency:
                     return "CAL:VOLT:HFR";
                 case CalibrationOutputParameter.DCOffset:
-                    return quantity + ":dc:zero";
+                    return NamesRangeInCommands ? "CAL:VOLT:DC:" + qualifier + ":ZERO" : quantity + ":dc:zero";
                 case CalibrationOutputParameter.DCPosFullScale:
-                    return quantity + ":dc";
+                    return NamesRangeInCommands ? "CAL:VOLT:DC:" + qualifier : quantity + ":dc";
                 case CalibrationOutputParameter.DCNegFullScale:
                     return "CAL:VOLT:DC:" + qualifier + ":NEG";
                 case CalibrationOutputParameter.OutputPhase:
@@ -199,7 +209,7 @@ namespace NorveRex.Views
                 case CalibrationOutputParameter.Auxiliary:
                     return "cal:phase";
                 default:
-                    return quantity + ":fsc";
+                    return NamesRangeInCommands ? "CAL:VOLT:AC:" + qualifier + ":FSC" : quantity + ":fsc";
             }
         }
 
