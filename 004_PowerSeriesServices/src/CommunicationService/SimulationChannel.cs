@@ -125,6 +125,8 @@ namespace PowerSeries.Services.CommunicationService
                 case "*idn":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? ",,," : DeviceDescriptionController.GetModelInfo().ToString();
                 case "*opc":
+                // An operation ends at once, so the operation event register reads 1 too.
+                case "stat:oper:even":
                     return "1";
                 case "*opt":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? string.Empty : string.Join(",", DeviceDescriptionController.GetDeviceOptions().Where(x => x.IsAvailable).Select(x => x.DeviceValue));
