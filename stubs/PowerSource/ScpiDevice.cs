@@ -1,5 +1,6 @@
 // Stands in for the SCPI command processor of a programmable AC/DC power source: it keeps every value set and
-// answers a query with it, and answers *IDN? with the model it was started as.
+// answers a query with it, and answers *IDN? with the model it was started as; a measurement or calibration
+// reading never set reads 0 and the self-test (*TST?) passes.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -61,12 +62,18 @@ namespace PowerSource
                     return "PowerSource stand-in," + Model + ",SN0001,1.0-1";
                 case "*opc":
                     return "1";
+                case "*tst":
+                    return "0";
                 case "syst:err":
                 case "syst:error":
                     return "0,\"No error\"";
                 default:
                     string value;
-                    return settings.TryGetValue(query, out value) ? value : string.Empty;
+                    if (settings.TryGetValue(query, out value))
+                    {
+                        return value;
+                    }
+                    return query.StartsWith("meas") || query.StartsWith("fetc") || query.StartsWith("cal:imp") || query == "whm:who" ? "0" : string.Empty;
             }
         }
     }

@@ -15,7 +15,8 @@ namespace PowerSeries.Services.CommunicationService
     /// selected phase's value; a phase never set answers what was last set on any phase (so
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
-    /// limits. "?all" gives the value of each phase joined by commas.
+    /// limits. "?all" gives the value of each phase joined by commas. A measurement (MEAS/FETC
+    /// query) the description does not hold reads 0, and the self-test (*TST?) passes with 0.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
     {
@@ -125,6 +126,8 @@ namespace PowerSeries.Services.CommunicationService
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? ",,," : DeviceDescriptionController.GetModelInfo().ToString();
                 case "*opc":
                     return "1";
+                case "*tst":
+                    return "0";
                 case "*opt":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? string.Empty : string.Join(",", DeviceDescriptionController.GetDeviceOptions().Where(x => x.IsAvailable).Select(x => x.DeviceValue));
                 case "syst:err":
@@ -161,7 +164,7 @@ namespace PowerSeries.Services.CommunicationService
             }
             if (setting == null)
             {
-                return string.Empty;
+                return IsMeasurement(header) ? "0" : string.Empty;
             }
             return string.IsNullOrEmpty(setting.DeviceValue) ? setting.DefaultValue : setting.DeviceValue;
         }
@@ -178,6 +181,11 @@ namespace PowerSeries.Services.CommunicationService
             return DeviceDescriptionController.GetDeviceFunctions()
                 .SelectMany(function => function.DeviceSettings)
                 .FirstOrDefault(setting => setting.DeviceCommunicationSettings.Any(command => HasHeader(command.ScpiQueryCommand, header) || HasHeader(command.ScpiWriteCommand, header)));
+        }
+
+        private static bool IsMeasurement(string header)
+        {
+            return header.StartsWith("meas", StringComparison.Ordinal) || header.StartsWith("fetc", StringComparison.Ordinal);
         }
 
         private static bool HasHeader(string command, string header)
