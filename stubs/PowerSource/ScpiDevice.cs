@@ -1,6 +1,6 @@
 // Stands in for the SCPI command processor of a programmable AC/DC power source: it keeps every value set and
 // answers a query with it, and answers *IDN? with the model it was started as; a measurement or calibration
-// reading never set reads 0 and the self-test (*TST?) passes.
+// reading never set reads 0, the self-test (*TST?) passes and the fault monitor finds one unit without a fault.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -64,6 +64,10 @@ namespace PowerSource
                     return "1";
                 case "*tst":
                     return "0";
+                case "syst:fmon:summ":
+                    return "0,0,0,1";
+                case "syst:faul:summ":
+                    return "0,0,0,0";
                 case "syst:err":
                 case "syst:error":
                     return "0,\"No error\"";
@@ -73,7 +77,7 @@ namespace PowerSource
                     {
                         return value;
                     }
-                    return query.StartsWith("meas") || query.StartsWith("fetc") || query.StartsWith("cal:imp") || query == "whm:who" ? "0" : string.Empty;
+                    return query.StartsWith("meas") || query.StartsWith("fetc") || query.StartsWith("cal:imp") || query.StartsWith("syst:faul:stat") || query == "whm:who" ? "0" : string.Empty;
             }
         }
     }

@@ -16,7 +16,8 @@ namespace PowerSeries.Services.CommunicationService
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
     /// limits. "?all" gives the value of each phase joined by commas. A measurement (MEAS/FETC
-    /// query) the description does not hold reads 0, and the self-test (*TST?) passes with 0.
+    /// query) the description does not hold reads 0, the self-test (*TST?) passes with 0, and the
+    /// fault monitor finds the master unit alone, without a fault.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
     {
@@ -127,6 +128,12 @@ namespace PowerSeries.Services.CommunicationService
                 case "*opc":
                     return "1";
                 case "*tst":
+                    return "0";
+                case "syst:fmon:summ":
+                    return "0,0,0,1";
+                case "syst:faul:summ":
+                    return "0,0,0,0";
+                case "syst:faul:stat":
                     return "0";
                 case "*opt":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? string.Empty : string.Join(",", DeviceDescriptionController.GetDeviceOptions().Where(x => x.IsAvailable).Select(x => x.DeviceValue));
