@@ -15,9 +15,10 @@ namespace PowerSeries.Services.CommunicationService
     /// selected phase's value; a phase never set answers what was last set on any phase (so
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
-    /// limits. "?all" gives the value of each phase joined by commas. A measurement (MEAS/FETC
-    /// query) the description does not hold reads 0, the self-test (*TST?) passes with 0, and the
-    /// fault monitor finds the master unit alone, without a fault.
+    /// limits. "?all" gives the value of each phase joined by commas. A transient or list run ends
+    /// at once: TRIG:STAT? answers IDLE. A measurement (MEAS/FETC query) the description does not
+    /// hold reads 0, the self-test (*TST?) passes with 0, and the fault monitor finds the master
+    /// unit alone, without a fault.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
     {
@@ -126,6 +127,8 @@ namespace PowerSeries.Services.CommunicationService
                 case "*idn":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? ",,," : DeviceDescriptionController.GetModelInfo().ToString();
                 case "*opc":
+                // An operation ends at once, so the operation event register reads 1 too.
+                case "stat:oper:even":
                     return "1";
                 case "*tst":
                     return "0";
@@ -140,6 +143,8 @@ namespace PowerSeries.Services.CommunicationService
                 case "syst:err":
                 case "syst:error":
                     return "0,\"No error\"";
+                case "trig:stat":
+                    return "IDLE";
                 case "inst:nsel":
                 case "instrument:nselect":
                     return selectedPhase.ToString(CultureInfo.InvariantCulture);
