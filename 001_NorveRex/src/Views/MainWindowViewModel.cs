@@ -1213,17 +1213,16 @@ namespace NorveRex.Views
         /// <remarks></remarks>
         private void LoadExportedParts()
         {
-            // MenuGroups is replaced with a new collection without a change notification, so
-            // bindings that already read the old collection keep showing it.
-            this.MenuGroups = new ObservableCollection<MenuGroup>();
-            // Exported items are grouped by MenuGroupName in the order each group first appears;
-            // items inside a group keep their original order.
+            // Exported items are grouped by MenuGroupName in the order each group first appears,
+            // after the device model's groups; items inside a group keep their original order and
+            // are enabled as the device model's entry for the same screen is.
             foreach (IGrouping<string, IMenuItem> group in DeviceContext.Instance.ExportedComponentProvider.MenuItems.GroupBy(x => x.MenuGroupName))
             {
                 MenuGroup menuGroup = new MenuGroup();
                 menuGroup.Name = group.Key;
                 group.ToList().ForEach(menuItem =>
                 {
+                    menuItem.IsEnabled = this.MenuGroups.SelectMany(x => x.MenuItmes).Any(x => x.CommandParamter == menuItem.CommandParamter && x.IsEnabled);
                     menuGroup.MenuItmes.Add(menuItem);
                 });
                 this.MenuGroups.Add(menuGroup);
@@ -2645,6 +2644,7 @@ namespace NorveRex.Views
                         data.Source = new BitmapImage(new Uri(string.Format("pack://application:,,,/{0}", x.ImageUrl)));
                         this.ToolBoxMenuButtonData.Add(data);
                     });
+                LoadExportedParts();
             }));
         }
 

@@ -32,9 +32,9 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Software
 
         public string DisplayName { get => "AirbusABD010018-Software"; set {} }
 
-        public string CommandParamter { get => "AirbusABD010018Software"; set {} }
+        public string CommandParamter { get => nameof(AirbusABD010018SoftwareViewController); set {} }
 
-        public string ViewControllerName => nameof(Views.DeviceInterface.DeviceInterfaceViewController);
+        public string ViewControllerName => nameof(AirbusABD010018SoftwareViewController);
 
         public string MenuGroupName { get => "AirbusABD010018"; set {} }
 

@@ -45,17 +45,16 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
         /// </summary>
         public string CommandParamter
         {
-            get { return "AirbusAMD24Software"; }
+            get { return nameof(AirbusAMD24SoftwareViewController); }
             set { }
         }
 
         /// <summary>
-        /// This names the device interface controller, while ViewController returns the AirbusAMD24
-        /// software controller instance, so the two can differ.
+        /// Names the AirbusAMD24 software controller, the one ViewController returns.
         /// </summary>
         public string ViewControllerName
         {
-            get { return typeof(DeviceInterfaceViewController).Name; }
+            get { return nameof(AirbusAMD24SoftwareViewController); }
         }
 
         public string MenuGroupName

@@ -44,12 +44,12 @@ namespace NorveRex.Views.TestStandards.DO160.Software
         /// </summary>
         public string CommandParamter
         {
-            get { return "Do160Software"; }
+            get { return nameof(Do160SoftwareViewController); }
             set { }
         }
         public string ViewControllerName
         {
-            get { return typeof(NorveRex.Views.DeviceInterface.DeviceInterfaceViewController).Name; }
+            get { return nameof(Do160SoftwareViewController); }
         }
         /// <summary>
         /// Groups this entry with the other items that return the same group name.

@@ -40,14 +40,14 @@ namespace NorveRex.Views.TestStandards.MIL1399.Software
 
         public string CommandParamter
         {
-            get => "MIL1399Software";
+            get => nameof(MIL1399SoftwareViewController);
             set { }
         }
 
         /// <summary>
-        /// Names the shared device-interface controller, not this screen's controller.
+        /// Names this screen's controller, the one ViewController returns.
         /// </summary>
-        public string ViewControllerName => typeof(DeviceInterfaceViewController).Name;
+        public string ViewControllerName => nameof(MIL1399SoftwareViewController);
 
         public string MenuGroupName
         {

@@ -40,14 +40,14 @@ namespace NorveRex.Views.TestStandards.MIL704.Software
 
         public string CommandParamter
         {
-            get => "MIL704Software";
+            get => nameof(MIL704SoftwareViewController);
             set { }
         }
 
         /// <summary>
-        /// Shared device-interface controller name, the same as in the other test-standard entries.
+        /// The name of this screen's controller, the one ViewController returns.
         /// </summary>
-        public string ViewControllerName => typeof(DeviceInterfaceViewController).Name;
+        public string ViewControllerName => nameof(MIL704SoftwareViewController);
 
         public string MenuGroupName
         {

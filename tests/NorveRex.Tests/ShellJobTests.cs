@@ -1,0 +1,100 @@
+using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using NorveRex.Controller;
+using NorveRex.Views.TestStandards.DO160.Software;
+using PowerSeries.Services.DeviceConfigurationService;
+using PowerSeries.UiPlugin.Core;
+using Xunit;
+
+namespace NorveRex.Tests
+{
+    /// <summary>
+    /// The shell jobs that run without WPF: the plug-in import (MEF) and the licence check.
+    /// </summary>
+    [Collection("DeviceDescriptionController")]
+    public class ShellJobTests
+    {
+        /// <summary>
+        /// Composes the exports as ExportedComponentProvider.AssembleComponents does: those of NorveRex and of
+        /// PowerSeries.UiPlugin.*.dll in NorveRex's plugins folder. AssembleComponents itself finds that folder by
+        /// splitting its own path on backslashes, which a Linux path has none of; and NorveRex's assembly attributes
+        /// need WPF, so its exports are taken from the types that load here.
+        /// </summary>
+        private static ExportedComponentProvider ComposeAsAssembleComponents()
+        {
+            // tests/NorveRex.Tests/bin/<configuration>/net48 -> 001_NorveRex/bin/<configuration>/net48/plugins
+            DirectoryInfo output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+            string plugins = Path.Combine(output.Parent.Parent.Parent.Parent.Parent.FullName, "001_NorveRex", "bin", output.Parent.Name, output.Name, "plugins");
+            Type[] types;
+            try
+            {
+                types = typeof(Do160SoftwareMenuItem).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                types = ex.Types.Where(x => x != null).ToArray();
+            }
+            AggregateCatalog catalog = new AggregateCatalog();
+            catalog.Catalogs.Add(new TypeCatalog(types.Where(x => x.GetInterfaces().Any(y => y == typeof(IMenuItem) || y == typeof(ITestRevision)))));
+            catalog.Catalogs.Add(new DirectoryCatalog(plugins, "PowerSeries.UiPlugin.*.dll"));
+            ExportedComponentProvider provider = new ExportedComponentProvider();
+            new CompositionContainer(catalog).ComposeParts(provider);
+            return provider;
+        }
+
+        [Fact]
+        public void ImportedPluginPutsDo160RevisionGAmongTheDo160Revisions()
+        {
+            ExportedComponentProvider provider = ComposeAsAssembleComponents();
+
+            // The filter Do160SoftwareViewController.LoadExportedRevisions applies.
+            ITestRevision revision = Assert.Single(provider.TestRevisions, x => x.TestStandard.TestStandardName == "DO160");
+            Assert.Equal("Do160TestRevisionG", revision.GetType().Name);
+            Assert.Equal("DO160_RevG", revision.RevisionName);
+        }
+
+        [Fact]
+        public void ExportedMenuItemsNameTheScreenShowViewOpens()
+        {
+            DeviceDescriptionController.Initialize("AST");
+            ExportedComponentProvider provider = ComposeAsAssembleComponents();
+            // Every NameId of the descriptions' menus is a class name that ShowView routes (DeviceDescriptionTests).
+            var routes = DeviceDescriptionController.GetProductRanges().SelectMany(x => x.SupportedDeviceModels).Cast<PowerSeries.DeviceDescription.Entities.DeviceModel>()
+                .SelectMany(x => x.Menus).SelectMany(x => x.MenuItems).Select(x => x.NameId).ToList();
+
+            Assert.Equal(6, provider.MenuItems.Select(x => x.CommandParamter).Distinct().Count());
+            Assert.All(provider.MenuItems, x =>
+            {
+                Assert.Contains(x.CommandParamter, routes);
+                Assert.Equal(x.CommandParamter, x.ViewControllerName);
+                // The controller of the item's own standard (its type holds WPF views, so it is not loaded here).
+                Assert.Equal(x.GetType().Name.Replace("MenuItem", "ViewController"), x.ViewControllerName);
+            });
+        }
+
+        [Fact]
+        public void AMadeUpLicenceFileDoesNotMakeTheLicenceValid()
+        {
+            string licence = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "License.lic");
+            File.WriteAllText(licence, "<License><Name>Anyone</Name><Signature>AAAA</Signature></License>");
+            try
+            {
+                ApplicationController controller = (ApplicationController)FormatterServices.GetUninitializedObject(typeof(ApplicationController));
+                controller.IsLicenseValid = true;
+
+                typeof(ApplicationController).GetMethod("ValidateLicenseFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { "License.lic", false });
+
+                Assert.False(controller.IsLicenseValid);
+            }
+            finally
+            {
+                File.Delete(licence);
+            }
+        }
+    }
+}
