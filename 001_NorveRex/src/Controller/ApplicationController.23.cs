@@ -72,7 +72,9 @@ namespace NorveRex.Controller
                 NotifyToStatusBar("Help file not found: " + fileName);
                 return;
             }
-            System.Windows.Forms.Help.ShowHelp(null, fileName, System.Windows.Forms.HelpNavigator.Topic, topic);
+            // The help is asked for from a worker task; its window belongs to the UI thread, whose message loop keeps it
+            // responding.
+            Application.Current.Dispatcher.Invoke(() => System.Windows.Forms.Help.ShowHelp(null, fileName, System.Windows.Forms.HelpNavigator.Topic, topic));
         }
 
         #endregion
