@@ -22,7 +22,7 @@ namespace NorveRex.Controller
         /// <summary>
         /// Collects the exported menu items and test revisions of the plug-ins (plugins\PowerSeries.UiPlugin.*.dll) and of
         /// the program itself into DeviceContext.ExportedComponentProvider. A plug-in that fails to load is logged and the
-        /// program runs without plug-ins.
+        /// program runs without plug-ins: the provider then holds no menu items and no revisions.
         /// </summary>
         private void ImportPlugins()
         {
@@ -35,6 +35,7 @@ namespace NorveRex.Controller
             catch (Exception ex)
             {
                 Logger.Log(ex, ex.Message);
+                DeviceContext.Instance.ExportedComponentProvider = new ExportedComponentProvider { MenuItems = new List<IMenuItem>(), TestRevisions = new List<ITestRevision>() };
             }
         }
 
