@@ -61,6 +61,8 @@ namespace PowerSource
                 case "*idn":
                     return "PowerSource stand-in," + Model + ",SN0001,1.0-1";
                 case "*opc":
+                // An operation ends at once, so the operation event register reads 1 too.
+                case "stat:oper:even":
                     return "1";
                 case "syst:err":
                 case "syst:error":
