@@ -359,7 +359,7 @@ namespace NorveRex.Controller
 
                 // The voltage mode is written first and followed by a one-second pause, before the
                 // commands that depend on it.
-                this.communicationService.Write("source:mode " + steadyState.VoltageMode.Value.ToString());
+                this.communicationService.Write("source:mode " + steadyState.VoltageMode.Value.ToDeviceString());
                 Thread.Sleep(1000);
 
                  
@@ -430,18 +430,18 @@ namespace NorveRex.Controller
 
                 if (DeviceContext.Instance.SteadyState.SenseMode.IsAvailable)
                 {
-                    this.communicationService.Write("volt:sens " + steadyState.SenseMode.Value.ToString());
+                    this.communicationService.Write("volt:sens " + steadyState.SenseMode.Value.ToDeviceString());
                 }
 
                 // Output and monitoring modes send the reference as a voltage reference. E-load
                 // sends the same stored value as a current reference.
                 if (isOutputSettings == true | true == isMontioringMode)
                 {
-                    this.communicationService.Write("volt:ref " + steadyState.VoltageReferenceMode.Value.ToString());
+                    this.communicationService.Write("volt:ref " + steadyState.VoltageReferenceMode.Value.ToDeviceString());
                 }
                 else if (true == eloadMode)
                 {
-                    this.communicationService.Write("curr:ref " + steadyState.VoltageReferenceMode.Value.ToString());
+                    this.communicationService.Write("curr:ref " + steadyState.VoltageReferenceMode.Value.ToDeviceString());
                 }
 
                 if (DeviceContext.Instance.SteadyState.RemoteInhibitStateLevel.IsAvailable)
@@ -463,7 +463,7 @@ namespace NorveRex.Controller
 
                 if (DeviceContext.Instance.SteadyState.ClockSyncMode.IsAvailable)
                 {
-                    this.communicationService.Write("freq:mode " + steadyState.ClockSyncMode.Value.ToString());
+                    this.communicationService.Write("freq:mode " + steadyState.ClockSyncMode.Value.ToDeviceString());
                 }
 
                 // The range is sent from the option's Text, not its Value.

@@ -25,10 +25,10 @@ namespace NorveRex.TemplateSelectors
                 {
                     return null;
                 }
-                else if (Utilities.ParseEnum<PowerSeries.Common.Enums.VoltageMode>(temp.VoltageModes.FirstOrDefault(x => x.IsChecked).Value.ToString()) == PowerSeries.Common.Enums.VoltageMode.DC)
+                else if (temp.VoltageModes.Any(x => x.IsChecked) && Utilities.ParseEnum<PowerSeries.Common.Enums.VoltageMode>(temp.VoltageModes.FirstOrDefault(x => x.IsChecked).Value.ToString()) == PowerSeries.Common.Enums.VoltageMode.DC)
                     return Application.Current.FindResource("DcModeTemplate") as DataTemplate;
-                // Anything that is not DC gets the AC template. The DC test needs exactly one
-                // checked VoltageModes entry whose Value parses as a VoltageMode.
+                // Anything that is not DC gets the AC template, also before the device's modes
+                // are known (no VoltageModes entry checked).
                 return Application.Current.FindResource("AcModeTemplate") as DataTemplate;
             }
             return null;

@@ -259,7 +259,7 @@ namespace NorveRex.Views
             {
                 SteadyState.VoltageMode.Value = option.Value;
                 SteadyState.VoltageMode.Text = option.Text;
-                WriteAndRead(option.Setting, option.Value.ToString());
+                WriteAndRead(option.Setting, option.Value.ToDeviceString());
             }
         }
 
@@ -270,7 +270,7 @@ namespace NorveRex.Views
             {
                 SteadyState.PhaseMode.Value = option.Value;
                 SteadyState.PhaseMode.Text = option.Text;
-                WriteAndRead(option.Setting, option.Value.ToString());
+                WriteAndRead(option.Setting, option.Value.ToDeviceString());
             }
         }
 
