@@ -1,5 +1,6 @@
 // Stands in for the SCPI command processor of a programmable AC/DC power source: it keeps every value set and
-// answers a query with it, and answers *IDN? with the model it was started as.
+// answers a query with it, and answers *IDN? with the model it was started as; a list run ends at once (TRIG:STAT?
+// answers IDLE).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -60,10 +61,14 @@ namespace PowerSource
                 case "*idn":
                     return "PowerSource stand-in," + Model + ",SN0001,1.0-1";
                 case "*opc":
+                // An operation ends at once, so the operation event register reads 1 too.
+                case "stat:oper:even":
                     return "1";
                 case "syst:err":
                 case "syst:error":
                     return "0,\"No error\"";
+                case "trig:stat":
+                    return "IDLE";
                 default:
                     string value;
                     return settings.TryGetValue(query, out value) ? value : string.Empty;
