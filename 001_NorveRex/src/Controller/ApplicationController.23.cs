@@ -22,7 +22,7 @@ namespace NorveRex.Controller
         /// <summary>
         /// Collects the exported menu items and test revisions of the plug-ins (plugins\PowerSeries.UiPlugin.*.dll) and of
         /// the program itself into DeviceContext.ExportedComponentProvider. A plug-in that fails to load is logged and the
-        /// program runs without plug-ins.
+        /// program runs without plug-ins: the provider then holds no menu items and no revisions.
         /// </summary>
         private void ImportPlugins()
         {
@@ -35,6 +35,7 @@ namespace NorveRex.Controller
             catch (Exception ex)
             {
                 Logger.Log(ex, ex.Message);
+                DeviceContext.Instance.ExportedComponentProvider = new ExportedComponentProvider { MenuItems = new List<IMenuItem>(), TestRevisions = new List<ITestRevision>() };
             }
         }
 
@@ -72,7 +73,9 @@ namespace NorveRex.Controller
                 NotifyToStatusBar("Help file not found: " + fileName);
                 return;
             }
-            System.Windows.Forms.Help.ShowHelp(null, fileName, System.Windows.Forms.HelpNavigator.Topic, topic);
+            // The help is asked for from a worker task; its window belongs to the UI thread, whose message loop keeps it
+            // responding.
+            Application.Current.Dispatcher.Invoke(() => System.Windows.Forms.Help.ShowHelp(null, fileName, System.Windows.Forms.HelpNavigator.Topic, topic));
         }
 
         #endregion

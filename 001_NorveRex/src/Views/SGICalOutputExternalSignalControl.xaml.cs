@@ -153,7 +153,7 @@ namespace NorveRex.Views
         /// <summary>
         /// This property returns Calibrationpassword
         /// </summary>
-        public string CalibrationPassword
+        public string CalibrationInput
         {
             get
             {
@@ -162,7 +162,7 @@ namespace NorveRex.Views
             set
             {
                 _calibrationPassword = value;
-                RaisePropertyChanged("CalibrationPassword");
+                RaisePropertyChanged("CalibrationInput");
             }
         }
 

@@ -16,7 +16,9 @@ namespace PowerSeries.Services.CommunicationService
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
     /// limits. "?all" gives the value of each phase joined by commas. A transient or list run ends
-    /// at once: TRIG:STAT? answers IDLE.
+    /// at once: TRIG:STAT? answers IDLE. A measurement (MEAS/FETC query) the description does not
+    /// hold reads 0, the self-test (*TST?) passes with 0, and the fault monitor finds the master
+    /// unit alone, without a fault.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
     {
@@ -125,7 +127,17 @@ namespace PowerSeries.Services.CommunicationService
                 case "*idn":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? ",,," : DeviceDescriptionController.GetModelInfo().ToString();
                 case "*opc":
+                // An operation ends at once, so the operation event register reads 1 too.
+                case "stat:oper:even":
                     return "1";
+                case "*tst":
+                    return "0";
+                case "syst:fmon:summ":
+                    return "0,0,0,1";
+                case "syst:faul:summ":
+                    return "0,0,0,0";
+                case "syst:faul:stat":
+                    return "0";
                 case "*opt":
                     return DeviceDescriptionController.GetCurrentDeviceModel() == null ? string.Empty : string.Join(",", DeviceDescriptionController.GetDeviceOptions().Where(x => x.IsAvailable).Select(x => x.DeviceValue));
                 case "syst:err":
@@ -164,7 +176,7 @@ namespace PowerSeries.Services.CommunicationService
             }
             if (setting == null)
             {
-                return string.Empty;
+                return IsMeasurement(header) ? "0" : string.Empty;
             }
             return string.IsNullOrEmpty(setting.DeviceValue) ? setting.DefaultValue : setting.DeviceValue;
         }
@@ -181,6 +193,11 @@ namespace PowerSeries.Services.CommunicationService
             return DeviceDescriptionController.GetDeviceFunctions()
                 .SelectMany(function => function.DeviceSettings)
                 .FirstOrDefault(setting => setting.DeviceCommunicationSettings.Any(command => HasHeader(command.ScpiQueryCommand, header) || HasHeader(command.ScpiWriteCommand, header)));
+        }
+
+        private static bool IsMeasurement(string header)
+        {
+            return header.StartsWith("meas", StringComparison.Ordinal) || header.StartsWith("fetc", StringComparison.Ordinal);
         }
 
         private static bool HasHeader(string command, string header)
