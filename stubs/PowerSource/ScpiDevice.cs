@@ -1,7 +1,7 @@
 // Stands in for the SCPI command processor of a programmable AC/DC power source: it keeps every value set and
 // answers a query with it, and answers *IDN? with the model it was started as; a list run ends at once (TRIG:STAT?
 // answers IDLE); a measurement or calibration reading never set reads 0, the self-test (*TST?) passes and the fault
-// monitor finds one unit without a fault.
+// monitor finds one unit without a fault; a list's ":points?" counts its entries.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -81,6 +81,11 @@ namespace PowerSource
                     if (settings.TryGetValue(query, out value))
                     {
                         return value;
+                    }
+                    // A list's ":points?" counts the entries the list was set to.
+                    if (query.EndsWith(":points") && settings.TryGetValue(query.Substring(0, query.Length - ":points".Length), out value))
+                    {
+                        return value.Split(',').Length.ToString();
                     }
                     return query.StartsWith("meas") || query.StartsWith("fetc") || query.StartsWith("cal:imp") || query.StartsWith("syst:faul:stat") || query == "whm:who" ? "0" : string.Empty;
             }

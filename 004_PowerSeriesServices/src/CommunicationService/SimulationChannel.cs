@@ -18,7 +18,7 @@ namespace PowerSeries.Services.CommunicationService
     /// limits. "?all" gives the value of each phase joined by commas. A transient or list run ends
     /// at once: TRIG:STAT? answers IDLE. A measurement (MEAS/FETC query) the description does not
     /// hold reads 0, the self-test (*TST?) passes with 0, and the fault monitor finds the master
-    /// unit alone, without a fault.
+    /// unit alone, without a fault. A list's ":points?" gives the number of its entries.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
     {
@@ -148,6 +148,12 @@ namespace PowerSeries.Services.CommunicationService
                 case "inst:nsel":
                 case "instrument:nselect":
                     return selectedPhase.ToString(CultureInfo.InvariantCulture);
+            }
+            if (message.Header.EndsWith(":points", StringComparison.Ordinal))
+            {
+                // A list's ":points?" counts the entries the list was set to.
+                string list = Value(selectedPhase, message.Header.Substring(0, message.Header.Length - ":points".Length), null);
+                return list.Length == 0 ? "0" : list.Split(',').Length.ToString(CultureInfo.InvariantCulture);
             }
             DeviceSetting setting = FindSetting(message.Header);
             switch (message.Argument)
