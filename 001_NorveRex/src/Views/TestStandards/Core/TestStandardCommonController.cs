@@ -147,35 +147,15 @@ namespace NorveRex.Views.TestStandards.Core
         #region Transient list
 
         /// <summary>
-        /// Splits the steps of the selected section into list blocks. A step whose Link is greater
-        /// than 0 closes its block, and the block then runs Link times (list:count); the steps after
-        /// the last such step make one more block that runs once.
+        /// The list blocks of the selected section (see TransientStepScpiCommand.FromTestSection).
         /// </summary>
         public List<TransientStepScpiCommand> GetTransientSteps()
         {
-            var transientSteps = new List<TransientStepScpiCommand>();
             if (viewModel.TestSection == null)
             {
-                return transientSteps;
+                return new List<TransientStepScpiCommand>();
             }
-            var testData = viewModel.TestSection.TestData.ToList();
-            var block = new List<Mil704Do160AbdBoeing787TestDataSchema>();
-            int startStepNo = 0;
-            for (int i = 0; i < testData.Count; i++)
-            {
-                block.Add(testData[i]);
-                if (testData[i].Link > 0)
-                {
-                    transientSteps.Add(BuildTransientStep(block, startStepNo, testData[i].Link));
-                    block = new List<Mil704Do160AbdBoeing787TestDataSchema>();
-                    startStepNo = i + 1;
-                }
-            }
-            if (block.Count > 0)
-            {
-                transientSteps.Add(BuildTransientStep(block, startStepNo, 1));
-            }
-            return transientSteps;
+            return TransientStepScpiCommand.FromTestSection(viewModel.TestSection.TestData);
         }
 
         /// <summary>
@@ -187,81 +167,17 @@ namespace NorveRex.Views.TestStandards.Core
             if (viewModel.TestSection != null && viewModel.SelectedTestData != null)
             {
                 int startStepNo = Math.Max(0, viewModel.TestSection.TestData.IndexOf(viewModel.SelectedTestData));
-                transientSteps.Add(BuildTransientStep(new List<Mil704Do160AbdBoeing787TestDataSchema> { viewModel.SelectedTestData }, startStepNo, 1));
+                transientSteps.Add(TransientStepScpiCommand.FromSteps(new List<Mil704Do160AbdBoeing787TestDataSchema> { viewModel.SelectedTestData }, startStepNo, 1));
             }
             return transientSteps;
         }
 
-        private static TransientStepScpiCommand BuildTransientStep(List<Mil704Do160AbdBoeing787TestDataSchema> steps, int startStepNo, int loopCount)
-        {
-            var transientStep = new TransientStepScpiCommand { StartStepNo = startStepNo };
-            transientStep.LoopCountBuilder.Append("list:count " + loopCount.ToString(CultureInfo.InvariantCulture) + ",");
-            transientStep.RepeatCountBuilder.Append("list:rep ");
-            transientStep.FrequencyBuilder.Append("list:freq ");
-            transientStep.FrequencySlewBuilder.Append("list:freq:slew ");
-            transientStep.VoltABuilder.Append("list:volt ");
-            transientStep.VoltASlewBuilder.Append("list:volt:slew ");
-            transientStep.VoltAFunctionBuilder.Append("list:func ");
-            transientStep.VoltBBuilder.Append("list:volt ");
-            transientStep.VoltBSlewBuilder.Append("list:volt:slew ");
-            transientStep.VoltBFunctionBuilder.Append("list:func ");
-            transientStep.VoltCBuilder.Append("list:volt ");
-            transientStep.VoltCSlewBuilder.Append("list:volt:slew ");
-            transientStep.VoltCFunctionBuilder.Append("list:func ");
-            transientStep.DwellTimeBuilder.Append("list:dwell ");
-            transientStep.TriggerListBuilder.Append("list:ttlt ");
-            foreach (var step in steps)
-            {
-                transientStep.RepeatCountBuilder.Append(Math.Max(1, step.Repeat).ToString(CultureInfo.InvariantCulture) + ",");
-                transientStep.FrequencyBuilder.Append(step.Frequency.ToString(CultureInfo.InvariantCulture) + ",");
-                transientStep.FrequencySlewBuilder.Append(SlewText(step.FrequencySlew) + ",");
-                transientStep.VoltABuilder.Append(step.VoltageA.ToString(CultureInfo.InvariantCulture) + ",");
-                transientStep.VoltASlewBuilder.Append(SlewText(step.VoltageSlewA) + ",");
-                transientStep.VoltAFunctionBuilder.Append(FunctionText(step.FunctionA) + ",");
-                transientStep.VoltBBuilder.Append(step.VoltageB.ToString(CultureInfo.InvariantCulture) + ",");
-                transientStep.VoltBSlewBuilder.Append(SlewText(step.VoltageSlewB) + ",");
-                transientStep.VoltBFunctionBuilder.Append(FunctionText(step.FunctionB) + ",");
-                transientStep.VoltCBuilder.Append(step.VoltageC.ToString(CultureInfo.InvariantCulture) + ",");
-                transientStep.VoltCSlewBuilder.Append(SlewText(step.VoltageSlewC) + ",");
-                transientStep.VoltCFunctionBuilder.Append(FunctionText(step.FunctionC) + ",");
-                transientStep.DwellTimeBuilder.Append(step.DwellTime.ToString(CultureInfo.InvariantCulture) + ",");
-                transientStep.TriggerListBuilder.Append((step.IsTriggerPulseApplicable ? "1" : "0") + ",");
-            }
-            return transientStep;
-        }
-
-        private static string SlewText(string slew)
-        {
-            return string.IsNullOrWhiteSpace(slew) ? "MAX" : slew.Trim();
-        }
-
-        private static string FunctionText(string function)
-        {
-            return string.IsNullOrWhiteSpace(function) ? "sin" : function.Trim();
-        }
-
         /// <summary>
-        /// Sum over the blocks of every step's dwell times its repeat count, times the block's list
-        /// count, as hh:mm:ss.
+        /// The run time of all blocks as hh:mm:ss.
         /// </summary>
         public string CalculateEstimatedTestTime(List<TransientStepScpiCommand> transientSteps)
         {
-            double totalSeconds = 0;
-            if (transientSteps != null)
-            {
-                foreach (var transientStep in transientSteps)
-                {
-                    var dwells = ListValues(transientStep.DwellTimeBuilder, "list:dwell ");
-                    var repeats = ListValues(transientStep.RepeatCountBuilder, "list:rep ");
-                    var counts = ListValues(transientStep.LoopCountBuilder, "list:count ");
-                    double blockSeconds = 0;
-                    for (int i = 0; i < dwells.Count; i++)
-                    {
-                        blockSeconds += dwells[i] * (i < repeats.Count ? repeats[i] : 1);
-                    }
-                    totalSeconds += blockSeconds * (counts.Count > 0 ? counts[0] : 1);
-                }
-            }
+            double totalSeconds = transientSteps == null ? 0 : transientSteps.Sum(x => x.GetDurationInSeconds());
             TimeSpan timeSpan = TimeSpan.FromSeconds(totalSeconds);
             return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
         }

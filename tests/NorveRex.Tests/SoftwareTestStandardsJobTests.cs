@@ -1,0 +1,289 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Serialization;
+using NorveRex.PresentationEntities;
+using NorveRex.Views.TestStandards;
+using NorveRex.Views.TestStandards.AirbusABD010018.Software.Revisions;
+using NorveRex.Views.TestStandards.AirbusABDA350.Software.Report;
+using NorveRex.Views.TestStandards.AirbusABDA350.Software.Revisions;
+using NorveRex.Views.TestStandards.AirbusAMD24.Software.Report;
+using NorveRex.Views.TestStandards.AirbusAMD24.Software.Revisions;
+using NorveRex.Views.TestStandards.Boeing787.Software.Report;
+using NorveRex.Views.TestStandards.Boeing787.Software.Revisions;
+using NorveRex.Views.TestStandards.DO160.Software.Report;
+using NorveRex.Views.TestStandards.DO160.Software.Revisions;
+using NorveRex.Views.TestStandards.Entities;
+using NorveRex.Views.TestStandards.MIL1399.Software.Revisions;
+using NorveRex.Views.TestStandards.MIL704.Software.Revisions;
+using PowerSeries.Common;
+using PowerSeries.Common.Entities;
+using PowerSeries.Common.Enums;
+using PowerSeries.Core.Mvvm;
+using PowerSeries.UiPlugin.Core;
+using Xunit;
+
+namespace NorveRex.Tests
+{
+    /// <summary>
+    /// The software-mode test standards (DO-160, MIL-704, MIL-1399, ABD0100.1.8, ABD A350, AMD24, B787). Their
+    /// controllers and view models need WPF and don't load under Mono; so do the revisions' LoadTestStandardContent
+    /// and GetDistortionLimits, which cut the assembly path at backslashes. The tests follow the jobs through the
+    /// revision classes, the test library they name, the list SCPI a test section becomes, the measurement file and
+    /// the report classes.
+    /// </summary>
+    public class SoftwareTestStandardsJobTests
+    {
+        private static readonly string OutputFolder = FindOutputFolder();
+
+        private static string FindOutputFolder()
+        {
+            DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (folder != null && !Directory.Exists(Path.Combine(folder.FullName, "001_NorveRex", "Files", "TestLibrary")))
+            {
+                folder = folder.Parent;
+            }
+            return Path.Combine(folder.FullName, "001_NorveRex", "Files");
+        }
+
+        private static string LibraryPath(string programPath)
+        {
+            return Path.Combine(OutputFolder, programPath.Replace('\\', Path.DirectorySeparatorChar));
+        }
+
+        /// <summary>
+        /// (a)+(d) per standard: every revision its screen loads names a folder that ships its distortion limits, the
+        /// waveform list it names and categories whose test sections each become list blocks covering all their steps.
+        /// </summary>
+        [Theory]
+        [InlineData(@"TestLibrary\DO160", "DO160", "Do160TestRevisionE", "Do160TestRevisionF")]
+        [InlineData(@"TestLibrary\MIL704", "MIL704", "MIL704TestRevisionA", "MIL704TestRevisionB", "MIL704TestRevisionC", "MIL704TestRevisionD", "MIL704TestRevisionE", "MIL704TestRevisionF")]
+        [InlineData(@"TestLibrary\MIL1399", "MIL1399", "MIL1399TestRevisionA", "MIL1399TestRevisionB")]
+        [InlineData(@"TestLibrary\ABD010018", "AirbusABD010018", "AirbusABD010018TestRevisionD", "AirbusABD010018TestRevisionE")]
+        [InlineData(@"TestLibrary\AirbusABDA350", "AirbusABDA350", "AirbusABDA350TestRevisionB", "AirbusABDA350TestRevisionC", "AirbusABDA350TestRevisionD")]
+        [InlineData(@"TestLibrary\AirbusAMD24", "AirbusAMD24", "AirbusAMD24TestRevisionC")]
+        [InlineData(@"TestLibrary\Boeing787", "Boeing787", "Boeing787TestRevisionA", "Boeing787TestRevisionB", "Boeing787TestRevisionC")]
+        public void EachRevisionOfTheStandardShipsItsLibraryAndItsSectionsBecomeListBlocks(string standardFolder, string standardNamespace, params string[] revisionClasses)
+        {
+            IniFileProviderForMil704Do160AbdBoeing787Test provider = new IniFileProviderForMil704Do160AbdBoeing787Test();
+            foreach (string revisionClass in revisionClasses)
+            {
+                Type revisionType = typeof(TestStandardRevision).Assembly.GetType("NorveRex.Views.TestStandards." + standardNamespace + ".Software.Revisions." + revisionClass, true);
+                TestStandardRevision revision = (TestStandardRevision)Activator.CreateInstance(revisionType);
+                Assert.StartsWith(standardFolder + @"\", revision.IniFolderPath);
+                string folder = LibraryPath(revision.IniFolderPath);
+                Assert.True(File.Exists(Path.Combine(folder, revision.DistortionLimitsIniFileName)), revision.RevisionName);
+                // MIL-1399 names no waveform list: its screen downloads none.
+                Assert.True(revision.WaveformsListFileName == null || File.Exists(Path.Combine(folder, revision.WaveformsListFileName)), revision.RevisionName + " " + revision.WaveformsListFileName);
+
+                string[] categories = Directory.GetFiles(folder, "*_Structure*.ini");
+                Assert.NotEmpty(categories);
+                foreach (string category in categories)
+                {
+                    foreach (Mil704Do160AbdBoeing787TestSchema section in provider.GetTestMetadata(category))
+                    {
+                        ObservableCollection<Mil704Do160AbdBoeing787TestDataSchema> steps = provider.GetTestDataByTest(section);
+                        List<TransientStepScpiCommand> blocks = TransientStepScpiCommand.FromTestSection(steps);
+                        Assert.Equal(0, blocks[0].StartStepNo);
+                        int stepCount = 0;
+                        foreach (TransientStepScpiCommand block in blocks)
+                        {
+                            Assert.Equal(stepCount, block.StartStepNo);
+                            int blockSteps = Regex.Matches(block.VoltABuilder.ToString(), ",").Count;
+                            Assert.Equal(blockSteps, Regex.Matches(block.DwellTimeBuilder.ToString(), ",").Count);
+                            Assert.Equal(blockSteps, Regex.Matches(block.TriggerListBuilder.ToString(), ",").Count);
+                            stepCount += blockSteps;
+                        }
+                        Assert.Equal(steps.Count, stepCount);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// DO-160 Rev G: the plug-in exports it through MEF with the standard name the DO-160 screen filters on
+        /// ("DO160"); it keeps Rev F's limits file and names its own folder and waveform list.
+        /// </summary>
+        [Fact]
+        public void Do160RevisionGComesFromThePluginThroughMef()
+        {
+            using (CompositionContainer container = new CompositionContainer(new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "PowerSeries.UiPlugin.*.dll")))
+            {
+                ITestRevision[] exported = container.GetExportedValues<ITestRevision>().Where(x => x.TestStandard.TestStandardName == "DO160").ToArray();
+                TestStandardRevision revisionG = Assert.IsAssignableFrom<TestStandardRevision>(Assert.Single(exported));
+                Assert.Equal("DO160_RevG", revisionG.RevisionName);
+                Assert.Equal(@"TestLibrary\DO160\DO160_RevG", revisionG.IniFolderPath);
+                Assert.True(File.Exists(Path.Combine(LibraryPath(revisionG.IniFolderPath), revisionG.DistortionLimitsIniFileName)));
+                Assert.True(File.Exists(Path.Combine(LibraryPath(revisionG.IniFolderPath), revisionG.WaveformsListFileName)));
+                Assert.Equal(new Do160TestRevisionF().DistortionLimitsIniFileName, revisionG.DistortionLimitsIniFileName);
+            }
+        }
+
+        /// <summary>
+        /// (d) A shipped section (DO-160 Rev E, momentary power interruption: recovery step linked 3 times) becomes one
+        /// list block whose commands the run sends, and its run time.
+        /// </summary>
+        [Fact]
+        public void ShippedInterruptionSectionBecomesTheListScpiOfOneLinkedBlock()
+        {
+            IniFileProviderForMil704Do160AbdBoeing787Test provider = new IniFileProviderForMil704Do160AbdBoeing787Test();
+            var section = provider.GetTestMetadata(LibraryPath(@"TestLibrary\DO160\DO160_RevE\DO160_Structure_ACF115.ini")).Single(x => x.TestName == "Momentary power interruption");
+
+            TransientStepScpiCommand block = Assert.Single(TransientStepScpiCommand.FromTestSection(provider.GetTestDataByTest(section)));
+
+            Assert.Equal("list:count 3,", block.LoopCountBuilder.ToString());
+            Assert.Equal("list:rep 1,1,1,", block.RepeatCountBuilder.ToString());
+            Assert.Equal("list:freq 400,400,400,", block.FrequencyBuilder.ToString());
+            Assert.Equal("list:volt 115,0,115,", block.VoltABuilder.ToString());
+            Assert.Equal("list:volt:slew MAX,MAX,MAX,", block.VoltBSlewBuilder.ToString());
+            Assert.Equal("list:func sin,sin,sin,", block.VoltCFunctionBuilder.ToString());
+            Assert.Equal("list:dwell 1,0.05,1,", block.DwellTimeBuilder.ToString());
+            Assert.Equal("list:ttlt 0,1,0,", block.TriggerListBuilder.ToString());
+            Assert.Equal(6.15, block.GetDurationInSeconds(), 6);
+        }
+
+        /// <summary>
+        /// Linking rules: a linked step closes its block (run Link times, later blocks start at the next row), the
+        /// rest runs once; a step repeats at least once, empty slews are MAX, empty functions sin; run time sums
+        /// dwell × repeat per block times its count.
+        /// </summary>
+        [Fact]
+        public void LinkedStepsCloseBlocksAndEmptyFieldsTakeTheirDefaults()
+        {
+            var steps = new List<Mil704Do160AbdBoeing787TestDataSchema>
+            {
+                new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 400, VoltageA = 115, DwellTime = 2, Repeat = 3, FunctionA = "DST5", VoltageSlewA = "100" },
+                new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 400, VoltageA = 80, DwellTime = 0.5, Repeat = 0, Link = 2 },
+                new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 360, VoltageA = 115, DwellTime = 4, Repeat = 1, IsTriggerPulseApplicable = true }
+            };
+
+            List<TransientStepScpiCommand> blocks = TransientStepScpiCommand.FromTestSection(steps);
+
+            Assert.Equal(2, blocks.Count);
+            Assert.Equal(new[] { 0, 2 }, blocks.Select(x => x.StartStepNo));
+            Assert.Equal("list:count 2,", blocks[0].LoopCountBuilder.ToString());
+            Assert.Equal("list:rep 3,1,", blocks[0].RepeatCountBuilder.ToString());
+            Assert.Equal("list:volt:slew 100,MAX,", blocks[0].VoltASlewBuilder.ToString());
+            Assert.Equal("list:func DST5,sin,", blocks[0].VoltAFunctionBuilder.ToString());
+            Assert.Equal("list:freq:slew MAX,", blocks[1].FrequencySlewBuilder.ToString());
+            Assert.Equal("list:count 1,", blocks[1].LoopCountBuilder.ToString());
+            Assert.Equal("list:ttlt 1,", blocks[1].TriggerListBuilder.ToString());
+            Assert.Equal((2 * 3 + 0.5) * 2, blocks[0].GetDurationInSeconds(), 6);
+            Assert.Equal(4, blocks[1].GetDurationInSeconds(), 6);
+            Assert.Empty(TransientStepScpiCommand.FromTestSection(new List<Mil704Do160AbdBoeing787TestDataSchema>()));
+        }
+
+        /// <summary>
+        /// (e)+(f) The measurements saved as Reports\MeaseData_&lt;Std&gt;_&lt;Hz&gt;_Hz.xml (ObjectXMLSerializer) read
+        /// back through XmlSerializer as the screens' FetachDataFromFile does: scalars per phase, harmonics and
+        /// waveform samples.
+        /// </summary>
+        [Fact]
+        public void SavedMeasurementsLoadBackFromTheirFile()
+        {
+            var data = new TestStandardSoftwareMeasurementsData { Frequency = 400, TotalVA = 1234.5, DistLimit = 8.5, Result = "Pass" };
+            data.PhaseA.VoltRMS = 115.2;
+            data.PhaseC.PowerFactor = 0.95;
+            data.CurrentHarmnicsData.Add(new HarmnicsData { Phase = Phase.A, Type = HarmonicsType.Current, Data = new ObservableCollection<double> { 10, 0.4, 0.2 } });
+            var waveform = new PhaseSpecificChartData { Phase = Phase.B };
+            waveform.ChartVoltData.Add(new ChartItem<double, float> { Category = 0.05, Value = 162.6f });
+            data.WaveFormData = new List<PhaseSpecificChartData> { waveform };
+            string file = Path.Combine(Path.GetTempPath(), "MeaseData_Do160_400_Hz_" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                ObjectXMLSerializer<TestStandardSoftwareMeasurementsData>.Save(data, file);
+                TestStandardSoftwareMeasurementsData loaded;
+                using (TextReader reader = new StreamReader(file))
+                {
+                    loaded = (TestStandardSoftwareMeasurementsData)new XmlSerializer(typeof(TestStandardSoftwareMeasurementsData)).Deserialize(reader);
+                }
+
+                Assert.Equal(400, loaded.Frequency);
+                Assert.Equal(1234.5, loaded.TotalVA);
+                Assert.Equal(8.5, loaded.DistLimit);
+                Assert.Equal(115.2, loaded.PhaseA.VoltRMS);
+                Assert.Equal(0.95, loaded.PhaseC.PowerFactor);
+                HarmnicsData harmonics = Assert.Single(loaded.CurrentHarmnicsData);
+                Assert.Equal(HarmonicsType.Current, harmonics.Type);
+                Assert.Equal(new double[] { 10, 0.4, 0.2 }, harmonics.Data);
+                PhaseSpecificChartData samples = Assert.Single(loaded.WaveFormData);
+                Assert.Equal(Phase.B, samples.Phase);
+                Assert.Equal(162.6f, Assert.Single(samples.ChartVoltData).Value);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// (g) Each report the screens show (DO-160's also serves MIL-704, MIL-1399 and ABD0100.1.8) reads a
+        /// TestReportDataSource: every field its sections bind directly is a member of that data source.
+        /// </summary>
+        [Fact]
+        public void ReportsBindOnlyFieldsOfTheirDataSource()
+        {
+            var reports = new Telerik.Reporting.Report[] { new Do160TestReport(), new AirbusABDA350TestReport(), new AirbusAMD24TestReport(), new Boeing787TestReport() };
+            foreach (Telerik.Reporting.Report report in reports)
+            {
+                var fields = new List<string>();
+                foreach (Telerik.Reporting.ReportItemBase section in report.Items)
+                {
+                    foreach (Telerik.Reporting.ReportItemBase item in section.Items)
+                    {
+                        fields.AddRange(item.Bindings.Where(x => x.Path == "DataSource").Select(x => x.Expression));
+                        var textBox = item as Telerik.Reporting.TextBox;
+                        if (textBox != null && textBox.Value != null && textBox.Value.StartsWith("=Fields.", StringComparison.Ordinal))
+                        {
+                            fields.Add(textBox.Value);
+                        }
+                    }
+                }
+                Assert.NotEmpty(fields);
+                foreach (string field in fields)
+                {
+                    string member = field.Substring("=Fields.".Length).Split('.')[0];
+                    Assert.True(typeof(TestReportDataSource).GetProperty(member) != null, report.GetType().Name + " binds " + field);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A revision lists a category only when its INI exists and yields tests; the category then holds them.
+        /// </summary>
+        [Fact]
+        public void ACategoryIsListedOnlyWhenItsIniFileReads()
+        {
+            var revision = new CategoryProbeRevision();
+            var present = new TestEquipmentCategory { CategoryName = "SAC" };
+            revision.Add(present, LibraryPath(@"TestLibrary\MIL704\MS704_RevF\MS704_Structure_Tbl_SAC.ini"));
+            revision.Add(new TestEquipmentCategory { CategoryName = "missing" }, LibraryPath(@"TestLibrary\MIL704\MS704_RevF\MS704_Structure_Tbl_XYZ.ini"));
+
+            Assert.Same(present, Assert.Single(revision.EquipmentCategories));
+            Assert.NotEmpty(present.TestData);
+            Assert.All(present.TestData, x => Assert.EndsWith("MS704_Structure_Tbl_SAC.ini", x.IniFileName));
+        }
+
+        private sealed class CategoryProbeRevision : TestStandardRevision
+        {
+            public override string RevisionName { get; set; }
+            public override ITestStandard TestStandard { get; set; }
+            public override string IniFolderPath { get; set; }
+            public override string DistortionLimitsIniFileName { get; set; }
+            public override string WaveformsListFileName { get; set; }
+
+            public override void LoadTestStandardContent()
+            {
+            }
+
+            public void Add(TestEquipmentCategory category, string iniFile)
+            {
+                AddEquipmentCategoryToList(category, iniFile);
+            }
+        }
+    }
+}
