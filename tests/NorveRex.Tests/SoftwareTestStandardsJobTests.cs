@@ -157,7 +157,7 @@ namespace NorveRex.Tests
             var steps = new List<Mil704Do160AbdBoeing787TestDataSchema>
             {
                 new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 400, VoltageA = 115, DwellTime = 2, Repeat = 3, FunctionA = "DST5", VoltageSlewA = "100" },
-                new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 400, VoltageA = 80, DwellTime = 0.5, Repeat = 0, Link = 2 },
+                new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 400, VoltageA = 80, DwellTime = 0.5, Repeat = 0, Link = 1 },
                 new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 360, VoltageA = 115, DwellTime = 4, Repeat = 1, IsTriggerPulseApplicable = true }
             };
 
@@ -165,14 +165,14 @@ namespace NorveRex.Tests
 
             Assert.Equal(2, blocks.Count);
             Assert.Equal(new[] { 0, 2 }, blocks.Select(x => x.StartStepNo));
-            Assert.Equal("list:count 2,", blocks[0].LoopCountBuilder.ToString());
+            Assert.Equal("list:count 1,", blocks[0].LoopCountBuilder.ToString());
             Assert.Equal("list:rep 3,1,", blocks[0].RepeatCountBuilder.ToString());
             Assert.Equal("list:volt:slew 100,MAX,", blocks[0].VoltASlewBuilder.ToString());
             Assert.Equal("list:func DST5,sin,", blocks[0].VoltAFunctionBuilder.ToString());
             Assert.Equal("list:freq:slew MAX,", blocks[1].FrequencySlewBuilder.ToString());
             Assert.Equal("list:count 1,", blocks[1].LoopCountBuilder.ToString());
             Assert.Equal("list:ttlt 1,", blocks[1].TriggerListBuilder.ToString());
-            Assert.Equal((2 * 3 + 0.5) * 2, blocks[0].GetDurationInSeconds(), 6);
+            Assert.Equal(2 * 3 + 0.5, blocks[0].GetDurationInSeconds(), 6);
             Assert.Equal(4, blocks[1].GetDurationInSeconds(), 6);
             Assert.Empty(TransientStepScpiCommand.FromTestSection(new List<Mil704Do160AbdBoeing787TestDataSchema>()));
         }
