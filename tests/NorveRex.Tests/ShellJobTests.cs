@@ -56,6 +56,12 @@ namespace NorveRex.Tests
             ITestRevision revision = Assert.Single(provider.TestRevisions, x => x.TestStandard.TestStandardName == "DO160");
             Assert.Equal("Do160TestRevisionG", revision.GetType().Name);
             Assert.Equal("DO160_RevG", revision.RevisionName);
+            // It names its own folder and waveform list, which ship, and keeps Rev F's limits file.
+            NorveRex.Views.TestStandards.TestStandardRevision revisionG = Assert.IsAssignableFrom<NorveRex.Views.TestStandards.TestStandardRevision>(revision);
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, revisionG.IniFolderPath.Replace('\\', Path.DirectorySeparatorChar));
+            Assert.True(File.Exists(Path.Combine(folder, revisionG.DistortionLimitsIniFileName)));
+            Assert.True(File.Exists(Path.Combine(folder, revisionG.WaveformsListFileName)));
+            Assert.Equal(new NorveRex.Views.TestStandards.DO160.Software.Revisions.Do160TestRevisionF().DistortionLimitsIniFileName, revisionG.DistortionLimitsIniFileName);
         }
 
         [Fact]
