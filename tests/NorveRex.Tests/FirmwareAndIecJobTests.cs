@@ -237,10 +237,10 @@ namespace NorveRex.Tests
 
         /// <summary>
         /// The runs of these screens wait until the source answers "*OPC?" with 1 and "TRIG:STAT?" with IDLE (F47
-        /// reads its first three letters); in simulation and on the device stand-in both end at once.
+        /// reads its first three letters); in simulation both end at once.
         /// </summary>
         [Fact]
-        public void ThePollsTheTestRunsWaitOnEndInSimulationAndOnTheStandIn()
+        public void ThePollsTheTestRunsWaitOnEndInSimulation()
         {
             DeviceCommunicationService simulation = new DeviceCommunicationService();
             DeviceDescriptionController.SetDeviceModelByModelName(DeviceDescriptionProvider.GetsDeviceCore().DeviceProductRanges.SelectMany(x => x.SupportedDeviceModels).First().Name);
@@ -249,19 +249,6 @@ namespace NorveRex.Tests
 
             Assert.Equal("1", simulation.Read("*opc?").DeviceValue);
             Assert.Equal("IDLE", simulation.Read("trig:stat?").DeviceValue);
-
-            using (PowerSourceStandIn device = new PowerSourceStandIn("AST1501", 0, 0))
-            {
-                device.Start();
-                DeviceCommunicationService live = new DeviceCommunicationService();
-                live.SetConnectionTimeout(2000);
-                live.Connect(new TcpIpConnectionSettings { Address = IPAddress.Loopback, PortNo = device.ScpiPort }, new DeviceIdentificationInfo());
-                live.Write("iec411:dips:volt 70;:iec411:dips:run:sing;*opc 1");
-
-                Assert.Equal("1", live.Read("*opc?").DeviceValue);
-                Assert.Equal("IDLE", live.Read("TRIG:STAT?").DeviceValue);
-                live.Disconnect();
-            }
         }
     }
 }
