@@ -134,7 +134,7 @@ namespace NorveRex.Controller
             readOperationResult = this.communicationService.Read("source:mode?");
 
             DeviceContext.Instance.SteadyState.VoltageMode.Value = Utilities.ParseEnum<VoltageMode>(readOperationResult.DeviceValue);
-            DeviceSettingProvider.Instance.VoltageMode.DeviceValue = DeviceContext.Instance.SteadyState.VoltageMode.Value.ToString();
+            DeviceSettingProvider.Instance.VoltageMode.DeviceValue = DeviceContext.Instance.SteadyState.VoltageMode.Value.ToDeviceString();
 
             // In auto-range mode the limits come from separate min and max range queries.
             // Frequency is also marked unavailable in this mode.

@@ -487,7 +487,7 @@ public partial class ApplicationController : PropertyChangedBase
 
         // The enum's name is sent as the parameter, so SenseMode names must match the device's
         // keywords.
-        string scpiCommand = senseModeCommand + " " + senseMode.Value;
+        string scpiCommand = senseModeCommand + " " + senseMode.Value.ToDeviceString();
         var result = this.communicationService.Write(scpiCommand);
         // The query result is discarded; only the write result decides whether the stored mode is
         // updated.

@@ -130,7 +130,7 @@ namespace NorveRex.Controller
             var ClockSyncModeDS0 = DeviceSettingProvider.Instance.ClockSyncMode;
             // The write and the query use the same ClockSyncMode settings object, taken from its
             // first communication setting.
-            string wrCmd = ClockSyncModeDS0.DeviceCommunicationSettings[0].ScpiWriteCommand + " " + option.Value.ToString();
+            string wrCmd = ClockSyncModeDS0.DeviceCommunicationSettings[0].ScpiWriteCommand + " " + option.Value.ToDeviceString();
             var wr_result = communicationService.Write(wrCmd);
 
             var rd_result = communicationService.Read(ClockSyncModeDS.DeviceCommunicationSettings[0].ScpiQueryCommand);

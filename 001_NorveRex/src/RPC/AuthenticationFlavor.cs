@@ -7,10 +7,7 @@ namespace RPC
     /// </summary>
     public enum AuthenticationFlavor
     {
-        AUTH_NULL = 0,
-        AUTH_UNIX = 1,
-        AUTH_SHORT = 2,
-        AUTH_DES = 3
+        AUTH_NULL = 0
     }
 
     #endregion

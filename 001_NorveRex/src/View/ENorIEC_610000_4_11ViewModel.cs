@@ -17,7 +17,6 @@ namespace NorveRex.View
         private string testStatus;
         private string testProgressHeading;
         private string pauseResumeText;
-        private string hintMsg;
         private string testFileName;
         private string operatorObservations;
         private string fstcolmn;
@@ -126,12 +125,6 @@ namespace NorveRex.View
         {
             get { return pauseResumeText; }
             set { pauseResumeText = value; RaisePropertyChanged("PauseResumeText"); }
-        }
-
-        public string HintMsg
-        {
-            get { return hintMsg; }
-            set { hintMsg = value; RaisePropertyChanged("HintMsg"); }
         }
 
         public string TestFileName

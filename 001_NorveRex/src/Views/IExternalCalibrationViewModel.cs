@@ -83,8 +83,6 @@ namespace NorveRex.Views
 
         bool IsInputVoltageLevelVisible { get; set; }
 
-        bool IsAdjustmentVisible { get; set; }
-
         bool IsCalibrationInProgress { get; set; }
 
         bool IsCalibrationInitialized { get; set; }

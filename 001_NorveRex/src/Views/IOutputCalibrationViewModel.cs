@@ -98,11 +98,5 @@ namespace NorveRex.Views
         bool IsFrequencyBoxVisible { get; set; }
 
         bool IsPhaseCalibration { get; set; }
-
-        bool IsExternalSyncPhaseCalibration { get; set; }
-
-        bool IsAuxiliaryPhaseCalibration { get; set; }
-
-        bool IsSetFromUI { get; set; }
     }
 }

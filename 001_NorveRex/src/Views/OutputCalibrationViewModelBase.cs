@@ -43,8 +43,6 @@ namespace NorveRex.Views
         private bool isVoltageBoxVisible;
         private bool isFrequencyBoxVisible;
         private bool isPhaseCalibration;
-        private bool isExternalSyncPhaseCalibration;
-        private bool isAuxiliaryPhaseCalibration;
 
         /// <summary>
         /// Phase A, voltage calibration and AC output start checked; the ranges and parameters are
@@ -66,11 +64,6 @@ namespace NorveRex.Views
             OutputModes = new ObservableCollectionEx<OptionItem<VoltageMode>>();
             OutputModes.Add(new OptionItem<VoltageMode>() { Text = "AC", Value = VoltageMode.AC, IsEnabled = true, IsChecked = true });
             OutputModes.Add(new OptionItem<VoltageMode>() { Text = "DC", Value = VoltageMode.DC, IsEnabled = true });
-        }
-
-        public PresentationEntities.SteadyState SteadyState
-        {
-            get { return DeviceContext.Instance.SteadyState; }
         }
 
         public ObservableCollectionEx<OptionItem<Phase>> PhaseList { get; set; }
@@ -100,8 +93,6 @@ namespace NorveRex.Views
         public ICommand CancelCommand { get; set; }
 
         public ICommand SaveCofficientsCommand { get; set; }
-
-        public bool IsSetFromUI { get; set; }
 
         public DataTemplate UIItemTemplate
         {
@@ -269,18 +260,6 @@ namespace NorveRex.Views
         {
             get { return isPhaseCalibration; }
             set { isPhaseCalibration = value; RaisePropertyChanged("IsPhaseCalibration"); }
-        }
-
-        public bool IsExternalSyncPhaseCalibration
-        {
-            get { return isExternalSyncPhaseCalibration; }
-            set { isExternalSyncPhaseCalibration = value; RaisePropertyChanged("IsExternalSyncPhaseCalibration"); }
-        }
-
-        public bool IsAuxiliaryPhaseCalibration
-        {
-            get { return isAuxiliaryPhaseCalibration; }
-            set { isAuxiliaryPhaseCalibration = value; RaisePropertyChanged("IsAuxiliaryPhaseCalibration"); }
         }
     }
 }

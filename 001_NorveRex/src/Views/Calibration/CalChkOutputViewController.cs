@@ -189,7 +189,7 @@ namespace NorveRex.Views.Calibration
                 // throws.
                 viewModel.CalChkOutputReportSource.VoltageRange = Convert.ToDouble(DeviceContext.Instance.SteadyState.VoltageRangeMode.Text, CultureInfo.InvariantCulture);
                 viewModel.CalChkOutputReportSource.SerialNo = DeviceContext.Instance.DeviceInfo.SerialNo;
-                viewModel.CalChkOutputReportSource.VoltMode = DeviceContext.Instance.SteadyState.VoltageMode.Value.ToString();
+                viewModel.CalChkOutputReportSource.VoltMode = DeviceContext.Instance.SteadyState.VoltageMode.Value.ToDeviceString();
 
                 var item = (RadTabItem)view.radTab.SelectedItem;
                 // The phase label is taken from the selected tab header, while the readings are

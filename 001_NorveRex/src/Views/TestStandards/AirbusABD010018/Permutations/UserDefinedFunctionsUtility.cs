@@ -13,6 +13,9 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Permutations
     {
         private static readonly Dictionary<Phase, string> phaseOptions = new Dictionary<Phase, string>();
 
+        /// <summary>
+        /// Stores the options of the phase for the permutation command.
+        /// </summary>
         public static void ConfigUserPhaseOptions(Phase phase, string options)
         {
             lock (phaseOptions)
@@ -30,14 +33,6 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Permutations
             {
                 string options;
                 return phaseOptions.TryGetValue(phase, out options) ? options : string.Empty;
-            }
-        }
-
-        public static void ClearUserPhaseOptions()
-        {
-            lock (phaseOptions)
-            {
-                phaseOptions.Clear();
             }
         }
     }

@@ -67,7 +67,6 @@ namespace NorveRex.Views.TestStandards.MIL1399.Software
         private TransientStepScpiCommand currentStep;
         private Stopwatch stepTimeWatch;
 
-        private double currentDwell;
         private ObservableCollection<double> dwellTimeList;
         private PowerSeries.Common.IniFileProviderForMil704Do160AbdBoeing787Test testDataProvider = new PowerSeries.Common.IniFileProviderForMil704Do160AbdBoeing787Test();
        
@@ -347,14 +346,6 @@ namespace NorveRex.Views.TestStandards.MIL1399.Software
             }
 
         }
-        /// <summary>
-        /// Counts one second per tick.
-        /// </summary>
-        void testTimer_Tick(object sender, EventArgs e)
-        {
-            _viewModel.TestTimeElapsed = _viewModel.TestTimeElapsed + 1;
-        }
-
         /// <summary>
         /// Only the IsChecked property toggles visibility of the phase B and C columns.
         /// </summary>
@@ -2450,72 +2441,6 @@ namespace NorveRex.Views.TestStandards.MIL1399.Software
                 Logger.Log(ex, ex.Message);
             }
 
-        }
-
-        /// <summary>
-        /// Re-measures waveforms per phase without images; split mode skips phase B.
-        /// </summary>
-        private void UpdateWaveFormData()
-        {
-            try
-            {
-
-                communicationService.Write("meas:array:mode asc");
-
-                testStandardCommonController.SetTriggerMeasurementOptions();
-
-                communicationService.Write("trig:sync:sour phase");
-                communicationService.Write("trig:sync:phas 0");
-                communicationService.Write("trig:acq:sour sync");
-                System.Windows.Application.Current.Dispatcher.Invoke(() =>
-                {
-                    _view.TestEutParameter.XAxis.MajorTickInterval = (int)(_viewModel.MeasTriggerOption.DataPoints / 10);
-                }, System.Windows.Threading.DispatcherPriority.Send);
-
-              
-                if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PowerSeries.Common.Enums.PhaseMode.Split)
-                {
-                    DeviceContext.Instance.SteadyState.Phases.ToList().ForEach(phaseentity =>
-                    {
-                        if (phaseentity.Phase != Phase.B)
-                        {
-
-                            var phaseSpecificChartData = new PhaseSpecificChartData { Phase = phaseentity.Phase };
-                            _viewModel.PhaseSpecificChartData.Add(phaseSpecificChartData);
-
-                            testStandardCommonController.MeasureWaveformData(phaseentity.Phase, true, _viewModel.MeasTriggerOption, phaseSpecificChartData);
-
-                            testStandardCommonController.MeasureWaveformData(phaseentity.Phase, false, _viewModel.MeasTriggerOption, phaseSpecificChartData);
-                        }
-                    });
-                }
-                else if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PowerSeries.Common.Enums.PhaseMode.Three)
-                {
-                    DeviceContext.Instance.SteadyState.Phases.ToList().ForEach(phaseentity =>
-                    {
-                        var phaseSpecificChartData = new PhaseSpecificChartData { Phase = phaseentity.Phase };
-                        _viewModel.PhaseSpecificChartData.Add(phaseSpecificChartData);
-
-                        testStandardCommonController.MeasureWaveformData(phaseentity.Phase, true, _viewModel.MeasTriggerOption, phaseSpecificChartData);
-
-                        testStandardCommonController.MeasureWaveformData(phaseentity.Phase, false, _viewModel.MeasTriggerOption, phaseSpecificChartData);
-                    });
-                }
-                else
-                {
-                    var phaseSpecificChartData = new PhaseSpecificChartData { Phase = Phase.A };
-                    _viewModel.PhaseSpecificChartData.Add(phaseSpecificChartData);
-
-                    testStandardCommonController.MeasureWaveformData(DeviceContext.Instance.SteadyState.Phases.FirstOrDefault().Phase, true, _viewModel.MeasTriggerOption, phaseSpecificChartData);
-
-                    testStandardCommonController.MeasureWaveformData(DeviceContext.Instance.SteadyState.Phases.FirstOrDefault().Phase, false, _viewModel.MeasTriggerOption, phaseSpecificChartData);
-                }
-
-            }
-            catch (Exception ex)
-            {
-                Logger.Log(ex, ex.Message);
-            }
         }
 
         /// <summary>
