@@ -57,11 +57,6 @@ namespace NorveRex.View
             get { return typeof(ENorIEC_610000_4_11ViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "EN/IEC-61000-4-11"; }
-        }
-
         public ENorIEC_610000_4_11Control View
         {
             get { return view; }

@@ -16,10 +16,5 @@ namespace NorveRex.Views
         {
             get { return typeof(CSWCalibrationOutputViewController).Name; }
         }
-
-        public override string ViewName
-        {
-            get { return "Output Calibration"; }
-        }
     }
 }

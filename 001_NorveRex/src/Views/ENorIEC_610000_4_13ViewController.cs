@@ -84,11 +84,6 @@ namespace NorveRex.Views
             get { return typeof(ENorIEC_610000_4_13ViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "EN/IEC-61000-4-13"; }
-        }
-
         public ENorIEC_610000_4_13Control View
         {
             get { return view; }

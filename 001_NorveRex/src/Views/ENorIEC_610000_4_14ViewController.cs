@@ -60,11 +60,6 @@ namespace NorveRex.Views
             get { return typeof(ENorIEC_610000_4_14ViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "EN/IEC-61000-4-14"; }
-        }
-
         public ENorIEC_610000_4_14Control View
         {
             get { return view; }

@@ -99,11 +99,6 @@ namespace NorveRex.Views
             get { return typeof(ENorIEC_610000_4_17ViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "EN/IEC-61000-4-17"; }
-        }
-
         public ENorIEC_610000_4_17Control View
         {
             get { return view; }

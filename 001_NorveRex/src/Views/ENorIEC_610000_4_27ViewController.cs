@@ -56,11 +56,6 @@ namespace NorveRex.Views
             get { return typeof(ENorIEC_610000_4_27ViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "EN/IEC-61000-4-27"; }
-        }
-
         public ENorIEC_610000_4_27Control View
         {
             get { return view; }

@@ -54,11 +54,6 @@ namespace NorveRex.Views
             get { return typeof(ENorIEC_610000_4_28ViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "EN/IEC-61000-4-28"; }
-        }
-
         public ENorIEC_610000_4_28Control View
         {
             get { return view; }

@@ -58,11 +58,6 @@ namespace NorveRex.Views
             get { return typeof(ENorIEC_610000_4_29ViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "EN/IEC-61000-4-29"; }
-        }
-
         public ENorIEC_610000_4_29Control View
         {
             get { return view; }

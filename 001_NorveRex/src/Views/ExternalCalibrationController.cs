@@ -83,11 +83,6 @@ namespace NorveRex.Views
 
         public abstract string Name { get; }
 
-        public string ViewName
-        {
-            get { return view.ViewTitle; }
-        }
-
         /// <summary>
         /// True for RPV: the output follows the DC voltage on the remote programming input. False
         /// for the external signal input, where the output follows the waveform on it.

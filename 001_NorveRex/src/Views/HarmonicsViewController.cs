@@ -78,11 +78,6 @@ namespace NorveRex.Views
             get { return typeof(HarmonicsViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "Harmonics Generation"; }
-        }
-
         /// <summary>
         /// Takes the annotation voltage from the steady state and lists the waveforms the source
         /// holds.

@@ -70,11 +70,6 @@ namespace NorveRex.Views
             get { return typeof(IEC413CalViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "IEC 61000-4-13 Calibration"; }
-        }
-
         /// <summary>
         /// Each time the screen opens, the password is asked again.
         /// </summary>

@@ -21,10 +21,5 @@ namespace NorveRex.Views
         {
             get { return true; }
         }
-
-        public override string ViewName
-        {
-            get { return "Output Calibration"; }
-        }
     }
 }

@@ -81,11 +81,6 @@ namespace NorveRex.Views
 
         public abstract string Name { get; }
 
-        public string ViewName
-        {
-            get { return view.ViewTitle; }
-        }
-
         /// <summary>
         /// Each time the screen opens, the password is asked again and the ranges are taken from
         /// the steady state.

@@ -56,11 +56,6 @@ namespace NorveRex.Views
             get { return typeof(ModulationViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "Modulation"; }
-        }
-
         /// <summary>
         /// Reads the depth, rate and state of the checked modulation from the source.
         /// </summary>

@@ -85,8 +85,6 @@ namespace NorveRex.Views
 
         public abstract string Name { get; }
 
-        public abstract string ViewName { get; }
-
         /// <summary>
         /// Each time the screen opens, the password is asked again and the ranges and parameters
         /// are taken afresh from the steady state.

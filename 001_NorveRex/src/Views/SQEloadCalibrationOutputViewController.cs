@@ -16,10 +16,5 @@ namespace NorveRex.Views
         {
             get { return typeof(SQEloadCalibrationOutputViewController).Name; }
         }
-
-        public override string ViewName
-        {
-            get { return "E-Load Output Calibration"; }
-        }
     }
 }

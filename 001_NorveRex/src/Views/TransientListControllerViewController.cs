@@ -124,11 +124,6 @@ namespace NorveRex.Views
             get { return typeof(TransientListControllerViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "Direct Transient Controller"; }
-        }
-
         /// <summary>
         /// Sets the column headers and the AC-mode flag from the present steady state each time the
         /// screen is opened.

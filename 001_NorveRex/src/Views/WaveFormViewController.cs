@@ -111,11 +111,6 @@ namespace NorveRex.Views
             get { return typeof(WaveFormViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "Waveform"; }
-        }
-
         /// <summary>
         /// Matches the phases to the present phase mode.
         /// </summary>

@@ -104,11 +104,6 @@ namespace NorveRex.Views.Arbitrary
             get { return typeof(ArbitraryViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "Arbitrary Waveform Generation"; }
-        }
-
         /// <summary>
         /// Takes the annotation voltage from the steady state and lists the waveforms the source
         /// holds.

@@ -65,11 +65,6 @@ namespace NorveRex.Views.Calibration
 
         public abstract string Name { get; }
 
-        public string ViewName
-        {
-            get { return "Calibration Report"; }
-        }
-
         /// <summary>
         /// Each time the screen opens, the password is asked again.
         /// </summary>

@@ -119,11 +119,6 @@ namespace NorveRex.Views.HarmonicAnalysis
             get { return typeof(HarmonicAnalysisViewController).Name; }
         }
 
-        public string ViewName
-        {
-            get { return "Harmonic Analysis"; }
-        }
-
         /// <summary>
         /// Enables the phases of the present phase mode.
         /// </summary>

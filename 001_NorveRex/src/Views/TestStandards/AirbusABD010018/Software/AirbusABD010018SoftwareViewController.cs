@@ -50,9 +50,6 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Software
         private Do160TestReport testReport;
         private bool bDontSwitchOnRelay = false;
 
-        private double[] ArrPhaseACurrent;
-        private double[] ArrPhaseBCurrent;
-        private double[] ArrPhaseCCurrent;
  
         SimpleOperationResult writeOperationResult = null;
         private readonly TestStandardCommonController testStandardCommonController;
@@ -98,9 +95,6 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Software
 
             _view.TestSetup.testSectionGrid.SelectionChanged += testSectionGrid_SelectionChanged;
             _view.TestSetup.testSectionGrid.Loaded += testSectionGrid_Loaded;
-            ArrPhaseACurrent = new double[testStandardCommonController.MAX_HARMS];
-            ArrPhaseBCurrent = new double[testStandardCommonController.MAX_HARMS];
-            ArrPhaseCCurrent = new double[testStandardCommonController.MAX_HARMS];
             communicationService = PresentationEntities.DeviceContext.Instance.UnityContainer.Resolve(typeof(DeviceCommunicationService), "DeviceCommunicationService") as DeviceCommunicationService;
             _viewModel.RunTestCommand = new RelayCommand<string>((commandParamter) => RunTestCommandHandler(commandParamter));
             _viewModel.AbortTestCommand = new RelayCommand<string>((commandParamter) => AbortTestCommandHandler(commandParamter));
