@@ -52,19 +52,9 @@ namespace NorveRex.View
             viewModel.TestMode.ItemPropertyChanged += (sender, e) => ChangeHeaderForGrid();
         }
 
-        public string Name
-        {
-            get { return typeof(ENorIEC_610000_4_11ViewController).Name; }
-        }
-
         public ENorIEC_610000_4_11Control View
         {
             get { return view; }
-        }
-
-        public ENorIEC_610000_4_11ViewModel ViewModel
-        {
-            get { return viewModel; }
         }
 
         protected override ObservableCollection<TestProgressItem> ProgressLogs

@@ -10,10 +10,5 @@ namespace NorveRex.Views
         private ASTCalMeasurementViewController()
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(ASTCalMeasurementViewController).Name; }
-        }
     }
 }

@@ -12,11 +12,6 @@ namespace NorveRex.Views
         {
         }
 
-        public override string Name
-        {
-            get { return typeof(ASTCalibrationOutputExternalRPVViewController).Name; }
-        }
-
         protected override bool IsRemoteProgrammingVoltage
         {
             get { return true; }

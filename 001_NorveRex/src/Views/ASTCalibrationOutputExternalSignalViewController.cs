@@ -12,11 +12,6 @@ namespace NorveRex.Views
         {
         }
 
-        public override string Name
-        {
-            get { return typeof(ASTCalibrationOutputExternalSignalViewController).Name; }
-        }
-
         protected override bool IsRemoteProgrammingVoltage
         {
             get { return false; }

@@ -11,10 +11,5 @@ namespace NorveRex.Views
             : base(new ASTCalOutputControl(), new ASTCalibrationOutputViewModel())
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(ASTCalibrationOutputViewController).Name; }
-        }
     }
 }

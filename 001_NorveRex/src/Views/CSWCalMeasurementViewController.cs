@@ -10,10 +10,5 @@ namespace NorveRex.Views
         private CSWCalMeasurementViewController()
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(CSWCalMeasurementViewController).Name; }
-        }
     }
 }

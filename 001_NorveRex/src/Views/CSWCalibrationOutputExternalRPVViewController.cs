@@ -13,11 +13,6 @@ namespace NorveRex.Views
         {
         }
 
-        public override string Name
-        {
-            get { return typeof(CSWCalibrationOutputExternalRPVViewController).Name; }
-        }
-
         protected override bool IsRemoteProgrammingVoltage
         {
             get { return true; }

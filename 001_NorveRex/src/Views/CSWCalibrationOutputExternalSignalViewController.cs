@@ -12,11 +12,6 @@ namespace NorveRex.Views
         {
         }
 
-        public override string Name
-        {
-            get { return typeof(CSWCalibrationOutputExternalSignalViewController).Name; }
-        }
-
         protected override bool IsRemoteProgrammingVoltage
         {
             get { return false; }

@@ -11,10 +11,5 @@ namespace NorveRex.Views
             : base(new CSWCalOutputControl(), new CSWCalibrationOutputViewModel())
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(CSWCalibrationOutputViewController).Name; }
-        }
     }
 }

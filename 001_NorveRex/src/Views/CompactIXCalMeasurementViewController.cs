@@ -11,11 +11,6 @@ namespace NorveRex.Views
         {
         }
 
-        public override string Name
-        {
-            get { return typeof(CompactIXCalMeasurementViewController).Name; }
-        }
-
         protected override bool HasAmbientCoefficients
         {
             get { return true; }

@@ -12,11 +12,6 @@ namespace NorveRex.Views
         {
         }
 
-        public override string Name
-        {
-            get { return typeof(CompactIXCalibrationOutputViewController).Name; }
-        }
-
         protected override bool NamesRangeInCommands
         {
             get { return true; }

@@ -79,19 +79,9 @@ namespace NorveRex.Views
             viewModel.OverSwingParam.ItemPropertyChanged += (sender, e) => ShowTestWaveforms();
         }
 
-        public string Name
-        {
-            get { return typeof(ENorIEC_610000_4_13ViewController).Name; }
-        }
-
         public ENorIEC_610000_4_13Control View
         {
             get { return view; }
-        }
-
-        public ENorIEC_610000_4_13ViewModel ViewModel
-        {
-            get { return viewModel; }
         }
 
         protected override ObservableCollection<TestProgressItem> ProgressLogs

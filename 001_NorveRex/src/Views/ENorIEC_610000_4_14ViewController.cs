@@ -55,11 +55,6 @@ namespace NorveRex.Views
             viewModel.ClearTestDataCommand = new RelayCommand<string>(param => OnClear());
         }
 
-        public string Name
-        {
-            get { return typeof(ENorIEC_610000_4_14ViewController).Name; }
-        }
-
         public ENorIEC_610000_4_14Control View
         {
             get { return view; }

@@ -94,11 +94,6 @@ namespace NorveRex.Views
             };
         }
 
-        public string Name
-        {
-            get { return typeof(ENorIEC_610000_4_17ViewController).Name; }
-        }
-
         public ENorIEC_610000_4_17Control View
         {
             get { return view; }

@@ -51,19 +51,9 @@ namespace NorveRex.Views
             viewModel.TestNumbers.ItemPropertyChanged += (sender, e) => LoadTestLevels();
         }
 
-        public string Name
-        {
-            get { return typeof(ENorIEC_610000_4_27ViewController).Name; }
-        }
-
         public ENorIEC_610000_4_27Control View
         {
             get { return view; }
-        }
-
-        public ENorIEC_610000_4_27ViewModel ViewModel
-        {
-            get { return viewModel; }
         }
 
         protected override ObservableCollection<TestProgressItem> ProgressLogs

@@ -49,11 +49,6 @@ namespace NorveRex.Views
             viewModel.ClearTestDataCommand = new RelayCommand<string>(param => OnClear());
         }
 
-        public string Name
-        {
-            get { return typeof(ENorIEC_610000_4_28ViewController).Name; }
-        }
-
         public ENorIEC_610000_4_28Control View
         {
             get { return view; }

@@ -53,11 +53,6 @@ namespace NorveRex.Views
             viewModel.ClearTestDataCommandVars = new RelayCommand<string>(param => viewModel.TestDataCollectionsVars.Clear());
         }
 
-        public string Name
-        {
-            get { return typeof(ENorIEC_610000_4_29ViewController).Name; }
-        }
-
         public ENorIEC_610000_4_29Control View
         {
             get { return view; }

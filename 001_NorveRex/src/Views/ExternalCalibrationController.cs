@@ -81,8 +81,6 @@ namespace NorveRex.Views
             get { return view; }
         }
 
-        public abstract string Name { get; }
-
         /// <summary>
         /// True for RPV: the output follows the DC voltage on the remote programming input. False
         /// for the external signal input, where the output follows the waveform on it.

@@ -61,21 +61,10 @@ namespace NorveRex.Views
             viewModel.GraphView.ItemPropertyChanged += (sender, e) => UpdateGraph();
         }
 
-        public HarmonicsViewModel ViewModel
-        {
-            get { return viewModel; }
-            private set { viewModel = value; }
-        }
-
         public HarmonicsControl View
         {
             get { return view; }
             private set { view = value; }
-        }
-
-        public string Name
-        {
-            get { return typeof(HarmonicsViewController).Name; }
         }
 
         /// <summary>

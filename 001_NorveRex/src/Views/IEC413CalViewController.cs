@@ -53,21 +53,10 @@ namespace NorveRex.Views
             };
         }
 
-        public IEC413CalViewModel ViewModel
-        {
-            get { return viewModel; }
-            private set { viewModel = value; }
-        }
-
         public IEC413CalControl View
         {
             get { return view; }
             private set { view = value; }
-        }
-
-        public string Name
-        {
-            get { return typeof(IEC413CalViewController).Name; }
         }
 
         /// <summary>

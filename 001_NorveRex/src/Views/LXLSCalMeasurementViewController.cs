@@ -10,10 +10,5 @@ namespace NorveRex.Views
         private LXLSCalMeasurementViewController()
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(LXLSCalMeasurementViewController).Name; }
-        }
     }
 }

@@ -11,10 +11,5 @@ namespace NorveRex.Views
             : base(new LXLSCalOutputControl(), new LXLSCalibrationOutputViewModel())
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(LXLSCalibrationOutputViewController).Name; }
-        }
     }
 }

@@ -11,11 +11,6 @@ namespace NorveRex.Views
         {
         }
 
-        public override string Name
-        {
-            get { return typeof(MXCalMeasurementViewController).Name; }
-        }
-
         protected override bool HasAmbientCoefficients
         {
             get { return true; }

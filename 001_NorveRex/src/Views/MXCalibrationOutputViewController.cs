@@ -12,11 +12,6 @@ namespace NorveRex.Views
         {
         }
 
-        public override string Name
-        {
-            get { return typeof(MXCalibrationOutputViewController).Name; }
-        }
-
         protected override bool NamesRangeInCommands
         {
             get { return true; }

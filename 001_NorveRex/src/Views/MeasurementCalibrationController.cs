@@ -74,13 +74,6 @@ namespace NorveRex.Views
             get { return view; }
         }
 
-        public ASTCalMeasurementViewModel ViewModel
-        {
-            get { return viewModel; }
-        }
-
-        public abstract string Name { get; }
-
         /// <summary>
         /// Each time the screen opens, the password is asked again and the ranges are taken from
         /// the steady state.

@@ -39,21 +39,10 @@ namespace NorveRex.Views
             viewModel.StopCommand = new RelayCommand<string>(commandArgument => Task.Run(() => StopModulation()));
         }
 
-        public ModulationViewModel ViewModel
-        {
-            get { return viewModel; }
-            private set { viewModel = value; }
-        }
-
         public ModulationControl View
         {
             get { return view; }
             private set { view = value; }
-        }
-
-        public string Name
-        {
-            get { return typeof(ModulationViewController).Name; }
         }
 
         /// <summary>

@@ -83,8 +83,6 @@ namespace NorveRex.Views
             get { return (IView)view; }
         }
 
-        public abstract string Name { get; }
-
         /// <summary>
         /// Each time the screen opens, the password is asked again and the ranges and parameters
         /// are taken afresh from the steady state.

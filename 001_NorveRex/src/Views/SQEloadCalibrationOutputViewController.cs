@@ -11,10 +11,5 @@ namespace NorveRex.Views
             : base(new SQEloadCalOutputControl(), new SQEloadCalibrationOutputViewModel())
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(SQEloadCalibrationOutputViewController).Name; }
-        }
     }
 }

@@ -107,21 +107,10 @@ namespace NorveRex.Views
             view.Loaded += view_Loaded;
         }
 
-        public TransientListControllerViewModel ViewModel
-        {
-            get { return viewModel; }
-            private set { viewModel = value; }
-        }
-
         public TransientListControllerControl View
         {
             get { return view; }
             private set { view = value; }
-        }
-
-        public string Name
-        {
-            get { return typeof(TransientListControllerViewController).Name; }
         }
 
         /// <summary>

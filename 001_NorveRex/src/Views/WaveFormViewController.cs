@@ -106,11 +106,6 @@ namespace NorveRex.Views
             get { return graphControl; }
         }
 
-        public string Name
-        {
-            get { return typeof(WaveFormViewController).Name; }
-        }
-
         /// <summary>
         /// Matches the phases to the present phase mode.
         /// </summary>

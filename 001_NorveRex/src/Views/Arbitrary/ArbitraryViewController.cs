@@ -87,21 +87,10 @@ namespace NorveRex.Views.Arbitrary
             ApplyFunction();
         }
 
-        public ArbitraryViewModel ViewModel
-        {
-            get { return viewModel; }
-            private set { viewModel = value; }
-        }
-
         public ArbitraryControl View
         {
             get { return view; }
             private set { view = value; }
-        }
-
-        public string Name
-        {
-            get { return typeof(ArbitraryViewController).Name; }
         }
 
         /// <summary>

@@ -10,10 +10,5 @@ namespace NorveRex.Views.Calibration
         private ASTCalReportViewController()
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(ASTCalReportViewController).Name; }
-        }
     }
 }

@@ -10,10 +10,5 @@ namespace NorveRex.Views.Calibration
         private CSWCalReportViewController()
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(CSWCalReportViewController).Name; }
-        }
     }
 }

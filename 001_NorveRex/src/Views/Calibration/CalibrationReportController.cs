@@ -58,13 +58,6 @@ namespace NorveRex.Views.Calibration
             get { return view; }
         }
 
-        public ASTCalReportViewModel ViewModel
-        {
-            get { return viewModel; }
-        }
-
-        public abstract string Name { get; }
-
         /// <summary>
         /// Each time the screen opens, the password is asked again.
         /// </summary>

@@ -10,10 +10,5 @@ namespace NorveRex.Views.Calibration
         private CompactIXCalReportViewController()
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(CompactIXCalReportViewController).Name; }
-        }
     }
 }

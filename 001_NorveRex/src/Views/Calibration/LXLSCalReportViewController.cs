@@ -10,10 +10,5 @@ namespace NorveRex.Views.Calibration
         private LXLSCalReportViewController()
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(LXLSCalReportViewController).Name; }
-        }
     }
 }

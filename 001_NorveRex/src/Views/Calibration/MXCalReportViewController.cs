@@ -10,10 +10,5 @@ namespace NorveRex.Views.Calibration
         private MXCalReportViewController()
         {
         }
-
-        public override string Name
-        {
-            get { return typeof(MXCalReportViewController).Name; }
-        }
     }
 }

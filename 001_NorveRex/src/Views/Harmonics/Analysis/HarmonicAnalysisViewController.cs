@@ -108,17 +108,6 @@ namespace NorveRex.Views.HarmonicAnalysis
             get { return view; }
         }
 
-        public HarmonicAnalysisViewModel ViewModel
-        {
-            get { return viewModel; }
-            private set { viewModel = value; }
-        }
-
-        public string Name
-        {
-            get { return typeof(HarmonicAnalysisViewController).Name; }
-        }
-
         /// <summary>
         /// Enables the phases of the present phase mode.
         /// </summary>
