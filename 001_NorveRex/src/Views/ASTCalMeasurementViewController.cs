@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class ASTCalMeasurementViewController : MeasurementCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ASTCalMeasurementViewController Instance = new ASTCalMeasurementViewController();
 
         private ASTCalMeasurementViewController()

@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class ASTCalibrationOutputExternalRPVViewController : ExternalCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ASTCalibrationOutputExternalRPVViewController Instance = new ASTCalibrationOutputExternalRPVViewController();
 
         private ASTCalibrationOutputExternalRPVViewController()

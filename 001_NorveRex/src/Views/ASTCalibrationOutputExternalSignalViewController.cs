@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class ASTCalibrationOutputExternalSignalViewController : ExternalCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ASTCalibrationOutputExternalSignalViewController Instance = new ASTCalibrationOutputExternalSignalViewController();
 
         private ASTCalibrationOutputExternalSignalViewController()

@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class ASTCalibrationOutputViewController : OutputCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ASTCalibrationOutputViewController Instance = new ASTCalibrationOutputViewController();
 
         private ASTCalibrationOutputViewController()

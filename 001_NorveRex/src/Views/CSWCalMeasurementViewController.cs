@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class CSWCalMeasurementViewController : MeasurementCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly CSWCalMeasurementViewController Instance = new CSWCalMeasurementViewController();
 
         private CSWCalMeasurementViewController()

@@ -6,6 +6,9 @@ namespace NorveRex.Views
     /// </summary>
     public class CSWCalibrationOutputExternalRPVViewController : ExternalCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly CSWCalibrationOutputExternalRPVViewController Instance = new CSWCalibrationOutputExternalRPVViewController();
 
         private CSWCalibrationOutputExternalRPVViewController()

@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class CSWCalibrationOutputExternalSignalViewController : ExternalCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly CSWCalibrationOutputExternalSignalViewController Instance = new CSWCalibrationOutputExternalSignalViewController();
 
         private CSWCalibrationOutputExternalSignalViewController()

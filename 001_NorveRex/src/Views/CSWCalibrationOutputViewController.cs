@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class CSWCalibrationOutputViewController : OutputCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly CSWCalibrationOutputViewController Instance = new CSWCalibrationOutputViewController();
 
         private CSWCalibrationOutputViewController()

@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class CompactIXCalMeasurementViewController : MeasurementCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly CompactIXCalMeasurementViewController Instance = new CompactIXCalMeasurementViewController();
 
         private CompactIXCalMeasurementViewController()

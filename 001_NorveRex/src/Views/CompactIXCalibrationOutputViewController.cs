@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class CompactIXCalibrationOutputViewController : OutputCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly CompactIXCalibrationOutputViewController Instance = new CompactIXCalibrationOutputViewController();
 
         private CompactIXCalibrationOutputViewController()

@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class LXLSCalMeasurementViewController : MeasurementCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly LXLSCalMeasurementViewController Instance = new LXLSCalMeasurementViewController();
 
         private LXLSCalMeasurementViewController()

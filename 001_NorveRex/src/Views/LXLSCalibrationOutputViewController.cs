@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class LXLSCalibrationOutputViewController : OutputCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly LXLSCalibrationOutputViewController Instance = new LXLSCalibrationOutputViewController();
 
         private LXLSCalibrationOutputViewController()

@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class MXCalMeasurementViewController : MeasurementCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly MXCalMeasurementViewController Instance = new MXCalMeasurementViewController();
 
         private MXCalMeasurementViewController()

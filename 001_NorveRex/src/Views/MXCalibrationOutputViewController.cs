@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class MXCalibrationOutputViewController : OutputCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly MXCalibrationOutputViewController Instance = new MXCalibrationOutputViewController();
 
         private MXCalibrationOutputViewController()

@@ -5,6 +5,9 @@ namespace NorveRex.Views
     /// </summary>
     public class SQEloadCalibrationOutputViewController : OutputCalibrationController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly SQEloadCalibrationOutputViewController Instance = new SQEloadCalibrationOutputViewController();
 
         private SQEloadCalibrationOutputViewController()

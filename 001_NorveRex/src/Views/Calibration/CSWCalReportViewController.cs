@@ -5,6 +5,9 @@ namespace NorveRex.Views.Calibration
     /// </summary>
     public class CSWCalReportViewController : CalibrationReportController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly CSWCalReportViewController Instance = new CSWCalReportViewController();
 
         private CSWCalReportViewController()

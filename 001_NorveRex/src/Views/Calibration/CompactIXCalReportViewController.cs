@@ -5,6 +5,9 @@ namespace NorveRex.Views.Calibration
     /// </summary>
     public class CompactIXCalReportViewController : CalibrationReportController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly CompactIXCalReportViewController Instance = new CompactIXCalReportViewController();
 
         private CompactIXCalReportViewController()

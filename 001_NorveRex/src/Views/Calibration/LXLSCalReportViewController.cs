@@ -5,6 +5,9 @@ namespace NorveRex.Views.Calibration
     /// </summary>
     public class LXLSCalReportViewController : CalibrationReportController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly LXLSCalReportViewController Instance = new LXLSCalReportViewController();
 
         private LXLSCalReportViewController()

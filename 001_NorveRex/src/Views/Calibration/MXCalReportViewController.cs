@@ -5,6 +5,9 @@ namespace NorveRex.Views.Calibration
     /// </summary>
     public class MXCalReportViewController : CalibrationReportController
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly MXCalReportViewController Instance = new MXCalReportViewController();
 
         private MXCalReportViewController()

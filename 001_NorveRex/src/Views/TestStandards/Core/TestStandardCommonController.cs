@@ -61,6 +61,9 @@ namespace NorveRex.Views.TestStandards.Core
             UpdateEquipmentCategories(voltageMode, DeviceContext.Instance.SteadyState.VoltageRangeMode);
         }
 
+        /// <summary>
+        /// Enables the equipment categories of the revision that fit the new voltage range and the present voltage mode.
+        /// </summary>
         public void ChangeEquipmentCategoryBehaviourOnChangeOfVoltageRangeMode(OptionItem<VoltageRangeMode> voltageRangeMode)
         {
             UpdateEquipmentCategories(DeviceContext.Instance.SteadyState.VoltageMode, voltageRangeMode);
@@ -120,6 +123,9 @@ namespace NorveRex.Views.TestStandards.Core
             }
         }
 
+        /// <summary>
+        /// Shows the test data columns that fit the phase and voltage mode; with false, hides the phase B and C columns.
+        /// </summary>
         public void SetVisibilityofPhaseBandCColumnsOfTestDataGrid(bool isVisible)
         {
             SetTestDataGridColumnsVisibility(DeviceContext.Instance.SteadyState.PhaseMode, DeviceContext.Instance.SteadyState.VoltageMode);
@@ -201,6 +207,9 @@ namespace NorveRex.Views.TestStandards.Core
             return values;
         }
 
+        /// <summary>
+        /// The checked trigger option, or Disabled when none is checked.
+        /// </summary>
         public TestStandardTriggerOptions GetSelectedTriggerOption()
         {
             var triggerOption = viewModel.TriggerOptions.FirstOrDefault(x => x.IsChecked);
@@ -281,6 +290,9 @@ namespace NorveRex.Views.TestStandards.Core
             steadyStateFrequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
         }
 
+        /// <summary>
+        /// Writes back the voltages (per phase) and the frequency stored before the test.
+        /// </summary>
         public void ReturnToSteadyStateSettings()
         {
             bool isDc = DeviceContext.Instance.SteadyState.VoltageMode.Value == VoltageMode.Dc;

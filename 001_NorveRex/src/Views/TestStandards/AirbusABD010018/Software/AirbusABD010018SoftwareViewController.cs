@@ -40,6 +40,9 @@ using TestExceutionOption = PowerSeries.Common.Enums.TestExceutionOption;
 
 namespace NorveRex.Views.TestStandards.AirbusABD010018.Software
 {
+    /// <summary>
+    /// Airbus ABD0100.1.8 software test screen: runs the selected test sections of the chosen revision on the source, as the DO-160 controller does.
+    /// </summary>
     public class AirbusABD010018SoftwareViewController : IViewController
     {
        private static readonly AirbusABD010018SoftwareView _view;

@@ -40,6 +40,9 @@ using TestExceutionOption = PowerSeries.Common.Enums.TestExceutionOption;
 
 namespace NorveRex.Views.TestStandards.MIL1399.Software
 {
+    /// <summary>
+    /// MIL-STD-1399 software test screen: runs the selected test sections of the chosen revision on the source, as the DO-160 controller does.
+    /// </summary>
     public class MIL1399SoftwareViewController : IViewController
     {
        private static readonly MIL1399SoftwareView _view;

@@ -40,6 +40,9 @@ using TestExceutionOption = PowerSeries.Common.Enums.TestExceutionOption;
 
 namespace NorveRex.Views.TestStandards.MIL704.Software
 {
+    /// <summary>
+    /// MIL-STD-704 software test screen: runs the selected test sections of the chosen revision on the source, as the DO-160 controller does.
+    /// </summary>
     public class MIL704SoftwareViewController : IViewController
     {
        private static readonly MIL704SoftwareView _view;
