@@ -50,11 +50,12 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
         }
 
         /// <summary>
-        /// Names the AirbusAMD24 software controller, the one ViewController returns.
+        /// This names the device interface controller, while ViewController returns the AirbusAMD24
+        /// software controller instance, so the two can differ.
         /// </summary>
         public string ViewControllerName
         {
-            get { return nameof(AirbusAMD24SoftwareViewController); }
+            get { return typeof(DeviceInterfaceViewController).Name; }
         }
 
         public string MenuGroupName

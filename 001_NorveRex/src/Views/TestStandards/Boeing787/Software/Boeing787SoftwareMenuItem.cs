@@ -60,8 +60,10 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
         {
             get
             {
-                // The same controller that ViewController returns.
-                return nameof(Boeing787SoftwareViewController);
+                // Reports the device interface controller's type name, while ViewController
+                // returns Boeing787SoftwareViewController, so the two members name different
+                // controllers.
+                return typeof(NorveRex.Views.DeviceInterface.DeviceInterfaceViewController).Name;
             }
         }
 

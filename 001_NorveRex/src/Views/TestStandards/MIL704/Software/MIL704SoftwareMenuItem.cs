@@ -45,9 +45,9 @@ namespace NorveRex.Views.TestStandards.MIL704.Software
         }
 
         /// <summary>
-        /// The name of this screen's controller, the one ViewController returns.
+        /// Shared device-interface controller name, the same as in the other test-standard entries.
         /// </summary>
-        public string ViewControllerName => nameof(MIL704SoftwareViewController);
+        public string ViewControllerName => typeof(DeviceInterfaceViewController).Name;
 
         public string MenuGroupName
         {

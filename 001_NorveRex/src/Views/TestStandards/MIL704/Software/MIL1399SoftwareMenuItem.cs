@@ -1,8 +1,10 @@
 using System.ComponentModel.Composition;
 using NorveRex.Views.DeviceInterface;
+using NorveRex.Views.TestStandards.MIL1399.Software;
+
 using PowerSeries.UiPlugin.Core;
 
-namespace NorveRex.Views.TestStandards.MIL1399.Software
+namespace NorveRex.Views.TestStandards.MIL704.Software
 {
     /// <summary>
     /// Exported as IMenuItem so MEF composition discovers this entry without explicit registration.
@@ -45,9 +47,9 @@ namespace NorveRex.Views.TestStandards.MIL1399.Software
         }
 
         /// <summary>
-        /// Names this screen's controller, the one ViewController returns.
+        /// Names the shared device-interface controller, not this screen's controller.
         /// </summary>
-        public string ViewControllerName => nameof(MIL1399SoftwareViewController);
+        public string ViewControllerName => typeof(DeviceInterfaceViewController).Name;
 
         public string MenuGroupName
         {
