@@ -24,8 +24,8 @@ namespace NorveRex.Views
 
             // FirstOrDefault yields null when no allowed value has this ID, and the comparisons
             // below then dereference it.
-            var setting1 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
-            var setting2 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
+            var setting1 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LowVoltageRange));
+            var setting2 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HighVoltageRange));
 
             // The matching is done on display text, so the range Text has to be the same string as
             // the setting's DeviceValue.
@@ -36,8 +36,8 @@ namespace NorveRex.Views
             // just one of them differs, the standard setting is kept.
             if (setting1.DeviceValue != range1.Text && setting2.DeviceValue != range2.Text && DeviceSettingProvider.Instance.HvVoltageRange != null)
             {
-                var xSetting1 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
-                var xSetting2 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
+                var xSetting1 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LowVoltageRange));
+                var xSetting2 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HighVoltageRange));
                 
                 // HV is chosen only when both of its low and high values equal the shown range
                 // texts. EHV is tried only when HV does not match.
@@ -45,8 +45,8 @@ namespace NorveRex.Views
                     deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.HvAcVoltageUserLimitState);
                 else if (DeviceSettingProvider.Instance.EHvVoltageRange != null)
                 {
-                    var xxSetting1 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
-                    var xxSetting2 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
+                    var xxSetting1 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LowVoltageRange));
+                    var xxSetting2 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HighVoltageRange));
                 
                     if (xxSetting1.DeviceValue == range1.Text && xxSetting2.DeviceValue == range2.Text)
                         deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.EHvAcVoltageUserLimitState);
@@ -62,23 +62,23 @@ namespace NorveRex.Views
         {
             DeviceSetting deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.DcVoltageUserLimitState);
 
-            var setting1 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
-            var setting2 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
+            var setting1 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LowVoltageRange));
+            var setting2 = deviceSetting.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HighVoltageRange));
 
             var range1 = controller.SteadyStateViewModel.VoltageRanges.FirstOrDefault(x => x.Value == VoltageRangeMode.LowVoltageRange);
             var range2 = controller.SteadyStateViewModel.VoltageRanges.FirstOrDefault(x => x.Value == VoltageRangeMode.HighVoltageRange);
 
             if (setting1.DeviceValue != range1.Text && setting2.DeviceValue != range2.Text && DeviceSettingProvider.Instance.HvVoltageRange != null)
             {
-                var xSetting1 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
-                var xSetting2 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
+                var xSetting1 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LowVoltageRange));
+                var xSetting2 = DeviceSettingProvider.Instance.HvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HighVoltageRange));
                 
                 if (xSetting1.DeviceValue == range1.Text && xSetting2.DeviceValue == range2.Text)
                     deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.HvAcVoltageUserLimitState);
                 else if (DeviceSettingProvider.Instance.EHvVoltageRange != null)
                 {
-                    var xxSetting1 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LOW));
-                    var xxSetting2 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HIGH));
+                    var xxSetting1 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.LowVoltageRange));
+                    var xxSetting2 = DeviceSettingProvider.Instance.EHvVoltageRange.DeviceSettingEnumaration.AllowedValues.FirstOrDefault(x => x.ID == nameof(VoltageRangeMode.HighVoltageRange));
                 
                     if (xxSetting1.DeviceValue == range1.Text && xxSetting2.DeviceValue == range2.Text)
                         deviceSetting = DeviceSettingProvider.Instance.GetUserLimitStateSetting(DeviceSettingIDInConfigFile.EHvAcVoltageUserLimitState);
