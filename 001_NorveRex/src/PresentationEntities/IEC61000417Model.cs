@@ -19,6 +19,9 @@ namespace NorveRex.PresentationEntities
         private double _testTime;
         private int _preTestTime;
 
+        /// <summary>
+        /// The operator's observations for the report.
+        /// </summary>
         [XmlElement]
         public string OperatorObservations
         {
@@ -30,6 +33,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The nominal DC voltage (V).
+        /// </summary>
         [XmlElement]
         public double NominalVoltage
         {
@@ -41,6 +47,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The user data rows of the report.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<UserData> UserDataCollections
         {
@@ -52,6 +61,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The ripple frequency (Hz).
+        /// </summary>
         [XmlElement]
         public double RippleFrequency
         {
@@ -63,6 +75,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The ripple level (% of the nominal voltage).
+        /// </summary>
         [XmlElement]
         public double TestLevel
         {
@@ -74,6 +89,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The test time (s).
+        /// </summary>
         [XmlElement]
         public double TestTime
         {
@@ -85,6 +103,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The delay before the test (s).
+        /// </summary>
         [XmlElement]
         public int PreTestTime
         {

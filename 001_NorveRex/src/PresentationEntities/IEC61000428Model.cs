@@ -17,6 +17,9 @@ namespace NorveRex.PresentationEntities
         private ObservableCollectionEx<UserData> _userDataCollections;
         private ObservableCollectionEx<TestData61000428> _testDataCollections;
 
+        /// <summary>
+        /// The operator's observations for the report.
+        /// </summary>
         [XmlElement]
         public string OperatorObservations
         {
@@ -28,6 +31,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The nominal frequency (Hz).
+        /// </summary>
         [XmlElement]
         public double NominalFreq
         {
@@ -39,6 +45,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The nominal voltage (V).
+        /// </summary>
         [XmlElement]
         public double NominalVoltage
         {
@@ -50,6 +59,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The user data rows of the report.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<UserData> UserDataCollections
         {
@@ -61,6 +73,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The frequency variation test rows.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<TestData61000428> TestDataCollections
         {

@@ -18,6 +18,9 @@ namespace NorveRex.PresentationEntities
         private ObservableCollectionEx<TestData61000429Dips> _testDataCollectionsDips;
         private ObservableCollectionEx<TestData61000429Vars> _testDataCollectionsVars;
 
+        /// <summary>
+        /// The operator's observations for the report.
+        /// </summary>
         [XmlElement]
         public string OperatorObservations
         {
@@ -29,6 +32,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The nominal DC voltage (V).
+        /// </summary>
         [XmlElement]
         public double NominalVoltage
         {
@@ -40,6 +46,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The delay before the test (s).
+        /// </summary>
         [XmlElement]
         public double PreTestDelay
         {
@@ -51,6 +60,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The user data rows of the report.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<UserData> UserDataCollections
         {
@@ -62,6 +74,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The dips and interruptions test rows.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<TestData61000429Dips> TestDataCollectionsDips
         {
@@ -73,6 +88,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The voltage variation test rows.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<TestData61000429Vars> TestDataCollectionsVars
         {

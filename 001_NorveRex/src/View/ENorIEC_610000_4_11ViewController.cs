@@ -26,6 +26,9 @@ namespace NorveRex.View
     /// </summary>
     public class ENorIEC_610000_4_11ViewController : IecTestControllerBase
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ENorIEC_610000_4_11ViewController Instance;
         private static readonly ENorIEC_610000_4_11Control view;
         private static readonly ENorIEC_610000_4_11ViewModel viewModel;
@@ -52,6 +55,9 @@ namespace NorveRex.View
             viewModel.TestMode.ItemPropertyChanged += (sender, e) => ChangeHeaderForGrid();
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public ENorIEC_610000_4_11Control View
         {
             get { return view; }

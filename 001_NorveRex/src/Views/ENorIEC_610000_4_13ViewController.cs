@@ -35,6 +35,9 @@ namespace NorveRex.Views
         private const string OverSwingTrace = "IEC413OSW";
         private const int TracePoints = 1024;
 
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ENorIEC_610000_4_13ViewController Instance;
         private static readonly ENorIEC_610000_4_13Control view;
         private static readonly ENorIEC_610000_4_13ViewModel viewModel;
@@ -79,6 +82,9 @@ namespace NorveRex.Views
             viewModel.OverSwingParam.ItemPropertyChanged += (sender, e) => ShowTestWaveforms();
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public ENorIEC_610000_4_13Control View
         {
             get { return view; }

@@ -25,6 +25,9 @@ namespace NorveRex.Views
     /// </summary>
     public class ENorIEC_610000_4_14ViewController : IecTestControllerBase
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ENorIEC_610000_4_14ViewController Instance;
         private static readonly ENorIEC_610000_4_14Control view;
         private static readonly ENorIEC_610000_4_14ViewModel viewModel;
@@ -55,11 +58,17 @@ namespace NorveRex.Views
             viewModel.ClearTestDataCommand = new RelayCommand<string>(param => OnClear());
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public ENorIEC_610000_4_14Control View
         {
             get { return view; }
         }
 
+        /// <summary>
+        /// The view model of the view.
+        /// </summary>
         public ENorIEC_610000_4_14ViewModel ViewModel
         {
             get { return viewModel; }

@@ -29,6 +29,9 @@ namespace NorveRex.Views
     /// </summary>
     public class ENorIEC_610000_4_17ViewController : IecTestControllerBase
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ENorIEC_610000_4_17ViewController Instance;
         private static readonly ENorIEC_610000_4_17Control view;
         private static readonly ENorIEC_610000_4_17ViewModel viewModel;
@@ -94,11 +97,17 @@ namespace NorveRex.Views
             };
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public ENorIEC_610000_4_17Control View
         {
             get { return view; }
         }
 
+        /// <summary>
+        /// The view model of the view.
+        /// </summary>
         public ENorIEC_610000_4_17ViewModel ViewModel
         {
             get { return viewModel; }

@@ -28,6 +28,9 @@ namespace NorveRex.Views
     public class ENorIEC_610000_4_27ViewController : IecTestControllerBase
     {
         private static readonly double[] BalancedAngles = { 0, 240, 120 };
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ENorIEC_610000_4_27ViewController Instance;
         private static readonly ENorIEC_610000_4_27Control view;
         private static readonly ENorIEC_610000_4_27ViewModel viewModel;
@@ -51,6 +54,9 @@ namespace NorveRex.Views
             viewModel.TestNumbers.ItemPropertyChanged += (sender, e) => LoadTestLevels();
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public ENorIEC_610000_4_27Control View
         {
             get { return view; }

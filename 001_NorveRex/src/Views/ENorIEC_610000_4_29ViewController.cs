@@ -26,6 +26,9 @@ namespace NorveRex.Views
     /// </summary>
     public class ENorIEC_610000_4_29ViewController : IecTestControllerBase
     {
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ENorIEC_610000_4_29ViewController Instance;
         private static readonly ENorIEC_610000_4_29Control view;
         private static readonly ENorIEC_610000_4_29ViewModel viewModel;
@@ -53,11 +56,17 @@ namespace NorveRex.Views
             viewModel.ClearTestDataCommandVars = new RelayCommand<string>(param => viewModel.TestDataCollectionsVars.Clear());
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public ENorIEC_610000_4_29Control View
         {
             get { return view; }
         }
 
+        /// <summary>
+        /// The view model of the view.
+        /// </summary>
         public ENorIEC_610000_4_29ViewModel ViewModel
         {
             get { return viewModel; }

@@ -35,6 +35,9 @@ namespace NorveRex.Views
         private static ApplicationController controller;
         private static DeviceCommunicationService communicationService;
 
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly HarmonicsViewController Instance;
 
         static HarmonicsViewController()
@@ -61,6 +64,9 @@ namespace NorveRex.Views
             viewModel.GraphView.ItemPropertyChanged += (sender, e) => UpdateGraph();
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public HarmonicsControl View
         {
             get { return view; }

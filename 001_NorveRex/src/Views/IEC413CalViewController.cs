@@ -24,6 +24,9 @@ namespace NorveRex.Views
         private static ApplicationController controller;
         private static DeviceCommunicationService communicationService;
 
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly IEC413CalViewController Instance;
 
         static IEC413CalViewController()
@@ -53,6 +56,9 @@ namespace NorveRex.Views
             };
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public IEC413CalControl View
         {
             get { return view; }

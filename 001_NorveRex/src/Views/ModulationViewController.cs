@@ -20,6 +20,9 @@ namespace NorveRex.Views
         private static ApplicationController controller;
         private static DeviceCommunicationService communicationService;
 
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ModulationViewController Instance;
 
         static ModulationViewController()
@@ -39,6 +42,9 @@ namespace NorveRex.Views
             viewModel.StopCommand = new RelayCommand<string>(commandArgument => Task.Run(() => StopModulation()));
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public ModulationControl View
         {
             get { return view; }

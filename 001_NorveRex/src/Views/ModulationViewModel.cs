@@ -48,20 +48,32 @@ namespace NorveRex.Views
             set { rate = value; RaisePropertyChanged("Rate"); }
         }
 
+        /// <summary>
+        /// True while the modulation is applied.
+        /// </summary>
         public bool IsModulationOn
         {
             get { return isModulationOn; }
             set { isModulationOn = value; RaisePropertyChanged("IsModulationOn"); }
         }
 
+        /// <summary>
+        /// Tells whether the modulation is on.
+        /// </summary>
         public string StatusMessage
         {
             get { return statusMessage; }
             set { statusMessage = value; RaisePropertyChanged("StatusMessage"); }
         }
 
+        /// <summary>
+        /// Sends the modulation settings to the source.
+        /// </summary>
         public RelayCommand<string> ApplyCommand { get; set; }
 
+        /// <summary>
+        /// Turns the modulation off.
+        /// </summary>
         public RelayCommand<string> StopCommand { get; set; }
     }
 }

@@ -36,6 +36,9 @@ namespace NorveRex.Views
         private CancellationTokenSource runTransientAbortTokenSource = new CancellationTokenSource();
         private double deviceFrequency;
 
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly TransientListControllerViewController Instance;
 
         /// <summary>
@@ -107,6 +110,9 @@ namespace NorveRex.Views
             view.Loaded += view_Loaded;
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public TransientListControllerControl View
         {
             get { return view; }

@@ -93,6 +93,9 @@ namespace NorveRex.Views
             get { return view; }
         }
 
+        /// <summary>
+        /// The view model of the view.
+        /// </summary>
         public IViewModel ViewModel
         {
             get { return viewModel; }

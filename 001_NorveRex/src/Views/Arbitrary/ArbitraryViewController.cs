@@ -33,6 +33,9 @@ namespace NorveRex.Views.Arbitrary
         private readonly Random random = new Random();
         private double zoom = 1;
 
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly ArbitraryViewController Instance;
 
         static ArbitraryViewController()
@@ -87,6 +90,9 @@ namespace NorveRex.Views.Arbitrary
             ApplyFunction();
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public ArbitraryControl View
         {
             get { return view; }

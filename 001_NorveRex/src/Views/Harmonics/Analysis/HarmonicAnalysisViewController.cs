@@ -41,6 +41,9 @@ namespace NorveRex.Views.HarmonicAnalysis
         private CancellationTokenSource acquireTokenSource = new CancellationTokenSource();
         private CancellationTokenSource logTokenSource = new CancellationTokenSource();
 
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly HarmonicAnalysisViewController Instance;
 
         static HarmonicAnalysisViewController()

@@ -12,12 +12,18 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018
         private string name;
         private List<TransientGraph> reportGraphDataPoints = new List<TransientGraph>();
 
+        /// <summary>
+        /// The name of the permutation.
+        /// </summary>
         public string Name
         {
             get { return name; }
             set { name = value; RaisePropertyChanged("Name"); }
         }
 
+        /// <summary>
+        /// The points of its graph in the report.
+        /// </summary>
         public List<TransientGraph> ReportGraphDataPoints
         {
             get { return reportGraphDataPoints; }

@@ -6,16 +6,28 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018
     /// </summary>
     public class TransientGraph
     {
+        /// <summary>
+        /// The time of the point (µs).
+        /// </summary>
         public double Time { get; set; }
 
+        /// <summary>
+        /// The voltage of the point (% of nominal).
+        /// </summary>
         public double Value { get; set; }
 
+        /// <summary>
+        /// The Time, under the name the report code reads.
+        /// </summary>
         public double TransientTime
         {
             get { return Time; }
             set { Time = value; }
         }
 
+        /// <summary>
+        /// The Value, under the name the report code reads.
+        /// </summary>
         public double Voltage
         {
             get { return Value; }

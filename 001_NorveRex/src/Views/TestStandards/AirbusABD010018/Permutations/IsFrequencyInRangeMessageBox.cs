@@ -13,8 +13,14 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Permutations
     {
         private static IEnumerable<UiCommand> commandsSource = Enumerable.Empty<UiCommand>();
 
+        /// <summary>
+        /// Raised when CommandsSource is replaced.
+        /// </summary>
         public static event EventHandler Changed;
 
+        /// <summary>
+        /// The activities now shown; setting it raises Changed.
+        /// </summary>
         public static IEnumerable<UiCommand> CommandsSource
         {
             get { return commandsSource; }

@@ -6,8 +6,14 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Permutations
     /// </summary>
     public static class PowerSeriesConstants
     {
+        /// <summary>
+        /// Separates the arguments of one command.
+        /// </summary>
         public const string ARG_DELIMITER = ",";
 
+        /// <summary>
+        /// Separates the commands of one command line.
+        /// </summary>
         public const string CLI_DELIMITER = ";";
     }
 }

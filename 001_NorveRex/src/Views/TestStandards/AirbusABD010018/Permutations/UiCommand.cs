@@ -5,8 +5,14 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Permutations
     /// </summary>
     public class UiCommand
     {
+        /// <summary>
+        /// The text shown for the activity.
+        /// </summary>
         public string Name { get; set; }
 
+        /// <summary>
+        /// The Name, as a list shows it.
+        /// </summary>
         public override string ToString()
         {
             return Name;

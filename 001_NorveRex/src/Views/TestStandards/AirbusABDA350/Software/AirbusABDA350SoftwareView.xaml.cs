@@ -13,11 +13,17 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The name of the view.
+        /// </summary>
         public string ViewName
         {
             get { return "AirbusABDA350-Software"; }
         }
 
+        /// <summary>
+        /// The title of the view's tab.
+        /// </summary>
         public string ViewTitle
         {
             get { return "AirbusABDA350-Software"; }

@@ -60,7 +60,13 @@ namespace NorveRex.Views.TestStandards.MIL704.Software
         private ObservableCollection<WaveformImage> CurrGraphImagePhase;
         private bool bWaveformsLoaded = false;
 
+        /// <summary>
+        /// The one instance; the main window shows its view.
+        /// </summary>
         public static readonly MIL704SoftwareViewController Instance;
+        /// <summary>
+        /// Set when the test list was edited and not saved; closing the tab then offers to save it.
+        /// </summary>
         public bool bTestParametersEdited = false;
 
         private double totalDwellTime;
@@ -1354,16 +1360,25 @@ namespace NorveRex.Views.TestStandards.MIL704.Software
            
         }
 
+        /// <summary>
+        /// The controller's type name.
+        /// </summary>
         public string Name
         {
             get { return typeof(MIL704SoftwareViewController).Name; }
         }
 
+        /// <summary>
+        /// The view this controller fills and drives.
+        /// </summary>
         public IView View
         {
             get { return _view; }
         }
 
+        /// <summary>
+        /// The view model of the view.
+        /// </summary>
         public IViewModel ViewModel
         {
             get { return _viewModel; }
