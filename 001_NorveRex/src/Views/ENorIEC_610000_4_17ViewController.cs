@@ -255,19 +255,12 @@ namespace NorveRex.Views
             double level = SelectedRippleLevel();
             double rippleFrequency = SelectedRippleFrequency();
             var phase = viewModel.Phases.FirstOrDefault(x => x.IsChecked);
-            var settings = DeviceContext.Instance.IEC61000417Mode;
-            settings.TestLevel = level;
-            settings.RippleFrequency = rippleFrequency;
-            settings.TestTime = viewModel.TestTime;
-            settings.PreTestTime = viewModel.PreTestTime;
-            settings.OperatorObservations = viewModel.OperatorObservations;
             AddTestprogressMessage(string.Format(CultureInfo.InvariantCulture, "EN/IEC 61000-4-17 test started: ripple {0} % at {1} Hz", level, rippleFrequency), TestProgressItemType.Message);
             communicationService.Write("abort");
             communicationService.Write(phase == null || phase.Value == IEC411PhaseSelection.All ? "inst:coup all" : "inst:coup none;:inst:nsel " + ((int)phase.Value).ToString(CultureInfo.InvariantCulture));
             foreach (var voltage in voltages)
             {
                 CheckAbortOrPause();
-                settings.NominalVoltage = voltage.Value;
                 double rippleRms = Math.Round(voltage.Value * level / 100 / (2 * Math.Sqrt(2)), 3);
                 AddTestprogressMessage(string.Format(CultureInfo.InvariantCulture, "{0} voltage {1} V dc", voltage.Text, voltage.Value), TestProgressItemType.Message);
                 communicationService.Write("source:mode dc;:volt:dc " + voltage.Value.ToString(CultureInfo.InvariantCulture));
