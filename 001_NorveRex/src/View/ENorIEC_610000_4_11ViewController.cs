@@ -90,8 +90,6 @@ namespace NorveRex.View
             }
             else if (takeActionAfterPrerequisitesCheck)
             {
-                viewModel.ShowIEC61000411 = true;
-                viewModel.ShowMsg = false;
                 viewModel.TextProgress = string.Empty;
             }
             result.ErrorMessage = message.ToString();
@@ -246,7 +244,6 @@ namespace NorveRex.View
             communicationService.Write("abort");
             viewModel.TextProgress = "Test Execution is Aborted";
             viewModel.TestStatus = "ABORT";
-            viewModel.ShowMsg = true;
             viewModel.IsTestRunning = false;
             controller.NotifyToStatusBar("EN/IEC 61000-4-11 test aborted by user");
         }

@@ -26,8 +26,6 @@ namespace NorveRex.View
         private double voltage;
         private double frequency;
         private bool isTestRunning;
-        private bool showMsg;
-        private bool showIEC61000411;
         private bool enableStart;
         private bool enableDelete;
         private bool enableClear;
@@ -179,18 +177,6 @@ namespace NorveRex.View
         {
             get { return isTestRunning; }
             set { isTestRunning = value; RaisePropertyChanged("IsTestRunning"); }
-        }
-
-        public bool ShowMsg
-        {
-            get { return showMsg; }
-            set { showMsg = value; RaisePropertyChanged("ShowMsg"); }
-        }
-
-        public bool ShowIEC61000411
-        {
-            get { return showIEC61000411; }
-            set { showIEC61000411 = value; RaisePropertyChanged("ShowIEC61000411"); }
         }
 
         public bool EnableStart
