@@ -22,6 +22,9 @@ namespace NorveRex.PresentationEntities
         private ObservableCollectionEx<TestDataCollIEC413> _interHarmonicsCollection;
         private ObservableCollectionEx<TestDataCollIEC413> _meisterCollection;
 
+        /// <summary>
+        /// The operator's observations for the report.
+        /// </summary>
         [XmlElement]
         public string OperatorObservations
         {
@@ -33,6 +36,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The nominal frequency (Hz).
+        /// </summary>
         [XmlElement]
         public double NominalFreq
         {
@@ -44,6 +50,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The nominal voltage (V).
+        /// </summary>
         [XmlElement]
         public double NominalVoltage
         {
@@ -55,6 +64,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The user data rows of the report.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<UserData> UserDataCollections
         {
@@ -66,6 +78,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The EMC class of the equipment under test.
+        /// </summary>
         [XmlElement]
         public string EutEmcClass
         {
@@ -77,6 +92,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The tests chosen to run.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<OptionList413> TestSetpSelection
         {
@@ -88,6 +106,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The frequency sweep levels.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<TestDataCollIEC413> SweepFreqCollection
         {
@@ -99,6 +120,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The individual harmonics levels.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<TestDataCollIEC413> IndivisualHarmonicsCollections
         {
@@ -110,6 +134,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The inter-harmonics levels.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<TestDataCollIEC413> InterHarmonicsCollection
         {
@@ -121,6 +148,9 @@ namespace NorveRex.PresentationEntities
             }
         }
 
+        /// <summary>
+        /// The Meister curve levels.
+        /// </summary>
         [XmlElement]
         public ObservableCollectionEx<TestDataCollIEC413> MeisterCollection
         {

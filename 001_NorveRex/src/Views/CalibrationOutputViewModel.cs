@@ -48,10 +48,19 @@ namespace NorveRex.Views
             CalibrationParameters.Add(new OptionItem<CalibrationOutputParameter> { Text = "Phase", Value = CalibrationOutputParameter.PhaseCalibration, IsEnabled = true });
         }
 
+        /// <summary>
+        /// The phases; the checked one is calibrated.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<Phase>> PhaseList { get; set; }
 
+        /// <summary>
+        /// The voltage ranges; the checked one is calibrated.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<VoltageRangeMode>> VoltageRanges { get; set; }
 
+        /// <summary>
+        /// The calibration points; the checked one is calibrated.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<CalibrationOutputParameter>> CalibrationParameters { get; set; }
 
         /// <summary>
@@ -59,20 +68,38 @@ namespace NorveRex.Views
         /// </summary>
         public SettingRangeWithValueForOutputCalibration AdjustMent { get; set; }
 
+        /// <summary>
+        /// Starts the calibration of the checked point.
+        /// </summary>
         public ICommand RunCalibrationCommand { get; set; }
 
+        /// <summary>
+        /// Stops the calibration without saving it.
+        /// </summary>
         public ICommand AbortCommand { get; set; }
 
+        /// <summary>
+        /// Checks the password entered in CalibrationInput.
+        /// </summary>
         public ICommand ValidatePasswordCommand { get; set; }
 
+        /// <summary>
+        /// Ends the calibration of the point and puts the steady-state output back.
+        /// </summary>
         public ICommand CalibrationDoneCommand { get; set; }
 
+        /// <summary>
+        /// The password entered.
+        /// </summary>
         public string CalibrationInput
         {
             get { return calibrationInput; }
             set { calibrationInput = value; RaisePropertyChanged("CalibrationInput"); }
         }
 
+        /// <summary>
+        /// The answer to a wrong password.
+        /// </summary>
         public string ValidationMessage
         {
             get { return validationMessage; }
@@ -88,6 +115,9 @@ namespace NorveRex.Views
             set { canBeViewed = value; RaisePropertyChanged("CanBeViewed"); }
         }
 
+        /// <summary>
+        /// The instruction shown for the running calibration.
+        /// </summary>
         public string CalibrationMessage
         {
             get { return calibrationMessage; }
@@ -103,24 +133,36 @@ namespace NorveRex.Views
             set { isPhageEnganged = value; RaisePropertyChanged("IsPhageEnganged"); }
         }
 
+        /// <summary>
+        /// The voltage of the sync point for phase calibration (V).
+        /// </summary>
         public double SyncVoltage
         {
             get { return syncVoltage; }
             set { syncVoltage = value; RaisePropertyChanged("SyncVoltage"); }
         }
 
+        /// <summary>
+        /// The frequency of the sync point for phase calibration (Hz).
+        /// </summary>
         public double SyncFrequency
         {
             get { return syncFrequency; }
             set { syncFrequency = value; RaisePropertyChanged("SyncFrequency"); }
         }
 
+        /// <summary>
+        /// True while a point is being calibrated.
+        /// </summary>
         public bool IsCalibrationInProgress
         {
             get { return isCalibrationInProgress; }
             set { isCalibrationInProgress = value; RaisePropertyChanged("IsCalibrationInProgress"); }
         }
 
+        /// <summary>
+        /// True while a calibration run is under way.
+        /// </summary>
         public bool IsRunning
         {
             get { return isRunning; }

@@ -38,16 +38,28 @@ namespace NorveRex.Views
             PhaseList.Add(new OptionItem<Phase> { Text = "\u00D8C", Value = Phase.C, IsEnabled = true });
         }
 
+        /// <summary>
+        /// The calibration methods; the checked one is used.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<IEC413CalibrationMode>> CalibrationModes { get; set; }
 
+        /// <summary>
+        /// The phases; the checked one is calibrated.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<Phase>> PhaseList { get; set; }
 
+        /// <summary>
+        /// The password entered.
+        /// </summary>
         public string CalibrationInput
         {
             get { return calibrationInput; }
             set { calibrationInput = value; RaisePropertyChanged("CalibrationInput"); }
         }
 
+        /// <summary>
+        /// The answer to a wrong password.
+        /// </summary>
         public string ValidationMessage
         {
             get { return validationMessage; }
@@ -90,38 +102,65 @@ namespace NorveRex.Views
             set { calibrationValue = value; RaisePropertyChanged("CalibrationValue"); }
         }
 
+        /// <summary>
+        /// The calibration constant read from the source before the calibration.
+        /// </summary>
         public double BeforeCalCofficient
         {
             get { return beforeCalCofficient; }
             set { beforeCalCofficient = value; RaisePropertyChanged("BeforeCalCofficient"); }
         }
 
+        /// <summary>
+        /// The output voltage last measured (V).
+        /// </summary>
         public double MeasuredVoltage
         {
             get { return measuredVoltage; }
             set { measuredVoltage = value; RaisePropertyChanged("MeasuredVoltage"); }
         }
 
+        /// <summary>
+        /// The instruction shown for the running calibration.
+        /// </summary>
         public string CalibrationMessage
         {
             get { return calibrationMessage; }
             set { calibrationMessage = value; RaisePropertyChanged("CalibrationMessage"); }
         }
 
+        /// <summary>
+        /// True while the calibration runs.
+        /// </summary>
         public bool IsCalibrationInProgress
         {
             get { return isCalibrationInProgress; }
             set { isCalibrationInProgress = value; RaisePropertyChanged("IsCalibrationInProgress"); }
         }
 
+        /// <summary>
+        /// Checks the password entered in CalibrationInput.
+        /// </summary>
         public RelayCommand<string> ValidatePasswordCommand { get; set; }
 
+        /// <summary>
+        /// Starts the calibration signal on the source.
+        /// </summary>
         public RelayCommand<string> StartCommand { get; set; }
 
+        /// <summary>
+        /// Measures the output voltage again.
+        /// </summary>
         public RelayCommand<string> MeasureCommand { get; set; }
 
+        /// <summary>
+        /// Ends the calibration.
+        /// </summary>
         public RelayCommand<string> DoneCommand { get; set; }
 
+        /// <summary>
+        /// Stops the calibration.
+        /// </summary>
         public RelayCommand<string> AbortCommand { get; set; }
     }
 }
