@@ -82,10 +82,19 @@ namespace NorveRex.View
             TestProgressMessageLogs = new ObservableCollection<TestProgressItem>();
         }
 
+        /// <summary>
+        /// The tests (dips/interruptions or variations); the checked one runs.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<IEC411TestMode>> TestMode { get; private set; }
 
+        /// <summary>
+        /// The editions of the standard; the checked one is used.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<IEC411TestRevision>> StandardRevision { get; private set; }
 
+        /// <summary>
+        /// The phases tested; the checked one is used.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<IEC411PhaseSelection>> Phases { get; private set; }
 
         /// <summary>
@@ -94,6 +103,9 @@ namespace NorveRex.View
         /// </summary>
         public ObservableCollectionEx<TestData61000411> TestDataCollections { get; private set; }
 
+        /// <summary>
+        /// The messages of the running test.
+        /// </summary>
         public ObservableCollection<TestProgressItem> TestProgressMessageLogs { get; private set; }
 
         /// <summary>
@@ -101,162 +113,243 @@ namespace NorveRex.View
         /// </summary>
         public F47ReportModel ReportModel { get; private set; }
 
+        /// <summary>
+        /// The progress text of the running test.
+        /// </summary>
         public string TextProgress
         {
             get { return textProgress; }
             set { textProgress = value; RaisePropertyChanged("TextProgress"); }
         }
 
+        /// <summary>
+        /// The state of the test (BUSY, PASS, FAIL or ABORT).
+        /// </summary>
         public string TestStatus
         {
             get { return testStatus; }
             set { testStatus = value; RaisePropertyChanged("TestStatus"); }
         }
 
+        /// <summary>
+        /// The heading of the progress area.
+        /// </summary>
         public string TestProgressHeading
         {
             get { return testProgressHeading; }
             set { testProgressHeading = value; RaisePropertyChanged("TestProgressHeading"); }
         }
 
+        /// <summary>
+        /// The caption of the Pause/Resume button.
+        /// </summary>
         public string PauseResumeText
         {
             get { return pauseResumeText; }
             set { pauseResumeText = value; RaisePropertyChanged("PauseResumeText"); }
         }
 
+        /// <summary>
+        /// The test file last saved or opened.
+        /// </summary>
         public string TestFileName
         {
             get { return testFileName; }
             set { testFileName = value; RaisePropertyChanged("TestFileName"); }
         }
 
+        /// <summary>
+        /// The operator's observations for the report.
+        /// </summary>
         public string OperatorObservations
         {
             get { return operatorObservations; }
             set { operatorObservations = value; RaisePropertyChanged("OperatorObservations"); }
         }
 
+        /// <summary>
+        /// The header of the first test data column (report and grid).
+        /// </summary>
         public string Fstcolmn
         {
             get { return fstcolmn; }
             set { fstcolmn = value; RaisePropertyChanged("Fstcolmn"); }
         }
 
+        /// <summary>
+        /// The header of the second test data column.
+        /// </summary>
         public string SecColmn
         {
             get { return secColmn; }
             set { secColmn = value; RaisePropertyChanged("SecColmn"); }
         }
 
+        /// <summary>
+        /// The header of the third test data column.
+        /// </summary>
         public string TrdColmn
         {
             get { return trdColmn; }
             set { trdColmn = value; RaisePropertyChanged("TrdColmn"); }
         }
 
+        /// <summary>
+        /// The header of the fourth test data column.
+        /// </summary>
         public string ForthColmn
         {
             get { return forthColmn; }
             set { forthColmn = value; RaisePropertyChanged("ForthColmn"); }
         }
 
+        /// <summary>
+        /// The nominal voltage (V).
+        /// </summary>
         public double Voltage
         {
             get { return voltage; }
             set { voltage = value; RaisePropertyChanged("Voltage"); }
         }
 
+        /// <summary>
+        /// The nominal frequency (Hz).
+        /// </summary>
         public double Frequency
         {
             get { return frequency; }
             set { frequency = value; RaisePropertyChanged("Frequency"); }
         }
 
+        /// <summary>
+        /// True while the test runs.
+        /// </summary>
         public bool IsTestRunning
         {
             get { return isTestRunning; }
             set { isTestRunning = value; RaisePropertyChanged("IsTestRunning"); }
         }
 
+        /// <summary>
+        /// Enables the Start button.
+        /// </summary>
         public bool EnableStart
         {
             get { return enableStart; }
             set { enableStart = value; RaisePropertyChanged("EnableStart"); }
         }
 
+        /// <summary>
+        /// Enables deleting test data rows.
+        /// </summary>
         public bool EnableDelete
         {
             get { return enableDelete; }
             set { enableDelete = value; RaisePropertyChanged("EnableDelete"); }
         }
 
+        /// <summary>
+        /// Enables clearing the test data.
+        /// </summary>
         public bool EnableClear
         {
             get { return enableClear; }
             set { enableClear = value; RaisePropertyChanged("EnableClear"); }
         }
 
+        /// <summary>
+        /// Enables the Pause/Resume button.
+        /// </summary>
         public bool IsPauseAvailable
         {
             get { return isPauseAvailable; }
             set { isPauseAvailable = value; RaisePropertyChanged("IsPauseAvailable"); }
         }
 
+        /// <summary>
+        /// The user data of the report.
+        /// </summary>
         public UserData UserData
         {
             get { return userData; }
             set { userData = value; RaisePropertyChanged("UserData"); }
         }
 
+        /// <summary>
+        /// Starts the test.
+        /// </summary>
         public RelayCommand<string> StartTestCommand
         {
             get { return startTestCommand; }
             set { startTestCommand = value; RaisePropertyChanged("StartTestCommand"); }
         }
 
+        /// <summary>
+        /// Aborts the test.
+        /// </summary>
         public RelayCommand<string> AbortTestCommand
         {
             get { return abortTestCommand; }
             set { abortTestCommand = value; RaisePropertyChanged("AbortTestCommand"); }
         }
 
+        /// <summary>
+        /// Pauses the test, or resumes it.
+        /// </summary>
         public RelayCommand<string> PauseResumeTestCommand
         {
             get { return pauseResumeTestCommand; }
             set { pauseResumeTestCommand = value; RaisePropertyChanged("PauseResumeTestCommand"); }
         }
 
+        /// <summary>
+        /// Opens a test file.
+        /// </summary>
         public RelayCommand<string> OpenTestFileCommand
         {
             get { return openTestFileCommand; }
             set { openTestFileCommand = value; RaisePropertyChanged("OpenTestFileCommand"); }
         }
 
+        /// <summary>
+        /// Saves the test data to a file.
+        /// </summary>
         public RelayCommand<string> SaveTestFileCommand
         {
             get { return saveTestFileCommand; }
             set { saveTestFileCommand = value; RaisePropertyChanged("SaveTestFileCommand"); }
         }
 
+        /// <summary>
+        /// Clears the test data.
+        /// </summary>
         public RelayCommand<string> ClearTestDataCommand
         {
             get { return clearTestDataCommand; }
             set { clearTestDataCommand = value; RaisePropertyChanged("ClearTestDataCommand"); }
         }
 
+        /// <summary>
+        /// Shows the test report.
+        /// </summary>
         public RelayCommand<string> PrintReportCommand
         {
             get { return printReportCommand; }
             set { printReportCommand = value; RaisePropertyChanged("PrintReportCommand"); }
         }
 
+        /// <summary>
+        /// Inserts a test data row below the given one.
+        /// </summary>
         public RelayCommand<TestData61000411> InsertBelowCommand
         {
             get { return insertBelowCommand; }
             set { insertBelowCommand = value; RaisePropertyChanged("InsertBelowCommand"); }
         }
 
+        /// <summary>
+        /// Deletes the given test data row.
+        /// </summary>
         public RelayCommand<TestData61000411> DeleteCommand
         {
             get { return deleteCommand; }

@@ -159,18 +159,39 @@ namespace NorveRex.View
             }
         }
 
+        /// <summary>
+        /// The tests; the checked one runs.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<F47TestMode>> TestMode { get; private set; }
 
+        /// <summary>
+        /// The editions of the standard; the checked one is used.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<F47TestRevision>> StandardRevision { get; private set; }
 
+        /// <summary>
+        /// The test methods; the checked one is used.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<F47TestMethodSelection>> TestMethodSelection { get; private set; }
 
+        /// <summary>
+        /// The nominal frequencies; the checked one is used.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<F47FreqSelection>> FreqSelection { get; private set; }
 
+        /// <summary>
+        /// The phase choices of method 1.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<Method1PhaseSelection>> M1PhasesTestSelection { get; private set; }
 
+        /// <summary>
+        /// The phase choices of method 2.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<Method2PhaseSelection>> M2PhasesTestSelection { get; private set; }
 
+        /// <summary>
+        /// The phase choices of method 5.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<Method5PhaseSelection>> M5PhasesTestSelection { get; private set; }
 
         /// <summary>
@@ -178,8 +199,14 @@ namespace NorveRex.View
         /// </summary>
         public ObservableCollectionEx<F47PhaseSelectionPerRevision> Phases { get; private set; }
 
+        /// <summary>
+        /// The phase choices of edition 1.
+        /// </summary>
         public ObservableCollectionEx<F47PhaseSelectionPerRevision> Ed1Phases { get; private set; }
 
+        /// <summary>
+        /// The phase choices of edition 2.
+        /// </summary>
         public ObservableCollectionEx<F47PhaseSelectionPerRevision> Ed2Phases { get; private set; }
 
         /// <summary>
@@ -187,268 +214,406 @@ namespace NorveRex.View
         /// </summary>
         public ObservableCollectionEx<TestDataF47> TestDataCollections { get; private set; }
 
+        /// <summary>
+        /// The messages of the running test.
+        /// </summary>
         public ObservableCollection<TestProgressItem> TestProgressMessageLogs { get; private set; }
 
+        /// <summary>
+        /// The data of the test report.
+        /// </summary>
         public F47ReportModel F47ReportModel { get; private set; }
 
+        /// <summary>
+        /// The progress text of the running test.
+        /// </summary>
         public string TextProgress
         {
             get { return textProgress; }
             set { textProgress = value; RaisePropertyChanged("TextProgress"); }
         }
 
+        /// <summary>
+        /// The state of the test (BUSY, PASS, FAIL or ABORT).
+        /// </summary>
         public string TestStatus
         {
             get { return testStatus; }
             set { testStatus = value; RaisePropertyChanged("TestStatus"); }
         }
 
+        /// <summary>
+        /// The heading of the progress area.
+        /// </summary>
         public string TestProgressHeading
         {
             get { return testProgressHeading; }
             set { testProgressHeading = value; RaisePropertyChanged("TestProgressHeading"); }
         }
 
+        /// <summary>
+        /// The caption of the Pause/Resume button.
+        /// </summary>
         public string PauseResumeText
         {
             get { return pauseResumeText; }
             set { pauseResumeText = value; RaisePropertyChanged("PauseResumeText"); }
         }
 
+        /// <summary>
+        /// The peak inrush current measured, or "Testing" while it is measured.
+        /// </summary>
         public string CurrentText
         {
             get { return currentText; }
             set { currentText = value; RaisePropertyChanged("CurrentText"); }
         }
 
+        /// <summary>
+        /// The name of the chosen test, shown above the grid.
+        /// </summary>
         public string TestName
         {
             get { return testName; }
             set { testName = value; RaisePropertyChanged("TestName"); }
         }
 
+        /// <summary>
+        /// The test file last saved or opened.
+        /// </summary>
         public string TestFileName
         {
             get { return testFileName; }
             set { testFileName = value; RaisePropertyChanged("TestFileName"); }
         }
 
+        /// <summary>
+        /// The operator's observations for the report.
+        /// </summary>
         public string OperatorObservations
         {
             get { return operatorObservations; }
             set { operatorObservations = value; RaisePropertyChanged("OperatorObservations"); }
         }
 
+        /// <summary>
+        /// The header of the first test data column (report and grid).
+        /// </summary>
         public string Fstcolmn
         {
             get { return fstcolmn; }
             set { fstcolmn = value; RaisePropertyChanged("Fstcolmn"); }
         }
 
+        /// <summary>
+        /// The header of the second test data column.
+        /// </summary>
         public string SecColmn
         {
             get { return secColmn; }
             set { secColmn = value; RaisePropertyChanged("SecColmn"); }
         }
 
+        /// <summary>
+        /// The header of the third test data column.
+        /// </summary>
         public string TrdColmn
         {
             get { return trdColmn; }
             set { trdColmn = value; RaisePropertyChanged("TrdColmn"); }
         }
 
+        /// <summary>
+        /// The header of the fourth test data column.
+        /// </summary>
         public string ForthColmn
         {
             get { return forthColmn; }
             set { forthColmn = value; RaisePropertyChanged("ForthColmn"); }
         }
 
+        /// <summary>
+        /// The nominal frequency (Hz).
+        /// </summary>
         public double Frequency
         {
             get { return frequency; }
             set { frequency = value; RaisePropertyChanged("Frequency"); }
         }
 
+        /// <summary>
+        /// The nominal voltage (V).
+        /// </summary>
         public double Voltage
         {
             get { return voltage; }
             set { voltage = value; RaisePropertyChanged("Voltage"); }
         }
 
+        /// <summary>
+        /// The lowest nominal voltage the source allows (V).
+        /// </summary>
         public double MinVoltNom
         {
             get { return minVoltNom; }
             set { minVoltNom = value; RaisePropertyChanged("MinVoltNom"); }
         }
 
+        /// <summary>
+        /// The highest nominal voltage the source allows (V).
+        /// </summary>
         public double MaxVoltNom
         {
             get { return maxVoltNom; }
             set { maxVoltNom = value; RaisePropertyChanged("MaxVoltNom"); }
         }
 
+        /// <summary>
+        /// The lowest nominal frequency the source allows (Hz).
+        /// </summary>
         public double MinFreqNom
         {
             get { return minFreqNom; }
             set { minFreqNom = value; RaisePropertyChanged("MinFreqNom"); }
         }
 
+        /// <summary>
+        /// The highest nominal frequency the source allows (Hz).
+        /// </summary>
         public double MaxFreqNom
         {
             get { return maxFreqNom; }
             set { maxFreqNom = value; RaisePropertyChanged("MaxFreqNom"); }
         }
 
+        /// <summary>
+        /// True while the test runs.
+        /// </summary>
         public bool IsTestRunning
         {
             get { return isTestRunning; }
             set { isTestRunning = value; RaisePropertyChanged("IsTestRunning"); }
         }
 
+        /// <summary>
+        /// Shows the hint message.
+        /// </summary>
         public bool ShowMsg
         {
             get { return showMsg; }
             set { showMsg = value; RaisePropertyChanged("ShowMsg"); }
         }
 
+        /// <summary>
+        /// Shows the test screen (prerequisites met).
+        /// </summary>
         public bool ShowF47
         {
             get { return showF47; }
             set { showF47 = value; RaisePropertyChanged("ShowF47"); }
         }
 
+        /// <summary>
+        /// Test method 1 is chosen.
+        /// </summary>
         public bool IsMethod1
         {
             get { return isMethod1; }
             set { isMethod1 = value; RaisePropertyChanged("IsMethod1"); }
         }
 
+        /// <summary>
+        /// Test method 2 is chosen.
+        /// </summary>
         public bool IsMethod2
         {
             get { return isMethod2; }
             set { isMethod2 = value; RaisePropertyChanged("IsMethod2"); }
         }
 
+        /// <summary>
+        /// Test method 5 is chosen.
+        /// </summary>
         public bool IsMethod5
         {
             get { return isMethod5; }
             set { isMethod5 = value; RaisePropertyChanged("IsMethod5"); }
         }
 
+        /// <summary>
+        /// Method 1 phases are chosen by hand.
+        /// </summary>
         public bool IsM1PhaseSelectionCustom
         {
             get { return isM1PhaseSelectionCustom; }
             set { isM1PhaseSelectionCustom = value; RaisePropertyChanged("IsM1PhaseSelectionCustom"); }
         }
 
+        /// <summary>
+        /// Method 2 phases are chosen by hand.
+        /// </summary>
         public bool IsM2PhaseSelectionCustom
         {
             get { return isM2PhaseSelectionCustom; }
             set { isM2PhaseSelectionCustom = value; RaisePropertyChanged("IsM2PhaseSelectionCustom"); }
         }
 
+        /// <summary>
+        /// Shows the phase choice of edition 1.
+        /// </summary>
         public bool IsEd1PhasesVisible
         {
             get { return isEd1PhasesVisible; }
             set { isEd1PhasesVisible = value; RaisePropertyChanged("IsEd1PhasesVisible"); }
         }
 
+        /// <summary>
+        /// Shows the phase choice of edition 2.
+        /// </summary>
         public bool IsEd2PhasesVisible
         {
             get { return isEd2PhasesVisible; }
             set { isEd2PhasesVisible = value; RaisePropertyChanged("IsEd2PhasesVisible"); }
         }
 
+        /// <summary>
+        /// Enables the Start button.
+        /// </summary>
         public bool EnableStart
         {
             get { return enableStart; }
             set { enableStart = value; RaisePropertyChanged("EnableStart"); }
         }
 
+        /// <summary>
+        /// Enables deleting test data rows.
+        /// </summary>
         public bool EnableDelete
         {
             get { return enableDelete; }
             set { enableDelete = value; RaisePropertyChanged("EnableDelete"); }
         }
 
+        /// <summary>
+        /// Enables clearing the test data.
+        /// </summary>
         public bool EnableClear
         {
             get { return enableClear; }
             set { enableClear = value; RaisePropertyChanged("EnableClear"); }
         }
 
+        /// <summary>
+        /// Enables the Abort button.
+        /// </summary>
         public bool IsAbortAvailable
         {
             get { return isAbortAvailable; }
             set { isAbortAvailable = value; RaisePropertyChanged("IsAbortAvailable"); }
         }
 
+        /// <summary>
+        /// Enables the Pause/Resume button.
+        /// </summary>
         public bool IsPauseAvailable
         {
             get { return isPauseAvailable; }
             set { isPauseAvailable = value; RaisePropertyChanged("IsPauseAvailable"); }
         }
 
+        /// <summary>
+        /// Measures the peak inrush current during the test.
+        /// </summary>
         public bool IncludePeakCurent
         {
             get { return includePeakCurent; }
             set { includePeakCurent = value; RaisePropertyChanged("IncludePeakCurent"); }
         }
 
+        /// <summary>
+        /// The user data of the report.
+        /// </summary>
         public UserData UserData
         {
             get { return userData; }
             set { userData = value; RaisePropertyChanged("UserData"); }
         }
 
+        /// <summary>
+        /// Starts the test.
+        /// </summary>
         public RelayCommand<string> StartTestCommand
         {
             get { return startTestCommand; }
             set { startTestCommand = value; RaisePropertyChanged("StartTestCommand"); }
         }
 
+        /// <summary>
+        /// Aborts the test.
+        /// </summary>
         public RelayCommand<string> AbortTestCommand
         {
             get { return abortTestCommand; }
             set { abortTestCommand = value; RaisePropertyChanged("AbortTestCommand"); }
         }
 
+        /// <summary>
+        /// Pauses the test, or resumes it.
+        /// </summary>
         public RelayCommand<string> PauseResumeTestCommand
         {
             get { return pauseResumeTestCommand; }
             set { pauseResumeTestCommand = value; RaisePropertyChanged("PauseResumeTestCommand"); }
         }
 
+        /// <summary>
+        /// Opens a test file.
+        /// </summary>
         public RelayCommand<string> OpenTestFileCommand
         {
             get { return openTestFileCommand; }
             set { openTestFileCommand = value; RaisePropertyChanged("OpenTestFileCommand"); }
         }
 
+        /// <summary>
+        /// Saves the test data to a file.
+        /// </summary>
         public RelayCommand<string> SaveTestFileCommand
         {
             get { return saveTestFileCommand; }
             set { saveTestFileCommand = value; RaisePropertyChanged("SaveTestFileCommand"); }
         }
 
+        /// <summary>
+        /// Clears the test data.
+        /// </summary>
         public RelayCommand<string> ClearTestDataCommand
         {
             get { return clearTestDataCommand; }
             set { clearTestDataCommand = value; RaisePropertyChanged("ClearTestDataCommand"); }
         }
 
+        /// <summary>
+        /// Shows the test report.
+        /// </summary>
         public RelayCommand<string> PrintReportCommand
         {
             get { return printReportCommand; }
             set { printReportCommand = value; RaisePropertyChanged("PrintReportCommand"); }
         }
 
+        /// <summary>
+        /// Inserts a test data row below the given one.
+        /// </summary>
         public RelayCommand<TestDataF47> InsertBelowCommand
         {
             get { return insertBelowCommand; }
             set { insertBelowCommand = value; RaisePropertyChanged("InsertBelowCommand"); }
         }
 
+        /// <summary>
+        /// Deletes the given test data row.
+        /// </summary>
         public RelayCommand<TestDataF47> DeleteCommand
         {
             get { return deleteCommand; }
