@@ -99,10 +99,19 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
 
         #region Test selection
 
+        /// <summary>
+        /// The firmware test modes; the checked one runs.
+        /// </summary>
         public ObservableCollectionEx<OptionItem> TestModes { get; set; }
 
+        /// <summary>
+        /// The revisions of the standard offered.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<FirmwareTestRevision>> TestStandards { get; set; }
 
+        /// <summary>
+        /// The revision chosen.
+        /// </summary>
         public OptionItem<FirmwareTestRevision> SelectedStandard
         {
             get { return selectedStandard; }
@@ -114,6 +123,9 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
         /// </summary>
         public ObservableCollectionEx<OptionItem> GroupSelectors { get; set; }
 
+        /// <summary>
+        /// The equipment group chosen.
+        /// </summary>
         public OptionItem SelectedGroupSelector
         {
             get { return selectedGroupSelector; }
@@ -125,34 +137,61 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
         /// </summary>
         public ObservableCollectionEx<OptionItem> DCCategory { get; set; }
 
+        /// <summary>
+        /// The DC equipment category chosen.
+        /// </summary>
         public OptionItem SelectedDCCategory
         {
             get { return selectedDCCategory; }
             set { selectedDCCategory = value; RaisePropertyChanged("SelectedDCCategory"); }
         }
 
+        /// <summary>
+        /// The phases tested.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<IEC411PhaseSelection>> Phases
         {
             get { return phases; }
             set { phases = value; RaisePropertyChanged("Phases"); }
         }
 
+        /// <summary>
+        /// The phase chosen.
+        /// </summary>
         public OptionItem<IEC411PhaseSelection> SelectedPhase
         {
             get { return selectedPhase; }
             set { selectedPhase = value; RaisePropertyChanged("SelectedPhase"); }
         }
 
+        /// <summary>
+        /// The normal-condition tests.
+        /// </summary>
         public ObservableCollectionEx<FirmwareType> NormalCollection { get; set; }
 
+        /// <summary>
+        /// The emergency-condition tests.
+        /// </summary>
         public ObservableCollectionEx<FirmwareType> EmergencyCollection { get; set; }
 
+        /// <summary>
+        /// The abnormal-condition tests.
+        /// </summary>
         public ObservableCollectionEx<FirmwareType> AbnormalCollection { get; set; }
 
+        /// <summary>
+        /// The voltage modulation rates offered (Hz).
+        /// </summary>
         public ObservableCollection<double> VoltageCollection { get; set; }
 
+        /// <summary>
+        /// The frequency modulation rates offered (Hz).
+        /// </summary>
         public ObservableCollection<double> FrequencyCollection { get; set; }
 
+        /// <summary>
+        /// The power interruption times offered (ms).
+        /// </summary>
         public ObservableCollection<double> PowerCollection { get; set; }
 
         /// <summary>
@@ -191,24 +230,36 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
             set { powerRepeatationValue = value; RaisePropertyChanged("PowerRepeatationValue"); }
         }
 
+        /// <summary>
+        /// Shows the DC categories.
+        /// </summary>
         public bool ShowCategories
         {
             get { return showCategories; }
             set { showCategories = value; RaisePropertyChanged("ShowCategories"); }
         }
 
+        /// <summary>
+        /// Shows the equipment groups.
+        /// </summary>
         public bool ShowGroups
         {
             get { return showGroups; }
             set { showGroups = value; RaisePropertyChanged("ShowGroups"); }
         }
 
+        /// <summary>
+        /// Shows the phase choice.
+        /// </summary>
         public bool ShowPhases
         {
             get { return showPhases; }
             set { showPhases = value; RaisePropertyChanged("ShowPhases"); }
         }
 
+        /// <summary>
+        /// Shows the test screen (prerequisites met).
+        /// </summary>
         public bool ShowFirmwareMode
         {
             get { return showFirmwareMode; }
@@ -228,44 +279,68 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
             set { testStart = value; RaisePropertyChanged("TestStart"); }
         }
 
+        /// <summary>
+        /// True while the test runs.
+        /// </summary>
         public bool IsTestRunning
         {
             get { return isTestRunning; }
             set { isTestRunning = value; RaisePropertyChanged("IsTestRunning"); }
         }
 
+        /// <summary>
+        /// Shows the hint message.
+        /// </summary>
         public bool ShowMsg
         {
             get { return showMsg; }
             set { showMsg = value; RaisePropertyChanged("ShowMsg"); }
         }
 
+        /// <summary>
+        /// The hint shown when the test cannot run.
+        /// </summary>
         public string HintMsg
         {
             get { return hintMsg; }
             set { hintMsg = value; RaisePropertyChanged("HintMsg"); }
         }
 
+        /// <summary>
+        /// The progress text of the running test.
+        /// </summary>
         public string TestProgressText
         {
             get { return testProgressText; }
             set { testProgressText = value; RaisePropertyChanged("TestProgressText"); }
         }
 
+        /// <summary>
+        /// The messages of the running test.
+        /// </summary>
         public ObservableCollection<TestProgressItem> TestProgressMessageLogs { get; private set; }
 
+        /// <summary>
+        /// The duration of the test.
+        /// </summary>
         public string TestDuration
         {
             get { return testDuration; }
             set { testDuration = value; RaisePropertyChanged("TestDuration"); }
         }
 
+        /// <summary>
+        /// The time the test ends.
+        /// </summary>
         public string EndTime
         {
             get { return endTime; }
             set { endTime = value; RaisePropertyChanged("EndTime"); }
         }
 
+        /// <summary>
+        /// The font of the time readouts.
+        /// </summary>
         public FontFamily Digitalfont
         {
             get { return digitalfont; }
@@ -276,54 +351,81 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
 
         #region Report
 
+        /// <summary>
+        /// The observations for the report.
+        /// </summary>
         public string Observations
         {
             get { return observations; }
             set { observations = value; RaisePropertyChanged("Observations"); }
         }
 
+        /// <summary>
+        /// The user data of the report.
+        /// </summary>
         public UserData UserData
         {
             get { return userData; }
             set { userData = value; RaisePropertyChanged("UserData"); }
         }
 
+        /// <summary>
+        /// The data of the test report.
+        /// </summary>
         public DO160FirmwareReport FirmwareReport { get; set; }
 
         #endregion
 
         #region Commands
 
+        /// <summary>
+        /// Starts the test.
+        /// </summary>
         public RelayCommand<string> StartCommand
         {
             get { return startCommand; }
             set { startCommand = value; RaisePropertyChanged("StartCommand"); }
         }
 
+        /// <summary>
+        /// Aborts the test.
+        /// </summary>
         public RelayCommand<string> AbortCommand
         {
             get { return abortCommand; }
             set { abortCommand = value; RaisePropertyChanged("AbortCommand"); }
         }
 
+        /// <summary>
+        /// Shows the test report.
+        /// </summary>
         public RelayCommand<string> ShowTestReportCommand
         {
             get { return showTestReportCommand; }
             set { showTestReportCommand = value; RaisePropertyChanged("ShowTestReportCommand"); }
         }
 
+        /// <summary>
+        /// Saves the test settings to a file.
+        /// </summary>
         public RelayCommand<string> SaveCommand
         {
             get { return saveCommand; }
             set { saveCommand = value; RaisePropertyChanged("SaveCommand"); }
         }
 
+        /// <summary>
+        /// Opens a test settings file.
+        /// </summary>
         public RelayCommand<string> OpenCommand
         {
             get { return openCommand; }
             set { openCommand = value; RaisePropertyChanged("OpenCommand"); }
         }
 
+        /// <summary>
+        /// Prints the test report.
+        /// </summary>
         public RelayCommand<string> PrintReportCommand
         {
             get { return printReportCommand; }
