@@ -6,8 +6,14 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Permutations
     /// </summary>
     public class SwitchingWaveform
     {
+        /// <summary>
+        /// The name the screen shows.
+        /// </summary>
         public string WaveformName { get; set; }
 
+        /// <summary>
+        /// The number in the source's waveform table.
+        /// </summary>
         public double Waveform { get; set; }
     }
 }

@@ -22,6 +22,9 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Software
             IsRunBtnEnable = true;
         }
 
+        /// <summary>
+        /// The measurements of the test, for the report.
+        /// </summary>
         public TestStandardSoftwareMeasurementsData TestStandardSoftwareMeasurementsData { get; set; }
 
         /// <summary>

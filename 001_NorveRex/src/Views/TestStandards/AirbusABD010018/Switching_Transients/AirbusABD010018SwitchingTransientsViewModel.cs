@@ -22,9 +22,21 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
     /// </summary>
     public class AirbusABD010018SwitchingTransientsViewModel : BaseViewModel
     {
+        /// <summary>
+        /// The text of the Figure A table choice.
+        /// </summary>
         public const string FigureA = "Figure A";
+        /// <summary>
+        /// The text of the Figure B, Table 1.1 choice.
+        /// </summary>
         public const string FigureBTable11 = "Figure B:Table 1.1";
+        /// <summary>
+        /// The text of the Figure B, Table 1.2 choice.
+        /// </summary>
         public const string FigureBTable12 = "Figure B:Table 1.2";
+        /// <summary>
+        /// The text of the Figure B, Table 2 choice.
+        /// </summary>
         public const string FigureBTable2 = "Figure B:Table 2";
 
         private double _nominalVoltageTran;
@@ -88,6 +100,9 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 
         #region Collections
 
+        /// <summary>
+        /// The phases; the checked ones get the transients.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<Phase>> Phases { get; private set; }
 
         /// <summary>
@@ -95,12 +110,24 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
         /// </summary>
         public ObservableCollectionEx<OptionItem> TransparencyTests { get; private set; }
 
+        /// <summary>
+        /// The test numbers offered.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<N_OptionsEnum>> N_Options { get; private set; }
 
+        /// <summary>
+        /// Absolute or relative values; the checked one is used.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<DataModes>> DataModes { get; set; }
 
+        /// <summary>
+        /// How the list starts: randomly or at a phase angle.
+        /// </summary>
         public ObservableCollectionEx<OptionItem<StartPhaseAngleMode>> StartPhaseAngleModes { get; set; }
 
+        /// <summary>
+        /// The transient list that runs on the source.
+        /// </summary>
         public ObservableCollectionEx<TransientListItem.TransientListItem> TransientListItems { get; set; }
 
         /// <summary>
@@ -119,12 +146,24 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
         /// </summary>
         public ObservableCollection<string> TestTypeCollection { get; private set; }
 
+        /// <summary>
+        /// The transient types of Figure A.
+        /// </summary>
         public List<string> TestTimesList { get; private set; }
 
+        /// <summary>
+        /// The transient types of Table 1.1.
+        /// </summary>
         public List<string> Tab11TransientsList { get; private set; }
 
+        /// <summary>
+        /// The transient types of Table 1.2.
+        /// </summary>
         public List<string> Tab12TransientsList { get; private set; }
 
+        /// <summary>
+        /// The transient types of Table 2.
+        /// </summary>
         public List<string> Tab2TransientsList { get; private set; }
 
         /// <summary>
@@ -137,8 +176,14 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
         /// </summary>
         public Telerik.Windows.Controls.GridViewColumnCollection TransientColumns { get; set; }
 
+        /// <summary>
+        /// The waveform screen that shows the phases chosen here.
+        /// </summary>
         public WaveFormViewController WaveFormViewController { get; set; }
 
+        /// <summary>
+        /// The data of the test report.
+        /// </summary>
         public ABD010018SwitchingTransientsReport ABD010018SwitchingTransientsReport { get; set; }
 
         #endregion
@@ -926,14 +971,29 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 
         #region Commands
 
+        /// <summary>
+        /// Starts the test.
+        /// </summary>
         public RelayCommand<object> StartCommand { get; set; }
 
+        /// <summary>
+        /// Aborts the test.
+        /// </summary>
         public RelayCommand<object> AbortCommand { get; set; }
 
+        /// <summary>
+        /// Saves the transient list to a file.
+        /// </summary>
         public RelayCommand<object> SaveCommand { get; set; }
 
+        /// <summary>
+        /// Opens a transient list file.
+        /// </summary>
         public RelayCommand<object> OpenCommand { get; set; }
 
+        /// <summary>
+        /// Shows the test report.
+        /// </summary>
         public RelayCommand<object> PrintReportCommand { get; set; }
 
         /// <summary>
@@ -941,6 +1001,9 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
         /// </summary>
         public RelayCommand<object> TestInterruptCheckedCommand { get; set; }
 
+        /// <summary>
+        /// Clears the transient list.
+        /// </summary>
         public RelayCommand<string> ClearTransientCommand { get; set; }
 
         #endregion

@@ -13,8 +13,14 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients.Repo
             InterruptTests = new List<T_InterruptTest>();
         }
 
+        /// <summary>
+        /// The text of the node.
+        /// </summary>
         public string Name { get; set; }
 
+        /// <summary>
+        /// The interrupt cases under the test number.
+        /// </summary>
         public List<T_InterruptTest> InterruptTests { get; set; }
     }
 }

@@ -9,8 +9,14 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients.Repo
     /// </summary>
     public class T_InterruptTest
     {
+        /// <summary>
+        /// The text of the node.
+        /// </summary>
         public string Name { get; set; }
 
+        /// <summary>
+        /// The test number and interrupt case of the node.
+        /// </summary>
         public Tuple<N_OptionsEnum, T_InterruptEnum> SelectedInterrupt { get; set; }
     }
 }
