@@ -97,7 +97,6 @@ namespace NorveRex.Views
             viewModel.CalibrationInput = string.Empty;
             viewModel.ValidationMessage = string.Empty;
             viewModel.IsCalibrationInProgress = false;
-            viewModel.IsCalibrationInitialized = false;
             viewModel.IsCalibrationSummaryVisible = false;
             viewModel.IsInputVoltageLevelVisible = true;
             viewModel.VoltageRanges.Clear();
@@ -135,7 +134,6 @@ namespace NorveRex.Views
         {
             if (e.PropertyName == "CurrentValue" && viewModel.IsCalibrationInProgress && !string.IsNullOrEmpty(scpiAdjustCommand))
             {
-                viewModel.CalibrationAdjustValue = viewModel.AdjustMent.CurrentValue;
                 communicationService.Write(scpiAdjustCommand + " " + viewModel.AdjustMent.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
         }
@@ -219,8 +217,6 @@ namespace NorveRex.Views
             viewModel.BeforeCalCofficient = ReadValue(scpiAdjustCommand + "?");
             viewModel.BeforeCalVoltage = ReadValue(isAC ? "meas:volt:ac?" : "meas:volt:dc?");
             viewModel.MeasuredVoltageTitle = "Measured output (" + (isAC ? "V AC" : "V DC") + ")";
-            viewModel.IsMappedVoltageVisible = parameter.Value == CalibrationOutputParameter.FullScaleExternalVoltage;
-            viewModel.IsCalibrationInitialized = true;
             viewModel.IsCalibrationInProgress = true;
             viewModel.IsAdjustControlEnabled = true;
             viewModel.IsCalibrationButtonVisible = true;

@@ -45,8 +45,6 @@ namespace NorveRex.Views
 
         ICommand SaveCofficientsCommand { get; set; }
 
-        double CalibrationAdjustValue { get; set; }
-
         double AfterCalVoltage { get; set; }
 
         double BeforeCalVoltage { get; set; }
@@ -79,13 +77,9 @@ namespace NorveRex.Views
 
         string ValidationMessage { get; set; }
 
-        bool IsMappedVoltageVisible { get; set; }
-
         bool IsInputVoltageLevelVisible { get; set; }
 
         bool IsCalibrationInProgress { get; set; }
-
-        bool IsCalibrationInitialized { get; set; }
 
         bool IsCalibrationButtonVisible { get; set; }
 

@@ -85,8 +85,6 @@ namespace NorveRex.Views
 
         bool IsVoltageCalibration { get; set; }
 
-        bool IsCalibrationInitialized { get; set; }
-
         bool IsCalibrationInProgress { get; set; }
 
         string VoltageRangeText { get; set; }

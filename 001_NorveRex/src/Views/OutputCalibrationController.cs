@@ -92,7 +92,6 @@ namespace NorveRex.Views
             viewModel.UIItemTemplate = calibrationPwdTemplate;
             viewModel.CalibrationInput = string.Empty;
             viewModel.ValidationMessage = string.Empty;
-            viewModel.IsCalibrationInitialized = false;
             viewModel.IsCalibrationInProgress = false;
             viewModel.VoltageRanges.Clear();
             foreach (OptionItem<VoltageRangeMode> range in controller.SteadyStateViewModel.VoltageRanges.Where(x => x.Value != VoltageRangeMode.AutoRange))
@@ -329,7 +328,6 @@ namespace NorveRex.Views
             viewModel.BeforeCalVoltage = MeasureOutput(isAC);
             viewModel.AfterCalCofficient = viewModel.BeforeCalCofficient;
             viewModel.AfterCalVoltage = viewModel.BeforeCalVoltage;
-            viewModel.IsCalibrationInitialized = true;
             viewModel.IsCalibrationInProgress = true;
             viewModel.AdjustMent.CurrentValue = isPhase ? viewModel.BeforeCalCofficient * 10 : viewModel.BeforeCalCofficient;
             viewModel.CalibrationMessage = isPhase

@@ -36,7 +36,6 @@ namespace NorveRex.Views
         private string calibrationInput;
         private string validationMessage;
         private bool isVoltageCalibration;
-        private bool isCalibrationInitialized;
         private bool isCalibrationInProgress;
         private string voltageRangeText;
         private double frequencyValue;
@@ -323,15 +322,6 @@ namespace NorveRex.Views
         {
             get { return isVoltageCalibration; }
             set { isVoltageCalibration = value; RaisePropertyChanged("IsVoltageCalibration"); }
-        }
-
-        /// <summary>
-        /// True once the point is initialized.
-        /// </summary>
-        public bool IsCalibrationInitialized
-        {
-            get { return isCalibrationInitialized; }
-            set { isCalibrationInitialized = value; RaisePropertyChanged("IsCalibrationInitialized"); }
         }
 
         /// <summary>
