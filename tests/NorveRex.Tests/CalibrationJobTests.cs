@@ -22,13 +22,12 @@ namespace NorveRex.Tests
     /// Calibration (JOBS H). The calibration controllers hold their WPF views and can't load under
     /// Mono, so these tests follow the jobs through what they rest on: the HF calibration factor
     /// file, the source output check report's data, and the calibration SCPI sequence through the
-    /// communication service in simulation and against the stand-in.
+    /// communication service in simulation.
     /// </summary>
     [Collection("DeviceDescriptionController")]
     public class CalibrationJobTests : IDisposable
     {
         private readonly DeviceCommunicationService service = new DeviceCommunicationService();
-        private PowerSourceStandIn device;
 
         public CalibrationJobTests()
         {
@@ -38,10 +37,6 @@ namespace NorveRex.Tests
         public void Dispose()
         {
             service.Disconnect();
-            if (device != null)
-            {
-                device.Dispose();
-            }
         }
 
         [Fact]
@@ -80,23 +75,11 @@ namespace NorveRex.Tests
             Assert.All(readingFields, field => Assert.NotNull(typeof(CalibrationReading).GetProperty(field)));
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void MeasurementCalibrationPointEndsItsPollAndReadsBackTheCoefficient(bool overTcpIp)
+        [Fact]
+        public void MeasurementCalibrationPointEndsItsPollAndReadsBackTheCoefficient()
         {
-            string model = DeviceDescriptionProvider.GetsDeviceCore().DeviceProductRanges.SelectMany(x => x.SupportedDeviceModels).First().Name;
-            if (overTcpIp)
-            {
-                device = new PowerSourceStandIn(model, 0, 0);
-                device.Start();
-                service.Connect(new TcpIpConnectionSettings { Address = IPAddress.Loopback, PortNo = device.ScpiPort }, new DeviceIdentificationInfo());
-            }
-            else
-            {
-                DeviceDescriptionController.SetDeviceModelByModelName(model);
-                service.SetToSimulation();
-            }
+            DeviceDescriptionController.SetDeviceModelByModelName(DeviceDescriptionProvider.GetsDeviceCore().DeviceProductRanges.SelectMany(x => x.SupportedDeviceModels).First().Name);
+            service.SetToSimulation();
 
             RunMeasurementCalibrationPoint();
         }

@@ -4,7 +4,6 @@ using System.IO.Ports;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using PowerSeries;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Communication.Contracts.Entities;
 using PowerSeries.Communication.Contracts.Exceptions;

@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.TransientListItem;
 using NorveRex.Views;
-using PowerSeries.Communication.Contracts;
 using PowerSeries.Communication.Contracts.Entities;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
-using PowerSource;
 using Xunit;
 
 namespace NorveRex.Tests

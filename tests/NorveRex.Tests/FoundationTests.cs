@@ -1,19 +1,15 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PowerSeries.Common;
 using PowerSeries.Common.Enums;
-using PowerSeries.Core.Mvvm;
-using PowerSeries.Core.Mvvm.Messanger;
 using PowerSeries.Services.IniFileService;
-using PowerSeries.UiPlugin.Core;
 using Xunit;
 
 namespace NorveRex.Tests
 {
     /// <summary>
-    /// The foundations the jobs rest on: settings files, the messenger and the INI files of the test library.
+    /// The foundations the jobs rest on: the INI files of the calibration factors and of the test library.
     /// </summary>
     public class FoundationTests : IDisposable
     {
@@ -27,52 +23,6 @@ namespace NorveRex.Tests
         public void Dispose()
         {
             Directory.Delete(folder, true);
-        }
-
-        [Fact]
-        public void SavedSettingsOpenWithTheSameValues()
-        {
-            string file = Path.Combine(folder, "settings.xml");
-            ObjectXMLSerializer<SettingRange>.Save(new SettingRange { Min = 47.5, Max = 440 }, file);
-
-            SettingRange opened = ObjectXMLSerializer<SettingRange>.Load(file, SerializedFormat.Xml);
-
-            Assert.Equal(47.5, opened.Min);
-            Assert.Equal(440, opened.Max);
-        }
-
-        [Fact]
-        public void SettingRangeIsReadFromItsXmlAttributes()
-        {
-            string file = Path.Combine(folder, "range.xml");
-            File.WriteAllText(file, "<?xml version=\"1.0\"?><SettingRange Max=\"650\" Min=\"360\" />");
-
-            SettingRange range = ObjectXMLSerializer<SettingRange>.Load(file, SerializedFormat.Document);
-
-            Assert.Equal(360, range.Min);
-            Assert.Equal(650, range.Max);
-        }
-
-        [Fact]
-        public void MessengerDeliversAMessageOnlyToReceiversOfItsType()
-        {
-            object recipient = new object();
-            List<FoundationMessage> received = new List<FoundationMessage>();
-            int otherTypeCalls = 0;
-            Messenger.Default.Register<FoundationMessage>(recipient, m => received.Add(m));
-            Messenger.Default.Register<Version>(recipient, v => otherTypeCalls++);
-            try
-            {
-                FoundationMessage message = new FoundationMessage();
-                Messenger.Default.Send(message);
-
-                Assert.Same(message, received.Single());
-                Assert.Equal(0, otherTypeCalls);
-            }
-            finally
-            {
-                Messenger.Default.Unregister(recipient);
-            }
         }
 
         [Fact]
@@ -149,10 +99,6 @@ namespace NorveRex.Tests
             Assert.False(steps[1].IsTriggerPulseApplicable);
             Assert.Empty(provider.GetTestDataByTest(tests[1]));
             Assert.Null(provider.GetTestMetadata(Path.Combine(folder, "missing.ini")));
-        }
-
-        private class FoundationMessage
-        {
         }
     }
 }

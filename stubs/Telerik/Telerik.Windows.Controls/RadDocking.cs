@@ -31,14 +31,6 @@ namespace Telerik.Windows.Controls
         }
 
         /// <summary>
-        /// Gets the name a pane is saved and restored under.
-        /// </summary>
-        public static string GetSerializationTag(DependencyObject element)
-        {
-            return (string)element.GetValue(SerializationTagProperty);
-        }
-
-        /// <summary>
         /// Sets the screen position of a pane's floating window.
         /// </summary>
         public static void SetFloatingLocation(DependencyObject element, Point value)

@@ -33,9 +33,13 @@ namespace PowerSeries.Core.Mvvm
         }
 
         /// <summary>
-        /// Raised when the command's ability to execute may have changed.
+        /// Raised when WPF suggests that the command's ability to execute may have changed.
         /// </summary>
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
 
         /// <summary>
         /// Asks the CanExecute delegate, if any.
@@ -51,18 +55,6 @@ namespace PowerSeries.Core.Mvvm
         public void Execute(object parameter)
         {
             execute(Convert(parameter));
-        }
-
-        /// <summary>
-        /// Tells the bound controls to ask CanExecute again.
-        /// </summary>
-        public void RaiseCanExecuteChanged()
-        {
-            EventHandler handler = CanExecuteChanged;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
         }
 
         private static T Convert(object parameter)

@@ -14,19 +14,14 @@ namespace PowerSeries.Common.Logging
 		/// </summary>
 		public enum LogSeverity
 		{
-			Debug,
 			Info,
-			Warning,
-			Error,
-			Fatal
+			Error
 		}
 
 		private static readonly object sync = new object();
 
-		/// <summary>
-		/// Full path of the log file: NorveRex.log in the program's folder.
-		/// </summary>
-		public static string LogFilePath { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorveRex.log");
+		// Full path of the log file: NorveRex.log in the program's folder.
+		private static readonly string logFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorveRex.log");
 
 		/// <summary>
 		/// Log the <paramref name="message"/> with the given <paramref name="severity"/>.
@@ -50,7 +45,7 @@ namespace PowerSeries.Common.Logging
 			{
 				lock (sync)
 				{
-					File.AppendAllText(LogFilePath, string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}{3}", DateTime.Now, severity, message, Environment.NewLine));
+					File.AppendAllText(logFilePath, string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}{3}", DateTime.Now, severity, message, Environment.NewLine));
 				}
 			}
 			catch (IOException)

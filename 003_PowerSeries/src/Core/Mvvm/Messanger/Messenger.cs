@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace PowerSeries.Core.Mvvm.Messanger
 {
     /// <summary>
-    /// Delivers messages to the receivers registered for the message's type.
+    /// Keeps the receivers registered for each message type.
     /// </summary>
     public class Messenger
     {
@@ -29,33 +28,6 @@ namespace PowerSeries.Core.Mvvm.Messanger
             lock (registrations)
             {
                 registrations.Add(new Registration { Recipient = recipient, MessageType = typeof(TMessage), Action = action });
-            }
-        }
-
-        /// <summary>
-        /// Removes every registration of <paramref name="recipient"/>.
-        /// </summary>
-        public void Unregister(object recipient)
-        {
-            lock (registrations)
-            {
-                registrations.RemoveAll(r => ReferenceEquals(r.Recipient, recipient));
-            }
-        }
-
-        /// <summary>
-        /// Delivers <paramref name="message"/> to every receiver registered for its type.
-        /// </summary>
-        public void Send<TMessage>(TMessage message)
-        {
-            List<Registration> targets;
-            lock (registrations)
-            {
-                targets = registrations.Where(r => r.MessageType == typeof(TMessage)).ToList();
-            }
-            foreach (Registration target in targets)
-            {
-                ((Action<TMessage>)target.Action)(message);
             }
         }
 
