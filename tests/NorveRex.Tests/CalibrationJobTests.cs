@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using NorveRex.Views.Calibration;
 using NorveRex.Views.Calibration.CalCheckOutput.Report;
 using PowerSeries.Common.Enums;
-using PowerSeries.Communication.Contracts;
-using PowerSeries.Communication.Contracts.Entities;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
-using PowerSource;
 using Telerik.Reporting;
 using Xunit;
 

@@ -117,6 +117,7 @@ namespace NorveRex.Tests
             Assert.StartsWith("ErrorMessage", responses.Last());
             Assert.True(service.IsSimulationMode);
             Assert.Equal("SIMULATION", service.GetDeviceHardwareInterfaceName());
+            Assert.Equal(DescribedModel().Name, DeviceDescriptionController.GetCurrentDeviceModel().Name);
         }
 
         [Fact]

@@ -6,7 +6,6 @@ using System.Linq;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.TransientListItem;
 using NorveRex.Views;
-using PowerSeries.Communication.Contracts.Entities;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.Services;

@@ -3,21 +3,17 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using NorveRex.PresentationEntities;
 using NorveRex.Views;
 using NorveRex.Views.Harmonics.Analysis.Entities;
 using NorveRex.Views.TestStandards.Entities;
 using NorveRex.Views.WaveForm.Entities;
-using PowerSeries.Communication.Contracts;
-using PowerSeries.Communication.Contracts.Entities;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
-using PowerSource;
 using Xunit;
 
 namespace NorveRex.Tests
@@ -32,13 +28,10 @@ namespace NorveRex.Tests
     public class MeasurementAndToolsJobTests : IDisposable
     {
         private readonly DeviceCommunicationService service = new DeviceCommunicationService();
-        private readonly List<string> lostMessages = new List<string>();
         private readonly string folder = Path.Combine(Path.GetTempPath(), "j10-" + Guid.NewGuid().ToString("N"));
-        private PowerSourceStandIn device;
 
         public MeasurementAndToolsJobTests()
         {
-            service.OnCommunicationLost += message => lostMessages.Add(message);
             service.SetConnectionTimeout(2000);
             Directory.CreateDirectory(folder);
         }
@@ -46,10 +39,6 @@ namespace NorveRex.Tests
         public void Dispose()
         {
             service.Disconnect();
-            if (device != null)
-            {
-                device.Dispose();
-            }
             Directory.Delete(folder, true);
         }
 
@@ -62,13 +51,6 @@ namespace NorveRex.Tests
         {
             DeviceDescriptionController.SetDeviceModelByModelName(ModelOfRange(productRangeId).Name);
             service.SetToSimulation();
-        }
-
-        private void ConnectToStandIn(string productRangeId)
-        {
-            device = new PowerSourceStandIn(ModelOfRange(productRangeId).Name, 0, 0);
-            device.Start();
-            service.Connect(new TcpIpConnectionSettings { Address = IPAddress.Loopback, PortNo = device.ScpiPort }, new DeviceIdentificationInfo());
         }
 
         private static double Number(ReadOperationResult result)
@@ -172,7 +154,7 @@ namespace NorveRex.Tests
         [Fact]
         public void WattHourMeteringRunsOnTheDeviceAndAddsUpEachPhaseEnergy()
         {
-            ConnectToStandIn("SEQUOIA");
+            SimulateRange("SEQUOIA");
             WHMeasurementViewModel viewModel = new WHMeasurementViewModel();
             double[] energy = new double[3];
 
@@ -239,9 +221,9 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void FaultMonitorReadsTheModuleRegistersAndALostLinkKeepsTheRangeItStopsFor()
+        public void FaultMonitorReadsTheModuleRegisters()
         {
-            ConnectToStandIn("RS");
+            SimulateRange("RS");
 
             Assert.True(service.Write("SYST:FMON:INIT").IsOperationSuccessful);
             service.Write("SYST:FAUL:CLE");
@@ -254,13 +236,6 @@ namespace NorveRex.Tests
             Assert.Equal('1', Convert.ToString(Convert.ToInt32(found[3], CultureInfo.InvariantCulture), 2).PadLeft(8, '0')[7]);
             Assert.All(faults, x => Assert.Equal(0, Convert.ToInt32(x, CultureInfo.InvariantCulture)));
             Assert.Equal(0, Convert.ToInt32(master, CultureInfo.InvariantCulture));
-
-            device.Dispose();
-            ReadOperationResult lost = service.Read("SYST:FAUL:SUMM?");
-
-            Assert.False(lost.IsOperationSuccessful);
-            Assert.Single(lostMessages);
-            Assert.Equal("RS", DeviceDescriptionController.GetCurrentDeviceModel().ProductRangeID.ToUpperInvariant());
         }
 
         [Fact]

@@ -12,7 +12,6 @@ using NorveRex.Views.TestStandards.AirbusAMD24.Software.Report;
 using NorveRex.Views.TestStandards.Boeing787.Software.Report;
 using NorveRex.Views.TestStandards.DO160.Software.Report;
 using NorveRex.Views.TestStandards.Entities;
-using NorveRex.Views.TestStandards.MIL704.Software.Revisions;
 using PowerSeries.Common;
 using PowerSeries.Common.Entities;
 using PowerSeries.Core.Mvvm;

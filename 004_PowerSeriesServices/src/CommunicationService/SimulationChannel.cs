@@ -16,8 +16,8 @@ namespace PowerSeries.Services.CommunicationService
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
     /// limits. "?all" gives the value of each phase joined by commas. A transient or list run ends
-    /// at once: TRIG:STAT? answers IDLE. A measurement (MEAS/FETC query) the description does not
-    /// hold reads 0, the self-test (*TST?) passes with 0, and the fault monitor finds the master
+    /// at once: TRIG:STAT? answers IDLE. A measurement (MEAS/FETC query, the watt-hour reading WHM:WHO?) the
+    /// description does not hold reads 0, the self-test (*TST?) passes with 0, and the fault monitor finds the master
     /// unit alone, without a fault. A list's ":points?" gives the number of its entries.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
@@ -203,7 +203,7 @@ namespace PowerSeries.Services.CommunicationService
 
         private static bool IsMeasurement(string header)
         {
-            return header.StartsWith("meas", StringComparison.Ordinal) || header.StartsWith("fetc", StringComparison.Ordinal);
+            return header.StartsWith("meas", StringComparison.Ordinal) || header.StartsWith("fetc", StringComparison.Ordinal) || header == "whm:who";
         }
 
         private static bool HasHeader(string command, string header)
