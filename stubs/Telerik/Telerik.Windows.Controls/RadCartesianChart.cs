@@ -25,9 +25,6 @@ namespace Telerik.Charting
 
         /// <summary>Gets or sets the value, or null for a gap.</summary>
         public double? Value { get; set; }
-
-        /// <summary>Gets or sets the item the point was made from.</summary>
-        public object DataItem { get; set; }
     }
 }
 
@@ -216,9 +213,6 @@ namespace Telerik.Windows.Controls.ChartView
         /// <summary>Gets or sets the brush of the line.</summary>
         public Brush Stroke { get; set; } = Brushes.SteelBlue;
 
-        /// <summary>Gets or sets the thickness of the line.</summary>
-        public double StrokeThickness { get; set; } = 1.5;
-
         /// <summary>
         /// Gets the points of the series.
         /// </summary>
@@ -243,7 +237,6 @@ namespace Telerik.Windows.Controls.ChartView
                 {
                     Category = categoryBinding != null ? categoryBinding.GetValue(item) : dataPoints.Count,
                     Value = value == null ? (double?)null : Convert.ToDouble(value, CultureInfo.InvariantCulture),
-                    DataItem = item,
                 });
             }
         }
@@ -360,7 +353,7 @@ namespace Telerik.Windows.Controls.ChartView
 
             foreach (LineSeries line in lines)
             {
-                Pen pen = new Pen(line.Stroke, line.StrokeThickness);
+                Pen pen = new Pen(line.Stroke, 1.5);
                 for (int i = 1; i < line.DataPoints.Count; i++)
                 {
                     if (line.DataPoints[i - 1].Value.HasValue && line.DataPoints[i].Value.HasValue)

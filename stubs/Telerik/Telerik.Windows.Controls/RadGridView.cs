@@ -107,18 +107,14 @@ namespace Telerik.Windows.Controls
         /// <summary>
         /// Initializes a new instance of the <see cref="GridViewCellValidatingEventArgs"/> class.
         /// </summary>
-        public GridViewCellValidatingEventArgs(GridViewCellBase cell, object oldValue, object newValue)
+        public GridViewCellValidatingEventArgs(GridViewCellBase cell, object newValue)
         {
             Cell = cell;
-            OldValue = oldValue;
             NewValue = newValue;
         }
 
         /// <summary>Gets the cell being edited.</summary>
         public GridViewCellBase Cell { get; }
-
-        /// <summary>Gets the value before the edit.</summary>
-        public object OldValue { get; }
 
         /// <summary>Gets the typed value.</summary>
         public object NewValue { get; }
@@ -131,45 +127,37 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>
-    /// Tells which items are about to be selected and which left.
+    /// Tells which items are about to be selected.
     /// </summary>
     public class SelectionChangingEventArgs : EventArgs
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="SelectionChangingEventArgs"/> class.
         /// </summary>
-        public SelectionChangingEventArgs(IList addedItems, IList removedItems)
+        public SelectionChangingEventArgs(IList addedItems)
         {
             AddedItems = addedItems;
-            RemovedItems = removedItems;
         }
 
         /// <summary>Gets the items being selected.</summary>
         public IList AddedItems { get; }
-
-        /// <summary>Gets the items being left.</summary>
-        public IList RemovedItems { get; }
     }
 
     /// <summary>
-    /// Tells which items were selected and which were left.
+    /// Tells which items were selected.
     /// </summary>
     public class SelectionChangeEventArgs : EventArgs
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="SelectionChangeEventArgs"/> class.
         /// </summary>
-        public SelectionChangeEventArgs(IList addedItems, IList removedItems)
+        public SelectionChangeEventArgs(IList addedItems)
         {
             AddedItems = addedItems;
-            RemovedItems = removedItems;
         }
 
         /// <summary>Gets the items selected.</summary>
         public IList AddedItems { get; }
-
-        /// <summary>Gets the items left.</summary>
-        public IList RemovedItems { get; }
     }
 
     /// <summary>
@@ -453,7 +441,7 @@ namespace Telerik.Windows.Controls.GridView
             GridViewCellBase cell = new GridViewCellBase(e.Column as GridViewColumn);
             object oldValue = ReadValue(item, e.Column);
             TextBox editor = e.EditingElement as TextBox;
-            GridViewCellValidatingEventArgs validating = new GridViewCellValidatingEventArgs(cell, oldValue, editor != null ? editor.Text : oldValue);
+            GridViewCellValidatingEventArgs validating = new GridViewCellValidatingEventArgs(cell, editor != null ? editor.Text : oldValue);
             CellValidating?.Invoke(this, validating);
             if (!validating.IsValid)
             {
@@ -496,9 +484,9 @@ namespace Telerik.Windows.Controls.GridView
         /// </summary>
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
-            SelectionChanging?.Invoke(this, new SelectionChangingEventArgs(e.AddedItems, e.RemovedItems));
+            SelectionChanging?.Invoke(this, new SelectionChangingEventArgs(e.AddedItems));
             base.OnSelectionChanged(e);
-            SelectionChanged?.Invoke(this, new SelectionChangeEventArgs(e.AddedItems, e.RemovedItems));
+            SelectionChanged?.Invoke(this, new SelectionChangeEventArgs(e.AddedItems));
         }
 
         private static object ReadValue(object item, DataGridColumn column)

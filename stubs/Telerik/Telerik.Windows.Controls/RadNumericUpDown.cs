@@ -14,24 +14,18 @@ namespace Telerik.Windows.Controls
     public delegate void RadRangeBaseValueChangedEventHandler(object sender, RadRangeBaseValueChangedEventArgs e);
 
     /// <summary>
-    /// Tells the old and the new value of a range control.
+    /// Tells the new value of a range control.
     /// </summary>
     public class RadRangeBaseValueChangedEventArgs : RoutedEventArgs
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="RadRangeBaseValueChangedEventArgs"/> class.
         /// </summary>
-        public RadRangeBaseValueChangedEventArgs(RoutedEvent routedEvent, object source, double? oldValue, double? newValue)
+        public RadRangeBaseValueChangedEventArgs(RoutedEvent routedEvent, object source, double? newValue)
             : base(routedEvent, source)
         {
-            OldValue = oldValue;
             NewValue = newValue;
         }
-
-        /// <summary>
-        /// Gets the value before the change.
-        /// </summary>
-        public double? OldValue { get; }
 
         /// <summary>
         /// Gets the value after the change.
@@ -113,14 +107,14 @@ namespace Telerik.Windows.Controls
         /// <summary>
         /// Called after <see cref="Value"/> changed; raises <see cref="ValueChanged"/>.
         /// </summary>
-        protected virtual void OnValueChanged(double? oldValue, double? newValue)
+        protected virtual void OnValueChanged(double? newValue)
         {
-            RaiseEvent(new RadRangeBaseValueChangedEventArgs(ValueChangedEvent, this, oldValue, newValue));
+            RaiseEvent(new RadRangeBaseValueChangedEventArgs(ValueChangedEvent, this, newValue));
         }
 
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ((RadRangeBase)d).OnValueChanged((double?)e.OldValue, (double?)e.NewValue);
+            ((RadRangeBase)d).OnValueChanged((double?)e.NewValue);
         }
 
         private static object CoerceValue(DependencyObject d, object baseValue)
@@ -188,14 +182,14 @@ namespace Telerik.Windows.Controls
         /// <summary>
         /// Shows the new value in the box and raises ValueChanged.
         /// </summary>
-        protected override void OnValueChanged(double? oldValue, double? newValue)
+        protected override void OnValueChanged(double? newValue)
         {
             if (textBox != null)
             {
                 textBox.Text = FormatValue();
             }
 
-            base.OnValueChanged(oldValue, newValue);
+            base.OnValueChanged(newValue);
         }
 
         private void Step(double change)
