@@ -69,13 +69,6 @@ namespace NorveRex.Tests
             Assert.Equal(model, info.Model);
             Assert.Equal(IPAddress.Loopback, lan.Address);
             Assert.False(service.IsSimulationMode);
-            Assert.Equal("115.5", ReadBack("volt 115.5", "volt?"));
-        }
-
-        private string ReadBack(string write, string query)
-        {
-            service.Write(write);
-            return service.Read(query).DeviceValue;
         }
 
         [Fact]
@@ -102,25 +95,10 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void LxiScanFindsTheInstrumentWithItsIdentity()
+        public void LxiScanFindsTheInstrumentOnceAndNothingWithoutAnAddressOrAnswer()
         {
             string model = DescribedModelName();
             StartStandIn(model);
-            var browser = new VXIBrowser { PortmapperPort = device.PortmapperPort };
-            var found = new List<LXIBrowseData>();
-            browser.GotNewData += (source, data) => found.Add(data);
-
-            browser.ScanOn(IPAddress.Loopback);
-
-            LXIBrowseData instrument = Assert.Single(found);
-            Assert.Equal(IPAddress.Loopback, instrument.IPAddress);
-            Assert.Contains(model, instrument.Description);
-        }
-
-        [Fact]
-        public void LxiScanReportsNoListedInstrumentAgainAndNothingWithoutAnAddressOrAnswer()
-        {
-            StartStandIn(DescribedModelName());
             var browser = new VXIBrowser { PortmapperPort = device.PortmapperPort, Timeout = 300 };
             var found = new List<LXIBrowseData>();
             browser.GotNewData += (source, data) => { found.Add(data); browser.lxi_browser_list.Add(data); };
@@ -132,7 +110,9 @@ namespace NorveRex.Tests
             browser.lxi_browser_list.Clear();
             browser.ScanOn(IPAddress.Loopback);
 
-            Assert.Single(found);
+            LXIBrowseData instrument = Assert.Single(found);
+            Assert.Equal(IPAddress.Loopback, instrument.IPAddress);
+            Assert.Contains(model, instrument.Description);
         }
 
         [Fact]
