@@ -159,15 +159,5 @@ namespace NorveRex.Tests
             Assert.Equal(new[] { "A 115 2.5 SINE 0 1.5", "B 120 3 CSIN 240 0" },
                 opened.Phases.Select(x => string.Join(" ", x.Phase, x.Voltage, x.Current, x.WaveformName, x.PhaseAngle, x.DcOffset)));
         }
-
-        [Fact]
-        public void SteadyStateFileThatIsMissingOrNoSteadyStateDoesNotOpen()
-        {
-            string notSteadyState = Path.Combine(folder, "other.xml");
-            File.WriteAllText(notSteadyState, "<Other />");
-
-            Assert.ThrowsAny<Exception>(() => ObjectXMLSerializer<SteadyState>.Load(Path.Combine(folder, "missing.xml"), SerializedFormat.Xml));
-            Assert.ThrowsAny<InvalidOperationException>(() => ObjectXMLSerializer<SteadyState>.Load(notSteadyState, SerializedFormat.Xml));
-        }
     }
 }

@@ -110,8 +110,8 @@ namespace NorveRex.Tests
         }
 
         /// <summary>
-        /// Opening a file of the other firmware screen (or any other XML) fails: the screens catch it and show
-        /// "Unable to Open Firmware Mode Settings!" instead of taking its values.
+        /// Opening a missing file, a file of the other firmware screen or any other text fails: the screens catch it and
+        /// show "Unable to Open Firmware Mode Settings!" instead of taking its values.
         /// </summary>
         [Fact]
         public void AFirmwareFileOfTheOtherStandardDoesNotOpen()
@@ -123,6 +123,7 @@ namespace NorveRex.Tests
 
             Assert.Throws<InvalidOperationException>(() => ObjectXMLSerializer<RTCAFirmwareMode>.Load(mil704File, SerializedFormat.Document));
             Assert.Throws<InvalidOperationException>(() => ObjectXMLSerializer<RTCAFirmwareMode>.Load(notXml, SerializedFormat.Document));
+            Assert.ThrowsAny<IOException>(() => ObjectXMLSerializer<RTCAFirmwareMode>.Load(Path.Combine(folder, "missing.160"), SerializedFormat.Document));
         }
 
         /// <summary>
