@@ -12,18 +12,12 @@ namespace Ivi.Visa
     public static class GlobalResourceManager
     {
         /// <summary>
-        /// The GPIB interface boards present: none on a machine without GPIB hardware.
-        /// </summary>
-        private static readonly List<string> presentResources = new List<string>();
-
-        /// <summary>
-        /// Lists the present resources matching a VISA pattern such as "GPIB?*INSTR" (? for one
-        /// character, * for any run of characters).
+        /// Lists the present resources matching a VISA pattern such as "GPIB?*INSTR": none, since no
+        /// interface board is present.
         /// </summary>
         public static IEnumerable<string> Find(string pattern)
         {
-            var expression = "^" + System.Text.RegularExpressions.Regex.Escape(pattern).Replace("\\?", ".").Replace("\\*", ".*") + "$";
-            return presentResources.Where(resource => System.Text.RegularExpressions.Regex.IsMatch(resource, expression)).ToList();
+            return Enumerable.Empty<string>();
         }
 
         /// <summary>

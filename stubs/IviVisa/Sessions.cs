@@ -10,11 +10,6 @@ namespace Ivi.Visa
     public interface IVisaSession : IDisposable
     {
         /// <summary>
-        /// The resource the session is open to.
-        /// </summary>
-        string ResourceName { get; }
-
-        /// <summary>
         /// Milliseconds an I/O operation waits before failing.
         /// </summary>
         int TimeoutMilliseconds { get; set; }
