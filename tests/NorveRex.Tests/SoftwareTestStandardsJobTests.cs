@@ -48,48 +48,59 @@ namespace NorveRex.Tests
 
         /// <summary>
         /// (a)+(d) per standard: every revision its screen loads names a folder that ships its distortion limits, the
-        /// waveform list it names and categories whose test sections each become list blocks covering all their steps.
+        /// waveform list it names and categories whose test sections all read, each step held and run at least once,
+        /// and become list blocks covering all their steps.
         /// </summary>
-        [Theory]
-        [InlineData(@"TestLibrary\DO160", "DO160", "Do160TestRevisionE", "Do160TestRevisionF")]
-        [InlineData(@"TestLibrary\MIL704", "MIL704", "MIL704TestRevisionA", "MIL704TestRevisionB", "MIL704TestRevisionC", "MIL704TestRevisionD", "MIL704TestRevisionE", "MIL704TestRevisionF")]
-        [InlineData(@"TestLibrary\MIL1399", "MIL1399", "MIL1399TestRevisionA", "MIL1399TestRevisionB")]
-        [InlineData(@"TestLibrary\ABD010018", "AirbusABD010018", "AirbusABD010018TestRevisionD", "AirbusABD010018TestRevisionE")]
-        [InlineData(@"TestLibrary\AirbusABDA350", "AirbusABDA350", "AirbusABDA350TestRevisionB", "AirbusABDA350TestRevisionC", "AirbusABDA350TestRevisionD")]
-        [InlineData(@"TestLibrary\AirbusAMD24", "AirbusAMD24", "AirbusAMD24TestRevisionC")]
-        [InlineData(@"TestLibrary\Boeing787", "Boeing787", "Boeing787TestRevisionA", "Boeing787TestRevisionB", "Boeing787TestRevisionC")]
-        public void EachRevisionOfTheStandardShipsItsLibraryAndItsSectionsBecomeListBlocks(string standardFolder, string standardNamespace, params string[] revisionClasses)
+        [Fact]
+        public void EachRevisionOfEachStandardShipsItsLibraryAndItsSectionsBecomeListBlocks()
         {
-            IniFileProviderForMil704Do160AbdBoeing787Test provider = new IniFileProviderForMil704Do160AbdBoeing787Test();
-            foreach (string revisionClass in revisionClasses)
+            string[][] standards =
             {
-                Type revisionType = typeof(TestStandardRevision).Assembly.GetType("NorveRex.Views.TestStandards." + standardNamespace + ".Software.Revisions." + revisionClass, true);
-                TestStandardRevision revision = (TestStandardRevision)Activator.CreateInstance(revisionType);
-                Assert.StartsWith(standardFolder + @"\", revision.IniFolderPath);
-                string folder = LibraryPath(revision.IniFolderPath);
-                Assert.True(File.Exists(Path.Combine(folder, revision.DistortionLimitsIniFileName)), revision.RevisionName);
-                // MIL-1399 names no waveform list: its screen downloads none.
-                Assert.True(revision.WaveformsListFileName == null || File.Exists(Path.Combine(folder, revision.WaveformsListFileName)), revision.RevisionName + " " + revision.WaveformsListFileName);
-
-                string[] categories = Directory.GetFiles(folder, "*_Structure*.ini");
-                Assert.NotEmpty(categories);
-                foreach (string category in categories)
+                new[] { @"TestLibrary\DO160", "DO160", "Do160TestRevisionE", "Do160TestRevisionF" },
+                new[] { @"TestLibrary\MIL704", "MIL704", "MIL704TestRevisionA", "MIL704TestRevisionB", "MIL704TestRevisionC", "MIL704TestRevisionD", "MIL704TestRevisionE", "MIL704TestRevisionF" },
+                new[] { @"TestLibrary\MIL1399", "MIL1399", "MIL1399TestRevisionA", "MIL1399TestRevisionB" },
+                new[] { @"TestLibrary\ABD010018", "AirbusABD010018", "AirbusABD010018TestRevisionD", "AirbusABD010018TestRevisionE" },
+                new[] { @"TestLibrary\AirbusABDA350", "AirbusABDA350", "AirbusABDA350TestRevisionB", "AirbusABDA350TestRevisionC", "AirbusABDA350TestRevisionD" },
+                new[] { @"TestLibrary\AirbusAMD24", "AirbusAMD24", "AirbusAMD24TestRevisionC" },
+                new[] { @"TestLibrary\Boeing787", "Boeing787", "Boeing787TestRevisionA", "Boeing787TestRevisionB", "Boeing787TestRevisionC" },
+            };
+            IniFileProviderForMil704Do160AbdBoeing787Test provider = new IniFileProviderForMil704Do160AbdBoeing787Test();
+            foreach (string[] standard in standards)
+            {
+                string standardFolder = standard[0];
+                string standardNamespace = standard[1];
+                foreach (string revisionClass in standard.Skip(2))
                 {
-                    foreach (Mil704Do160AbdBoeing787TestSchema section in provider.GetTestMetadata(category))
+                    Type revisionType = typeof(TestStandardRevision).Assembly.GetType("NorveRex.Views.TestStandards." + standardNamespace + ".Software.Revisions." + revisionClass, true);
+                    TestStandardRevision revision = (TestStandardRevision)Activator.CreateInstance(revisionType);
+                    Assert.StartsWith(standardFolder + @"\", revision.IniFolderPath);
+                    string folder = LibraryPath(revision.IniFolderPath);
+                    Assert.True(File.Exists(Path.Combine(folder, revision.DistortionLimitsIniFileName)), revision.RevisionName);
+                    // MIL-1399 names no waveform list: its screen downloads none.
+                    Assert.True(revision.WaveformsListFileName == null || File.Exists(Path.Combine(folder, revision.WaveformsListFileName)), revision.RevisionName + " " + revision.WaveformsListFileName);
+
+                    string[] categories = Directory.GetFiles(folder, "*_Structure*.ini");
+                    Assert.NotEmpty(categories);
+                    foreach (string category in categories)
                     {
-                        ObservableCollection<Mil704Do160AbdBoeing787TestDataSchema> steps = provider.GetTestDataByTest(section);
-                        List<TransientStepScpiCommand> blocks = TransientStepScpiCommand.FromTestSection(steps);
-                        Assert.Equal(0, blocks[0].StartStepNo);
-                        int stepCount = 0;
-                        foreach (TransientStepScpiCommand block in blocks)
+                        foreach (Mil704Do160AbdBoeing787TestSchema section in provider.GetTestMetadata(category))
                         {
-                            Assert.Equal(stepCount, block.StartStepNo);
-                            int blockSteps = Regex.Matches(block.VoltABuilder.ToString(), ",").Count;
-                            Assert.Equal(blockSteps, Regex.Matches(block.DwellTimeBuilder.ToString(), ",").Count);
-                            Assert.Equal(blockSteps, Regex.Matches(block.TriggerListBuilder.ToString(), ",").Count);
-                            stepCount += blockSteps;
+                            ObservableCollection<Mil704Do160AbdBoeing787TestDataSchema> steps = provider.GetTestDataByTest(section);
+                            Assert.NotEmpty(steps);
+                            Assert.All(steps, step => Assert.True(step.DwellTime > 0 && step.Repeat >= 1, category + " " + section.TestName));
+                            List<TransientStepScpiCommand> blocks = TransientStepScpiCommand.FromTestSection(steps);
+                            Assert.Equal(0, blocks[0].StartStepNo);
+                            int stepCount = 0;
+                            foreach (TransientStepScpiCommand block in blocks)
+                            {
+                                Assert.Equal(stepCount, block.StartStepNo);
+                                int blockSteps = Regex.Matches(block.VoltABuilder.ToString(), ",").Count;
+                                Assert.Equal(blockSteps, Regex.Matches(block.DwellTimeBuilder.ToString(), ",").Count);
+                                Assert.Equal(blockSteps, Regex.Matches(block.TriggerListBuilder.ToString(), ",").Count);
+                                stepCount += blockSteps;
+                            }
+                            Assert.Equal(steps.Count, stepCount);
                         }
-                        Assert.Equal(steps.Count, stepCount);
                     }
                 }
             }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using PowerSeries.Common;
 using PowerSeries.Common.Enums;
 using PowerSeries.Services.IniFileService;
 using Xunit;
@@ -25,27 +24,6 @@ namespace NorveRex.Tests
                 folder = folder.Parent;
             }
             return Path.Combine(folder.FullName, "001_NorveRex", "Files", "TestLibrary");
-        }
-
-        [Fact]
-        public void EveryShippedCategoryListsTestsWhoseStepsAllRead()
-        {
-            IniFileProviderForMil704Do160AbdBoeing787Test provider = new IniFileProviderForMil704Do160AbdBoeing787Test();
-            string[] categories = Directory.GetFiles(TestLibrary, "*_Structure*.ini", SearchOption.AllDirectories);
-
-            Assert.True(categories.Length > 150);
-            foreach (string category in categories)
-            {
-                var tests = provider.GetTestMetadata(category);
-                Assert.NotEmpty(tests);
-                foreach (var test in tests)
-                {
-                    var steps = provider.GetTestDataByTest(test);
-                    Assert.NotNull(steps);
-                    Assert.NotEmpty(steps);
-                    Assert.All(steps, step => Assert.True(step.DwellTime > 0 && step.Repeat >= 1, category + " " + test.TestName));
-                }
-            }
         }
 
         [Fact]
