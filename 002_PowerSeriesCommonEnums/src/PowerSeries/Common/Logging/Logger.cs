@@ -48,12 +48,9 @@ namespace PowerSeries.Common.Logging
 					File.AppendAllText(logFilePath, string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}{3}", DateTime.Now, severity, message, Environment.NewLine));
 				}
 			}
-			catch (IOException)
+			catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException)
 			{
 				// A log that cannot be written must not stop the program.
-			}
-			catch (UnauthorizedAccessException)
-			{
 			}
 		}
 	}
