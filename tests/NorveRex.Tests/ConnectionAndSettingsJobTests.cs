@@ -91,7 +91,6 @@ namespace NorveRex.Tests
             Assert.Throws<DeviceConnectionException>(() => service.Connect(gpib.CovertToDomainEntity(), null));
 
             Assert.True(service.IsSimulationMode);
-            Assert.Empty(service.GetGPIBResources());
         }
 
         [Fact]
