@@ -1,6 +1,7 @@
 // Stands in for the SCPI command processor of a programmable AC/DC power source: it keeps every value set and
-// answers a query with it (empty when never set), and answers *IDN? with the model it was started as; a list's
-// ":points?" counts its entries.
+// answers a query with it, and answers *IDN? with the model it was started as; a list run ends at once (TRIG:STAT?
+// answers IDLE); a measurement or calibration reading never set reads 0, the self-test (*TST?) passes and the fault
+// monitor finds one unit without a fault; a list's ":points?" counts its entries.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -60,6 +61,21 @@ namespace PowerSource
             {
                 case "*idn":
                     return "PowerSource stand-in," + Model + ",SN0001,1.0-1";
+                case "*opc":
+                // An operation ends at once, so the operation event register reads 1 too.
+                case "stat:oper:even":
+                    return "1";
+                case "*tst":
+                    return "0";
+                case "syst:fmon:summ":
+                    return "0,0,0,1";
+                case "syst:faul:summ":
+                    return "0,0,0,0";
+                case "syst:err":
+                case "syst:error":
+                    return "0,\"No error\"";
+                case "trig:stat":
+                    return "IDLE";
                 default:
                     string value;
                     if (settings.TryGetValue(query, out value))
@@ -71,7 +87,7 @@ namespace PowerSource
                     {
                         return value.Split(',').Length.ToString();
                     }
-                    return string.Empty;
+                    return query.StartsWith("meas") || query.StartsWith("fetc") || query.StartsWith("cal:imp") || query.StartsWith("syst:faul:stat") || query == "whm:who" ? "0" : string.Empty;
             }
         }
     }

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using NorveRex.PresentationEntities;
 using PowerSeries.Common;
 using PowerSeries.Common.Enums;
+using PowerSeries.Core.Mvvm.Messanger;
 using PowerSeries.Services.IniFileService;
 using Xunit;
 
@@ -23,6 +25,26 @@ namespace NorveRex.Tests
         public void Dispose()
         {
             Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// A phase-mode change reaches the screens registered for phase-mode messages, and not those registered for
+        /// the voltage mode.
+        /// </summary>
+        [Fact]
+        public void MessengerDeliversAMessageOnlyToReceiversOfItsType()
+        {
+            object recipient = new object();
+            PhaseModeMessage received = null;
+            int voltageModeCalls = 0;
+            Messenger.Default.Register<PhaseModeMessage>(recipient, m => received = m);
+            Messenger.Default.Register<SteadyStateVoltageModeMessage>(recipient, m => voltageModeCalls++);
+            PhaseModeMessage message = new PhaseModeMessage();
+
+            Messenger.Default.Send(message);
+
+            Assert.Same(message, received);
+            Assert.Equal(0, voltageModeCalls);
         }
 
         [Fact]

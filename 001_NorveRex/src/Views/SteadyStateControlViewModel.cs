@@ -13,6 +13,7 @@ using PowerSeries.Common.Logging;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.Core.Mvvm.Helpers;
+using PowerSeries.Core.Mvvm.Messanger;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.Services;
 
@@ -259,6 +260,8 @@ namespace NorveRex.Views
             {
                 SteadyState.VoltageMode.Value = option.Value;
                 SteadyState.VoltageMode.Text = option.Text;
+                // The open screens registered for the steady-state voltage mode follow the user's choice.
+                Messenger.Default.Send(new SteadyStateVoltageModeMessage { VoltageMode = SteadyState.VoltageMode });
                 WriteAndRead(option.Setting, option.Value.ToDeviceString());
             }
         }
@@ -270,6 +273,7 @@ namespace NorveRex.Views
             {
                 SteadyState.PhaseMode.Value = option.Value;
                 SteadyState.PhaseMode.Text = option.Text;
+                Messenger.Default.Send(new PhaseModeMessage { PhaseMode = SteadyState.PhaseMode });
                 WriteAndRead(option.Setting, option.Value.ToDeviceString());
             }
         }
@@ -281,6 +285,7 @@ namespace NorveRex.Views
             {
                 SteadyState.VoltageRangeMode.Value = option.Value;
                 SteadyState.VoltageRangeMode.Text = option.Text;
+                Messenger.Default.Send(new SteadyStateVoltageRangeModeMessage { VoltageRangeMode = SteadyState.VoltageRangeMode });
                 ProcessOnDevice(() =>
                 {
                     controller.WriteVoltageRangeToDevice(option);

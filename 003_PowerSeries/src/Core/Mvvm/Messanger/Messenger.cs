@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PowerSeries.Core.Mvvm.Messanger
 {
     /// <summary>
-    /// Keeps the receivers registered for each message type.
+    /// Delivers messages to the receivers registered for the message's type.
     /// </summary>
     public class Messenger
     {
@@ -28,6 +29,22 @@ namespace PowerSeries.Core.Mvvm.Messanger
             lock (registrations)
             {
                 registrations.Add(new Registration { Recipient = recipient, MessageType = typeof(TMessage), Action = action });
+            }
+        }
+
+        /// <summary>
+        /// Delivers <paramref name="message"/> to every receiver registered for its type.
+        /// </summary>
+        public void Send<TMessage>(TMessage message)
+        {
+            List<Registration> targets;
+            lock (registrations)
+            {
+                targets = registrations.Where(r => r.MessageType == typeof(TMessage)).ToList();
+            }
+            foreach (Registration target in targets)
+            {
+                ((Action<TMessage>)target.Action)(message);
             }
         }
 
