@@ -4,7 +4,6 @@ using System.IO.Ports;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using PowerSeries;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Communication.Contracts.Entities;
 using PowerSeries.Communication.Contracts.Exceptions;
@@ -118,6 +117,7 @@ namespace NorveRex.Tests
             Assert.StartsWith("ErrorMessage", responses.Last());
             Assert.True(service.IsSimulationMode);
             Assert.Equal("SIMULATION", service.GetDeviceHardwareInterfaceName());
+            Assert.Equal(DescribedModel().Name, DeviceDescriptionController.GetCurrentDeviceModel().Name);
         }
 
         [Fact]

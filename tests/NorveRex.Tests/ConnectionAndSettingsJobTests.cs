@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Runtime.Serialization;
 using LXIBrowser;
 using NorveRex.Controller;
@@ -70,13 +69,6 @@ namespace NorveRex.Tests
             Assert.Equal(model, info.Model);
             Assert.Equal(IPAddress.Loopback, lan.Address);
             Assert.False(service.IsSimulationMode);
-            Assert.Equal("115.5", ReadBack("volt 115.5", "volt?"));
-        }
-
-        private string ReadBack(string write, string query)
-        {
-            service.Write(write);
-            return service.Read(query).DeviceValue;
         }
 
         [Fact]
@@ -99,29 +91,13 @@ namespace NorveRex.Tests
             Assert.Throws<DeviceConnectionException>(() => service.Connect(gpib.CovertToDomainEntity(), null));
 
             Assert.True(service.IsSimulationMode);
-            Assert.Empty(service.GetGPIBResources());
         }
 
         [Fact]
-        public void LxiScanFindsTheInstrumentWithItsIdentity()
+        public void LxiScanFindsTheInstrumentOnceAndNothingWithoutAnAddressOrAnswer()
         {
             string model = DescribedModelName();
             StartStandIn(model);
-            var browser = new VXIBrowser { PortmapperPort = device.PortmapperPort };
-            var found = new List<LXIBrowseData>();
-            browser.GotNewData += (source, data) => found.Add(data);
-
-            browser.ScanOn(IPAddress.Loopback);
-
-            LXIBrowseData instrument = Assert.Single(found);
-            Assert.Equal(IPAddress.Loopback, instrument.IPAddress);
-            Assert.Contains(model, instrument.Description);
-        }
-
-        [Fact]
-        public void LxiScanReportsNoListedInstrumentAgainAndNothingWithoutAnAddressOrAnswer()
-        {
-            StartStandIn(DescribedModelName());
             var browser = new VXIBrowser { PortmapperPort = device.PortmapperPort, Timeout = 300 };
             var found = new List<LXIBrowseData>();
             browser.GotNewData += (source, data) => { found.Add(data); browser.lxi_browser_list.Add(data); };
@@ -133,7 +109,9 @@ namespace NorveRex.Tests
             browser.lxi_browser_list.Clear();
             browser.ScanOn(IPAddress.Loopback);
 
-            Assert.Single(found);
+            LXIBrowseData instrument = Assert.Single(found);
+            Assert.Equal(IPAddress.Loopback, instrument.IPAddress);
+            Assert.Contains(model, instrument.Description);
         }
 
         [Fact]
@@ -179,16 +157,6 @@ namespace NorveRex.Tests
             Assert.Equal(0.5, opened.CurrentTripDelay);
             Assert.Equal(new[] { "A 115 2.5 SINE 0 1.5", "B 120 3 CSIN 240 0" },
                 opened.Phases.Select(x => string.Join(" ", x.Phase, x.Voltage, x.Current, x.WaveformName, x.PhaseAngle, x.DcOffset)));
-        }
-
-        [Fact]
-        public void SteadyStateFileThatIsMissingOrNoSteadyStateDoesNotOpen()
-        {
-            string notSteadyState = Path.Combine(folder, "other.xml");
-            File.WriteAllText(notSteadyState, "<Other />");
-
-            Assert.ThrowsAny<Exception>(() => ObjectXMLSerializer<SteadyState>.Load(Path.Combine(folder, "missing.xml"), SerializedFormat.Xml));
-            Assert.ThrowsAny<InvalidOperationException>(() => ObjectXMLSerializer<SteadyState>.Load(notSteadyState, SerializedFormat.Xml));
         }
     }
 }

@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using NorveRex.PresentationEntities;
 using NorveRex.PresentationEntities.TransientListItem;
 using NorveRex.Views;
-using PowerSeries.Communication.Contracts;
-using PowerSeries.Communication.Contracts.Entities;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Extensions;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
-using PowerSource;
 using Xunit;
 
 namespace NorveRex.Tests
@@ -114,8 +110,8 @@ namespace NorveRex.Tests
         }
 
         /// <summary>
-        /// Opening a file of the other firmware screen (or any other XML) fails: the screens catch it and show
-        /// "Unable to Open Firmware Mode Settings!" instead of taking its values.
+        /// Opening a missing file, a file of the other firmware screen or any other text fails: the screens catch it and
+        /// show "Unable to Open Firmware Mode Settings!" instead of taking its values.
         /// </summary>
         [Fact]
         public void AFirmwareFileOfTheOtherStandardDoesNotOpen()
@@ -127,6 +123,7 @@ namespace NorveRex.Tests
 
             Assert.Throws<InvalidOperationException>(() => ObjectXMLSerializer<RTCAFirmwareMode>.Load(mil704File, SerializedFormat.Document));
             Assert.Throws<InvalidOperationException>(() => ObjectXMLSerializer<RTCAFirmwareMode>.Load(notXml, SerializedFormat.Document));
+            Assert.ThrowsAny<IOException>(() => ObjectXMLSerializer<RTCAFirmwareMode>.Load(Path.Combine(folder, "missing.160"), SerializedFormat.Document));
         }
 
         /// <summary>

@@ -33,17 +33,6 @@ namespace PowerSeries.Core.Mvvm.Messanger
         }
 
         /// <summary>
-        /// Removes every registration of <paramref name="recipient"/>.
-        /// </summary>
-        public void Unregister(object recipient)
-        {
-            lock (registrations)
-            {
-                registrations.RemoveAll(r => ReferenceEquals(r.Recipient, recipient));
-            }
-        }
-
-        /// <summary>
         /// Delivers <paramref name="message"/> to every receiver registered for its type.
         /// </summary>
         public void Send<TMessage>(TMessage message)
