@@ -77,8 +77,9 @@ namespace NorveRex.Tests
             Assert.All(provider.MenuItems, x =>
             {
                 Assert.Contains(x.CommandParamter, routes);
+                Assert.Equal(x.CommandParamter, x.ViewControllerName);
                 // The controller of the item's own standard (its type holds WPF views, so it is not loaded here).
-                Assert.Equal(x.GetType().Name.Replace("MenuItem", "ViewController"), x.CommandParamter);
+                Assert.Equal(x.GetType().Name.Replace("MenuItem", "ViewController"), x.ViewControllerName);
             });
         }
 

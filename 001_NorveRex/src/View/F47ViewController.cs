@@ -72,7 +72,7 @@ namespace NorveRex.View
         /// </summary>
         public string ViewName
         {
-            get { return "EN/IEC-610000-4-11"; }
+            get { return "SEMI F47"; }
         }
 
         /// <summary>

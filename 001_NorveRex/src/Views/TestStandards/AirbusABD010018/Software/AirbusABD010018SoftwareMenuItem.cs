@@ -34,7 +34,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Software
 
         public string CommandParamter { get => nameof(AirbusABD010018SoftwareViewController); set {} }
 
-        public string ViewControllerName => nameof(Views.DeviceInterface.DeviceInterfaceViewController);
+        public string ViewControllerName => nameof(AirbusABD010018SoftwareViewController);
 
         public string MenuGroupName { get => "AirbusABD010018"; set {} }
 

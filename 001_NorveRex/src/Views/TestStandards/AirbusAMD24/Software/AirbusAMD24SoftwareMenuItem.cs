@@ -50,12 +50,11 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
         }
 
         /// <summary>
-        /// This names the device interface controller, while ViewController returns the AirbusAMD24
-        /// software controller instance, so the two can differ.
+        /// Names the AirbusAMD24 software controller, the one ViewController returns.
         /// </summary>
         public string ViewControllerName
         {
-            get { return typeof(DeviceInterfaceViewController).Name; }
+            get { return nameof(AirbusAMD24SoftwareViewController); }
         }
 
         public string MenuGroupName

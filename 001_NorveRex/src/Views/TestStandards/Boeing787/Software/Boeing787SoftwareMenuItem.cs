@@ -60,10 +60,8 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
         {
             get
             {
-                // Reports the device interface controller's type name, while ViewController
-                // returns Boeing787SoftwareViewController, so the two members name different
-                // controllers.
-                return typeof(NorveRex.Views.DeviceInterface.DeviceInterfaceViewController).Name;
+                // The same controller that ViewController returns.
+                return nameof(Boeing787SoftwareViewController);
             }
         }
 

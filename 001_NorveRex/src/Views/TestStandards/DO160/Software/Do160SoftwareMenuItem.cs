@@ -49,7 +49,7 @@ namespace NorveRex.Views.TestStandards.DO160.Software
         }
         public string ViewControllerName
         {
-            get { return typeof(NorveRex.Views.DeviceInterface.DeviceInterfaceViewController).Name; }
+            get { return nameof(Do160SoftwareViewController); }
         }
         /// <summary>
         /// Groups this entry with the other items that return the same group name.

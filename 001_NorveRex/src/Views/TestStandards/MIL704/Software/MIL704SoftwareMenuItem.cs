@@ -45,9 +45,9 @@ namespace NorveRex.Views.TestStandards.MIL704.Software
         }
 
         /// <summary>
-        /// Shared device-interface controller name, the same as in the other test-standard entries.
+        /// The name of this screen's controller, the one ViewController returns.
         /// </summary>
-        public string ViewControllerName => typeof(DeviceInterfaceViewController).Name;
+        public string ViewControllerName => nameof(MIL704SoftwareViewController);
 
         public string MenuGroupName
         {

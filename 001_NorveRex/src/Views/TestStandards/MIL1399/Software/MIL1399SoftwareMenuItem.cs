@@ -1,10 +1,8 @@
 using System.ComponentModel.Composition;
 using NorveRex.Views.DeviceInterface;
-using NorveRex.Views.TestStandards.MIL1399.Software;
-
 using PowerSeries.UiPlugin.Core;
 
-namespace NorveRex.Views.TestStandards.MIL704.Software
+namespace NorveRex.Views.TestStandards.MIL1399.Software
 {
     /// <summary>
     /// Exported as IMenuItem so MEF composition discovers this entry without explicit registration.
@@ -47,9 +45,9 @@ namespace NorveRex.Views.TestStandards.MIL704.Software
         }
 
         /// <summary>
-        /// Names the shared device-interface controller, not this screen's controller.
+        /// Names this screen's controller, the one ViewController returns.
         /// </summary>
-        public string ViewControllerName => typeof(DeviceInterfaceViewController).Name;
+        public string ViewControllerName => nameof(MIL1399SoftwareViewController);
 
         public string MenuGroupName
         {
