@@ -364,7 +364,8 @@ namespace PowerSeries.Services
         }
 
         /// <summary>
-        /// Selects the description of the model the device named and raises OnDeviceModelChanged.
+        /// Selects the description of the model the device named (the range's first model when none of the range's
+        /// models has that name) and raises OnDeviceModelChanged.
         /// </summary>
         private void SelectDescription(DeviceIdentificationInfo info)
         {
@@ -373,6 +374,11 @@ namespace PowerSeries.Services
                 throw new DeviceModelNotSupportedException(info.Model);
             }
             DeviceDescriptionController.SetDeviceModelByModelName(info.Model);
+            DeviceModel named = DeviceDescriptionController.GetDeviceModelsByProductRangeID(null).FirstOrDefault(x => x.Name.Equals(info.Model, StringComparison.OrdinalIgnoreCase));
+            if (named != null)
+            {
+                DeviceDescriptionController.SetDeviceModel(named);
+            }
             DeviceModel model = DeviceDescriptionController.GetCurrentDeviceModel();
             if (model == null)
             {

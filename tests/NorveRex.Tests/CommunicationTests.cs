@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO.Ports;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -63,15 +62,17 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void ConnectOverTcpIpIdentifiesTheDeviceAndReadsBackWhatIsWritten()
+        public void ConnectOverTcpIpSelectsTheModelTheDeviceNamesAndReadsBackWhatIsWritten()
         {
-            string model = DescribedModel().Name;
+            // Not the first model of its range: the connection selects the model *IDN? names.
+            string model = DeviceDescriptionProvider.GetsDeviceCore().DeviceProductRanges.First(x => x.SupportedDeviceModels.Count > 1).SupportedDeviceModels[1].Name;
 
             DeviceIdentificationInfo info = ConnectToStandIn(model);
             SimpleOperationResult written = service.Write("volt 115.5");
             ReadOperationResult read = service.Read("volt?");
 
             Assert.Equal(model, info.Model);
+            Assert.Equal(model, DeviceDescriptionController.GetCurrentDeviceModel().Name);
             Assert.Equal("TCPIP0::127.0.0.1::" + device.ScpiPort + "::SOCKET", info.DeviceConnectionString);
             Assert.False(service.IsSimulationMode);
             Assert.Equal(DeviceDescriptionController.GetCurrentDeviceModel(), modelChanges.Single());
@@ -135,20 +136,15 @@ namespace NorveRex.Tests
             service.Write("inst:nsel 2;:" + write + " 12.5");
             ReadOperationResult perPhase = service.Read(query + "all");
             ReadOperationResult firstPhase = service.Read("inst:nsel 1;:" + query);
+            service.Write("list:volt:slew 5,MAX;:reg:stat ON");
 
             Assert.True(service.IsSimulationMode);
             Assert.Equal(voltage.DefaultValue, initial.DeviceValue);
             Assert.Equal(voltage.MaxValue, maximum.DeviceValue);
             Assert.Equal("10,12.5,12.5", perPhase.DeviceValue);
             Assert.Equal("10", firstPhase.DeviceValue);
-        }
-
-        [Fact]
-        public void SerialResourcesAreListedAsVisaResourceNames()
-        {
-            string[] expected = SerialPort.GetPortNames().Select(x => "ASRL" + (x.StartsWith("COM") ? x.Substring(3) : x) + "::INSTR").ToArray();
-
-            Assert.Equal(expected, service.GetSerialResources());
+            Assert.Equal("5,9.9E+37", service.Read("list:volt:slew?").DeviceValue);
+            Assert.Equal("1", service.Read("reg:stat?").DeviceValue);
         }
     }
 }

@@ -79,7 +79,7 @@ namespace NorveRex.Tests
             Assert.Equal(voltage.DefaultValue, voltage.DeviceValue);
             Assert.True(double.Parse(voltage.MinValue) < double.Parse(voltage.MaxValue));
             Assert.Contains(DeviceDescriptionController.GetHardwareLimitsSettings(), x => x.ID == DeviceSettingIDInConfigFile.VOLTAGE_HARDWARE_LIMIT.ToString());
-            Assert.Equal(new[] { "SteadyStateID", "HardwareLimitID", "UserLimitID", "InitialStateID" }, DeviceDescriptionController.GetDeviceFunctions().Select(x => x.ID));
+            Assert.Equal(new[] { "SteadyStateID", "HardwareLimitID", "UserLimitID", "TransientListID", "InitialStateID" }, DeviceDescriptionController.GetDeviceFunctions().Select(x => x.ID));
             Assert.Contains(DeviceDescriptionController.GetDeviceOptions(), x => x.ID == DeviceOptionConfigID.ImpedanceSimulator.ToString() && x.IsAvailable);
         }
 

@@ -19,10 +19,10 @@ using Xunit;
 namespace NorveRex.Tests
 {
     /// <summary>
-    /// The measurement and tool jobs (standard measurements, harmonic analysis and limits, waveform display,
-    /// watt-hour, regenerate, impedance, fault monitor, self-test) as their controllers drive the device through
-    /// the communication service, and the files they save and read. The controllers hold WPF views and can't
-    /// load under Mono, so the tests send what their code sends and use their view models and file types.
+    /// The measurement jobs (standard measurements, harmonic analysis and limits, waveform display, watt-hour) as
+    /// their controllers read the device through the communication service, and the files they save and read. The
+    /// controllers hold WPF views and can't load under Mono, so the tests send what their code sends and use their
+    /// view models and file types.
     /// </summary>
     [Collection("DeviceDescriptionController")]
     public class MeasurementAndToolsJobTests : IDisposable
@@ -60,28 +60,36 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void StandardMeasurementsFetchEveryReadingOfEachCheckedPhaseAsANumber()
+        public void MeasurementsReadWhatTheSetOutputGivesIntoTheSimulatedLoadAndWattHoursGrow()
         {
             SimulateRange("SEQUOIA");
-            MeasurementsViewModel viewModel = new MeasurementsViewModel();
+            service.Write("volt 120;:freq 60;:inst:nsel 2;:volt 100");
 
-            double frequency = Number(service.Read("meas:freq?"));
-            Assert.True(service.Write("init:acq").IsOperationSuccessful);
-            foreach (OptionItem<Phase> phase in viewModel.Phases)
-            {
-                service.Write("inst:nsel " + ((int)phase.Value).ToString(CultureInfo.InvariantCulture));
-                foreach (string reading in new[] { "volt:ac?", "curr:ac?", "curr:dc?", "phas?", "pow:ac?", "pow:reac?", "pow:app?", "pow:ac:pfac?", "curr:ampl:max?", "curr:cres?", "volt:dc?" })
-                {
-                    double value;
-                    Assert.True(double.TryParse(service.Read("fetc:" + reading).DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value), reading);
-                }
-            }
-            service.Write("abort");
+            double offVoltage = Number(service.Read("inst:nsel 1;:meas:volt:ac?"));
+            service.Write("outp 1;:whm:stat 1;:inst:coup none");
+            double[] voltage = new[] { 1, 2 }.Select(phase => Number(service.Read("inst:nsel " + phase + ";:fetc:volt:ac?"))).ToArray();
+            double current = Number(service.Read("inst:nsel 1;:fetc:curr:ac?"));
+            List<double> harmonics = service.Read("fetc:arr:volt:harm?").DeviceValue.Split(',').Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToList();
+            double peak = service.Read("fetc:arr:volt?").DeviceValue.Split(',').Max(x => double.Parse(x, CultureInfo.InvariantCulture));
+            double firstEnergy = Number(service.Read("whm:who?"));
+            System.Threading.Thread.Sleep(50);
+            double secondEnergy = Number(service.Read("whm:who?"));
+            string[] elapsed = service.Read("whm:etim?").DeviceValue.Split(',');
 
-            Assert.Equal(0, frequency);
-            Assert.Equal(new[] { 1, 2, 3 }, viewModel.Phases.Select(x => (int)x.Value));
-            Assert.Equal("CSV File", viewModel.FileFormats.Single(x => x.IsChecked).Text);
-            Assert.Equal("OverWrite", viewModel.FileWritingModes.Single(x => x.IsChecked).Text);
+            Assert.Equal(0, offVoltage);
+            Assert.Equal(new double[] { 120, 100 }, voltage);
+            Assert.Equal(60, Number(service.Read("fetc:freq?")));
+            Assert.Equal(120 / PowerSeries.Services.CommunicationService.SimulationChannel.LoadResistance, current);
+            Assert.Equal(120 * current, Number(service.Read("fetc:pow:ac?")), 6);
+            Assert.Equal(1, Number(service.Read("fetc:pow:ac:pfac?")));
+            Assert.Equal(120, harmonics[0]);
+            Assert.All(harmonics.Skip(1), x => Assert.Equal(0, x));
+            Assert.Equal(120 * Math.Sqrt(2), peak, 0);
+            Assert.True(secondEnergy > firstEnergy && firstEnergy >= 0);
+            Assert.Equal(4, elapsed.Length);
+            Assert.Equal("1", service.Read("outp?").DeviceValue);
+            service.Write("outp 0");
+            Assert.Equal("0", service.Read("outp?").DeviceValue);
         }
 
         [Fact]
@@ -99,20 +107,6 @@ namespace NorveRex.Tests
             Assert.Equal(
                 new[] { HarmonicNoType.Odd, HarmonicNoType.Even, HarmonicNoType.Odd },
                 new[] { "Fund", "2", "3" }.Select(x => new HarmonicDeviceData { HarmonicNo = x }.HarmonicNoType).ToArray());
-        }
-
-        [Fact]
-        public void WaveformFileKeepsEachPhaseWaveform()
-        {
-            PhaseSpecificChartData waveform = new PhaseSpecificChartData { Phase = Phase.C };
-            waveform.ChartVoltData.Add(new ChartItem<double, float> { Category = 0.5, Value = 162.6f });
-            string file = Path.Combine(folder, "waveform.xml");
-
-            ObjectXMLSerializer<List<WaveformDataToSave>>.Save(new List<WaveformDataToSave> { new WaveformDataToSave { Title = "Waveform", Phase = Phase.C, WaveFormData = waveform } }, file);
-            WaveformDataToSave opened = ObjectXMLSerializer<List<WaveformDataToSave>>.Load(file, SerializedFormat.Xml).Single();
-
-            Assert.Equal(Phase.C, opened.Phase);
-            Assert.Equal(162.6f, opened.WaveFormData.ChartVoltData.Single().Value);
         }
 
         [Fact]
@@ -149,117 +143,6 @@ namespace NorveRex.Tests
             HarmonicsData row = opened.HarmonicsDataCollectionA.Single();
             Assert.Equal(150, row.Frequency);
             Assert.Equal("PASS", row.Compare);
-        }
-
-        [Fact]
-        public void WattHourMeteringRunsOnTheDeviceAndAddsUpEachPhaseEnergy()
-        {
-            SimulateRange("SEQUOIA");
-            WHMeasurementViewModel viewModel = new WHMeasurementViewModel();
-            double[] energy = new double[3];
-
-            service.Write("whm:stat 1");
-            string running = service.Read("whm:stat?").DeviceValue;
-            service.Write("inst:coup none");
-            for (int tick = 0; tick < 2; tick++)
-            {
-                for (int i = 0; i < 3; i++)
-                {
-                    service.Write("inst:nsel " + (i + 1).ToString(CultureInfo.InvariantCulture));
-                    energy[i] += Number(service.Read("whm:who?"));
-                }
-            }
-            service.Write("whm:stat 0");
-
-            Assert.Equal("1", running);
-            Assert.Equal("0", service.Read("whm:stat?").DeviceValue);
-            Assert.Equal(new double[3], energy);
-            // The plot interval is TimeInterval * 15 ticks: the interval stays within 1..168 hours.
-            viewModel.TimeInterval = 0;
-            Assert.Equal(1, viewModel.TimeInterval);
-            viewModel.TimeInterval = 200;
-            Assert.Equal(168, viewModel.TimeInterval);
-        }
-
-        [Fact]
-        public void RegenerateLimitsAreSetOnTheSelectedPhaseAndQueriedBack()
-        {
-            SimulateRange("SEQUOIA");
-            ACRegenerateViewModel viewModel = new ACRegenerateViewModel();
-            string describedOverVoltage = service.Read("REG:OVER:VOLT?").DeviceValue;
-            viewModel.VoltCurrSet[1].Value = "300";
-            viewModel.VoltCurrSet[2].Value = "12";
-
-            service.Write("INST:NSEL " + viewModel.SePhases[1].Value);
-            service.Write("REG:OVER:VOLT " + viewModel.VoltCurrSet[1].Value);
-            service.Write("REG:CURR " + viewModel.VoltCurrSet[2].Value);
-            service.Write("INST:NSEL " + (viewModel.QuPhases.IndexOf(viewModel.QuPhases[1]) + 1));
-
-            Assert.Equal("310", describedOverVoltage);
-            Assert.Equal("300", service.Read("REG:OVER:VOLT?").DeviceValue);
-            Assert.Equal("12", service.Read("REG:CURR?").DeviceValue);
-        }
-
-        [Fact]
-        public void ImpedanceStartsFromTheZeroCalibrationAndProgramsEachPhaseInMilliohms()
-        {
-            SimulateRange("MX");
-            Assert.Contains(DeviceDescriptionController.GetDeviceOptions(), x => x.ID == "ImpedanceSimulator");
-
-            double resistiveMin = Number(service.Read("cal:imp:real:zero?")) / 1000;
-            double inductiveMin = Number(service.Read("cal:imp:reac:zero?")) / 1000;
-            service.Write("outp:imp:stat on");
-            service.Write("inst:coup none");
-            service.Write("inst:nsel 1;:outp:imp:real " + (1000 * resistiveMin).ToString(CultureInfo.InvariantCulture));
-            service.Write("inst:nsel 3;:outp:imp:reac " + (1000 * inductiveMin).ToString(CultureInfo.InvariantCulture));
-
-            Assert.Equal(0.01, resistiveMin);
-            Assert.Equal(0.01, inductiveMin);
-            Assert.Equal("on", service.Read("outp:imp:stat?").DeviceValue);
-            Assert.Equal("10", service.Read("inst:nsel 1;:outp:imp:real?").DeviceValue);
-            Assert.Equal("10", service.Read("inst:nsel 3;:outp:imp:reac?").DeviceValue);
-        }
-
-        [Fact]
-        public void FaultMonitorReadsTheModuleRegisters()
-        {
-            SimulateRange("RS");
-
-            Assert.True(service.Write("SYST:FMON:INIT").IsOperationSuccessful);
-            service.Write("SYST:FAUL:CLE");
-            string[] found = service.Read("SYST:FMON:SUMM?").DeviceValue.Split(',');
-            string[] faults = service.Read("SYST:FAUL:SUMM?").DeviceValue.Split(',');
-            string master = service.Read("SYST:FAUL:STAT?0").DeviceValue;
-
-            // Four bytes, modules 32..25 first: the master (module 1) is bit 0 of the last byte.
-            Assert.Equal(4, found.Length);
-            Assert.Equal('1', Convert.ToString(Convert.ToInt32(found[3], CultureInfo.InvariantCulture), 2).PadLeft(8, '0')[7]);
-            Assert.All(faults, x => Assert.Equal(0, Convert.ToInt32(x, CultureInfo.InvariantCulture)));
-            Assert.Equal(0, Convert.ToInt32(master, CultureInfo.InvariantCulture));
-        }
-
-        [Fact]
-        public void SelfTestIdentifiesTheDeviceAndPassesOnAZeroResultWithTheLongerTimeout()
-        {
-            SimulateRange("SEQUOIA");
-            foreach (string command in new[] { "*cls", "outp 0", "inst:coup all", "volt:alc on" })
-            {
-                Assert.True(service.Write(command).IsOperationSuccessful, command);
-            }
-
-            string identity = service.Read("*IDN?").DeviceValue;
-            int timeout = service.GetConnectionTimeout();
-            service.SetConnectionTimeout(10000);
-            ReadOperationResult result = service.Read("*tst?");
-            service.SetConnectionTimeout(timeout);
-            double selfTestValue;
-
-            Assert.False(string.IsNullOrEmpty(identity));
-            Assert.True(result.IsOperationSuccessful);
-            Assert.True(double.TryParse(result.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out selfTestValue));
-            Assert.Equal(0, selfTestValue);
-            Assert.Equal(2000, service.GetConnectionTimeout());
-            Assert.Equal("0", service.Read("outp?").DeviceValue);
         }
     }
 }

@@ -1428,11 +1428,11 @@ namespace NorveRex.PresentationEntities
         public UserActionState UserActionState { get; set; }
 
         /// <summary>
-        /// Gets whether this is the Cyrivik edition of the program, named so by its executable.
+        /// Gets whether this is the Cyrivik edition of the program: every program that is not the Privonex edition.
         /// </summary>
         public bool IsCyrivikApp
         {
-            get { return IsEdition("Cyrivik"); }
+            get { return !IsPrivonexApp; }
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using PowerSeries.Core.Mvvm;
 using PowerSeries.UiPlugin.Core;
 
 namespace NorveRex.Views
@@ -6,8 +7,10 @@ namespace NorveRex.Views
     /// A menu or toolbox entry that the device description defines (not a plug-in). Its CommandParamter is the name of the
     /// view controller that ShowView opens for it.
     /// </summary>
-    public class LocalMenuItem : IMenuItem
+    public class LocalMenuItem : PropertyChangedBase, IMenuItem
     {
+        private bool isEnabled;
+
         /// <summary>
         /// Gets or sets the identifier from the device description.
         /// </summary>
@@ -47,9 +50,13 @@ namespace NorveRex.Views
         public IViewController ViewController { get; set; }
 
         /// <summary>
-        /// Gets or sets whether the entry can be chosen.
+        /// Gets or sets whether the entry can be chosen; a menu already shown follows the change.
         /// </summary>
-        public bool IsEnabled { get; set; }
+        public bool IsEnabled
+        {
+            get { return isEnabled; }
+            set { isEnabled = value; RaisePropertyChanged("IsEnabled"); }
+        }
 
         /// <summary>
         /// Gets or sets whether the entry needs a licence.

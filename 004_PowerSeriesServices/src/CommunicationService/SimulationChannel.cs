@@ -15,24 +15,48 @@ namespace PowerSeries.Services.CommunicationService
     /// selected phase's value; a phase never set answers what was last set on any phase (so
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
-    /// limits. "?all" gives the value of each phase joined by commas. A transient or list run ends
-    /// at once: TRIG:STAT? answers IDLE. A measurement (MEAS/FETC query, the watt-hour reading WHM:WHO?) the
-    /// description does not hold reads 0, the self-test (*TST?) passes with 0, and the fault monitor finds the master
-    /// unit alone, without a fault. A list's ":points?" gives the number of its entries.
+    /// limits. MIN, MAX and DEF written to a described setting are kept as the description's
+    /// numbers, and an ON/OFF setting answers 1/0. "?all" gives the value of each phase joined by
+    /// commas. A transient or list run ends at once: TRIG:STAT? answers IDLE. A measurement
+    /// (MEAS/FETC) reads what the output gives into a resistive load of <see cref="LoadResistance"/>
+    /// ohms on each phase: with the output on, the voltage and frequency as set (0 V with it off),
+    /// power factor 1, the harmonic arrays the fundamental alone and the waveform arrays samples of
+    /// the set sine; the watt-hour meter (WHM:STAT, WHM:WHO?, WHM:ETIM?) adds up that power from
+    /// when it was started. The self-test (*TST?) passes with 0, and the fault monitor finds the
+    /// master unit alone, without a fault. A list's ":points?" gives the number of its entries.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
     {
+        /// <summary>
+        /// The resistive load, in ohms, on each phase of the simulated output.
+        /// </summary>
+        public const double LoadResistance = 20;
+
+        private const int HarmonicOrders = 50;
+        private const int SamplesPerPeriod = 128;
+        private readonly DeviceModel fixedModel;
         private readonly Dictionary<string, string> phaseValues = new Dictionary<string, string>();
         private readonly Dictionary<string, string> values = new Dictionary<string, string>();
         private int selectedPhase = 1;
         private bool coupled;
         private string answer;
+        private DateTime? meteringStart;
+        private DateTime? meteringStop;
 
         /// <summary>
-        /// Starts with the default timeout.
+        /// Starts with the default timeout, as the model the program has selected.
         /// </summary>
         public SimulationChannel()
+            : this(null)
         {
+        }
+
+        /// <summary>
+        /// Starts with the default timeout, as the given model (null: the model the program has selected).
+        /// </summary>
+        public SimulationChannel(DeviceModel model)
+        {
+            fixedModel = model;
             Timeout = CommunicationConstants.DefaultTimeout;
         }
 
@@ -112,12 +136,38 @@ namespace PowerSeries.Services.CommunicationService
                 coupled = message.Argument.Equals("all", StringComparison.OrdinalIgnoreCase);
                 return;
             }
+            if (message.Header == "whm:stat")
+            {
+                bool start = message.Argument == "1" || message.Argument.Equals("on", StringComparison.OrdinalIgnoreCase);
+                meteringStart = start ? DateTime.UtcNow : meteringStart;
+                meteringStop = start ? (DateTime?)null : DateTime.UtcNow;
+            }
+            string argument = KeywordsAsNumbers(message.Argument, FindSetting(message.Header));
             IEnumerable<int> phases = coupled ? Enumerable.Range(1, CommunicationConstants.PhaseCount) : new[] { selectedPhase };
             foreach (int phase in phases)
             {
-                phaseValues[phase + "|" + message.Header] = message.Argument;
+                phaseValues[phase + "|" + message.Header] = argument;
             }
-            values[message.Header] = message.Argument;
+            values[message.Header] = argument;
+        }
+
+        /// <summary>
+        /// MIN, MAX and DEF (alone or in a list) become the setting's minimum, maximum and default, as a source keeps them.
+        /// </summary>
+        private static string KeywordsAsNumbers(string argument, DeviceSetting setting)
+        {
+            if (setting == null)
+            {
+                return argument;
+            }
+            string[] items = argument.Split(',');
+            for (int index = 0; index < items.Length; index++)
+            {
+                string keyword = items[index].Trim().ToLowerInvariant();
+                string number = keyword == "min" ? setting.MinValue : keyword == "max" ? setting.MaxValue : keyword == "def" ? setting.DefaultValue : null;
+                items[index] = string.IsNullOrEmpty(number) ? items[index] : number;
+            }
+            return string.Join(",", items);
         }
 
         private string Answer(ScpiMessage message)
@@ -139,7 +189,7 @@ namespace PowerSeries.Services.CommunicationService
                 case "syst:faul:stat":
                     return "0";
                 case "*opt":
-                    return DeviceDescriptionController.GetCurrentDeviceModel() == null ? string.Empty : string.Join(",", DeviceDescriptionController.GetDeviceOptions().Where(x => x.IsAvailable).Select(x => x.DeviceValue));
+                    return Model == null ? string.Empty : string.Join(",", Model.DeviceOptions.Where(x => x.IsAvailable).Select(x => x.DeviceValue));
                 case "syst:err":
                 case "syst:error":
                     return "0,\"No error\"";
@@ -148,7 +198,14 @@ namespace PowerSeries.Services.CommunicationService
                 case "inst:nsel":
                 case "instrument:nselect":
                     return selectedPhase.ToString(CultureInfo.InvariantCulture);
+                case "whm:etim":
+                    TimeSpan elapsed = MeteredTime();
+                    return string.Format(CultureInfo.InvariantCulture, "{0:00},{1:00},{2:00},{3:000}", (int)elapsed.TotalHours, elapsed.Minutes, elapsed.Seconds, elapsed.Milliseconds);
+                case "whm:who":
+                    IEnumerable<int> metered = coupled ? Enumerable.Range(1, CommunicationConstants.PhaseCount) : new[] { selectedPhase };
+                    return Number(metered.Sum(phase => Power(phase, true, true)) * MeteredTime().TotalHours / 1000);
             }
+
             if (message.Header.EndsWith(":points", StringComparison.Ordinal))
             {
                 // A list's ":points?" counts the entries the list was set to.
@@ -156,6 +213,10 @@ namespace PowerSeries.Services.CommunicationService
                 return list.Length == 0 ? "0" : list.Split(',').Length.ToString(CultureInfo.InvariantCulture);
             }
             DeviceSetting setting = FindSetting(message.Header);
+            if (setting == null && IsMeasurement(message.Header))
+            {
+                return Measure(message.Header.Split(':'));
+            }
             switch (message.Argument)
             {
                 case "min":
@@ -178,32 +239,167 @@ namespace PowerSeries.Services.CommunicationService
             string value;
             if (phaseValues.TryGetValue(phase + "|" + header, out value) || values.TryGetValue(header, out value))
             {
-                return value;
+                return BooleanAsNumber(value, setting);
             }
             if (setting == null)
             {
-                return IsMeasurement(header) ? "0" : string.Empty;
+                // The impedance zero calibration reads 0 until it is set.
+                return header.StartsWith("cal:imp", StringComparison.Ordinal) ? "0" : string.Empty;
             }
-            return string.IsNullOrEmpty(setting.DeviceValue) ? setting.DefaultValue : setting.DeviceValue;
+            return BooleanAsNumber(string.IsNullOrEmpty(setting.DeviceValue) ? setting.DefaultValue : setting.DeviceValue, setting);
+        }
+
+        /// <summary>
+        /// A source answers an ON/OFF setting with 1 or 0; a choice that offers other values than ON and OFF answers its value.
+        /// </summary>
+        private static string BooleanAsNumber(string value, DeviceSetting setting)
+        {
+            bool on = value.Equals("on", StringComparison.OrdinalIgnoreCase);
+            if ((!on && !value.Equals("off", StringComparison.OrdinalIgnoreCase)) || (setting != null && setting.DeviceSettingEnumaration.AllowedValues.Any(x => x.ID != "ON" && x.ID != "OFF")))
+            {
+                return value;
+            }
+            return on ? "1" : "0";
+        }
+
+        /// <summary>
+        /// What the output gives on the selected phase: "volt", "curr" or "pow" (":ac", ":dc" or both; ":app" and ":pfac"
+        /// for power), "freq", "thd", "cres", "ampl:max", and the arrays ("arr") of samples or of harmonics ("harm",
+        /// ":phas" for their phases).
+        /// </summary>
+        private string Measure(string[] keys)
+        {
+            bool isCurrent = keys.Contains("curr");
+            double scale = isCurrent ? 1 / LoadResistance : 1;
+            double ac = AcVoltage(selectedPhase), dc = DcVoltage(selectedPhase);
+            double frequency = Setting(selectedPhase, "freq");
+            double angle = Setting(selectedPhase, "phas");
+            if (keys.Contains("arr"))
+            {
+                IEnumerable<double> array = keys.Contains("harm")
+                    ? Enumerable.Range(0, HarmonicOrders).Select(order => order > 0 ? 0 : keys.Contains("phas") ? angle : ac * scale)
+                    : Enumerable.Range(0, 2 * SamplesPerPeriod).Select(sample => (Math.Sqrt(2) * ac * Math.Sin(2 * Math.PI * sample / SamplesPerPeriod + angle * Math.PI / 180) + dc) * scale);
+                return string.Join(",", array.Select(Number));
+            }
+            if (keys.Contains("pfac"))
+            {
+                return "1";
+            }
+            if (keys.Contains("pow"))
+            {
+                return Number(Power(selectedPhase, !keys.Contains("dc"), !keys.Contains("ac") && !keys.Contains("app")));
+            }
+            if (keys.Contains("freq"))
+            {
+                return Number(frequency);
+            }
+            if (keys.Contains("thd"))
+            {
+                return "0";
+            }
+            if (keys.Contains("cres"))
+            {
+                return Number(Math.Sqrt(2));
+            }
+            if (keys.Contains("max"))
+            {
+                return Number((Math.Sqrt(2) * ac + Math.Abs(dc)) * scale);
+            }
+            return Number((keys.Contains("ac") ? ac : keys.Contains("dc") ? dc : Math.Sqrt(ac * ac + dc * dc)) * scale);
+        }
+
+        /// <summary>
+        /// The power, in watts, that the phase's AC and/or DC voltage gives into the load.
+        /// </summary>
+        private double Power(int phase, bool ofAc, bool ofDc)
+        {
+            double ac = ofAc ? AcVoltage(phase) : 0, dc = ofDc ? DcVoltage(phase) : 0;
+            return (ac * ac + dc * dc) / LoadResistance;
+        }
+
+        /// <summary>
+        /// The phase's set AC voltage while the output is on and the mode is not DC ("volt:ac", else "volt").
+        /// </summary>
+        private double AcVoltage(int phase)
+        {
+            if (!IsOutputOn() || Mode(phase) == "dc")
+            {
+                return 0;
+            }
+            return Value(phase, "volt:ac", null).Length > 0 ? Setting(phase, "volt:ac") : Setting(phase, "volt");
+        }
+
+        /// <summary>
+        /// The phase's set DC voltage while the output is on in DC or AC+DC mode ("volt:dc"; in DC mode else "volt").
+        /// </summary>
+        private double DcVoltage(int phase)
+        {
+            string mode = Mode(phase);
+            if (!IsOutputOn() || mode == "ac")
+            {
+                return 0;
+            }
+            return Value(phase, "volt:dc", null).Length > 0 || mode != "dc" ? Setting(phase, "volt:dc") : Setting(phase, "volt");
+        }
+
+        private string Mode(int phase)
+        {
+            return Value(phase, "source:mode", FindSetting("source:mode")).ToLowerInvariant();
+        }
+
+        private bool IsOutputOn()
+        {
+            return Value(selectedPhase, "outp", FindSetting("outp")) == "1";
+        }
+
+        /// <summary>
+        /// The phase's setting as a number; 0 when it is none.
+        /// </summary>
+        private double Setting(int phase, string header)
+        {
+            double number;
+            double.TryParse(Value(phase, header, FindSetting(header)), NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+            return number;
+        }
+
+        /// <summary>
+        /// How long the watt-hour meter has run: from WHM:STAT 1 until now, or until WHM:STAT 0.
+        /// </summary>
+        private TimeSpan MeteredTime()
+        {
+            return meteringStart == null ? TimeSpan.Zero : (meteringStop ?? DateTime.UtcNow) - meteringStart.Value;
+        }
+
+        private static string Number(double value)
+        {
+            return Math.Round(value, 6).ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>
         /// The selected model's setting whose query or write command has this header.
         /// </summary>
-        private static DeviceSetting FindSetting(string header)
+        private DeviceSetting FindSetting(string header)
         {
-            if (DeviceDescriptionController.GetCurrentDeviceModel() == null)
+            if (Model == null)
             {
                 return null;
             }
-            return DeviceDescriptionController.GetDeviceFunctions()
+            return Model.DeviceFunctions
                 .SelectMany(function => function.DeviceSettings)
                 .FirstOrDefault(setting => setting.DeviceCommunicationSettings.Any(command => HasHeader(command.ScpiQueryCommand, header) || HasHeader(command.ScpiWriteCommand, header)));
         }
 
+        /// <summary>
+        /// The model simulated: the one given, else the one the program has selected.
+        /// </summary>
+        private DeviceModel Model
+        {
+            get { return fixedModel ?? DeviceDescriptionController.GetCurrentDeviceModel(); }
+        }
+
         private static bool IsMeasurement(string header)
         {
-            return header.StartsWith("meas", StringComparison.Ordinal) || header.StartsWith("fetc", StringComparison.Ordinal) || header == "whm:who";
+            return header.StartsWith("meas", StringComparison.Ordinal) || header.StartsWith("fetc", StringComparison.Ordinal);
         }
 
         private static bool HasHeader(string command, string header)

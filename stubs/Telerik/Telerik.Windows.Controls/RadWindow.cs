@@ -1,6 +1,5 @@
 // Stands in for Telerik UI for WPF: the predefined Alert, Confirm and Prompt dialogs.
 using System;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls.Navigation;
@@ -8,8 +7,8 @@ using Telerik.Windows.Controls.Navigation;
 namespace Telerik.Windows.Controls
 {
     /// <summary>
-    /// Shows the predefined dialogs. Each call opens the dialog and returns at once; the answer
-    /// reaches the caller through <see cref="DialogParameters.Closed"/>.
+    /// Shows the predefined dialogs. Each call is modal: it returns once the user has answered and
+    /// <see cref="DialogParameters.Closed"/> has been told the answer.
     /// </summary>
     public static class RadWindow
     {
@@ -122,8 +121,7 @@ namespace Telerik.Windows.Controls.Navigation
     }
 
     /// <summary>
-    /// The window of a predefined dialog, built in code. It keeps its owner disabled while it is
-    /// open, so it is modal for the user without blocking the caller.
+    /// The window of a predefined dialog, built in code, shown modally.
     /// </summary>
     public class DialogWindow : Window
     {
@@ -164,7 +162,7 @@ namespace Telerik.Windows.Controls.Navigation
         }
 
         /// <summary>
-        /// Opens the dialog the parameters describe and returns without waiting for the answer.
+        /// Shows the dialog the parameters describe and returns once it is closed and its Closed handler has run.
         /// </summary>
         public static void Open(DialogParameters parameters, DialogKind kind)
         {
@@ -174,29 +172,22 @@ namespace Telerik.Windows.Controls.Navigation
             {
                 window.Owner = owner;
                 window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
-                owner.IsEnabled = false;
             }
             else
             {
                 window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             }
 
-            window.Show();
-            window.promptBox?.Focus();
+            window.Loaded += (sender, e) => window.promptBox?.Focus();
+            window.ShowDialog();
         }
 
         /// <summary>
-        /// Gives the owner back its input and tells the caller the answer.
+        /// Tells the caller the answer.
         /// </summary>
         protected override void OnClosed(EventArgs e)
         {
             base.OnClosed(e);
-            if (Owner != null && !Owner.OwnedWindows.OfType<DialogWindow>().Any(w => w != this))
-            {
-                Owner.IsEnabled = true;
-                Owner.Activate();
-            }
-
             WindowClosedEventArgs args = new WindowClosedEventArgs { DialogResult = result };
             if (promptBox != null && result == true)
             {
