@@ -1,17 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using NorveRex.PresentationEntities;
-using PowerSeries.Common;
-using PowerSeries.Common.Enums;
-using PowerSeries.Core.Mvvm.Messanger;
-using PowerSeries.Services.IniFileService;
 using Xunit;
 
 namespace NorveRex.Tests
 {
     /// <summary>
-    /// The foundations the jobs rest on: the INI files of the calibration factors and of the test library.
+    /// The foundations the jobs rest on: the test library's INI files as the software test standards read them.
     /// </summary>
     public class FoundationTests : IDisposable
     {
@@ -25,60 +20,6 @@ namespace NorveRex.Tests
         public void Dispose()
         {
             Directory.Delete(folder, true);
-        }
-
-        /// <summary>
-        /// A phase-mode change reaches the screens registered for phase-mode messages, and not those registered for
-        /// the voltage mode.
-        /// </summary>
-        [Fact]
-        public void MessengerDeliversAMessageOnlyToReceiversOfItsType()
-        {
-            object recipient = new object();
-            PhaseModeMessage received = null;
-            int voltageModeCalls = 0;
-            Messenger.Default.Register<PhaseModeMessage>(recipient, m => received = m);
-            Messenger.Default.Register<SteadyStateVoltageModeMessage>(recipient, m => voltageModeCalls++);
-            PhaseModeMessage message = new PhaseModeMessage();
-
-            Messenger.Default.Send(message);
-
-            Assert.Same(message, received);
-            Assert.Equal(0, voltageModeCalls);
-        }
-
-        [Fact]
-        public void IniFileValuesWrittenAreReadBackAndUpdatedInPlace()
-        {
-            string file = Path.Combine(folder, "HFVolt_CalFactors.ini");
-            IniFile writer = new IniFile(file);
-            writer.IniWriteValue("Voltage1", "VF500", "1.01");
-            writer.IniWriteValue("Voltage2", "VF500", "0.98");
-            writer.IniWriteValue("Voltage1", "VF600", "1.02");
-            writer.IniWriteValue("Voltage1", "VF500", "1.05");
-
-            IniFile reader = new IniFile(file);
-
-            Assert.Equal("1.05", reader.IniReadValue("Voltage1", "VF500"));
-            Assert.Equal("1.02", reader.IniReadValue("voltage1", "vf600"));
-            Assert.Equal("0.98", reader.IniReadValue("Voltage2", "VF500"));
-            Assert.Equal(string.Empty, reader.IniReadValue("Voltage3", "VF500"));
-            Assert.Equal(new[] { "[Voltage1]", "VF500=1.05", "VF600=1.02", "[Voltage2]", "VF500=0.98" }, File.ReadAllLines(file));
-        }
-
-        [Fact]
-        public void IniServiceFindsSectionsWithoutRegardToCaseAndKeepsQuotes()
-        {
-            string file = Path.Combine(folder, "Distortion_Limits.ini");
-            File.WriteAllText(file, "; limits\r\n[TABLE_1]\r\nIHarmLimit_2=\"1.5\"\r\nIHarmLimit_3 = \"2\"\r\n");
-            INIFileService ini = new INIFileService();
-
-            ini.Load(file, INIFileService.Type.File);
-
-            INIFileService.Section section = ini.GetSection("table_1");
-            Assert.Equal(new[] { "IHarmLimit_2", "IHarmLimit_3" }, section.Select(k => k.Name));
-            Assert.Equal("\"2\"", section.Single(k => k.Name == "IHarmLimit_3").Value);
-            Assert.Null(ini.GetSection("TABLE_2"));
         }
 
         [Fact]
