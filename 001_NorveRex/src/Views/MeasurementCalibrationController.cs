@@ -159,13 +159,13 @@ namespace NorveRex.Views
         /// <summary>
         /// The measurement coefficient of a parameter, as the calibration report reads it; the
         /// current offsets have one per range. With ambient coefficients: cal:meas:volt:amb:ac, :dc
-        /// or, for the DC offset, :dc:zero.
+        /// or, for the DC offset, :dc:zero, and cal:meas:curr:amb:… for current.
         /// </summary>
         private string CalibrationCommand(ASTMeasurementCalibrationParameter parameter, bool isCurrent, bool isLowRange)
         {
             if (HasAmbientCoefficients)
             {
-                return "cal:meas:volt:amb:" + (parameter == ASTMeasurementCalibrationParameter.ACFullScale || parameter == ASTMeasurementCalibrationParameter.ACCurrOffset ? "ac" : parameter == ASTMeasurementCalibrationParameter.DCCurrOffset ? "dc:zero" : "dc");
+                return (isCurrent ? "cal:meas:curr:amb:" : "cal:meas:volt:amb:") + (parameter == ASTMeasurementCalibrationParameter.ACFullScale || parameter == ASTMeasurementCalibrationParameter.ACCurrOffset ? "ac" : parameter == ASTMeasurementCalibrationParameter.DCCurrOffset ? "dc:zero" : "dc");
             }
 
             string quantity = isCurrent ? "cal:meas:curr" : "cal:meas:volt";
