@@ -66,6 +66,60 @@ namespace NorveRex.Views.Calibration
             viewModel.UIItemTemplate = calibrationPwdTemplate;
             viewModel.CalibrationInput = string.Empty;
             viewModel.ValidationMessage = string.Empty;
+            if (HasRangeNamedCoefficients)
+            {
+                FillRangeNamedTables();
+            }
+        }
+
+        /// <summary>
+        /// True for sources whose output calibration writes the constants named by range
+        /// (CAL:VOLT:AC|DC:LRAN|HRAN…) and whose measurement calibration writes those at ambient
+        /// temperature (cal:meas:volt|curr:amb:…); their report reads these in place of the AST
+        /// output and measurement rows.
+        /// </summary>
+        protected virtual bool HasRangeNamedCoefficients
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// The output rows of each range and the ambient measurement rows, with the commands the
+        /// output and measurement calibrations write.
+        /// </summary>
+        private void FillRangeNamedTables()
+        {
+            foreach (string range in new[] { "LRAN", "HRAN" })
+            {
+                Fill(range == "LRAN" ? viewModel.OutputCalibrationLowRange : viewModel.OutputCalibrationHighRange, range == "LRAN" ? "Output (Low Range)" : "Output (High Range)",
+                    new[] { ("AC Zero Adjust", "CAL:VOLT:AC:" + range + ":ZERO?"), ("Output Cal Factor", "CAL:VOLT:AC:" + range + ":FSC?"), ("High Frequency Cal Factor", "CAL:VOLT:HFR?") },
+                    new[] { ("DC Zero Adjust", "CAL:VOLT:DC:" + range + ":ZERO?"), ("Positive Full Scale", "CAL:VOLT:DC:" + range + "?"), ("Negative Full Scale", "CAL:VOLT:DC:" + range + ":NEG?") });
+            }
+
+            Fill(viewModel.VoltageMeasurementCalibrationHighRange, "Voltage Measurement", new[] { ("Linearity Adjust", "cal:meas:volt:amb:ac?") }, new[] { ("Linearity Adjust", "cal:meas:volt:amb:dc?") });
+            viewModel.CurrentMeasurementCalibrationLowRange.Clear();
+            Fill(viewModel.CurrentMeasurementCalibrationHighRange, "Current Measurement", new[] { ("Linearity Adjust", "cal:meas:curr:amb:ac?") },
+                new[] { ("Linearity Adjust", "cal:meas:curr:amb:dc?"), ("DC Offset Adjust", "cal:meas:curr:amb:dc:zero?") });
+        }
+
+        /// <summary>
+        /// Replaces a table's rows with one section of these AC and DC rows (text and query).
+        /// </summary>
+        private static void Fill(ObservableCollection<ASTCalibrationReportItem> table, string title, (string Text, string Query)[] acRows, (string Text, string Query)[] dcRows)
+        {
+            ASTCalibrationReportItem section = new ASTCalibrationReportItem { CalibrationTitle = title };
+            foreach ((string text, string query) in acRows)
+            {
+                section.AcCalibrationReportCoefficients.Add(new CalibrationReportItem<ASTCalibrationReportCoefficents> { Text = text, ScpiCommand = query });
+            }
+
+            foreach ((string text, string query) in dcRows)
+            {
+                section.DcCalibrationReportCoefficients.Add(new CalibrationReportItem<ASTCalibrationReportCoefficents> { Text = text, ScpiCommand = query });
+            }
+
+            table.Clear();
+            table.Add(section);
         }
 
         private void OnValidatePasswordCommand()

@@ -13,5 +13,10 @@ namespace NorveRex.Views.Calibration
         private CompactIXCalReportViewController()
         {
         }
+
+        protected override bool HasRangeNamedCoefficients
+        {
+            get { return true; }
+        }
     }
 }
