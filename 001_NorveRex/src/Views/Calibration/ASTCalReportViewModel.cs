@@ -77,6 +77,13 @@ namespace NorveRex.Views.Calibration
 
             item.AcCalibrationReportCoefficients.Add(new CalibrationReportItem<ASTCalibrationReportCoefficents>
             {
+                Text = "AC Zero Adjust (High Range)",
+                Value = ASTCalibrationReportCoefficents.OffsetAdjust,
+                ScpiCommand = "cal:volt:hran:zero?"
+            });
+
+            item.AcCalibrationReportCoefficients.Add(new CalibrationReportItem<ASTCalibrationReportCoefficents>
+            {
                 Text = "Output Cal Factor",
                 Value = ASTCalibrationReportCoefficents.LinearityAdjust,
                 ScpiCommand = "cal:volt:fsc?"

@@ -96,6 +96,7 @@ namespace NorveRex.Views.Calibration
             // use different queries for a similar label, so entries must be told apart by
             // ScpiCommand, not by Text or Value.
             calOutputHigh.AcCalibrationReportCoefficients.Add(new SQCalibrationReportItem<SQCalibrationReportCoefficents>() { Text = "AC Zero Adjust", Value = SQCalibrationReportCoefficents.OffsetAdjust, ScpiCommand = "cal:volt:lran:zero?" });
+            calOutputHigh.AcCalibrationReportCoefficients.Add(new SQCalibrationReportItem<SQCalibrationReportCoefficents>() { Text = "AC Zero Adjust (High Range)", Value = SQCalibrationReportCoefficents.OffsetAdjust, ScpiCommand = "cal:volt:hran:zero?" });
             calOutputHigh.AcCalibrationReportCoefficients.Add(new SQCalibrationReportItem<SQCalibrationReportCoefficents>() { Text = "Output Cal Factor", Value = SQCalibrationReportCoefficents.LinearityAdjust, ScpiCommand = "cal:volt:fsc?" });
             // Uses the same Value as the AC Zero Adjust entry above. Code that keys on Value alone
             // cannot tell these two rows apart.
