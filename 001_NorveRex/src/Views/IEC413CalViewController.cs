@@ -120,6 +120,7 @@ namespace NorveRex.Views
         {
             viewModel.IsCalibrationInProgress = false;
             communicationService.Write("ihar:stat 0");
+            controller.MakeOutputRelayOnOff(false, true);
             communicationService.Write("inst:coup all");
             controller.NotifyToStatusBar(message);
             viewModel.CalibrationMessage = "Select the method and phase and press Start";
