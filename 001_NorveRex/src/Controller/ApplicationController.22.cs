@@ -224,6 +224,13 @@ namespace NorveRex.Controller
             if (scipCommand.EndsWith("?") || scipCommand.Contains("?"))
             {
                 var result = this.communicationService.ReadCommand(scipCommand);
+                // The error queue read after the query is the last bus response; the response box
+                // shows the query's answer instead.
+                if (result.IsOperationSuccessful)
+                {
+                    this.commandMacrosViewModel.ResponseString = result.DeviceValue;
+                }
+
                 return result.ErrorMessage;
             }
             else

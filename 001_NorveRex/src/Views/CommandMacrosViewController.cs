@@ -31,6 +31,11 @@ namespace NorveRex.Views
         private string inputCommand = string.Empty;
 
         /// <summary>
+        /// The last value a stepped #READ or #SAVE read, appended by the next stepped #WRITE.
+        /// </summary>
+        private string readString = string.Empty;
+
+        /// <summary>
         /// The data context is set before Instance is built, so the bindings already point at the
         /// shared view model when the constructor wires the commands onto it.
         /// </summary>
@@ -562,7 +567,6 @@ namespace NorveRex.Views
             string errorString = null;
             string command = null;
             string[] subStrings = null;
-            string readString = string.Empty;
             // The stop flag resets on every call, so within this method #STOP only affects the
             // error handling of its own entry.
             this.bStopOnError = false;
@@ -602,7 +606,7 @@ namespace NorveRex.Views
                             {
                                 if (subStrings[1] != null)
                                 {
-                                    readString = controller.SendCommandMacroToDevice((subStrings[1]).TrimEnd(')'), false);
+                                    readString = controller.SendScpiCommandToDevice((subStrings[1]).TrimEnd(')'));
 
                                     if (this.bStopOnError)
                                     {
@@ -618,9 +622,7 @@ namespace NorveRex.Views
                             {
                                 if (subStrings[1] != null)
                                 {
-                                    // Appends the last read value to the command. Here readString
-                                    // is local and starts empty, so a value read in an earlier
-                                    // call is not carried over.
+                                    // Appends the value read by an earlier step to the command.
                                     readString = controller.SendCommandMacroToDevice((subStrings[1]).TrimEnd(')') + " " + readString, false);
                                     if (this.bStopOnError)
                                     {
@@ -686,7 +688,7 @@ namespace NorveRex.Views
                                     // the file after the query text, with no separator. For
                                     // example, "#SAVE(log.txt,meas:curr?)" adds the line
                                     // "meas:curr?" followed by the reading.
-                                    readString = controller.SendCommandMacroToDevice((subStrings[2]).TrimEnd(')'), false);
+                                    readString = controller.SendScpiCommandToDevice((subStrings[2]).TrimEnd(')'));
                                     using (FileStream fs = new FileStream(subStrings[1], FileMode.Append, FileAccess.Write))
                                     using (StreamWriter writer = new StreamWriter(fs))
                                     {
@@ -824,7 +826,7 @@ namespace NorveRex.Views
                                     {
                                         if (subStrings[1] != null)
                                         {
-                                            readValue = controller.SendCommandMacroToDevice((subStrings[1]).TrimEnd(')'), false);
+                                            readValue = controller.SendScpiCommandToDevice((subStrings[1]).TrimEnd(')'));
 
                                             if (this.bStopOnError)
                                             {
@@ -907,7 +909,7 @@ namespace NorveRex.Views
                                     {
                                         if (subStrings[1] != null)
                                         {
-                                            readValue = controller.SendCommandMacroToDevice((subStrings[2]).TrimEnd(')'), false);
+                                            readValue = controller.SendScpiCommandToDevice((subStrings[2]).TrimEnd(')'));
                                             using (FileStream fs = new FileStream(subStrings[1], FileMode.Append, FileAccess.Write))
                                             using (StreamWriter writer = new StreamWriter(fs))
                                             {
