@@ -271,6 +271,13 @@ namespace NorveRex.Views
                 viewModel.IsFrequencyAvailable = true;
             }
 
+            // A grid export writes the visible columns only, so a DC sequence is saved without
+            // the frequency column.
+            foreach (RadGridView grid in new[] { view.GridPhaseA, view.GridPhaseB, view.GridPhaseC })
+            {
+                grid.Columns["Frequency"].IsVisible = viewModel.IsFrequencyAvailable;
+            }
+
             // All three lists are recreated, even for disabled phases, so later code can index any
             // phase without a null check.
             viewModel.OutputSequencerCollectionPhaseA = new ObservableCollectionEx<OutputSequencerStep>();
@@ -330,6 +337,11 @@ namespace NorveRex.Views
                     else
                     {
                         viewModel.IsFrequencyAvailable = true;
+                    }
+
+                    foreach (RadGridView grid in new[] { view.GridPhaseA, view.GridPhaseB, view.GridPhaseC })
+                    {
+                        grid.Columns["Frequency"].IsVisible = viewModel.IsFrequencyAvailable;
                     }
                     if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.ThreePhase)
                     {
@@ -480,7 +492,7 @@ namespace NorveRex.Views
 
         /// <summary>
         /// Writes each enabled phase grid into one file, in the order A, B, C. LoadSequenceData
-        /// reads phases back in that order and splits them at lines containing "F(Hz)", so the
+        /// reads phases back in that order and splits them at lines containing "Dwell(s)", so the
         /// header rows must stay on.
         /// </summary>
         private void SaveSequenceData()
@@ -541,8 +553,8 @@ namespace NorveRex.Views
         }
         /// <summary>
         /// Replaces all three phase lists with the contents of a .seq file. The first line is a
-        /// header. Data rows follow, and each later line containing "F(Hz)" starts the next phase:
-        /// first A, then B, then C. Phase C takes every remaining line.
+        /// header. Data rows follow, and each later line containing "Dwell(s)" starts the next phase:
+        /// first A, then B (C in two-phase mode), then C. Phase C takes every remaining line.
         /// </summary>
         private void LoadSequenceData()
         {
@@ -585,7 +597,7 @@ namespace NorveRex.Views
                     line = file.ReadLine();
                     // Phase A ends at the next header line or at end of file. A file with one
                     // section fills only phase A.
-                    while (line != null && !line.Contains("F(Hz)"))
+                    while (line != null && !line.Contains("Dwell(s)"))
                     {
                         // Rows are added through the dispatcher because the collections are bound
                         // to the grids.
@@ -599,11 +611,12 @@ namespace NorveRex.Views
                     line = file.ReadLine();
                     if (line != null)
                     {
-                        while (line != null && !line.Contains("F(Hz)"))
+                        while (line != null && !line.Contains("Dwell(s)"))
                         {
                             Application.Current.Dispatcher.Invoke(() =>
                             {
-                                this.UpdateSequenceData(line, viewModel.OutputSequencerCollectionPhaseB);
+                                // In two-phase mode the second section is phase C's.
+                                this.UpdateSequenceData(line, !viewModel.IsPhaseBEnabled && viewModel.IsPhaseCEnabled ? viewModel.OutputSequencerCollectionPhaseC : viewModel.OutputSequencerCollectionPhaseB);
                             });
                             line = file.ReadLine();
                         }
@@ -628,7 +641,7 @@ namespace NorveRex.Views
         /// Parses one tab-separated row into a step. Quotes and backslashes are stripped first. The
         /// fields are read by fixed position 0 to 23, so the column order must match the saved grid
         /// layout exactly; for example, position 18 is PowerFactorHigh and position 21 is
-        /// PowerHigh. A row with fewer than 24 fields, or a field that is not a number, throws.
+        /// PowerHigh. A row with fewer than 23 fields, or a field that is not a number, throws.
         /// OpenCommandHandler reports that as a load error.
         /// </summary>
         private void UpdateSequenceData(string line, ObservableCollectionEx<OutputSequencerStep> steps)
@@ -636,6 +649,12 @@ namespace NorveRex.Views
             line = line.Replace("\"", "");
             line = line.Replace("\\", "");
             string[] strLine = line.Split(new string[] { "\t" }, StringSplitOptions.None);
+            // A DC sequence is saved without the frequency column; its steps get frequency 0.
+            if (strLine.Length == 23)
+            {
+                strLine = new[] { "0" }.Concat(strLine).ToArray();
+            }
+
             steps.Add(new OutputSequencerStep()
             {
                 FrequencyProgrammed = Convert.ToDouble(strLine[0], CultureInfo.InvariantCulture),
@@ -778,6 +797,8 @@ namespace NorveRex.Views
                             viewModel.IsSequenceNotRunning = true;
                             return;
                         }
+                        OutputSequencerCollection[row].LowLimitStatus = "PASS";
+                        OutputSequencerCollection[row].HighLimitStatus = "PASS";
                         // Frequency is measured only in AC mode. In DC mode the step keeps the
                         // value set when the data was cleared.
                         if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.DC)
@@ -789,8 +810,6 @@ namespace NorveRex.Views
                             // the limits.
                             double.TryParse(result.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out freqmeas);
                             OutputSequencerCollection[row].FreqMeasured = freqmeas;
-                            OutputSequencerCollection[row].LowLimitStatus = "PASS";
-                            OutputSequencerCollection[row].HighLimitStatus = "PASS";
                             OutputSequencerCollection[row].IsValidFreqLimit = true;
 
                             if (OutputSequencerCollection[row].FreqMeasured < OutputSequencerCollection[row].FreqLimitLow)
@@ -826,8 +845,6 @@ namespace NorveRex.Views
                         double voltmeas;
                         double.TryParse(result.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out voltmeas);
                         OutputSequencerCollection[row].VoltMeasured = voltmeas;
-                        OutputSequencerCollection[row].LowLimitStatus = "PASS";
-                        OutputSequencerCollection[row].HighLimitStatus = "PASS";
                         OutputSequencerCollection[row].IsValidVoltLimit = true;
 
                         if (OutputSequencerCollection[row].VoltMeasured < OutputSequencerCollection[row].VoltLimitLow)
@@ -1239,7 +1256,7 @@ namespace NorveRex.Views
                 // The report is laid out for landscape A3 paper.
                 this.outputSequencerReport.PageSettings.PaperKind = PaperKind.A3;
                 
-                viewModel.OutputSeqReportSource.OutputFreq = 60;
+                viewModel.OutputSeqReportSource.OutputFreq = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
                 viewModel.OutputSeqReportSource.Model = DeviceContext.Instance.DeviceInfo.Model;
 
                 viewModel.OutputSeqReportSource.VoltageRange = Convert.ToDouble(DeviceContext.Instance.SteadyState.VoltageRangeMode.Text, CultureInfo.InvariantCulture);
