@@ -159,9 +159,7 @@ namespace NorveRex.Views
         }
 
         /// <summary>
-        /// Same selection logic as TestReport, but it first switches to the report tab. It does not
-        /// recreate TransientListReport, so the three-phase case reuses whatever instance already
-        /// exists.
+        /// Same selection logic as TestReport, but it first switches to the report tab.
         /// </summary>
         private void ShowReport()
         {
@@ -171,8 +169,7 @@ namespace NorveRex.Views
                 // RefreshReport runs.
                 view.tabReport.IsSelected = true;
 
-                // Only the single-phase and two-phase layouts are new here; the three-phase layout
-                // is the existing TransientListReport instance.
+                TransientListReport = new TransientListReport();
                 TransientListReportPhaseA = new TransientListReportPhaseA();
                 TransientListReportPhaseB = new TransientListReportPhaseB();
                 TransientListReportPhaseC = new TransientListReportPhaseC();

@@ -184,7 +184,6 @@ namespace NorveRex.Views
                 string repeat = item.Repeat.ToString(CultureInfo.InvariantCulture) + ",";
                 repeatBuilder.Append(twoPoints ? repeat + repeat : repeat);
                 CreateTimeList(dwellBuilder, item);
-                CreateDwellTimeList(dwellBuilder, item);
                 CreateFrequencyList(frequencyBuilder, item);
                 triggerBuilder.Append(onAllDataPoints || item.IsTriggerPulseApplicable ? "1," : "0,");
                 if (twoPoints)

@@ -264,6 +264,8 @@ public partial class TransientListEditorViewController
                     Application.Current.Dispatcher.Invoke(() =>
                     {
                         PresentationEntities.TransientListItem.TransientListItem entity = new PresentationEntities.TransientListItem.TransientListItem();
+                        // A list point holds a level and its dwell, as a voltage step row writes one.
+                        entity.TransientType = PresentationEntities.Enums.TransientType.VoltageStep;
                         if (arrdwellList[i] != string.Empty && arrdwellList[i] != "\"No error\"")
                         {
                             entity.DwellTime = Convert.ToDouble(arrdwellList[i], CultureInfo.InvariantCulture);
