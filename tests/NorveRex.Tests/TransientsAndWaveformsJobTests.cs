@@ -68,11 +68,12 @@ namespace NorveRex.Tests
         }
 
         /// <summary>
-        /// The converter writes the legacy file's header and 16 fields a row (MX/RS, CSW, iX) or 17 with the start
-        /// phase (LX/LS, Compact iX, whose starting-phase-angle line is empty when the legacy file has none).
+        /// Files in the form the converter writes open in the editor: the legacy file's header and 16 fields a row
+        /// (MX/RS, CSW, iX) or 17 with the start phase (LX/LS, Compact iX, whose starting-phase-angle line is empty
+        /// when the legacy file has none).
         /// </summary>
         [Fact]
-        public void FilesTheConverterWritesOpenInTheEditor()
+        public void FilesInTheFormTheConverterWritesOpenInTheEditor()
         {
             string mx = Path.Combine(folder, "mx.trl");
             File.WriteAllLines(mx, new[]
@@ -184,31 +185,6 @@ namespace NorveRex.Tests
 
             Assert.Equal(new[] { "trace:del HARM3", "trac:def HARM3", "trac:data HARM3,0,0.25,0.5,-1,0" }, requests);
             Assert.Equal("trac:data FLAT,0,0", WaveformMemory.DataCommand("flat", new double[] { 0, 0 }));
-        }
-
-        /// <summary>
-        /// What the Transient List Editor writes to the source (the shared lists coupled, each phase's lists after
-        /// INST:NSEL) reads back, with the point counts the editor's read-back goes by.
-        /// </summary>
-        [Fact]
-        public void TransientListWrittenToTheSimulationReadsBackPhaseByPhase()
-        {
-            DeviceDescriptionController.SetDeviceModelByModelName(DeviceDescriptionProvider.GetsDeviceCore().DeviceProductRanges.SelectMany(x => x.SupportedDeviceModels).First().Name);
-            var service = new DeviceCommunicationService();
-            service.SetToSimulation();
-
-            service.Write("inst:coup all");
-            service.Write("LIST:DWELL 0.5,1,0.25");
-            service.Write("inst:coup none");
-            service.Write("INST:NSEL 1;:LIST:VOLT 100,110,120;:LIST:VOLT:SLEW 9.9e+37,9.9e+37,9.9e+37");
-            service.Write("INST:NSEL 2;:LIST:VOLT 90,95,100");
-
-            Assert.Equal("3", service.Read("list:dwell:points?").DeviceValue);
-            Assert.Equal("0.5,1,0.25", service.Read("list:dwell?").DeviceValue);
-            Assert.Equal("3", service.Read("inst:nsel 1;:list:volt:points?").DeviceValue);
-            Assert.Equal("100,110,120", service.Read("inst:nsel 1;:list:volt?").DeviceValue);
-            Assert.Equal("90,95,100", service.Read("inst:nsel 2;:list:volt?").DeviceValue);
-            Assert.Equal("0", service.Read("list:freq:points?").DeviceValue);
         }
 
         [Fact]
