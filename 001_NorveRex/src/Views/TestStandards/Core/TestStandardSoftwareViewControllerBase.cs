@@ -850,7 +850,7 @@ namespace NorveRex.Views.TestStandards.Core
                             string[] strRow = doc.Skip(i).First().Replace("\\", "").Split(',');
                             var testDataItem = new Mil704Do160AbdBoeing787TestDataSchema();
 
-                            testDataItem.Frequency = Convert.ToDouble(strRow[0].ToString(CultureInfo.InvariantCulture));
+                            testDataItem.Frequency = strRow[0].Length == 0 ? -1 : Convert.ToDouble(strRow[0].ToString(CultureInfo.InvariantCulture));
                             testDataItem.FrequencySlew = (strRow[1].ToString(CultureInfo.InvariantCulture));
                             testDataItem.VoltageA = Convert.ToDouble(strRow[2].ToString(CultureInfo.InvariantCulture));
                             testDataItem.VoltageSlewA = (strRow[3].ToString(CultureInfo.InvariantCulture));

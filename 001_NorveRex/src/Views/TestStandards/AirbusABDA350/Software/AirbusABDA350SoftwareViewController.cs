@@ -830,7 +830,7 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                             // it are kept.
                             var items = line.Replace("\\", "").Split(',');
                             Mil704Do160AbdBoeing787TestDataSchema testTrans = new Mil704Do160AbdBoeing787TestDataSchema();
-                            testTrans.Frequency = Convert.ToDouble(items[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            testTrans.Frequency = items[0].Length == 0 ? -1 : Convert.ToDouble(items[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
                             testTrans.FrequencySlew = items[1].ToString(System.Globalization.CultureInfo.InvariantCulture);
                             testTrans.VoltageA = Convert.ToDouble(items[2].ToString(System.Globalization.CultureInfo.InvariantCulture));
                             testTrans.VoltageSlewA = items[3].ToString(System.Globalization.CultureInfo.InvariantCulture);

@@ -768,7 +768,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                                 // and the order must match SaveTestCommandHandler.
                                 linesplit = contents.Skip(index).First().Replace("\\", "").Split(',');
                                 Mil704Do160AbdBoeing787TestDataSchema item = new Mil704Do160AbdBoeing787TestDataSchema();
-                                item.Frequency = Convert.ToDouble(linesplit[0].ToString(CultureInfo.InvariantCulture));
+                                item.Frequency = linesplit[0].Length == 0 ? -1 : Convert.ToDouble(linesplit[0].ToString(CultureInfo.InvariantCulture));
                                 item.FrequencySlew = linesplit[1].ToString(CultureInfo.InvariantCulture);
                                 item.VoltageA = Convert.ToDouble(linesplit[2].ToString(CultureInfo.InvariantCulture));
                                 item.VoltageSlewA = linesplit[3].ToString(CultureInfo.InvariantCulture);

@@ -811,7 +811,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                             string[] Data = fileStream.Skip(i).First().Replace("\\", "").Split(',');
                             Mil704Do160AbdBoeing787TestDataSchema Mil704Do160TestData = new Mil704Do160AbdBoeing787TestDataSchema();
 
-                            Mil704Do160TestData.Frequency = Convert.ToDouble(Data[0].ToString(CultureInfo.InvariantCulture));
+                            Mil704Do160TestData.Frequency = Data[0].Length == 0 ? -1 : Convert.ToDouble(Data[0].ToString(CultureInfo.InvariantCulture));
                             Mil704Do160TestData.FrequencySlew = Data[1].ToString(CultureInfo.InvariantCulture);
                             Mil704Do160TestData.VoltageA = Convert.ToDouble(Data[2].ToString(CultureInfo.InvariantCulture));
                             Mil704Do160TestData.VoltageSlewA = Data[3].ToString(CultureInfo.InvariantCulture);
