@@ -101,7 +101,8 @@ namespace NorveRex.Views
         }
 
         /// <summary>
-        /// Takes the nominal voltage and frequency from the steady state and lists the test levels.
+        /// Takes the nominal voltage and frequency from the steady state and lists the test levels;
+        /// Start is enabled once there are any.
         /// </summary>
         public void Initialize()
         {
@@ -110,6 +111,7 @@ namespace NorveRex.Views
             viewModel.MinVoltNom = DeviceContext.Instance.SteadyState.Voltage.Min;
             viewModel.MaxVoltNom = DeviceContext.Instance.SteadyState.Voltage.Max;
             LoadTestLevels();
+            viewModel.EnableStart = viewModel.TestLevelCollection.Count > 0;
         }
 
         /// <summary>
@@ -311,6 +313,7 @@ namespace NorveRex.Views
                 settings.TestLevelCollection.ToList().ForEach(x => viewModel.TestLevelCollection.Add(x));
                 ShowTestWaveforms();
                 viewModel.IEC427ReportModel.SelectedTestFile = fileName;
+                viewModel.EnableStart = viewModel.TestLevelCollection.Count > 0;
             });
         }
 
