@@ -419,7 +419,7 @@ namespace NorveRex.View
         public bool IsMethod1
         {
             get { return isMethod1; }
-            set { isMethod1 = value; RaisePropertyChanged("IsMethod1"); }
+            set { isMethod1 = value; RaisePropertyChanged("IsMethod1"); RaisePropertyChanged("IsM1PhaseColumnVisible"); }
         }
 
         /// <summary>
@@ -428,7 +428,7 @@ namespace NorveRex.View
         public bool IsMethod2
         {
             get { return isMethod2; }
-            set { isMethod2 = value; RaisePropertyChanged("IsMethod2"); }
+            set { isMethod2 = value; RaisePropertyChanged("IsMethod2"); RaisePropertyChanged("IsM2PhaseColumnVisible"); }
         }
 
         /// <summary>
@@ -446,7 +446,7 @@ namespace NorveRex.View
         public bool IsM1PhaseSelectionCustom
         {
             get { return isM1PhaseSelectionCustom; }
-            set { isM1PhaseSelectionCustom = value; RaisePropertyChanged("IsM1PhaseSelectionCustom"); }
+            set { isM1PhaseSelectionCustom = value; RaisePropertyChanged("IsM1PhaseSelectionCustom"); RaisePropertyChanged("IsM1PhaseColumnVisible"); }
         }
 
         /// <summary>
@@ -455,7 +455,23 @@ namespace NorveRex.View
         public bool IsM2PhaseSelectionCustom
         {
             get { return isM2PhaseSelectionCustom; }
-            set { isM2PhaseSelectionCustom = value; RaisePropertyChanged("IsM2PhaseSelectionCustom"); }
+            set { isM2PhaseSelectionCustom = value; RaisePropertyChanged("IsM2PhaseSelectionCustom"); RaisePropertyChanged("IsM2PhaseColumnVisible"); }
+        }
+
+        /// <summary>
+        /// Shows each row's method 1 phase: method 1 with Custom phases, where the run reads it.
+        /// </summary>
+        public bool IsM1PhaseColumnVisible
+        {
+            get { return isMethod1 && isM1PhaseSelectionCustom; }
+        }
+
+        /// <summary>
+        /// Shows each row's method 2 phase: methods 2 to 4 with Custom phases, where the run reads it.
+        /// </summary>
+        public bool IsM2PhaseColumnVisible
+        {
+            get { return isMethod2 && isM2PhaseSelectionCustom; }
         }
 
         /// <summary>
