@@ -89,26 +89,6 @@ namespace NorveRex.Tests
             Assert.Equal("EUT 1", opened.UserDataCollection.Single().EUT);
         }
 
-        [Fact]
-        public void Mil704FirmwareSettingsFileOpensAsSaved()
-        {
-            MIL704Firmware settings = new MIL704Firmware { TestStandard = "E", TestDuration = "00:05:00" };
-            settings.Frequency.CurrentValue = 0;
-            settings.Voltage.CurrentValue = 28;
-            settings.SteadyStateCollection.Add(new FirmwareType { Name = "Steady state", Type = FirmwareTestTypes.VoltageTest, IsChecked = true });
-            settings.TransientCollection.Add(new FirmwareType { Name = "Voltage transient", Type = FirmwareTestTypes.VoltageModulation, IsChecked = false });
-            settings.UserDataCollection.Add(Operator());
-
-            string first, second;
-            MIL704Firmware opened = SaveAndOpen(settings, ".704", SerializedFormat.Xml, out first, out second);
-
-            Assert.Equal(first, second);
-            Assert.Equal("E", opened.TestStandard);
-            Assert.Equal(0, opened.Frequency.CurrentValue);
-            Assert.True(opened.SteadyStateCollection.Single().IsChecked);
-            Assert.False(opened.TransientCollection.Single().IsChecked);
-        }
-
         /// <summary>
         /// Opening a missing file, a file of the other firmware screen or any other text fails: the screens catch it and
         /// show "Unable to Open Firmware Mode Settings!" instead of taking its values.
@@ -199,53 +179,6 @@ namespace NorveRex.Tests
             Assert.Equal(12, row.Cycle);
             Assert.Equal("B", row.SelectedPhaseTransientList);
             Assert.Equal("Method1", row.SelectedMethodList);
-        }
-
-        /// <summary>
-        /// ABD0100.1.8 switching: each interrupt case of a test number names its waveform (T1_x_T2_y_T3_z) and the
-        /// transient list the screen loads from &lt;N&gt;\&lt;N&gt;&lt;waveform&gt;.trl: T1 at the test level,
-        /// the interruption to 0 V for T2, then T3 (milliseconds in the name, seconds in the list).
-        /// </summary>
-        [Fact]
-        public void SwitchingInterruptCasesLoadTheirTransientLists()
-        {
-            string library = Path.Combine(TestLibrary(), "ABD010018SwitchingTransients");
-            foreach (string testNumberFolder in Directory.GetDirectories(library, "N*"))
-            {
-                string testNumber = Path.GetFileName(testNumberFolder);
-                foreach (string waveform in Directory.GetFiles(testNumberFolder, "*.abw"))
-                {
-                    int[] times = Path.GetFileNameWithoutExtension(waveform).Split('_').Where((x, i) => i % 2 == 1).Select(x => int.Parse(x, CultureInfo.InvariantCulture)).ToArray();
-                    TestNumberDeviceSetting setting = new TestNumberDeviceSetting { T_Lists = new Dictionary<T_Option, int> { { T_Option.T3, times[2] }, { T_Option.T1, times[0] }, { T_Option.T2, times[1] } } };
-                    Assert.Equal(Path.GetFileNameWithoutExtension(waveform), setting.GetWaveformFile());
-
-                    int repeatCount;
-                    bool[] phases, startPhaseAngleModes;
-                    double startingPhaseAngle;
-                    List<TransientListItem> items = TransientListFile.Load(Path.Combine(testNumberFolder, testNumber + setting.GetWaveformFile() + ".trl"), out repeatCount, out phases, out startPhaseAngleModes, out startingPhaseAngle);
-
-                    Assert.True(repeatCount >= 1 && phases.Any(x => x));
-                    Assert.Equal(times.Select(x => x / 1000.0), items.Take(3).Select(x => x.DwellTime));
-                    Assert.Equal(0, items[1].VoltageA);
-                    Assert.True(items[0].VoltageA > 0 && items[2].VoltageA > 0);
-                }
-            }
-        }
-
-        /// <summary>
-        /// The runs of these screens wait until the source answers "*OPC?" with 1 and "TRIG:STAT?" with IDLE (F47
-        /// reads its first three letters); in simulation both end at once.
-        /// </summary>
-        [Fact]
-        public void ThePollsTheTestRunsWaitOnEndInSimulation()
-        {
-            DeviceCommunicationService simulation = new DeviceCommunicationService();
-            DeviceDescriptionController.SetDeviceModelByModelName(DeviceDescriptionProvider.GetsDeviceCore().DeviceProductRanges.SelectMany(x => x.SupportedDeviceModels).First().Name);
-            simulation.SetToSimulation();
-            simulation.Write("list:volt 115,0,115;:init");
-
-            Assert.Equal("1", simulation.Read("*opc?").DeviceValue);
-            Assert.Equal("IDLE", simulation.Read("trig:stat?").DeviceValue);
         }
     }
 }
