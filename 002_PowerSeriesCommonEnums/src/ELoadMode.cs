@@ -15,17 +15,20 @@ namespace PowerSeries.Common.Enums
         E_Loadprog = Current,
         Off = Current,
         CurrentSink = Current,
+        Curr = Current,
         // Other names for the RLC (impedance) load.
         PowerRLC = RLC,
         On = RLC,
         DC = RLC,
         ELoad2Quad = RLC,
         Impedance = RLC,
+        Imp = RLC,
         // Other names for power programming.
         POWER = Power,
         Constantpower = Power,
         AC = Power,
         ELoad2D = Power,
-        PowerSink = Power
+        PowerSink = Power,
+        Pow = Power
     }
 }

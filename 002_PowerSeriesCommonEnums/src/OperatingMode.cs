@@ -13,6 +13,7 @@ namespace PowerSeries.Common.Enums
         PowerSourceMode = Source,
         Normal = Source,
         ConstantVoltage = Source,
+        PowerSupply = Source,
         // Other names for the grid (sink, regeneration) role.
         SinkGridSim = Grid,
         Sink = Grid,
@@ -28,6 +29,7 @@ namespace PowerSeries.Common.Enums
         CP = ELoad,
         SEQ = ELoad,
         ConstantPower = ELoad,
+        SinkEload = ELoad,
         // Modes of their own: the AC, AC+DC and DC output modes of other product ranges, local sync, synchrophasor.
         AC = 3,
         AC_DC = 4,

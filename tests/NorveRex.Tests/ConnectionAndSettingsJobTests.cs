@@ -11,6 +11,8 @@ using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm;
+using PowerSeries.Core.Mvvm.Helpers;
+using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.PresentationEntities.DeviceInterface;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
@@ -122,6 +124,19 @@ namespace NorveRex.Tests
             double[] numbers = controller.ConvertStringArrayToDoubleArray("1.5, 2,-2.5E-1,ERR".Split(','));
 
             Assert.Equal(new[] { 1.5, 2, -0.25, 0 }, numbers);
+        }
+
+        [Fact]
+        public void SequoiaOperatingAndELoadModesParseFromTheirDeviceValues()
+        {
+            DeviceDescriptionController.SetDeviceModelByModelName("SQ000C1D1");
+            var settings = DeviceDescriptionController.GetSteadyStateSettings();
+
+            var operatingModes = settings.First(x => x.ID == DeviceSettingIDInConfigFile.OPERATING_MODE.ToString()).DeviceSettingEnumaration.AllowedValues;
+            var eloadModes = settings.First(x => x.ID == DeviceSettingIDInConfigFile.LOAD_MODE.ToString()).DeviceSettingEnumaration.AllowedValues;
+
+            Assert.Equal(new[] { OperatingMode.Source, OperatingMode.Grid, OperatingMode.ELoad }, operatingModes.Select(x => Utilities.ParseEnum<OperatingMode>(x.DeviceValue)).ToArray());
+            Assert.Equal(new[] { ELoadMode.Current, ELoadMode.RLC, ELoadMode.Power }, eloadModes.Select(x => Utilities.ParseEnum<ELoadMode>(x.DeviceValue)).ToArray());
         }
 
         [Fact]

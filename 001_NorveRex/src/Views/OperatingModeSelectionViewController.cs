@@ -270,10 +270,6 @@ namespace NorveRex.Views
 
             }
 
-            // Throws if no allowed value's text equals the setting's default, because
-            // FirstOrDefault then returns null.
-            viewModel.OperatingModes.FirstOrDefault(x => x.Text == DeviceSettingProvider.Instance.OperatingMode.DefaultValue).IsChecked = true;
-
             /* poulate & load ELoad modes */
             foreach (DeviceEnumValue enumValue in DeviceSettingProvider.Instance.ELoadMode.DeviceSettingEnumaration.AllowedValues)
             {
@@ -282,8 +278,6 @@ namespace NorveRex.Views
                 viewModel.ELoadModes.Add(option);
 
             }
-
-            viewModel.ELoadModes.FirstOrDefault(x => x.Text == DeviceSettingProvider.Instance.ELoadMode.DefaultValue).IsChecked = true;
 
             // The device read runs after defaults are checked, so the defaults remain whenever the
             // read fails or returns an unknown value.
