@@ -74,6 +74,7 @@ public class RegenSettingsViewController : IViewController
         viewModel.SteadyState.RegenFreqVal.PropertyChanged += RegenFreqVal_PropertyChanged;
         viewModel.SteadyState.RegenFreqDelayVal.PropertyChanged += RegenFreqDelayVal_PropertyChanged;
         viewModel.SteadyState.RegenOutDelayVal.PropertyChanged += RegenOutDelayVal_PropertyChanged;
+        viewModel.RegenOutputStates.ItemPropertyChanged += RegenOutputStates_ItemPropertyChanged;
     }
 
     private void RegenOvpVal_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -232,6 +233,15 @@ public class RegenSettingsViewController : IViewController
         }
     }
 
+    private void RegenOutputStates_ItemPropertyChanged(object sender, PropertyChangedEventArgs e)
+    {
+        var option = sender as Options<RegenOutputState>;
+        if (e.PropertyName == "IsChecked" && option.IsChecked)
+        {
+            Task.Run(() => ProcessRegenOutputStateTask(option));
+        }
+    }
+
     /// <summary>
     /// Sends the selected output state and then reads it back. A cleared option sends nothing.
     /// </summary>
@@ -258,11 +268,10 @@ public class RegenSettingsViewController : IViewController
         try
         {
             viewModel.SteadyState.RegenPhaseSelection.Clear();
+            viewModel.RegenOutputStates.Clear();
             foreach (DeviceEnumValue item in DeviceSettingProvider.Instance.RegenOutput.DeviceSettingEnumaration.AllowedValues)
             {
-                // The returned option is thrown away, so this loop only runs the helper once for
-                // each allowed value.
-                Utilities.GetRadioButtonOption<RegenOutputState>(item, DeviceSettingProvider.Instance.RegenOutput, false);
+                viewModel.RegenOutputStates.Add(Utilities.GetRadioButtonOption<RegenOutputState>(item, DeviceSettingProvider.Instance.RegenOutput, false));
             }
             // Adds phases A, B and C in that order, each starting at an angle of 0.
             viewModel.SteadyState.RegenPhaseSelection.Add(new PhaseEntity
@@ -290,6 +299,7 @@ public class RegenSettingsViewController : IViewController
 
     public void Run()
     {
+        controller.ReadRegenControlLimits();
     }
 
     /// <summary>

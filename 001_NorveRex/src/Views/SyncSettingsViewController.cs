@@ -199,6 +199,7 @@ public class SyncSettingsViewController : IViewController
 
     public void Run()
     {
+        controller.SynsettingReadLimits();
     }
 
     public void SetUserActionState(UserActionValue value)
