@@ -456,9 +456,8 @@ public partial class ApplicationController : PropertyChangedBase
     {
         mainViewModel.IsBusy = true;
         var protectionCommand = DeviceSettingProvider.Instance.ProtecionMode.DeviceCommunicationSettings[0].ScpiWriteCommand;
-        // Only Off sends "off"; every other protection mode sends "on".
-        var overLoadProtectionCommand = protectionMode.Value == ProtectionMode.Off ? "off" :
-                    "on";
+        // The mode goes out as its device value (CCUR or CVUR), as the description gives it.
+        var overLoadProtectionCommand = protectionMode.Value.ToDeviceString();
 
         string scpiCommand = protectionCommand + " " + overLoadProtectionCommand;
         // The stored mode changes only when the write succeeds, so the UI keeps the previous mode

@@ -63,7 +63,11 @@ namespace NorveRex.Views
             }
 
             var phaseMode = viewModel.PhaseModes.FirstOrDefault(x => x.IsChecked);
-            WriteCheckedOption("pons:nout ", phaseMode);
+            if (phaseMode != null)
+            {
+                // The phase count goes out as the device value PHASE_MODE describes (1, 2 or 3); LAST by its name.
+                communicationService.Write("pons:nout " + (phaseMode.Value == PONSPhaseMode.LAST ? phaseMode.Value.ToDeviceString() : ((int)phaseMode.Value).ToString(CultureInfo.InvariantCulture)));
+            }
             int phases = phaseMode != null ? (int)phaseMode.Value : maxPhases;
 
             // One phase writes its waveform only; more phases are written one by one, uncoupled.

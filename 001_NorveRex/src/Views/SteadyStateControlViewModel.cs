@@ -39,16 +39,24 @@ namespace NorveRex.Views
             VoltageModes = new ObservableCollectionEx<Options<VoltageMode>>();
             PhaseModes = new ObservableCollectionEx<Options<PhaseMode>>();
             VoltageRanges = new ObservableCollectionEx<Options<VoltageRangeMode>>();
+            ProtectionModes = new ObservableCollectionEx<Options<ProtectionMode>>();
+            AlcModes = new ObservableCollectionEx<Options<AlcMode>>();
             ClipLevels = new ObservableCollection<int>();
             FileLoadVerifier = new FileLoadVerifier();
             VoltageModes.ItemPropertyChanged += VoltageModes_ItemPropertyChanged;
             PhaseModes.ItemPropertyChanged += PhaseModes_ItemPropertyChanged;
             VoltageRanges.ItemPropertyChanged += VoltageRanges_ItemPropertyChanged;
+            ProtectionModes.ItemPropertyChanged += ProtectionModes_ItemPropertyChanged;
+            AlcModes.ItemPropertyChanged += AlcModes_ItemPropertyChanged;
             RefreshSteadyStateCommand = new RelayCommand<string>(param => RunOnDevice(() => controller.ReadDeviceSettingsFromDeviceAndUpdateUI()));
             SaveSteadyStateCommand = new RelayCommand<string>(param => OnSaveSteadyState());
             OpenSteadyStateCommand = new RelayCommand<string>(param => OnOpenSteadyState());
             SaveSteadyStateToDeviceCommand = new RelayCommand<string>(param => RunOnDevice(() => controller.SaveSteadyStateToDevice(int.Parse(param, CultureInfo.InvariantCulture))));
-            RecallSteadyStateFromDeviceCommand = new RelayCommand<string>(param => RunOnDevice(() => controller.RecallSteadyStateFromDevice(int.Parse(param, CultureInfo.InvariantCulture))));
+            RecallSteadyStateFromDeviceCommand = new RelayCommand<string>(param => RunOnDevice(() =>
+            {
+                controller.RecallSteadyStateFromDevice(int.Parse(param, CultureInfo.InvariantCulture));
+                controller.ReadDeviceSettingsFromDeviceAndUpdateUI();
+            }));
         }
 
         #region Properties
@@ -101,6 +109,16 @@ namespace NorveRex.Views
         /// Gets the voltage ranges of the device; the Text of each holds the range in volts.
         /// </summary>
         public ObservableCollectionEx<Options<VoltageRangeMode>> VoltageRanges { get; private set; }
+
+        /// <summary>
+        /// Gets the overload protection modes of the device; the checked one is the output's mode.
+        /// </summary>
+        public ObservableCollectionEx<Options<ProtectionMode>> ProtectionModes { get; private set; }
+
+        /// <summary>
+        /// Gets the ALC modes of the device; the checked one is the output's mode.
+        /// </summary>
+        public ObservableCollectionEx<Options<AlcMode>> AlcModes { get; private set; }
 
         /// <summary>
         /// Gets the THD levels the clipped sine can take.
@@ -162,6 +180,8 @@ namespace NorveRex.Views
 
             FillOptions(VoltageModes, DeviceSettingProvider.Instance.VoltageMode);
             FillOptions(PhaseModes, DeviceSettingProvider.Instance.PhaseMode);
+            FillOptions(ProtectionModes, DeviceSettingProvider.Instance.ProtecionMode);
+            FillOptions(AlcModes, DeviceSettingProvider.Instance.AlcMode);
             AttachSettingHandlers();
             SetUserActionState(UserActionValue.FromUI);
         }
@@ -175,6 +195,8 @@ namespace NorveRex.Views
             CheckOption(VoltageModes, SteadyState.VoltageMode.Value);
             CheckOption(PhaseModes, SteadyState.PhaseMode.Value);
             CheckOption(VoltageRanges, SteadyState.VoltageRangeMode.Value);
+            CheckOption(ProtectionModes, SteadyState.ProtectionMode.Value);
+            CheckOption(AlcModes, SteadyState.AlcMode.Value);
             RaisePropertyChanged("SteadyState");
             RaisePropertyChanged("IsDeviceBusy");
         }
@@ -274,7 +296,7 @@ namespace NorveRex.Views
                 SteadyState.PhaseMode.Value = option.Value;
                 SteadyState.PhaseMode.Text = option.Text;
                 Messenger.Default.Send(new PhaseModeMessage { PhaseMode = SteadyState.PhaseMode });
-                WriteAndRead(option.Setting, option.Value.ToDeviceString());
+                WriteAndRead(option.Setting, option.Setting.DeviceSettingEnumaration.AllowedValues.First(x => x.Description == option.Text).DeviceValue);
             }
         }
 
@@ -291,6 +313,24 @@ namespace NorveRex.Views
                     controller.WriteVoltageRangeToDevice(option);
                     controller.ReadDeviceSettingsFromDeviceAndUpdateUI();
                 });
+            }
+        }
+
+        private void ProtectionModes_ItemPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var option = sender as Options<ProtectionMode>;
+            if (e.PropertyName == "IsChecked" && option.IsChecked && !DeviceContext.Instance.isReadOperation)
+            {
+                ProcessOnDevice(() => controller.ProcessOverloadProtectionMode(option));
+            }
+        }
+
+        private void AlcModes_ItemPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var option = sender as Options<AlcMode>;
+            if (e.PropertyName == "IsChecked" && option.IsChecked && !DeviceContext.Instance.isReadOperation)
+            {
+                WriteAndRead(option.Setting, option.Value.ToDeviceString());
             }
         }
 

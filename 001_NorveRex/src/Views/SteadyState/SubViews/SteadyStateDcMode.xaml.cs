@@ -1,14 +1,14 @@
 namespace NorveRex.Views.SteadyState.SubViews
 {
-    using System.Windows.Controls;
+    using NorveRex.Views.SteadyState.Base;
 
     /// <summary>
     /// Interaction logic for SteadyStateDcMode.xaml
     /// </summary>
-    public partial class SteadyStateDcMode : UserControl
+    public partial class SteadyStateDcMode : SteadyStateBaseUserControl
     {
         /// <summary>
-        /// Derives from UserControl rather than the shared base, as its XAML binds no handlers.
+        /// Attaches the voltage and current fields' handlers, resolved by name through the base class.
         /// </summary>
         public SteadyStateDcMode()
         {
