@@ -297,9 +297,9 @@ namespace NorveRex.Views
                         // separator blank line always follows.
                         if (i == 13)
                         {
-                            // Only a truly empty field matches here. A quoted empty "" takes the
-                            // else branch and writes an empty description line.
-                            if (Description == "")
+                            // An empty field and a quoted "" both count as no start phase, as in the
+                            // MX/RS layout, so the list starts randomly.
+                            if (Description == "" || Description == "\"\"")
                             {
                                 File.AppendAllText(PathofFile, "-1,");
                                 File.AppendAllText(PathofFile, "0" + Environment.NewLine);
