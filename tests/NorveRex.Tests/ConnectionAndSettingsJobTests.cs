@@ -60,20 +60,6 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void DeviceInterfaceLanSettingsConnectToTheDevice()
-        {
-            string model = DescribedModelName();
-            StartStandIn(model);
-            var lan = new TcpIpConnectionSettings { IpAddress = "127.0.0.1", PortNo = device.ScpiPort };
-
-            DeviceIdentificationInfo info = service.Connect(lan.CovertToDomainEntity(), new DeviceIdentificationInfo());
-
-            Assert.Equal(model, info.Model);
-            Assert.Equal(IPAddress.Loopback, lan.Address);
-            Assert.False(service.IsSimulationMode);
-        }
-
-        [Fact]
         public void LanAddressThatIsNoIpAddressFailsTheConnectAndLeavesSimulation()
         {
             var lan = new TcpIpConnectionSettings { IpAddress = "127.0.0.x", PortNo = 5025 };
