@@ -181,7 +181,7 @@ namespace NorveRex.Views
             FillOptions(VoltageModes, DeviceSettingProvider.Instance.VoltageMode);
             FillOptions(PhaseModes, DeviceSettingProvider.Instance.PhaseMode);
             FillOptions(ProtectionModes, DeviceSettingProvider.Instance.ProtecionMode);
-            FillOptions(AlcModes, DeviceSettingProvider.Instance.AlcMode);
+            FillOptions(AlcModes, controller.CheckModel("SEQUOIA") && SteadyState.OperatingMode.Value == OperatingMode.ELoad ? DeviceSettingProvider.Instance.CurrentAlcMode : DeviceSettingProvider.Instance.AlcMode);
             AttachSettingHandlers();
             SetUserActionState(UserActionValue.FromUI);
         }
