@@ -269,9 +269,15 @@ public class RegenSettingsViewController : IViewController
         {
             viewModel.SteadyState.RegenPhaseSelection.Clear();
             viewModel.RegenOutputStates.Clear();
+            var regenOutput = communicationService.Read("reg:outp?");
             foreach (DeviceEnumValue item in DeviceSettingProvider.Instance.RegenOutput.DeviceSettingEnumaration.AllowedValues)
             {
-                viewModel.RegenOutputStates.Add(Utilities.GetRadioButtonOption<RegenOutputState>(item, DeviceSettingProvider.Instance.RegenOutput, false));
+                var option = Utilities.GetRadioButtonOption<RegenOutputState>(item, DeviceSettingProvider.Instance.RegenOutput, false);
+                if (regenOutput.IsOperationSuccessful && !string.IsNullOrEmpty(regenOutput.DeviceValue) && !regenOutput.DeviceValue.Contains("No Error"))
+                {
+                    option.IsChecked = option.Value == Utilities.ParseEnum<RegenOutputState>(regenOutput.DeviceValue.Trim());
+                }
+                viewModel.RegenOutputStates.Add(option);
             }
             // Adds phases A, B and C in that order, each starting at an angle of 0.
             viewModel.SteadyState.RegenPhaseSelection.Add(new PhaseEntity
