@@ -155,7 +155,7 @@ namespace NorveRex.View
             try
             {
                 RunTest();
-                viewModel.TestStatus = "PASS";
+                QueryTestResult(result => viewModel.TestStatus = result);
                 viewModel.TextProgress = "Test is completed";
                 AddTestprogressMessage("EN/IEC 61000-4-11 test completed", TestProgressItemType.Message);
             }

@@ -143,7 +143,7 @@ namespace NorveRex.Views
             try
             {
                 RunTest();
-                testStatus = "PASS";
+                QueryTestResult(result => testStatus = result);
                 viewModel.TextProgress = "Test is completed";
                 AddTestprogressMessage("EN/IEC 61000-4-14 test completed", TestProgressItemType.Message);
             }

@@ -224,7 +224,7 @@ namespace NorveRex.Views
             try
             {
                 RunTest(voltages);
-                viewModel.TestStatus = "PASS";
+                QueryTestResult(result => viewModel.TestStatus = result);
                 viewModel.TextProgress = "Test is completed";
                 AddTestprogressMessage("EN/IEC 61000-4-17 test completed", TestProgressItemType.Message);
             }

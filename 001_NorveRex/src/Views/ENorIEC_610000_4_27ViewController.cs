@@ -198,7 +198,7 @@ namespace NorveRex.Views
             try
             {
                 RunTest();
-                viewModel.TestStatus = "PASS";
+                QueryTestResult(result => viewModel.TestStatus = result);
                 viewModel.TestrunMessage = "Test is completed";
                 AddTestprogressMessage("EN/IEC 61000-4-27 test completed", TestProgressItemType.Message);
             }

@@ -137,7 +137,7 @@ namespace NorveRex.Views
             try
             {
                 RunTest();
-                viewModel.TestStatus = "PASS";
+                QueryTestResult(result => viewModel.TestStatus = result);
                 viewModel.TextProgress = "Test is completed";
                 AddTestprogressMessage("EN/IEC 61000-4-28 test completed", TestProgressItemType.Message);
             }

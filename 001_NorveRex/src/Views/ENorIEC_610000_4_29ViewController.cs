@@ -145,7 +145,7 @@ namespace NorveRex.Views
             try
             {
                 RunTest(isDips, isVars);
-                viewModel.TestStatus = "PASS";
+                QueryTestResult(result => viewModel.TestStatus = result);
                 viewModel.TextProgress = "Test is completed";
                 AddTestprogressMessage("EN/IEC 61000-4-29 test completed", TestProgressItemType.Message);
             }

@@ -16,6 +16,7 @@ using PowerSeries.Core.Mvvm;
 using PowerSeries.PresentationEntities;
 using PowerSeries.Services;
 using Telerik.Reporting;
+using Telerik.Windows.Controls;
 
 namespace NorveRex.Views.IecTestStandards
 {
@@ -174,6 +175,26 @@ namespace NorveRex.Views.IecTestStandards
                 DeviceContext.Instance.IsDeviceBusy = isBusy;
                 controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
             }, DispatcherPriority.Send);
+        }
+
+        /// <summary>
+        /// Asks the operator at the end of a run whether the equipment under test still works and
+        /// hands the verdict to <paramref name="setTestResult"/>: Yes gives PASS, anything else FAIL.
+        /// </summary>
+        protected void QueryTestResult(Action<string> setTestResult)
+        {
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                DialogParameters parameters = new DialogParameters
+                {
+                    Content = "Is the equipment under test still functional?",
+                    OkButtonContent = "Yes",
+                    CancelButtonContent = "No",
+                };
+                parameters.Closed += (sender, e) => setTestResult(e.DialogResult.GetValueOrDefault() ? "PASS" : "FAIL");
+                parameters.Owner = Application.Current.MainWindow;
+                RadWindow.Confirm(parameters);
+            });
         }
 
         /// <summary>
