@@ -9,7 +9,7 @@ using Xunit;
 namespace NorveRex.Tests
 {
     /// <summary>
-    /// Calibration (JOBS H). The calibration controllers hold their WPF views and can't load under
+    /// Calibration. The calibration controllers hold their WPF views and can't load under
     /// Mono, so these tests follow the jobs through what they rest on: the source output check
     /// report's data.
     /// </summary>

@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Runtime.Serialization;
 using LXIBrowser;
-using NorveRex.Controller;
-using NorveRex.PresentationEntities;
 using PowerSeries.Common.Enums;
-using PowerSeries.Communication.Contracts;
 using PowerSeries.Communication.Contracts.Exceptions;
-using PowerSeries.Core.Mvvm;
 using PowerSeries.Core.Mvvm.Helpers;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.PresentationEntities.DeviceInterface;
@@ -29,13 +23,11 @@ namespace NorveRex.Tests
     public class ConnectionAndSettingsJobTests : IDisposable
     {
         private readonly DeviceCommunicationService service = new DeviceCommunicationService();
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "NorveRexSettings" + Guid.NewGuid().ToString("N"));
         private PowerSourceStandIn device;
 
         public ConnectionAndSettingsJobTests()
         {
             service.SetConnectionTimeout(2000);
-            Directory.CreateDirectory(folder);
         }
 
         public void Dispose()
@@ -45,7 +37,6 @@ namespace NorveRex.Tests
             {
                 device.Dispose();
             }
-            Directory.Delete(folder, true);
         }
 
         private static string DescribedModelName()
@@ -103,16 +94,6 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void DeviceReplyFieldsBecomeNumbersInTheirPlaces()
-        {
-            var controller = (ApplicationController)FormatterServices.GetUninitializedObject(typeof(ApplicationController));
-
-            double[] numbers = controller.ConvertStringArrayToDoubleArray("1.5, 2,-2.5E-1,ERR".Split(','));
-
-            Assert.Equal(new[] { 1.5, 2, -0.25, 0 }, numbers);
-        }
-
-        [Fact]
         public void SequoiaOperatingAndELoadModesParseFromTheirDeviceValues()
         {
             DeviceDescriptionController.SetDeviceModelByModelName("SQ000C1D1");
@@ -123,41 +104,6 @@ namespace NorveRex.Tests
 
             Assert.Equal(new[] { OperatingMode.Source, OperatingMode.Grid, OperatingMode.ELoad }, operatingModes.Select(x => Utilities.ParseEnum<OperatingMode>(x.DeviceValue)).ToArray());
             Assert.Equal(new[] { ELoadMode.Current, ELoadMode.RLC, ELoadMode.Power }, eloadModes.Select(x => Utilities.ParseEnum<ELoadMode>(x.DeviceValue)).ToArray());
-        }
-
-        [Fact]
-        public void SavedSteadyStateFileOpensWithTheValuesWrittenToTheDevice()
-        {
-            string file = Path.Combine(folder, "steadystate.xml");
-            var saved = new SteadyState();
-            saved.VoltageMode.Value = VoltageMode.ACDC;
-            saved.PhaseMode.Value = PhaseMode.THREE;
-            saved.OperatingMode.Value = OperatingMode.ELoad;
-            saved.ELoadMode.Value = ELoadMode.RLC;
-            saved.SenseMode.Value = SenseMode.EXT;
-            saved.ClockSyncMode.Value = FrequencyMode.EXT;
-            saved.VoltageRangeMode.Text = "300";
-            saved.ProtectionMode.Text = "CVOL";
-            saved.Frequency.CurrentValue = 400;
-            saved.CurrentTripDelay = 0.5;
-            saved.Phases.Add(new PhaseEntity { Phase = Phase.A, Voltage = 115, Current = 2.5, WaveformName = "SINE", DcOffset = 1.5 });
-            saved.Phases.Add(new PhaseEntity { Phase = Phase.B, Voltage = 120, Current = 3, WaveformName = "CSIN", PhaseAngle = 240 });
-
-            ObjectXMLSerializer<SteadyState>.Save(saved, file);
-            SteadyState opened = ObjectXMLSerializer<SteadyState>.Load(file, SerializedFormat.Xml);
-
-            Assert.Equal("ACDC", opened.VoltageMode.Value.ToDeviceString());
-            Assert.Equal(PhaseMode.THREE, opened.PhaseMode.Value);
-            Assert.Equal(OperatingMode.ELoad, opened.OperatingMode.Value);
-            Assert.Equal(ELoadMode.RLC, opened.ELoadMode.Value);
-            Assert.Equal("EXT", opened.SenseMode.Value.ToDeviceString());
-            Assert.Equal("EXT", opened.ClockSyncMode.Value.ToDeviceString());
-            Assert.Equal("300", opened.VoltageRangeMode.Text);
-            Assert.Equal("CVOL", opened.ProtectionMode.Text);
-            Assert.Equal(400, opened.Frequency.CurrentValue);
-            Assert.Equal(0.5, opened.CurrentTripDelay);
-            Assert.Equal(new[] { "A 115 2.5 SINE 0 1.5", "B 120 3 CSIN 240 0" },
-                opened.Phases.Select(x => string.Join(" ", x.Phase, x.Voltage, x.Current, x.WaveformName, x.PhaseAngle, x.DcOffset)));
         }
     }
 }

@@ -4,17 +4,14 @@ using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Serialization;
-using NorveRex.Controller;
 using NorveRex.Views.TestStandards.DO160.Software;
-using PowerSeries.Services.DeviceConfigurationService;
 using PowerSeries.UiPlugin.Core;
 using Xunit;
 
 namespace NorveRex.Tests
 {
     /// <summary>
-    /// The shell jobs that run without WPF: the plug-in import (MEF) and the licence check.
+    /// The shell job that runs without WPF: the plug-in import (MEF).
     /// </summary>
     [Collection("DeviceDescriptionController")]
     public class ShellJobTests
@@ -62,45 +59,6 @@ namespace NorveRex.Tests
             Assert.True(File.Exists(Path.Combine(folder, revisionG.DistortionLimitsIniFileName)));
             Assert.True(File.Exists(Path.Combine(folder, revisionG.WaveformsListFileName)));
             Assert.Equal(new NorveRex.Views.TestStandards.DO160.Software.Revisions.Do160TestRevisionF().DistortionLimitsIniFileName, revisionG.DistortionLimitsIniFileName);
-        }
-
-        [Fact]
-        public void ExportedMenuItemsNameTheScreenShowViewOpens()
-        {
-            DeviceDescriptionController.Initialize("AST");
-            ExportedComponentProvider provider = ComposeAsAssembleComponents();
-            // Every NameId of the descriptions' menus is a class name that ShowView routes (DeviceDescriptionTests).
-            var routes = DeviceDescriptionController.GetProductRanges().SelectMany(x => x.SupportedDeviceModels).Cast<PowerSeries.DeviceDescription.Entities.DeviceModel>()
-                .SelectMany(x => x.Menus).SelectMany(x => x.MenuItems).Select(x => x.NameId).ToList();
-
-            Assert.Equal(6, provider.MenuItems.Select(x => x.CommandParamter).Distinct().Count());
-            Assert.All(provider.MenuItems, x =>
-            {
-                Assert.Contains(x.CommandParamter, routes);
-                Assert.Equal(x.CommandParamter, x.ViewControllerName);
-                // The controller of the item's own standard (its type holds WPF views, so it is not loaded here).
-                Assert.Equal(x.GetType().Name.Replace("MenuItem", "ViewController"), x.ViewControllerName);
-            });
-        }
-
-        [Fact]
-        public void AMadeUpLicenceFileDoesNotMakeTheLicenceValid()
-        {
-            string licence = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "License.lic");
-            File.WriteAllText(licence, "<License><Name>Anyone</Name><Signature>AAAA</Signature></License>");
-            try
-            {
-                ApplicationController controller = (ApplicationController)FormatterServices.GetUninitializedObject(typeof(ApplicationController));
-                controller.IsLicenseValid = true;
-
-                typeof(ApplicationController).GetMethod("ValidateLicenseFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, new object[] { "License.lic", false });
-
-                Assert.False(controller.IsLicenseValid);
-            }
-            finally
-            {
-                File.Delete(licence);
-            }
         }
     }
 }

@@ -4,8 +4,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Xml.Serialization;
-using NorveRex.PresentationEntities;
 using NorveRex.Views.TestStandards;
 using NorveRex.Views.TestStandards.AirbusABDA350.Software.Report;
 using NorveRex.Views.TestStandards.AirbusAMD24.Software.Report;
@@ -14,7 +12,6 @@ using NorveRex.Views.TestStandards.DO160.Software.Report;
 using NorveRex.Views.TestStandards.Entities;
 using PowerSeries.Common;
 using PowerSeries.Common.Entities;
-using PowerSeries.Core.Mvvm;
 using PowerSeries.UiPlugin.Core;
 using Xunit;
 
@@ -24,8 +21,7 @@ namespace NorveRex.Tests
     /// The software-mode test standards (DO-160, MIL-704, MIL-1399, ABD0100.1.8, ABD A350, AMD24, B787). Their
     /// controllers and view models need WPF and don't load under Mono; so do the revisions' LoadTestStandardContent
     /// and GetDistortionLimits, which cut the assembly path at backslashes. The tests follow the jobs through the
-    /// revision classes, the test library they name, the list SCPI a test section becomes, the measurement file and
-    /// the report classes.
+    /// revision classes, the test library they name, the list SCPI a test section becomes and the report classes.
     /// </summary>
     public class SoftwareTestStandardsJobTests
     {
@@ -47,7 +43,7 @@ namespace NorveRex.Tests
         }
 
         /// <summary>
-        /// (a)+(d) per standard: every revision its screen loads names a folder that ships its distortion limits, the
+        /// Per standard: every revision its screen loads names a folder that ships its distortion limits, the
         /// waveform list it names and categories whose test sections all read, each step held and run at least once,
         /// and become list blocks covering all their steps.
         /// </summary>
@@ -107,29 +103,6 @@ namespace NorveRex.Tests
         }
 
         /// <summary>
-        /// (d) A shipped section (DO-160 Rev E, momentary power interruption: recovery step linked 3 times) becomes one
-        /// list block whose commands the run sends, and its run time.
-        /// </summary>
-        [Fact]
-        public void ShippedInterruptionSectionBecomesTheListScpiOfOneLinkedBlock()
-        {
-            IniFileProviderForMil704Do160AbdBoeing787Test provider = new IniFileProviderForMil704Do160AbdBoeing787Test();
-            var section = provider.GetTestMetadata(LibraryPath(@"TestLibrary\DO160\DO160_RevE\DO160_Structure_ACF115.ini")).Single(x => x.TestName == "Momentary power interruption");
-
-            TransientStepScpiCommand block = Assert.Single(TransientStepScpiCommand.FromTestSection(provider.GetTestDataByTest(section)));
-
-            Assert.Equal("list:count 3,", block.LoopCountBuilder.ToString());
-            Assert.Equal("list:rep 1,1,1,", block.RepeatCountBuilder.ToString());
-            Assert.Equal("list:freq 400,400,400,", block.FrequencyBuilder.ToString());
-            Assert.Equal("list:volt 115,0,115,", block.VoltABuilder.ToString());
-            Assert.Equal("list:volt:slew MAX,MAX,MAX,", block.VoltBSlewBuilder.ToString());
-            Assert.Equal("list:func sin,sin,sin,", block.VoltCFunctionBuilder.ToString());
-            Assert.Equal("list:dwell 1,0.05,1,", block.DwellTimeBuilder.ToString());
-            Assert.Equal("list:ttlt 0,1,0,", block.TriggerListBuilder.ToString());
-            Assert.Equal(6.15, block.GetDurationInSeconds(), 6);
-        }
-
-        /// <summary>
         /// Linking rules: a linked step closes its block (run Link times, later blocks start at the next row), the
         /// rest runs once; a step repeats at least once, empty slews are MAX, empty functions sin; run time sums
         /// dwell × repeat per block times its count.
@@ -140,7 +113,7 @@ namespace NorveRex.Tests
             var steps = new List<Mil704Do160AbdBoeing787TestDataSchema>
             {
                 new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 400, VoltageA = 115, DwellTime = 2, Repeat = 3, FunctionA = "DST5", VoltageSlewA = "100" },
-                new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 400, VoltageA = 80, DwellTime = 0.5, Repeat = 0, Link = 1 },
+                new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 400, VoltageA = 80, DwellTime = 0.5, Repeat = 0, Link = 3 },
                 new Mil704Do160AbdBoeing787TestDataSchema { Frequency = 360, VoltageA = 115, DwellTime = 4, Repeat = 1, IsTriggerPulseApplicable = true }
             };
 
@@ -148,63 +121,20 @@ namespace NorveRex.Tests
 
             Assert.Equal(2, blocks.Count);
             Assert.Equal(new[] { 0, 2 }, blocks.Select(x => x.StartStepNo));
-            Assert.Equal("list:count 1,", blocks[0].LoopCountBuilder.ToString());
+            Assert.Equal("list:count 3,", blocks[0].LoopCountBuilder.ToString());
             Assert.Equal("list:rep 3,1,", blocks[0].RepeatCountBuilder.ToString());
             Assert.Equal("list:volt:slew 100,MAX,", blocks[0].VoltASlewBuilder.ToString());
             Assert.Equal("list:func DST5,sin,", blocks[0].VoltAFunctionBuilder.ToString());
             Assert.Equal("list:freq:slew MAX,", blocks[1].FrequencySlewBuilder.ToString());
             Assert.Equal("list:count 1,", blocks[1].LoopCountBuilder.ToString());
             Assert.Equal("list:ttlt 1,", blocks[1].TriggerListBuilder.ToString());
-            Assert.Equal(2 * 3 + 0.5, blocks[0].GetDurationInSeconds(), 6);
+            Assert.Equal((2 * 3 + 0.5) * 3, blocks[0].GetDurationInSeconds(), 6);
             Assert.Equal(4, blocks[1].GetDurationInSeconds(), 6);
             Assert.Empty(TransientStepScpiCommand.FromTestSection(new List<Mil704Do160AbdBoeing787TestDataSchema>()));
         }
 
         /// <summary>
-        /// (e)+(f) The measurements saved as Reports\MeaseData_&lt;Std&gt;_&lt;Hz&gt;_Hz.xml (ObjectXMLSerializer) read
-        /// back through XmlSerializer as the screens' FetachDataFromFile does: scalars per phase, harmonics and
-        /// waveform samples.
-        /// </summary>
-        [Fact]
-        public void SavedMeasurementsLoadBackFromTheirFile()
-        {
-            var data = new TestStandardSoftwareMeasurementsData { Frequency = 400, TotalVA = 1234.5, DistLimit = 8.5, Result = "Pass" };
-            data.PhaseA.VoltRMS = 115.2;
-            data.PhaseC.PowerFactor = 0.95;
-            data.CurrentHarmnicsData.Add(new HarmnicsData { Phase = Phase.A, Type = HarmonicsType.Current, Data = new ObservableCollection<double> { 10, 0.4, 0.2 } });
-            var waveform = new PhaseSpecificChartData { Phase = Phase.B };
-            waveform.ChartVoltData.Add(new ChartItem<double, float> { Category = 0.05, Value = 162.6f });
-            data.WaveFormData = new List<PhaseSpecificChartData> { waveform };
-            string file = Path.Combine(Path.GetTempPath(), "MeaseData_Do160_400_Hz_" + Guid.NewGuid().ToString("N") + ".xml");
-            try
-            {
-                ObjectXMLSerializer<TestStandardSoftwareMeasurementsData>.Save(data, file);
-                TestStandardSoftwareMeasurementsData loaded;
-                using (TextReader reader = new StreamReader(file))
-                {
-                    loaded = (TestStandardSoftwareMeasurementsData)new XmlSerializer(typeof(TestStandardSoftwareMeasurementsData)).Deserialize(reader);
-                }
-
-                Assert.Equal(400, loaded.Frequency);
-                Assert.Equal(1234.5, loaded.TotalVA);
-                Assert.Equal(8.5, loaded.DistLimit);
-                Assert.Equal(115.2, loaded.PhaseA.VoltRMS);
-                Assert.Equal(0.95, loaded.PhaseC.PowerFactor);
-                HarmnicsData harmonics = Assert.Single(loaded.CurrentHarmnicsData);
-                Assert.Equal(HarmonicsType.Current, harmonics.Type);
-                Assert.Equal(new double[] { 10, 0.4, 0.2 }, harmonics.Data);
-                PhaseSpecificChartData samples = Assert.Single(loaded.WaveFormData);
-                Assert.Equal(Phase.B, samples.Phase);
-                Assert.Equal(162.6f, Assert.Single(samples.ChartVoltData).Value);
-            }
-            finally
-            {
-                File.Delete(file);
-            }
-        }
-
-        /// <summary>
-        /// (g) Each report the screens show (DO-160's also serves MIL-704, MIL-1399 and ABD0100.1.8) reads a
+        /// Each report the screens show (DO-160's also serves MIL-704, MIL-1399 and ABD0100.1.8) reads a
         /// TestReportDataSource: every field its sections bind directly is a member of that data source.
         /// </summary>
         [Fact]

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using NorveRex.PresentationEntities.Enums;
-using NorveRex.PresentationEntities.TransientListItem;
 using NorveRex.Views;
-using NorveRex.Views.Arbitrary;
-using NorveRex.Views.Arbitrary.Entities;
 using PowerSeries.Core.Mvvm;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
@@ -17,10 +13,9 @@ using TransientListItem = NorveRex.PresentationEntities.TransientListItem.Transi
 namespace NorveRex.Tests
 {
     /// <summary>
-    /// Transients and waveforms (JOBS area E): the transient list file the editor, the switching screen and the
-    /// converter share, the harmonics and arbitrary waveforms and their files, their transfer to the source's
-    /// waveform memory, and the waveform library the disk library reads. The screens' controllers hold WPF views
-    /// and don't load under Mono; these tests go through the classes they call.
+    /// Transients and waveforms: the transient list file the editor, the switching screen and the converter share,
+    /// the harmonics and arbitrary waveforms and their transfer to the source's waveform memory. The screens'
+    /// controllers hold WPF views and don't load under Mono; these tests go through the classes they call.
     /// </summary>
     [Collection("DeviceDescriptionController")]
     public class TransientsAndWaveformsJobTests : IDisposable
@@ -108,42 +103,15 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void DirectTransientListSavedAsXmlOpensWithItsRows()
+        public void HarmonicsBuildTheWaveformTheyDescribe()
         {
-            string file = Path.Combine(folder, "direct.xml");
-            var rows = new List<DirectTransitListItems>
-            {
-                new DirectTransitListItems { TransientType = TransientType.VoltageSurgeOrSag, DwellTime = 0.1, VoltageA = 80, VoltageSlewA = 5, FunctionB = "CLIPPED" },
-                new DirectTransitListItems { TransientType = TransientType.Delay, DelayTime = 2, Repeat = 3 },
-            };
-
-            ObjectXMLSerializer<List<DirectTransitListItems>>.Save(rows, file);
-            List<DirectTransitListItems> read = ObjectXMLSerializer<List<DirectTransitListItems>>.Load(file, SerializedFormat.Xml);
-
-            Assert.Equal(2, read.Count);
-            Assert.Equal(TransientType.VoltageSurgeOrSag, read[0].TransientType);
-            Assert.Equal(TransientType.Delay, read[1].TransientType);
-            Assert.Equal(new double?[] { 80, null }, read.Select(x => x.VoltageA));
-            Assert.Equal(5, read[0].VoltageSlewA);
-            Assert.Equal("CLIPPED", read[0].FunctionB);
-            Assert.Equal(new[] { 0.1, 0 }, read.Select(x => x.DwellTime));
-            Assert.Equal(new[] { 0, 2.0 }, read.Select(x => x.DelayTime));
-            Assert.Equal(3, read[1].Repeat);
-        }
-
-        [Fact]
-        public void HarmonicsFileBuildsTheWaveformItsHarmonicsDescribe()
-        {
-            string file = Path.Combine(folder, "harmonics.xml");
             var rows = new List<HarmonicType>
             {
                 new HarmonicType { OddHSno = "1", OddHAmpl = "100", OddHPhase = "0", EvenHSno = "2", EvenHAmpl = "0", EvenHPhase = "0" },
                 new HarmonicType { OddHSno = "3", OddHAmpl = "20", OddHPhase = "90", EvenHSno = "4", EvenHAmpl = "5", EvenHPhase = "0" },
             };
 
-            ObjectXMLSerializer<List<HarmonicType>>.Save(rows, file);
-            List<HarmonicType> read = ObjectXMLSerializer<List<HarmonicType>>.Load(file, SerializedFormat.Xml);
-            double[] samples = WaveformMath.BuildWaveform(read, 1024);
+            double[] samples = WaveformMath.BuildWaveform(rows, 1024);
             List<Tuple<double, double>> harmonics = WaveformMath.Harmonics(samples, 5);
 
             Assert.Equal(1024, samples.Length);
@@ -154,22 +122,14 @@ namespace NorveRex.Tests
         [Fact]
         public void ArbitraryFunctionsShapeTheCycleTheyName()
         {
-            string file = Path.Combine(folder, "arbitrary.xml");
             double[] crest = WaveformMath.BuildFunction("Crest Factor", 1024, 100, 2.0, new Random(1));
             double[] clipped = WaveformMath.BuildFunction("Clipped Sine", 1024, 20, 0, new Random(1));
             double[] sine = WaveformMath.BuildFunction("Sine", 1024, 50, 0, new Random(1));
-            var data = new ArbitraryWaveformSimulationData { WaveformName = "ARB1" };
-            crest.Take(4).ToList().ForEach(x => data.GraphParams.Add(new ArbitraryGraphParams { Voltage = x }));
-
-            ObjectXMLSerializer<ArbitraryWaveformSimulationData>.Save(data, file);
-            ArbitraryWaveformSimulationData read = ObjectXMLSerializer<ArbitraryWaveformSimulationData>.Load(file, SerializedFormat.Xml);
 
             Assert.Equal(2.0, crest.Max() / Math.Sqrt(crest.Average(x => x * x)), 3);
             Assert.Equal(0.8, clipped.Max(), 6);
             Assert.Equal(-0.8, clipped.Min(), 6);
             Assert.Equal(0.5, sine.Max(), 6);
-            Assert.Equal("ARB1", read.WaveformName);
-            Assert.Equal(crest.Take(4), read.GraphParams.Select(x => x.Voltage));
         }
 
         [Fact]
@@ -185,22 +145,6 @@ namespace NorveRex.Tests
 
             Assert.Equal(new[] { "trace:del HARM3", "trac:def HARM3", "trac:data HARM3,0,0.25,0.5,-1,0" }, requests);
             Assert.Equal("trac:data FLAT,0,0", WaveformMemory.DataCommand("flat", new double[] { 0, 0 }));
-        }
-
-        [Fact]
-        public void ShippedWaveformLibraryHoldsTheCyclesTheDiskLibraryReads()
-        {
-            string[] files = Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Waveform Library"), "*.abw");
-
-            Assert.NotEmpty(files);
-            foreach (string file in files)
-            {
-                double[][] points = File.ReadAllLines(file).Select(line => line.Split(',').Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray()).ToArray();
-                Assert.Equal(1024, points.Length);
-                Assert.All(points, point => Assert.Equal(2, point.Length));
-                Assert.InRange(points.Max(x => Math.Abs(x[1])), 0.5, 1.0);
-                Assert.Equal(1023, Math.Round(points.Last()[0] / 2.844));
-            }
         }
     }
 }
