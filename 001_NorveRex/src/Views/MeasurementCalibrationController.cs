@@ -148,8 +148,9 @@ namespace NorveRex.Views
         }
 
         /// <summary>
-        /// True for sources that keep one set of measurement constants at ambient temperature, which
-        /// CalMeasurementViewController writes (cal:meas:volt:amb:…).
+        /// True for sources that keep one set of measurement constants at ambient temperature:
+        /// voltage in cal:meas:volt:amb:…, which CalMeasurementViewController writes, and current in
+        /// cal:meas:curr:amb:….
         /// </summary>
         protected virtual bool HasAmbientCoefficients
         {
