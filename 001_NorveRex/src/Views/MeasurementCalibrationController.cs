@@ -102,7 +102,8 @@ namespace NorveRex.Views
 
         /// <summary>
         /// The coefficients of the chosen quantity and output mode: full scale in AC; positive and
-        /// negative full scale in DC; and for current also the offset of the range.
+        /// negative full scale in DC; and for current also the offset of the range. Sources with
+        /// ambient coefficients have one DC full scale and only the DC current offset.
         /// </summary>
         private void FillCalibrationParameters()
         {
@@ -123,10 +124,13 @@ namespace NorveRex.Views
             else
             {
                 AddParameter("Linearity Adjust Positive", ASTMeasurementCalibrationParameter.DCFullScalePositive);
-                AddParameter("Linearity Adjust Negative", ASTMeasurementCalibrationParameter.DCFullScaleNegative);
+                if (!HasAmbientCoefficients)
+                {
+                    AddParameter("Linearity Adjust Negative", ASTMeasurementCalibrationParameter.DCFullScaleNegative);
+                }
             }
 
-            if (isCurrent)
+            if (isCurrent && !(isAC && HasAmbientCoefficients))
             {
                 AddParameter("Offset Adjust", isAC ? ASTMeasurementCalibrationParameter.ACCurrOffset : ASTMeasurementCalibrationParameter.DCCurrOffset);
             }
@@ -166,7 +170,7 @@ namespace NorveRex.Views
         {
             if (HasAmbientCoefficients)
             {
-                return (isCurrent ? "cal:meas:curr:amb:" : "cal:meas:volt:amb:") + (parameter == ASTMeasurementCalibrationParameter.ACFullScale || parameter == ASTMeasurementCalibrationParameter.ACCurrOffset ? "ac" : parameter == ASTMeasurementCalibrationParameter.DCCurrOffset ? "dc:zero" : "dc");
+                return (isCurrent ? "cal:meas:curr:amb:" : "cal:meas:volt:amb:") + (parameter == ASTMeasurementCalibrationParameter.ACFullScale ? "ac" : parameter == ASTMeasurementCalibrationParameter.DCCurrOffset ? "dc:zero" : "dc");
             }
 
             string quantity = isCurrent ? "cal:meas:curr" : "cal:meas:volt";
