@@ -84,8 +84,10 @@ namespace NorveRex.Views.Calibration
         }
 
         /// <summary>
-        /// The output rows of each range and the ambient measurement rows, with the commands the
-        /// output and measurement calibrations write.
+        /// The output rows of each range, the ambient measurement rows and the output, external
+        /// sync and auxiliary phase rows, with the commands the output and measurement
+        /// calibrations write; no calibration of these sources writes the RPV and external signal
+        /// rows, so they are left out.
         /// </summary>
         private void FillRangeNamedTables()
         {
@@ -100,6 +102,9 @@ namespace NorveRex.Views.Calibration
             viewModel.CurrentMeasurementCalibrationLowRange.Clear();
             Fill(viewModel.CurrentMeasurementCalibrationHighRange, "Current Measurement", new[] { ("Linearity Adjust", "cal:meas:curr:amb:ac?") },
                 new[] { ("Linearity Adjust", "cal:meas:curr:amb:dc?"), ("DC Offset Adjust", "cal:meas:curr:amb:dc:zero?") });
+            Fill(viewModel.PhaseCalibrationLowRange, "Phase Calibration", new[] { ("Output Phase", "cal:phase?"), ("External Sync", "cal:phase? sense"), ("Auxiliary", "cal:phase? ext") }, new (string, string)[0]);
+            viewModel.RPVCalibrationHighRange.Clear();
+            viewModel.ExternalSignalCalibrationHighRange.Clear();
         }
 
         /// <summary>
