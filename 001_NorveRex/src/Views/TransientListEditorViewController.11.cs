@@ -183,7 +183,13 @@ namespace NorveRex.Views
                 bool twoPoints = item.TransientType == TransientType.VoltageSurgeOrSag || item.TransientType == TransientType.FrequencySurgeOrSag || item.TransientType == TransientType.CurrentSurgeOrSag;
                 string repeat = item.Repeat.ToString(CultureInfo.InvariantCulture) + ",";
                 repeatBuilder.Append(twoPoints ? repeat + repeat : repeat);
-                CreateTimeList(dwellBuilder, item);
+                // Each row runs for its dwell and its delay, as the run waits; a surge/sag's delay (at the level it
+                // returns to) is a point of its own.
+                CreateTimeList(dwellBuilder, item, twoPoints ? item.DwellTime : item.DwellTime + item.DelayTime);
+                if (twoPoints)
+                {
+                    CreateTimeList(dwellBuilder, item, item.DelayTime);
+                }
                 CreateFrequencyList(frequencyBuilder, item);
                 triggerBuilder.Append(onAllDataPoints || item.IsTriggerPulseApplicable ? "1," : "0,");
                 if (twoPoints)

@@ -11,32 +11,16 @@ namespace NorveRex.Views
   public partial class TransientListEditorViewController
   {
     /// <summary>
-    /// Appends one entry of the time list for a transient step, each entry followed by a comma.
-    /// Drop types contribute only their delay, surge/sag types both the combined time and the delay
-    /// in seconds, step and sweep types only the dwell.
+    /// Appends one entry of the time list, time (seconds, or cycles with Time Cycles checked) for
+    /// one list point of the step, followed by a comma.
     /// </summary>
     private void CreateTimeList(
       StringBuilder dwellTimeBuilder,
-      NorveRex.PresentationEntities.TransientListItem.TransientListItem item)
+      NorveRex.PresentationEntities.TransientListItem.TransientListItem item,
+      double time)
     {
       double frequency = 0.0;
       double cycleTime = 0.0;
-      double time = item.DwellTime + item.DelayTime;
-      if (item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageDrop ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentDrop)
-        time = item.DelayTime;
-      if (item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageSurgeOrSag ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.FrequencySurgeOrSag ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageStep ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.FrequencyStep ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.FrequencySweep ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageSweep ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageFrequencyStep ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageFrequencySweep ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentStep ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentSweep ||
-          item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentSurgeOrSag)
-        time = item.DwellTime;
       // In synchrophasor mode on SEQUOIA, the sync frequency is read before it is used as the
       // divisor further down.
       if (controller.CheckModel("SEQUOIA") &&
@@ -102,38 +86,10 @@ namespace NorveRex.Views
       }
       else
       {
+        dwellTimeBuilder.Append(time.ToString(CultureInfo.InvariantCulture) + ",");
         if (item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageDrop ||
             item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentDrop)
-        {
-          dwellTimeBuilder.Append(item.DelayTime.ToString(CultureInfo.InvariantCulture) + ",");
           slewtime = false;
-        }
-
-        // Surge/sag steps append two entries, the combined dwell plus delay and then the delay
-        // alone. The cycles branch appends a single value, so the number of entries per step
-        // differs between the two units.
-        if (item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageSurgeOrSag ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.FrequencySurgeOrSag ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentSurgeOrSag)
-        {
-          // At this point time still holds DwellTime + DelayTime, because only the drop types and
-          // the step/sweep types overrode it above.
-          dwellTimeBuilder.Append(time.ToString(CultureInfo.InvariantCulture) + ",");
-          dwellTimeBuilder.Append(item.DelayTime.ToString(CultureInfo.InvariantCulture) + ",");
-        }
-
-        // Delay is accepted here, but the seconds branch above never overrides time for it. Delay
-        // therefore appends DwellTime + DelayTime.
-        if (item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageStep ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.FrequencyStep ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.FrequencySweep ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageSweep ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageFrequencyStep ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageFrequencySweep ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.Delay ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentStep ||
-            item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentSweep)
-          dwellTimeBuilder.Append(time.ToString(CultureInfo.InvariantCulture) + ",");
       }
     }
 
