@@ -36,6 +36,7 @@ public partial class TransientListEditorViewController
             var voltCSlewList = string.Empty;
             var funcCList = string.Empty;
             var repeatList = string.Empty;
+            var ttltList = string.Empty;
 
             // The dwell point count sets how many rows are built. Every other list is padded or
             // cut to this length.
@@ -144,7 +145,10 @@ public partial class TransientListEditorViewController
 
             data = communicationService.Read("list:ttlt:points?");                   //To read DTC list points
             data = communicationService.Read("list:ttlt?");                   //To read DTC list
-
+            if (data.IsOperationSuccessful)
+            {
+                ttltList = data.DeviceValue;
+            }
 
             int lstCnt = 0;
             // If the count is not a valid integer, TryParse leaves lstCnt at 0. The table is then
@@ -252,6 +256,13 @@ public partial class TransientListEditorViewController
                     for (int i = arrrepeatList.Count(); i < int.Parse(pntStr, CultureInfo.InvariantCulture); i++)
                     {
                         arrrepeatList.Add(arrrepeatList[i - 1]);
+                    }
+
+                List<string> arrttltList = ttltList.Split(',').ToList();
+                if (arrttltList.Count() < int.Parse(pntStr, CultureInfo.InvariantCulture))
+                    for (int i = arrttltList.Count(); i < int.Parse(pntStr, CultureInfo.InvariantCulture); i++)
+                    {
+                        arrttltList.Add(arrttltList[i - 1]);
                     }
 
                 // The row count is parsed again from pntStr. It equals lstCnt here because lstCnt
@@ -382,6 +393,8 @@ public partial class TransientListEditorViewController
                         {
                             entity.Repeat = 0;
                         }
+                        // A point written with a trigger pulse reads back as 1.
+                        entity.IsTriggerPulseApplicable = arrttltList[i].Trim() == "1";
 
                         // Rows are added in list order, so row index i matches device list point
                         // i.
