@@ -546,9 +546,13 @@ namespace NorveRex.Views
         /// <param name="commandArgument">The command argument.</param>
         private void WriteSourceListCommandHandler(string commandArgument)
         {
-            // Writing the list to the source goes through TransientListExecutionInitialize on a
-            // worker task.
-            Task task = new Task(TransientListExecutionInitialize);
+            // Writing the list to the source reads the device and counts the blocks as a run does, then goes
+            // through TransientListExecutionInitialize, on a worker task.
+            Task task = new Task(() =>
+            {
+                ReadSourceLevelsAndCountBlocks();
+                TransientListExecutionInitialize();
+            });
             task.Start();
         }
         #endregion

@@ -74,6 +74,17 @@ namespace NorveRex.Views
                 communicationService.Write("outp:ttlt:stat 1");
             }
 
+            ReadSourceLevelsAndCountBlocks();
+            PrepareBeforeTransientListInit();
+            RunTransientBlocks();
+        }
+
+        /// <summary>
+        /// Reads the present level of each phase and the frequency, from which the lists start, and counts the
+        /// list's blocks: what a run and Write to Source need before the lists are written.
+        /// </summary>
+        private void ReadSourceLevelsAndCountBlocks()
+        {
             // The present level of each phase is captured before the list is set up. Phases B and
             // C are read only when the phase mode is not Single.
             if (DeviceContext.Instance.SteadyState.Phases[0] != null)
@@ -165,7 +176,6 @@ namespace NorveRex.Views
 
             // The block and start indices are reset before the blocks are counted, so that a
             // previous run leaves nothing behind.
-            PrepareBeforeTransientListInit();
             startPhaseIndex = 0;
             numTransBlocks = 0;
 
@@ -183,6 +193,14 @@ namespace NorveRex.Views
                     numTransBlocks++;
                 }
             }
+        }
+
+        /// <summary>
+        /// Writes and starts the list block by block and waits out its steps, then puts the source back to fixed mode
+        /// and reports the end of the run.
+        /// </summary>
+        private void RunTransientBlocks()
+        {
             // This local flag is separate from viewModel.IsTransientAborted, which decides which
             // final dialog is shown.
             bool IsTransientAborted = false;
