@@ -468,10 +468,10 @@ namespace NorveRex.Views
             };
             dialogParameters.Closed += this.OnConfirmationClearTransientWindowClosed;
             dialogParameters.Owner = Application.Current.MainWindow;
-            // RadWindow.Confirm shows the dialog without waiting for the answer.
+            // RadWindow.Confirm waits for the answer and returns after the Closed handler has run.
             RadWindow.Confirm(dialogParameters);
-            // The file path is cleared at once, before the user answers, so choosing No still
-            // leaves the list with no file path.
+            // The file path is then cleared whatever the answer, so choosing No still leaves the
+            // list with no file path.
             viewModel.Filepath = string.Empty;
         }
 
