@@ -468,10 +468,10 @@ namespace NorveRex.Views
             };
             dialogParameters.Closed += this.OnConfirmationClearTransientWindowClosed;
             dialogParameters.Owner = Application.Current.MainWindow;
-            // RadWindow.Confirm shows the dialog without waiting for the answer.
+            // RadWindow.Confirm waits for the answer and returns after the Closed handler has run.
             RadWindow.Confirm(dialogParameters);
-            // The file path is cleared at once, before the user answers, so choosing No still
-            // leaves the list with no file path.
+            // The file path is then cleared whatever the answer, so choosing No still leaves the
+            // list with no file path.
             viewModel.Filepath = string.Empty;
         }
 
@@ -546,9 +546,13 @@ namespace NorveRex.Views
         /// <param name="commandArgument">The command argument.</param>
         private void WriteSourceListCommandHandler(string commandArgument)
         {
-            // Writing the list to the source goes through TransientListExecutionInitialize on a
-            // worker task.
-            Task task = new Task(TransientListExecutionInitialize);
+            // Writing the list to the source reads the device and counts the blocks as a run does, then goes
+            // through TransientListExecutionInitialize, on a worker task.
+            Task task = new Task(() =>
+            {
+                ReadSourceLevelsAndCountBlocks();
+                TransientListExecutionInitialize();
+            });
             task.Start();
         }
         #endregion
