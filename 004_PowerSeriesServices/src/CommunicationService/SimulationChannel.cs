@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using PowerSeries.Communication.Contracts;
 using PowerSeries.Communication.Contracts.ProtocolMessages;
 using PowerSeries.DeviceDescription.Entities;
@@ -15,14 +16,18 @@ namespace PowerSeries.Services.CommunicationService
     /// selected phase's value; a phase never set answers what was last set on any phase (so
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
-    /// limits. MIN, MAX and DEF written to a described setting are kept as the description's
+    /// limits (a calibration constant never written reads 0). The SOURce root of a header is
+    /// optional. MIN, MAX and DEF written to a described setting are kept as the description's
     /// numbers, and an ON/OFF setting answers 1/0. "?all" gives the value of each phase joined by
-    /// commas. A transient or list run ends at once: TRIG:STAT? answers IDLE. A measurement
-    /// (MEAS/FETC) reads what the output gives into a resistive load of <see cref="LoadResistance"/>
-    /// ohms on each phase: with the output on, the voltage and frequency as set (0 V with it off),
-    /// power factor 1, the harmonic arrays the fundamental alone and the waveform arrays samples of
-    /// the set sine; the watt-hour meter (WHM:STAT, WHM:WHO?, WHM:ETIM?) adds up that power from
-    /// when it was started. The self-test (*TST?) passes with 0, and the fault monitor finds the
+    /// commas. A transient or list run ends at once: TRIG:STAT? answers IDLE; so does a sync:
+    /// SYNC:STAT? answers IDLE, and SYNCED once SYNC:START was sent. A measurement (MEAS/FETC)
+    /// reads what the output gives into a resistive load of <see cref="LoadResistance"/> ohms on
+    /// each phase: with the output on, the voltage, frequency and phase angle as set (0 V with it
+    /// off), power factor 1 and reactive power 0, crest factor √2 (1 in DC mode), the harmonic
+    /// arrays the fundamental alone and the waveform arrays samples of the set sine, one period
+    /// over <see cref="SamplesPerPeriod"/> samples (SENS:SWE:TINT? gives their interval in
+    /// microseconds); the watt-hour meter (WHM:STAT, WHM:WHO?, WHM:ETIM?) adds up each phase's
+    /// energy while it runs. The self-test (*TST?) passes with 0, and the fault monitor finds the
     /// master unit alone, without a fault. A list's ":points?" gives the number of its entries.
     /// </summary>
     public class SimulationChannel : IDeviceChannel
@@ -42,6 +47,8 @@ namespace PowerSeries.Services.CommunicationService
         private string answer;
         private DateTime? meteringStart;
         private DateTime? meteringStop;
+        private DateTime meteredUntil;
+        private readonly double[] wattHours = new double[CommunicationConstants.PhaseCount + 1];
 
         /// <summary>
         /// Starts with the default timeout, as the model the program has selected.
@@ -87,7 +94,8 @@ namespace PowerSeries.Services.CommunicationService
         public void Write(string command)
         {
             var answers = new List<string>();
-            foreach (ScpiMessage message in ScpiMessage.Parse(command))
+            Meter();
+            foreach (ScpiMessage message in ScpiMessage.Parse(WithoutRoot(command)))
             {
                 if (message.IsQuery)
                 {
@@ -141,6 +149,10 @@ namespace PowerSeries.Services.CommunicationService
                 bool start = message.Argument == "1" || message.Argument.Equals("on", StringComparison.OrdinalIgnoreCase);
                 meteringStart = start ? DateTime.UtcNow : meteringStart;
                 meteringStop = start ? (DateTime?)null : DateTime.UtcNow;
+                if (start)
+                {
+                    Array.Clear(wattHours, 0, wattHours.Length);
+                }
             }
             string argument = KeywordsAsNumbers(message.Argument, FindSetting(message.Header));
             IEnumerable<int> phases = coupled ? Enumerable.Range(1, CommunicationConstants.PhaseCount) : new[] { selectedPhase };
@@ -195,6 +207,12 @@ namespace PowerSeries.Services.CommunicationService
                     return "0,\"No error\"";
                 case "trig:stat":
                     return "IDLE";
+                case "sync:stat":
+                    // A sync ends at once.
+                    return values.ContainsKey("sync:start") ? "SYNCED" : "IDLE";
+                case "sens:swe:tint":
+                    // The sampling interval, in microseconds, of the waveform arrays' samples.
+                    return Number(1e6 / (Setting(selectedPhase, "freq") * SamplesPerPeriod));
                 case "inst:nsel":
                 case "instrument:nselect":
                     return selectedPhase.ToString(CultureInfo.InvariantCulture);
@@ -203,7 +221,7 @@ namespace PowerSeries.Services.CommunicationService
                     return string.Format(CultureInfo.InvariantCulture, "{0:00},{1:00},{2:00},{3:000}", (int)elapsed.TotalHours, elapsed.Minutes, elapsed.Seconds, elapsed.Milliseconds);
                 case "whm:who":
                     IEnumerable<int> metered = coupled ? Enumerable.Range(1, CommunicationConstants.PhaseCount) : new[] { selectedPhase };
-                    return Number(metered.Sum(phase => Power(phase, true, true)) * MeteredTime().TotalHours / 1000);
+                    return Number(metered.Sum(phase => wattHours[phase]) / 1000);
             }
 
             if (message.Header.EndsWith(":points", StringComparison.Ordinal))
@@ -243,8 +261,8 @@ namespace PowerSeries.Services.CommunicationService
             }
             if (setting == null)
             {
-                // The impedance zero calibration reads 0 until it is set.
-                return header.StartsWith("cal:imp", StringComparison.Ordinal) ? "0" : string.Empty;
+                // A calibration constant reads 0 until it is set.
+                return header.StartsWith("cal:", StringComparison.Ordinal) ? "0" : string.Empty;
             }
             return BooleanAsNumber(string.IsNullOrEmpty(setting.DeviceValue) ? setting.DefaultValue : setting.DeviceValue, setting);
         }
@@ -285,6 +303,14 @@ namespace PowerSeries.Services.CommunicationService
             {
                 return "1";
             }
+            if (keys.Contains("reac"))
+            {
+                return "0";
+            }
+            if (keys.Contains("phas"))
+            {
+                return Number(angle);
+            }
             if (keys.Contains("pow"))
             {
                 return Number(Power(selectedPhase, !keys.Contains("dc"), !keys.Contains("ac") && !keys.Contains("app")));
@@ -299,7 +325,7 @@ namespace PowerSeries.Services.CommunicationService
             }
             if (keys.Contains("cres"))
             {
-                return Number(Math.Sqrt(2));
+                return Number(Mode(selectedPhase) == "dc" ? 1 : Math.Sqrt(2));
             }
             if (keys.Contains("max"))
             {
@@ -344,7 +370,7 @@ namespace PowerSeries.Services.CommunicationService
 
         private string Mode(int phase)
         {
-            return Value(phase, "source:mode", FindSetting("source:mode")).ToLowerInvariant();
+            return Value(phase, "mode", FindSetting("mode")).ToLowerInvariant();
         }
 
         private bool IsOutputOn()
@@ -368,6 +394,19 @@ namespace PowerSeries.Services.CommunicationService
         private TimeSpan MeteredTime()
         {
             return meteringStart == null ? TimeSpan.Zero : (meteringStop ?? DateTime.UtcNow) - meteringStart.Value;
+        }
+
+        /// <summary>
+        /// While the watt-hour meter runs, adds to each phase the energy its power gave since the last message.
+        /// </summary>
+        private void Meter()
+        {
+            DateTime now = DateTime.UtcNow;
+            for (int phase = 1; meteringStart != null && meteringStop == null && phase < wattHours.Length; phase++)
+            {
+                wattHours[phase] += Power(phase, true, true) * (now - meteredUntil).TotalHours;
+            }
+            meteredUntil = now;
         }
 
         private static string Number(double value)
@@ -402,9 +441,17 @@ namespace PowerSeries.Services.CommunicationService
             return header.StartsWith("meas", StringComparison.Ordinal) || header.StartsWith("fetc", StringComparison.Ordinal);
         }
 
+        /// <summary>
+        /// The program message without the optional SOURce root of its headers ("sour:sync:volt 5" is "sync:volt 5").
+        /// </summary>
+        private static string WithoutRoot(string programMessage)
+        {
+            return Regex.Replace(programMessage, @"(^|;)\s*:?(sour|source):", "$1", RegexOptions.IgnoreCase);
+        }
+
         private static bool HasHeader(string command, string header)
         {
-            return !string.IsNullOrEmpty(command) && ScpiMessage.Parse(command).Select(x => x.Header).LastOrDefault() == header;
+            return !string.IsNullOrEmpty(command) && ScpiMessage.Parse(WithoutRoot(command)).Select(x => x.Header).LastOrDefault() == header;
         }
     }
 }
