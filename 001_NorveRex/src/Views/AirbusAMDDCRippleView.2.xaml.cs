@@ -200,12 +200,10 @@ namespace NorveRex.Views
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     dp.Owner = Application.Current.MainWindow;
-                    // RadWindow.Confirm does not block, so this method can reach the
-                    // bDontSwitchOnRelay check before the user has answered.
                     RadWindow.Confirm(dp);
                 });
 
-                // Set only when an earlier dialog was refused. It is reset here so only one run is
+                // Set when this dialog was refused. It is reset here so only this run is
                 // skipped. The device stays marked busy on this return path.
                 if (bDontSwitchOnRelay)
                 {

@@ -111,9 +111,7 @@ namespace NorveRex.Views
 
 
         /// <summary>
-        /// Fills the product-range list for the current application flavour, anew on every call. If
-        /// neither flag is set, the list stays empty and SelectedProductRange stays null, so
-        /// OnConvertFileCommand writes only the header line.
+        /// Fills the product-range list for the current application flavour, anew on every call.
         /// </summary>
         public void Initialize()
         {

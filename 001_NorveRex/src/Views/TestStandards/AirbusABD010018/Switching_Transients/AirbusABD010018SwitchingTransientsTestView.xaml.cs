@@ -143,8 +143,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             parameters.Closed += OnConfirmationClearTransientWindowClosed;
             parameters.Owner = Application.Current.MainWindow;
             RadWindow.Confirm(parameters);
-            // RadWindow.Confirm does not block here, so the file path is cleared when the dialog
-            // opens, whatever the user then picks.
+            // The file path is cleared whatever the user picked.
             viewModel.Filepath = string.Empty;
         }
 

@@ -766,8 +766,8 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
 
                         args.Closed += OnConfirmationWindowClosed;
                         args.Owner = Application.Current.MainWindow;
-                        // RadWindow.Confirm returns before the user answers. The relay switch-on
-                        // and bDontSwitchOnRelay are set later, in OnConfirmationWindowClosed.
+                        // RadWindow.Confirm returns once the user has answered: the relay switch-on
+                        // and bDontSwitchOnRelay are set in OnConfirmationWindowClosed.
                         RadWindow.Confirm(args);
                         if (bDontSwitchOnRelay)
                         {

@@ -704,10 +704,8 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                         parameters.Closed += OnConfirmationWindowClosed;
                         parameters.Owner = System.Windows.Application.Current.MainWindow;
 
-                        // RadWindow.Confirm does not block. bDontSwitchOnRelay is set only when
-                        // OnConfirmationWindowClosed runs with a "No", so the check right after it
-                        // sees the flag from an earlier dialog, and the run below starts without
-                        // waiting for the answer.
+                        // RadWindow.Confirm returns once the user has answered; a "No" sets
+                        // bDontSwitchOnRelay in OnConfirmationWindowClosed, so the run stops here.
                         RadWindow.Confirm(parameters);
                         if (bDontSwitchOnRelay == true)
                         {

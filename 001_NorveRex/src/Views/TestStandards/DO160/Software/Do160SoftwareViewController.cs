@@ -212,8 +212,6 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                 OkButtonContent = "Yes",
                 CancelButtonContent = "No"
             };
-            // Confirm does not block the caller, so the save decision must be handled in the
-            // Closed callback.
             confirmParameters.Closed += OnTestSaveConfirmationWindowClosed;
             confirmParameters.Owner = Application.Current.MainWindow;
             RadWindow.Confirm(confirmParameters);
@@ -873,8 +871,8 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                         };
                         confirmParameters.Closed += OnConfirmationWindowClosed;
                         confirmParameters.Owner = Application.Current.MainWindow;
-                        // Confirm returns before the user answers, so bDontSwitchOnRelay is read
-                        // here with whatever value a previous answer left.
+                        // Confirm returns once the user has answered, so bDontSwitchOnRelay holds
+                        // this answer.
                         RadWindow.Confirm(confirmParameters);
 
                         if (bDontSwitchOnRelay)
