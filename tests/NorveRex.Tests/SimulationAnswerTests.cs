@@ -56,12 +56,13 @@ namespace NorveRex.Tests
         public void SyncSettingsCalibrationConstantsAndFrequencySlewsReadBack()
         {
             string idle = service.Read("SOUR:SYNC:STAT?").DeviceValue;
-            service.Write("SYNC:START;:sour:sync:volt 12;:list:freq:slew max,0.094,max");
+            service.Write("SYNC:START;:sour:sync:volt 12;:list:freq:slew max,0.094,max;:cal:phase 1.5;:cal:phase -0.3,ext");
 
             Assert.Equal("IDLE", idle);
             Assert.Equal("SYNCED", service.Read("SOUR:SYNC:STAT?").DeviceValue);
             Assert.Equal(12, Number("sync:volt?"));
             Assert.Equal(0, Number("cal:meas:volt:amb:ac?"));
+            Assert.Equal(new[] { 1.5, -0.3, 0 }, new[] { "cal:phase?", "cal:phase? ext", "cal:phase? sense" }.Select(Number));
             Assert.Equal(new[] { 9.9E+37, 0.094, 9.9E+37 }, service.Read("list:freq:slew?").DeviceValue.Split(',').Select(x => Convert.ToDouble(x, CultureInfo.InvariantCulture)));
         }
     }

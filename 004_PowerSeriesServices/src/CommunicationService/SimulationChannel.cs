@@ -16,7 +16,8 @@ namespace PowerSeries.Services.CommunicationService
     /// selected phase's value; a phase never set answers what was last set on any phase (so
     /// settings of the whole device read back whatever phase is selected), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
-    /// limits (a calibration constant never written reads 0). The SOURce root of a header is
+    /// limits (a calibration constant never written reads 0; one written with a word after it, as
+    /// "cal:phase 1.5,ext", is read with that word, "cal:phase? ext"). The SOURce root of a header is
     /// optional. MIN, MAX and DEF written to a described setting are kept as the description's
     /// numbers, and an ON/OFF setting answers 1/0. "?all" gives the value of each phase joined by
     /// commas. A transient or list run ends at once: TRIG:STAT? answers IDLE; so does a sync:
@@ -155,12 +156,21 @@ namespace PowerSeries.Services.CommunicationService
                 }
             }
             string argument = KeywordsAsNumbers(message.Argument, FindSetting(message.Header));
+            string header = message.Header;
+            int qualifier = argument.LastIndexOf(',');
+            double number;
+            if (header.StartsWith("cal:", StringComparison.Ordinal) && qualifier >= 0 && !double.TryParse(argument.Substring(qualifier + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+            {
+                // A calibration constant written with a word after it ("cal:phase 1.5,ext") is kept apart, as "cal:phase? ext" reads it.
+                header += " " + argument.Substring(qualifier + 1).Trim().ToLowerInvariant();
+                argument = argument.Substring(0, qualifier);
+            }
             IEnumerable<int> phases = coupled ? Enumerable.Range(1, CommunicationConstants.PhaseCount) : new[] { selectedPhase };
             foreach (int phase in phases)
             {
-                phaseValues[phase + "|" + message.Header] = argument;
+                phaseValues[phase + "|" + header] = argument;
             }
-            values[message.Header] = argument;
+            values[header] = argument;
         }
 
         /// <summary>
@@ -244,7 +254,7 @@ namespace PowerSeries.Services.CommunicationService
                 case "all":
                     return string.Join(",", Enumerable.Range(1, CommunicationConstants.PhaseCount).Select(phase => Value(phase, message.Header, setting)));
                 default:
-                    return Value(selectedPhase, message.Header, setting);
+                    return Value(selectedPhase, message.Header.StartsWith("cal:", StringComparison.Ordinal) && message.Argument.Length > 0 ? message.Header + " " + message.Argument : message.Header, setting);
             }
         }
 
