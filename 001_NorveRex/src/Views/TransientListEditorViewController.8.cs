@@ -78,8 +78,6 @@ namespace NorveRex.Views
         else if (cycleTime < 0.00025)
           cycleTime = 0.00025;
         dwellTimeBuilder.Append(cycleTime.ToString(CultureInfo.InvariantCulture) + ",");
-        // The drop types clear slewtime here, while CreateDwellTimeList sets it for the same
-        // types. The result therefore depends on which of the two methods ran last.
         if (item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageDrop ||
             item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentDrop)
           slewtime = false;
