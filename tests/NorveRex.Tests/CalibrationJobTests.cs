@@ -10,7 +10,7 @@ namespace NorveRex.Tests
 {
     /// <summary>
     /// Calibration. The calibration controllers hold their WPF views and can't load under
-    /// Mono, so these tests follow the jobs through what they rest on: the source output check
+    /// Mono, so the test follows the job through what it rests on: the source output check
     /// report's data.
     /// </summary>
     public class CalibrationJobTests

@@ -136,14 +136,14 @@ namespace NorveRex.Tests
             service.Write("inst:nsel 2;:" + write + " 12.5");
             ReadOperationResult perPhase = service.Read(query + "all");
             ReadOperationResult firstPhase = service.Read("inst:nsel 1;:" + query);
-            service.Write("list:volt:slew 5,MAX;:reg:stat ON");
+            service.Write("list:freq:slew 5,MAX;:reg:stat ON");
 
             Assert.True(service.IsSimulationMode);
             Assert.Equal(voltage.DefaultValue, initial.DeviceValue);
             Assert.Equal(voltage.MaxValue, maximum.DeviceValue);
             Assert.Equal("10,12.5,12.5", perPhase.DeviceValue);
             Assert.Equal("10", firstPhase.DeviceValue);
-            Assert.Equal("5,9.9E+37", service.Read("list:volt:slew?").DeviceValue);
+            Assert.Equal("5,9.9E+37", service.Read("list:freq:slew?").DeviceValue);
             Assert.Equal("1", service.Read("reg:stat?").DeviceValue);
         }
     }

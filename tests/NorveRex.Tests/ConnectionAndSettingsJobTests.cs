@@ -5,7 +5,6 @@ using System.Net;
 using LXIBrowser;
 using PowerSeries.Common.Enums;
 using PowerSeries.Communication.Contracts.Exceptions;
-using PowerSeries.Core.Mvvm.Helpers;
 using PowerSeries.DeviceDescription.Entities;
 using PowerSeries.PresentationEntities.DeviceInterface;
 using PowerSeries.Services;
@@ -102,8 +101,9 @@ namespace NorveRex.Tests
             var operatingModes = settings.First(x => x.ID == DeviceSettingIDInConfigFile.OPERATING_MODE.ToString()).DeviceSettingEnumaration.AllowedValues;
             var eloadModes = settings.First(x => x.ID == DeviceSettingIDInConfigFile.LOAD_MODE.ToString()).DeviceSettingEnumaration.AllowedValues;
 
-            Assert.Equal(new[] { OperatingMode.Source, OperatingMode.Grid, OperatingMode.ELoad }, operatingModes.Select(x => Utilities.ParseEnum<OperatingMode>(x.DeviceValue)).ToArray());
-            Assert.Equal(new[] { ELoadMode.Current, ELoadMode.RLC, ELoadMode.Power }, eloadModes.Select(x => Utilities.ParseEnum<ELoadMode>(x.DeviceValue)).ToArray());
+            // Enum.Parse matches names as Utilities.ParseEnum does, without its fallback to the first value: a device value that names no mode fails.
+            Assert.Equal(new[] { OperatingMode.Source, OperatingMode.Grid, OperatingMode.ELoad }, operatingModes.Select(x => (OperatingMode)Enum.Parse(typeof(OperatingMode), x.DeviceValue, true)).ToArray());
+            Assert.Equal(new[] { ELoadMode.Current, ELoadMode.RLC, ELoadMode.Power }, eloadModes.Select(x => (ELoadMode)Enum.Parse(typeof(ELoadMode), x.DeviceValue, true)).ToArray());
         }
     }
 }

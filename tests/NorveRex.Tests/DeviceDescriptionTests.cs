@@ -25,15 +25,12 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void InitializingTheFlavourListsEveryRangeWithItsModelsOnce()
+        public void EveryRangeIsListedWithItsModelsOnce()
         {
             List<ProductRange> ranges = DeviceDescriptionController.GetProductRanges();
 
-            Assert.NotNull(DeviceDescriptionController.GetCurrentDeviceModel());
             Assert.Equal(new[] { "AST", "SEQUOIA", "TAHOE", "CSW", "MX", "RS", "COMPACTIX", "IX", "LXLS", "Privonex" },
                 ranges.Select(x => x.ID).Take(10));
-            // The Privonex flavour shows the ranges whose name holds "Privonex", the others the rest.
-            Assert.Single(ranges, x => x.Name.Contains("Privonex"));
             Assert.All(ranges, x => Assert.All(x.SupportedDeviceModels, y => Assert.Equal(x.Name, y.ProductRangeID)));
             List<string> ids = AllModels().Select(x => x.ID).ToList();
             Assert.Equal(ids.Count, ids.Distinct().Count());

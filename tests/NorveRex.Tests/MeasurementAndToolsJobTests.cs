@@ -11,7 +11,7 @@ using Xunit;
 namespace NorveRex.Tests
 {
     /// <summary>
-    /// The measurement screens (standard measurements, harmonic analysis, waveform display, watt-hour) as their
+    /// The measurement screens (standard measurements, harmonic analysis, waveform display) as their
     /// controllers read the device through the communication service. The controllers hold WPF views and can't load
     /// under Mono, so the test sends what their code sends.
     /// </summary>
@@ -48,21 +48,17 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void MeasurementsReadWhatTheSetOutputGivesIntoTheSimulatedLoadAndWattHoursGrow()
+        public void MeasurementsReadWhatTheSetOutputGivesIntoTheSimulatedLoad()
         {
             SimulateRange("SEQUOIA");
             service.Write("volt 120;:freq 60;:inst:nsel 2;:volt 100");
 
             double offVoltage = Number(service.Read("inst:nsel 1;:meas:volt:ac?"));
-            service.Write("outp 1;:whm:stat 1;:inst:coup none");
+            service.Write("outp 1;:inst:coup none");
             double[] voltage = new[] { 1, 2 }.Select(phase => Number(service.Read("inst:nsel " + phase + ";:fetc:volt:ac?"))).ToArray();
             double current = Number(service.Read("inst:nsel 1;:fetc:curr:ac?"));
             List<double> harmonics = service.Read("fetc:arr:volt:harm?").DeviceValue.Split(',').Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToList();
             double peak = service.Read("fetc:arr:volt?").DeviceValue.Split(',').Max(x => double.Parse(x, CultureInfo.InvariantCulture));
-            double firstEnergy = Number(service.Read("whm:who?"));
-            System.Threading.Thread.Sleep(50);
-            double secondEnergy = Number(service.Read("whm:who?"));
-            string[] elapsed = service.Read("whm:etim?").DeviceValue.Split(',');
 
             Assert.Equal(0, offVoltage);
             Assert.Equal(new double[] { 120, 100 }, voltage);
@@ -73,11 +69,6 @@ namespace NorveRex.Tests
             Assert.Equal(120, harmonics[0]);
             Assert.All(harmonics.Skip(1), x => Assert.Equal(0, x));
             Assert.Equal(120 * Math.Sqrt(2), peak, 0);
-            Assert.True(secondEnergy > firstEnergy && firstEnergy >= 0);
-            Assert.Equal(4, elapsed.Length);
-            Assert.Equal("1", service.Read("outp?").DeviceValue);
-            service.Write("outp 0");
-            Assert.Equal("0", service.Read("outp?").DeviceValue);
         }
     }
 }

@@ -9,8 +9,8 @@ using Xunit;
 namespace NorveRex.Tests
 {
     /// <summary>
-    /// What simulation answers to the queries of the measurement, waveform, watt-hour, sync, calibration report and
-    /// transient list jobs, parsed as those jobs parse them.
+    /// What the simulation answers to the queries of the measurement, waveform, watt-hour, sync and calibration report
+    /// jobs.
     /// </summary>
     [Collection("DeviceDescriptionController")]
     public class SimulationAnswerTests : IDisposable
@@ -34,9 +34,9 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void MeasurementsGiveThePhaseAngleTheSamplingIntervalAndWattHoursThatStayWhenTheMeterStops()
+        public void MeasurementsGiveEachPhaseItsOwnAngleTheSamplingIntervalTheCrestFactorAndWattHoursThatStayWhenTheMeterStops()
         {
-            service.Write("source:mode ac;:volt 230;:freq 50;:outp 1;:inst:nsel 2;:phas 240;:whm:stat 1");
+            service.Write("source:mode ac;:volt 230;:freq 50;:outp 1;:inst:nsel 2;:phase 240;:whm:stat 1");
             Thread.Sleep(50);
             service.Write("outp 0");
             double energy = Number("whm:who?");
@@ -44,26 +44,27 @@ namespace NorveRex.Tests
             Thread.Sleep(20);
 
             Assert.Equal(240, Number("fetc:phas?"));
+            Assert.Equal("0,240,0", service.Read("phase?all").DeviceValue);
             Assert.Equal(0, Number("fetc:pow:reac?"));
             Assert.Equal(1e6 / (50 * 128), Number("sens:swe:tint?"), 6);
             Assert.True(energy > 0);
             Assert.Equal(energy, Number("whm:who?"));
-            service.Write("source:mode dc");
-            Assert.Equal(1, Number("fetc:volt:cres?"));
+            service.Write("source:mode acdc;:volt:ac 100;:volt:dc 50");
+            Assert.Equal((Math.Sqrt(2) * 100 + 50) / Math.Sqrt(100 * 100 + 50 * 50), Number("fetc:volt:cres?"), 6);
         }
 
         [Fact]
-        public void SyncSettingsCalibrationConstantsAndFrequencySlewsReadBack()
+        public void SyncSettingsAndEachPhasesCalibrationConstantsReadBack()
         {
             string idle = service.Read("SOUR:SYNC:STAT?").DeviceValue;
-            service.Write("SYNC:START;:sour:sync:volt 12;:list:freq:slew max,0.094,max;:cal:phase 1.5;:cal:phase -0.3,ext");
+            service.Write("SYNC:START;:sour:sync:volt 12;:cal:phase 1.5;:cal:phase -0.3,ext");
 
             Assert.Equal("IDLE", idle);
             Assert.Equal("SYNCED", service.Read("SOUR:SYNC:STAT?").DeviceValue);
             Assert.Equal(12, Number("sync:volt?"));
             Assert.Equal(0, Number("cal:meas:volt:amb:ac?"));
             Assert.Equal(new[] { 1.5, -0.3, 0 }, new[] { "cal:phase?", "cal:phase? ext", "cal:phase? sense" }.Select(Number));
-            Assert.Equal(new[] { 9.9E+37, 0.094, 9.9E+37 }, service.Read("list:freq:slew?").DeviceValue.Split(',').Select(x => Convert.ToDouble(x, CultureInfo.InvariantCulture)));
+            Assert.Equal(0, Number("inst:nsel 2;:cal:phase?"));
         }
     }
 }

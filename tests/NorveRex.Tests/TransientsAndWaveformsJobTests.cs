@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using NorveRex.PresentationEntities.Enums;
 using NorveRex.Views;
-using PowerSeries.Core.Mvvm;
 using PowerSeries.Services;
 using PowerSeries.Services.DeviceConfigurationService;
 using Xunit;
@@ -63,12 +62,11 @@ namespace NorveRex.Tests
         }
 
         /// <summary>
-        /// Files in the form the converter writes open in the editor: the legacy file's header and 16 fields a row
-        /// (MX/RS, CSW, iX) or 17 with the start phase (LX/LS, Compact iX, whose starting-phase-angle line is empty
-        /// when the legacy file has none).
+        /// A file of 16 fields a row (MX/RS, CSW, iX) opens in the editor without start phases, and one whose
+        /// starting-phase-angle line is empty (LX/LS, Compact iX, 17 fields a row) opens with the angle 0.
         /// </summary>
         [Fact]
-        public void FilesInTheFormTheConverterWritesOpenInTheEditor()
+        public void SixteenFieldRowsAndAnEmptyStartAngleLineOpenInTheEditor()
         {
             string mx = Path.Combine(folder, "mx.trl");
             File.WriteAllLines(mx, new[]
@@ -84,7 +82,7 @@ namespace NorveRex.Tests
                 "\"VoltageStep\",\"0.001\",\"0.1\",,\"0.001\",\"120\",\"0.001\",\"SINE\",\"120\",\"0.001\",\"SINE\",\"120\",\"0.001\",\"SINE\",\"0\",\"0\",\"\"",
             });
 
-            List<TransientListItem> mxItems = TransientListFile.Load(mx, out int mxRepeat, out bool[] mxPhases, out bool[] mxModes, out double mxAngle);
+            List<TransientListItem> mxItems = TransientListFile.Load(mx, out _, out bool[] mxPhases, out bool[] mxModes, out double mxAngle);
             List<TransientListItem> lxItems = TransientListFile.Load(lx, out _, out _, out bool[] lxModes, out double lxAngle);
 
             Assert.Equal(new[] { true, false, false }, mxPhases);

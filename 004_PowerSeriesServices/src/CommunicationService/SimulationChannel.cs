@@ -14,17 +14,18 @@ namespace PowerSeries.Services.CommunicationService
     /// The device of the selected model, simulated: it keeps what is written, per phase as
     /// selected with INST:NSEL (every phase while INST:COUP ALL), and answers a query with the
     /// selected phase's value; a phase never set answers what was last set on any phase (so
-    /// settings of the whole device read back whatever phase is selected), and a setting never
+    /// settings of the whole device read back whatever phase is selected; a phase angle and a
+    /// calibration constant are the phase's own), and a setting never
     /// written answers from the model's description: its value or default, "?min" and "?max" its
     /// limits (a calibration constant never written reads 0; one written with a word after it, as
     /// "cal:phase 1.5,ext", is read with that word, "cal:phase? ext"). The SOURce root of a header is
-    /// optional. MIN, MAX and DEF written to a described setting are kept as the description's
+    /// optional, and PHASE is PHAS. MIN, MAX and DEF written to a described setting are kept as the description's
     /// numbers, and an ON/OFF setting answers 1/0. "?all" gives the value of each phase joined by
     /// commas. A transient or list run ends at once: TRIG:STAT? answers IDLE; so does a sync:
     /// SYNC:STAT? answers IDLE, and SYNCED once SYNC:START was sent. A measurement (MEAS/FETC)
     /// reads what the output gives into a resistive load of <see cref="LoadResistance"/> ohms on
     /// each phase: with the output on, the voltage, frequency and phase angle as set (0 V with it
-    /// off), power factor 1 and reactive power 0, crest factor √2 (1 in DC mode), the harmonic
+    /// off), power factor 1 and reactive power 0, crest factor the peak over the RMS, the harmonic
     /// arrays the fundamental alone and the waveform arrays samples of the set sine, one period
     /// over <see cref="SamplesPerPeriod"/> samples (SENS:SWE:TINT? gives their interval in
     /// microseconds); the watt-hour meter (WHM:STAT, WHM:WHO?, WHM:ETIM?) adds up each phase's
@@ -96,7 +97,7 @@ namespace PowerSeries.Services.CommunicationService
         {
             var answers = new List<string>();
             Meter();
-            foreach (ScpiMessage message in ScpiMessage.Parse(WithoutRoot(command)))
+            foreach (ScpiMessage message in ScpiMessage.Parse(InShortForm(command)))
             {
                 if (message.IsQuery)
                 {
@@ -259,13 +260,14 @@ namespace PowerSeries.Services.CommunicationService
         }
 
         /// <summary>
-        /// What the phase was set to, else what any phase was last set to, else the description's
-        /// value or default.
+        /// What the phase was set to, else (but for a phase angle or a calibration constant) what any
+        /// phase was last set to, else the description's value or default.
         /// </summary>
         private string Value(int phase, string header, DeviceSetting setting)
         {
             string value;
-            if (phaseValues.TryGetValue(phase + "|" + header, out value) || values.TryGetValue(header, out value))
+            bool ownToPhase = header == "phas" || header.StartsWith("cal:", StringComparison.Ordinal);
+            if (phaseValues.TryGetValue(phase + "|" + header, out value) || (!ownToPhase && values.TryGetValue(header, out value)))
             {
                 return BooleanAsNumber(value, setting);
             }
@@ -335,7 +337,8 @@ namespace PowerSeries.Services.CommunicationService
             }
             if (keys.Contains("cres"))
             {
-                return Number(Mode(selectedPhase) == "dc" ? 1 : Math.Sqrt(2));
+                double rms = Math.Sqrt(ac * ac + dc * dc);
+                return Number(rms == 0 ? (Mode(selectedPhase) == "dc" ? 1 : Math.Sqrt(2)) : (Math.Sqrt(2) * ac + Math.Abs(dc)) / rms);
             }
             if (keys.Contains("max"))
             {
@@ -452,16 +455,18 @@ namespace PowerSeries.Services.CommunicationService
         }
 
         /// <summary>
-        /// The program message without the optional SOURce root of its headers ("sour:sync:volt 5" is "sync:volt 5").
+        /// The program message without the optional SOURce root of its headers ("sour:sync:volt 5" is "sync:volt 5"),
+        /// and with PHASE in the headers in its short form PHAS ("phase?all" is "phas?all").
         /// </summary>
-        private static string WithoutRoot(string programMessage)
+        private static string InShortForm(string programMessage)
         {
-            return Regex.Replace(programMessage, @"(^|;)\s*:?(sour|source):", "$1", RegexOptions.IgnoreCase);
+            string withoutRoot = Regex.Replace(programMessage, @"(^|;)\s*:?(sour|source):", "$1", RegexOptions.IgnoreCase);
+            return Regex.Replace(withoutRoot, @"(?<=(^|[;:])\s*)phase(?=[:?\s;]|$)", "phas", RegexOptions.IgnoreCase);
         }
 
         private static bool HasHeader(string command, string header)
         {
-            return !string.IsNullOrEmpty(command) && ScpiMessage.Parse(WithoutRoot(command)).Select(x => x.Header).LastOrDefault() == header;
+            return !string.IsNullOrEmpty(command) && ScpiMessage.Parse(InShortForm(command)).Select(x => x.Header).LastOrDefault() == header;
         }
     }
 }

@@ -366,7 +366,7 @@ namespace NorveRex.Views.TestStandards.Core
         #region EUT measurements
 
         /// <summary>
-        /// Starts the acquisition at the first sample and reads the sampling interval (ms) the source
+        /// Starts the acquisition at the first sample and reads the sampling interval (µs) the source
         /// uses.
         /// </summary>
         public void SetTriggerMeasurementOptions()
@@ -407,7 +407,8 @@ namespace NorveRex.Views.TestStandards.Core
 
         /// <summary>
         /// Without a live source, a sine of the steady-state voltage (and a current lagging it by 30°)
-        /// stands for the acquired waveform, four cycles over the data points.
+        /// stands for the acquired waveform, four cycles over the data points (the sampling interval, in µs,
+        /// set to match).
         /// </summary>
         public void SimulateWaveform(PhaseSpecificChartData phaseSpecificChartData, bool isVoltage, MeasTriggerOption measTriggerOption)
         {
@@ -417,16 +418,13 @@ namespace NorveRex.Views.TestStandards.Core
             {
                 frequency = 400;
             }
-            if (measTriggerOption.SamplingInterval <= 0)
-            {
-                measTriggerOption.SamplingInterval = 4000.0 / (frequency * dataPoints);
-            }
+            measTriggerOption.SamplingInterval = 4000000.0 / (frequency * dataPoints);
             double amplitude = isVoltage ? DeviceContext.Instance.SteadyState.Voltage.CurrentValue * Math.Sqrt(2.0) : Math.Sqrt(2.0);
             double shift = isVoltage ? 0 : -Math.PI / 6;
             var samples = new List<double>();
             for (int i = 0; i < dataPoints; i++)
             {
-                double time = i * measTriggerOption.SamplingInterval / 1000.0;
+                double time = i * measTriggerOption.SamplingInterval / 1000000.0;
                 samples.Add(amplitude * Math.Sin(2 * Math.PI * frequency * time + shift));
             }
             FillChartData(phaseSpecificChartData, isVoltage, measTriggerOption, samples);

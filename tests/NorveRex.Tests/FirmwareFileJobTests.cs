@@ -12,12 +12,11 @@ namespace NorveRex.Tests
     /// The DO-160 firmware-mode screen's settings file: saved and opened through ObjectXMLSerializer as its controller
     /// does (the controller holds WPF types and doesn't load under Mono).
     /// </summary>
-    [Collection("DeviceDescriptionController")]
-    public class FirmwareAndIecJobTests : IDisposable
+    public class FirmwareFileJobTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "NorveRexFirmwareAndIec" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "NorveRexFirmware" + Guid.NewGuid().ToString("N"));
 
-        public FirmwareAndIecJobTests()
+        public FirmwareFileJobTests()
         {
             Directory.CreateDirectory(folder);
         }
