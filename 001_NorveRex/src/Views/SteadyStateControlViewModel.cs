@@ -181,14 +181,14 @@ namespace NorveRex.Views
             FillOptions(VoltageModes, DeviceSettingProvider.Instance.VoltageMode);
             FillOptions(PhaseModes, DeviceSettingProvider.Instance.PhaseMode);
             FillOptions(ProtectionModes, DeviceSettingProvider.Instance.ProtecionMode);
-            FillOptions(AlcModes, controller.CheckModel("SEQUOIA") && SteadyState.OperatingMode.Value == OperatingMode.ELoad ? DeviceSettingProvider.Instance.CurrentAlcMode : DeviceSettingProvider.Instance.AlcMode);
+            FillAlcModes();
             AttachSettingHandlers();
             SetUserActionState(UserActionValue.FromUI);
         }
 
         /// <summary>
-        /// Shows the values just read from the device: checks the voltage mode, phase mode, voltage range and current mode
-        /// of the steady state in their lists and refreshes the bindings.
+        /// Shows the values just read from the device: offers the ALC modes of the operating mode read, checks the voltage
+        /// mode, phase mode, voltage range and current mode of the steady state in their lists and refreshes the bindings.
         /// </summary>
         public void UpdateUISettings()
         {
@@ -196,6 +196,7 @@ namespace NorveRex.Views
             CheckOption(PhaseModes, SteadyState.PhaseMode.Value);
             CheckOption(VoltageRanges, SteadyState.VoltageRangeMode.Value);
             CheckOption(ProtectionModes, SteadyState.ProtectionMode.Value);
+            FillAlcModes();
             CheckOption(AlcModes, SteadyState.AlcMode.Value);
             RaisePropertyChanged("SteadyState");
             RaisePropertyChanged("IsDeviceBusy");
@@ -265,6 +266,15 @@ namespace NorveRex.Views
             {
                 options.Add(Utilities.GetRadioButtonOption<T>(item, setting));
             }
+        }
+
+        /// <summary>
+        /// Offers the ALC modes of the operating mode: on SEQUOIA in e-load mode the current ALC (curr:alc), otherwise the
+        /// voltage ALC (volt:alc).
+        /// </summary>
+        private void FillAlcModes()
+        {
+            FillOptions(AlcModes, controller.CheckModel("SEQUOIA") && SteadyState.OperatingMode.Value == OperatingMode.ELoad ? DeviceSettingProvider.Instance.CurrentAlcMode : DeviceSettingProvider.Instance.AlcMode);
         }
 
         private static void CheckOption<T>(ObservableCollectionEx<Options<T>> options, T value) where T : struct
