@@ -1,5 +1,5 @@
-// Stands in for a programmable AC/DC power source on the LAN, on 127.0.0.1 only: raw SCPI on a socket port,
-// and the VXI-11 portmapper and core calls an LXI scan makes.
+// Stands in for a programmable AC/DC power source on the LAN, on every address of the machine: raw SCPI on a socket
+// port, and the VXI-11 portmapper and core calls an LXI scan makes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,7 @@ using System.Threading;
 namespace PowerSource
 {
     /// <summary>
-    /// The device on 127.0.0.1: start it, talk to it, stop it (which drops every connection).
+    /// The device on every address of the machine: start it, talk to it, stop it (which drops every connection).
     /// </summary>
     public class PowerSourceStandIn : IDisposable
     {
@@ -49,7 +49,7 @@ namespace PowerSource
         /// </summary>
         public void Start()
         {
-            scpiListener = new TcpListener(IPAddress.Loopback, ScpiPort);
+            scpiListener = new TcpListener(IPAddress.Any, ScpiPort);
             scpiListener.Start();
             ScpiPort = ((IPEndPoint)scpiListener.LocalEndpoint).Port;
             new Thread(AcceptScpiClients) { IsBackground = true }.Start();

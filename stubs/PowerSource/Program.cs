@@ -1,4 +1,4 @@
-// Stands in for a programmable AC/DC power source on the LAN. Starts the device on 127.0.0.1:
+// Stands in for a programmable AC/DC power source on the LAN. Starts the device on every address of the machine:
 //   PowerSource.exe [--model NAME] [--port SCPI_PORT] [--portmapper-port PORT]
 // defaults: model AST1501, SCPI port 5025, portmapper port 111 (privileged: pick a free port when not root).
 using System;
@@ -31,7 +31,7 @@ namespace PowerSource
             using (var standIn = new PowerSourceStandIn(options["--model"], int.Parse(options["--port"], CultureInfo.InvariantCulture), int.Parse(options["--portmapper-port"], CultureInfo.InvariantCulture)))
             {
                 standIn.Start();
-                Console.WriteLine("Power source " + options["--model"] + " on 127.0.0.1: SCPI port " + standIn.ScpiPort + ", VXI-11 portmapper port " + standIn.PortmapperPort + ". Enter stops it.");
+                Console.WriteLine("Power source " + options["--model"] + " on every address of the machine: SCPI port " + standIn.ScpiPort + ", VXI-11 portmapper port " + standIn.PortmapperPort + ". Enter stops it.");
                 if (Console.ReadLine() == null)
                 {
                     System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);

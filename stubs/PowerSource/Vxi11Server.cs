@@ -12,7 +12,7 @@ using System.Threading;
 namespace PowerSource
 {
     /// <summary>
-    /// The VXI-11 portmapper and core of the device, on 127.0.0.1.
+    /// The VXI-11 portmapper and core of the device, on every address of the machine.
     /// </summary>
     public class Vxi11Server : IDisposable
     {
@@ -39,9 +39,9 @@ namespace PowerSource
         public Vxi11Server(ScpiDevice device, int portmapperPort)
         {
             this.device = device;
-            core = new TcpListener(IPAddress.Loopback, 0);
+            core = new TcpListener(IPAddress.Any, 0);
             core.Start();
-            portmapper = new UdpClient(new IPEndPoint(IPAddress.Loopback, portmapperPort));
+            portmapper = new UdpClient(new IPEndPoint(IPAddress.Any, portmapperPort));
             new Thread(ServePortmapper) { IsBackground = true }.Start();
             new Thread(AcceptCoreLinks) { IsBackground = true }.Start();
         }
