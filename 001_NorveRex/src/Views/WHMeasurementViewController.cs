@@ -61,8 +61,8 @@ namespace NorveRex.Views
         public static readonly WHMeasurementViewController Instance;
 
         /// <summary>
-        /// Running energy totals for phases A, B and C. Each poll adds the value it reads, and the
-        /// totals are never reset here, so a new run starts from the previous run's totals.
+        /// Energy of phases A, B and C as last read. The device answers the energy since the meter
+        /// was started, so each poll replaces the value it read before.
         /// </summary>
         double[] garrPhaseKWH = new double[3];
 
@@ -295,10 +295,9 @@ namespace NorveRex.Views
                         strResponse = controller.SendScpiCommandToDevice(strCmd);
                         strCmd = "whm:who?";
                         strResponse = controller.SendScpiCommandToDevice(strCmd);
-                        // Each reading is added to the running total, so the displayed value is
-                        // the sum of all polled readings. The reply must be an invariant-culture
-                        // number, or the conversion throws.
-                        garrPhaseKWH[i] += Convert.ToDouble(strResponse, System.Globalization.CultureInfo.InvariantCulture);
+                        // The reply is the phase's energy since the meter was started and is shown
+                        // as read. It must be an invariant-culture number, or the conversion throws.
+                        garrPhaseKWH[i] = Convert.ToDouble(strResponse, System.Globalization.CultureInfo.InvariantCulture);
                     }
 
                     viewModel.KWHPhaseA = garrPhaseKWH[0];
@@ -311,7 +310,7 @@ namespace NorveRex.Views
                         strResponse = controller.SendScpiCommandToDevice(strCmd);
                         strCmd = "whm:who?";
                         strResponse = controller.SendScpiCommandToDevice(strCmd);
-                        gPhaseSum += (Convert.ToDouble(strResponse, System.Globalization.CultureInfo.InvariantCulture));
+                        gPhaseSum = (Convert.ToDouble(strResponse, System.Globalization.CultureInfo.InvariantCulture));
                         viewModel.KWHSum = gPhaseSum;
                     }
 
