@@ -143,8 +143,9 @@ namespace NorveRex.Views
 
         /// <summary>
         /// Appends slew rates for phases A, B and C. For sweeps the rate is the distance from the
-        /// previous level divided by DwellTime, rounded to 3 decimals. For example, 230 V to 115 V
-        /// over 2 s gives 57.5. The voltage builders are read back here, so this item's voltage
+        /// previous level divided by the dwell in seconds (DwellTime, or DwellTime / deviceFrequency
+        /// with Time Cycles checked), rounded to 3 decimals. For example, 230 V to 115 V over 2 s
+        /// gives 57.5. The voltage builders are read back here, so this item's voltage
         /// must already be appended before this call.
         /// </summary>
         private void CreateVoltageSlewList(StringBuilder voltABuilder, StringBuilder voltASlewBuilder, StringBuilder voltBBuilder, StringBuilder voltBSlewBuilder,
@@ -153,6 +154,7 @@ namespace NorveRex.Views
             double tempVoltA = 0;
             double tempVoltB = 0;
             double tempVoltC = 0;
+            double dwellSeconds = viewModel.IsTimeInCycles ? item.DwellTime / deviceFrequency : item.DwellTime;
 
             if (item.TransientType == TransientType.VoltageSweep || item.TransientType == TransientType.VoltageFrequencySweep)
             {
@@ -190,42 +192,42 @@ namespace NorveRex.Views
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            tempVoltA = Math.Round(Math.Abs(tempVoltA - deviceVoltageA) / (item.DwellTime), 3);
+                            tempVoltA = Math.Round(Math.Abs(tempVoltA - deviceVoltageA) / (dwellSeconds), 3);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
-                                tempVoltA = Math.Round(Math.Abs(tempVoltA - deviceVoltageA) / (item.DwellTime), 3);
+                                tempVoltA = Math.Round(Math.Abs(tempVoltA - deviceVoltageA) / (dwellSeconds), 3);
                             else
-                                tempVoltA = Math.Round(Math.Abs(tempVoltA - viewModel.NominalVoltage) / (item.DwellTime), 3);
+                                tempVoltA = Math.Round(Math.Abs(tempVoltA - viewModel.NominalVoltage) / (dwellSeconds), 3);
                         }
                     }
                     if (DeviceContext.Instance.SteadyState.Phases[1] != null)
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            tempVoltB = Math.Round(Math.Abs(tempVoltB - deviceVoltageB) / (item.DwellTime), 3);
+                            tempVoltB = Math.Round(Math.Abs(tempVoltB - deviceVoltageB) / (dwellSeconds), 3);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
-                                tempVoltB = Math.Round(Math.Abs(tempVoltB - deviceVoltageB) / (item.DwellTime), 3);
+                                tempVoltB = Math.Round(Math.Abs(tempVoltB - deviceVoltageB) / (dwellSeconds), 3);
                             else
-                                tempVoltB = Math.Round(Math.Abs(tempVoltB - viewModel.NominalVoltage) / (item.DwellTime), 3);
+                                tempVoltB = Math.Round(Math.Abs(tempVoltB - viewModel.NominalVoltage) / (dwellSeconds), 3);
                         }
                     }
                     if (DeviceContext.Instance.SteadyState.Phases[2] != null)
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            tempVoltC = Math.Round(Math.Abs(tempVoltC - deviceVoltageC) / (item.DwellTime), 3);
+                            tempVoltC = Math.Round(Math.Abs(tempVoltC - deviceVoltageC) / (dwellSeconds), 3);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
-                                tempVoltC = Math.Round(Math.Abs(tempVoltC - deviceVoltageC) / (item.DwellTime), 3);
+                                tempVoltC = Math.Round(Math.Abs(tempVoltC - deviceVoltageC) / (dwellSeconds), 3);
                             else
-                                tempVoltC = Math.Round(Math.Abs(tempVoltC - viewModel.NominalVoltage) / (item.DwellTime), 3);
+                                tempVoltC = Math.Round(Math.Abs(tempVoltC - viewModel.NominalVoltage) / (dwellSeconds), 3);
                         }
                     }
 
@@ -257,7 +259,7 @@ namespace NorveRex.Views
                     {
                         // When parsing fails, tempIndVal is 0, so the slew is measured from zero.
                         double.TryParse(voltArr[voltArr.Count() - 3], NumberStyles.Float, CultureInfo.InvariantCulture, out tempIndVal);
-                        tempVoltA = Math.Round(Math.Abs(tempVoltA - tempIndVal) / (item.DwellTime), 3);
+                        tempVoltA = Math.Round(Math.Abs(tempVoltA - tempIndVal) / (dwellSeconds), 3);
 
                         if (tempVoltA <= 0)
                             voltASlewBuilder.Append("MAX,");
@@ -269,7 +271,7 @@ namespace NorveRex.Views
                     if (voltArr != null)
                     {
                         double.TryParse(voltArr[voltArr.Count() - 3], NumberStyles.Float, CultureInfo.InvariantCulture, out tempIndVal);
-                        tempVoltB = Math.Round(Math.Abs(tempVoltB - tempIndVal) / (item.DwellTime), 3);
+                        tempVoltB = Math.Round(Math.Abs(tempVoltB - tempIndVal) / (dwellSeconds), 3);
 
                         if (tempVoltB <= 0)
                             voltBSlewBuilder.Append("MAX,");
@@ -281,7 +283,7 @@ namespace NorveRex.Views
                     if (voltArr != null)
                     {
                         double.TryParse(voltArr[voltArr.Count() - 3], NumberStyles.Float, CultureInfo.InvariantCulture, out tempIndVal);
-                        tempVoltC = Math.Round(Math.Abs(tempVoltC - tempIndVal) / (item.DwellTime), 3);
+                        tempVoltC = Math.Round(Math.Abs(tempVoltC - tempIndVal) / (dwellSeconds), 3);
 
                         if (tempVoltC <= 0)
                             voltCSlewBuilder.Append("MAX,");
@@ -318,6 +320,9 @@ namespace NorveRex.Views
             double tempCurrA = 0;
             double tempCurrB = 0;
             double tempCurrC = 0;
+            // A sweep's rate is per second, so a dwell in cycles is turned into seconds by the sync
+            // frequency, as CreateTimeList does in current mode.
+            double dwellSeconds = viewModel.IsTimeInCycles ? item.DwellTime / DeviceContext.Instance.SteadyState.SyncSettingsFrequencyVal.CurrentValue : item.DwellTime;
 
             if (item.TransientType == TransientType.CurrentSweep)
             {
@@ -355,42 +360,42 @@ namespace NorveRex.Views
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            tempCurrA = Math.Round(Math.Abs(tempCurrA - deviceCurrentA) / (item.DwellTime), 3);
+                            tempCurrA = Math.Round(Math.Abs(tempCurrA - deviceCurrentA) / (dwellSeconds), 3);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
-                                tempCurrA = Math.Round(Math.Abs(tempCurrA - deviceCurrentA) / (item.DwellTime), 3);
+                                tempCurrA = Math.Round(Math.Abs(tempCurrA - deviceCurrentA) / (dwellSeconds), 3);
                             else
-                                tempCurrA = Math.Round(Math.Abs(tempCurrA - viewModel.NominalCurrent) / (item.DwellTime), 3);
+                                tempCurrA = Math.Round(Math.Abs(tempCurrA - viewModel.NominalCurrent) / (dwellSeconds), 3);
                         }
                     }
                     if (DeviceContext.Instance.SteadyState.Phases[1] != null)
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            tempCurrB = Math.Round(Math.Abs(tempCurrB - deviceCurrentB) / (item.DwellTime), 3);
+                            tempCurrB = Math.Round(Math.Abs(tempCurrB - deviceCurrentB) / (dwellSeconds), 3);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
-                                tempCurrB = Math.Round(Math.Abs(tempCurrB - deviceCurrentB) / (item.DwellTime), 3);
+                                tempCurrB = Math.Round(Math.Abs(tempCurrB - deviceCurrentB) / (dwellSeconds), 3);
                             else
-                                tempCurrB = Math.Round(Math.Abs(tempCurrB - viewModel.NominalCurrent) / (item.DwellTime), 3);
+                                tempCurrB = Math.Round(Math.Abs(tempCurrB - viewModel.NominalCurrent) / (dwellSeconds), 3);
                         }
                     }
                     if (DeviceContext.Instance.SteadyState.Phases[2] != null)
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            tempCurrC = Math.Round(Math.Abs(tempCurrC - deviceCurrentC) / (item.DwellTime), 3);
+                            tempCurrC = Math.Round(Math.Abs(tempCurrC - deviceCurrentC) / (dwellSeconds), 3);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
-                                tempCurrC = Math.Round(Math.Abs(tempCurrC - deviceCurrentC) / (item.DwellTime), 3);
+                                tempCurrC = Math.Round(Math.Abs(tempCurrC - deviceCurrentC) / (dwellSeconds), 3);
                             else
-                                tempCurrC = Math.Round(Math.Abs(tempCurrC - viewModel.NominalCurrent) / (item.DwellTime), 3);
+                                tempCurrC = Math.Round(Math.Abs(tempCurrC - viewModel.NominalCurrent) / (dwellSeconds), 3);
                         }
                     }
 
@@ -419,7 +424,7 @@ namespace NorveRex.Views
                     if (currArr != null)
                     {
                         double.TryParse(currArr[currArr.Count() - 3], NumberStyles.Float, CultureInfo.InvariantCulture, out tempIndVal);
-                        tempCurrA = Math.Round(Math.Abs(tempCurrA - tempIndVal) / (item.DwellTime), 3);
+                        tempCurrA = Math.Round(Math.Abs(tempCurrA - tempIndVal) / (dwellSeconds), 3);
 
                         if (tempCurrA <= 0)
                             currASlewBuilder.Append("MAX,");
@@ -431,7 +436,7 @@ namespace NorveRex.Views
                     if (currArr != null)
                     {
                         double.TryParse(currArr[currArr.Count() - 3], NumberStyles.Float, CultureInfo.InvariantCulture, out tempIndVal);
-                        tempCurrB = Math.Round(Math.Abs(tempCurrB - tempIndVal) / (item.DwellTime), 3);
+                        tempCurrB = Math.Round(Math.Abs(tempCurrB - tempIndVal) / (dwellSeconds), 3);
 
                         if (tempCurrB <= 0)
                             currBSlewBuilder.Append("MAX,");
@@ -443,7 +448,7 @@ namespace NorveRex.Views
                     if (currArr != null)
                     {
                         double.TryParse(currArr[currArr.Count() - 3], NumberStyles.Float, CultureInfo.InvariantCulture, out tempIndVal);
-                        tempCurrC = Math.Round(Math.Abs(tempCurrC - tempIndVal) / (item.DwellTime), 3);
+                        tempCurrC = Math.Round(Math.Abs(tempCurrC - tempIndVal) / (dwellSeconds), 3);
 
                         if (tempCurrC <= 0)
                             currCSlewBuilder.Append("MAX,");
