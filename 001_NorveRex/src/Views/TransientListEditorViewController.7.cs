@@ -311,22 +311,35 @@ namespace NorveRex.Views
                              TransientType.FrequencySurgeOrSag)
             {
                 // Delay and frequency-only steps do not change voltage. On the first step they
-                // write the steady-state voltage, but only for phases present in the steady state.
+                // write the steady-state voltage, but only for phases present in the steady state,
+                // and twice for a frequency surge/sag, which takes two list entries.
                 if (viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
                 {
                     if (DeviceContext.Instance.SteadyState.Phases[0] != null)
                     {
                         voltABuilder.Append(deviceVoltageA.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                        if (item.TransientType == TransientType.FrequencySurgeOrSag)
+                        {
+                            voltABuilder.Append(deviceVoltageA.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                        }
                     }
 
                     if (DeviceContext.Instance.SteadyState.Phases[1] != null)
                     {
                         voltBBuilder.Append(deviceVoltageB.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                        if (item.TransientType == TransientType.FrequencySurgeOrSag)
+                        {
+                            voltBBuilder.Append(deviceVoltageB.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                        }
                     }
 
                     if (DeviceContext.Instance.SteadyState.Phases[2] != null)
                     {
                         voltCBuilder.Append(deviceVoltageC.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                        if (item.TransientType == TransientType.FrequencySurgeOrSag)
+                        {
+                            voltCBuilder.Append(deviceVoltageC.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                        }
                     }
                 }
                 else
