@@ -11,6 +11,7 @@ using PowerSeries.Common;
 using PowerSeries.Common.Enums;
 using PowerSeries.Common.Logging;
 using PowerSeries.Communication.Contracts;
+using PowerSeries.Communication.Contracts.Exceptions;
 using PowerSeries.Core.Mvvm.Helpers;
 using PowerSeries.DeviceDescription;
 using PowerSeries.DeviceDescription.Entities;
@@ -269,10 +270,10 @@ public class RegenSettingsViewController : IViewController
         {
             viewModel.SteadyState.RegenPhaseSelection.Clear();
             viewModel.RegenOutputStates.Clear();
-            var regenOutput = communicationService.Read("reg:outp?");
+            ReadOperationResult regenOutput = communicationService.Read("reg:outp?");
             foreach (DeviceEnumValue item in DeviceSettingProvider.Instance.RegenOutput.DeviceSettingEnumaration.AllowedValues)
             {
-                var option = Utilities.GetRadioButtonOption<RegenOutputState>(item, DeviceSettingProvider.Instance.RegenOutput, false);
+                Options<RegenOutputState> option = Utilities.GetRadioButtonOption<RegenOutputState>(item, DeviceSettingProvider.Instance.RegenOutput, false);
                 if (regenOutput.IsOperationSuccessful && !string.IsNullOrEmpty(regenOutput.DeviceValue) && !regenOutput.DeviceValue.Contains("No Error"))
                 {
                     option.IsChecked = option.Value == Utilities.ParseEnum<RegenOutputState>(regenOutput.DeviceValue.Trim());

@@ -11,8 +11,8 @@ namespace NorveRex.Views
   public partial class TransientListEditorViewController
   {
     /// <summary>
-    /// Appends one entry of the time list, time (seconds, or cycles with Time Cycles checked) for
-    /// one list point of the step, followed by a comma.
+    /// Appends one entry of the time list, in seconds, for one list point of the step, followed by
+    /// a comma. With Time Cycles checked, time is a count of cycles and is divided by the frequency.
     /// </summary>
     private void CreateTimeList(
       StringBuilder dwellTimeBuilder,
@@ -92,8 +92,8 @@ namespace NorveRex.Views
     }
 
     /// <summary>
-    /// Companion to CreateTimeList with the roles reversed. Drop types contribute their dwell and
-    /// step/sweep types their delay. Surge/sag and Delay steps append nothing in seconds mode.
+    /// Appends a time entry by step type. Drop types contribute their dwell and step/sweep types
+    /// their delay. Surge/sag and Delay steps append nothing in seconds mode.
     /// </summary>
     private void CreateDwellTimeList(
       StringBuilder dwellTimeBuilder,
@@ -144,8 +144,7 @@ namespace NorveRex.Views
 
         string productRange = PowerSeries.Services.DeviceConfigurationService.DeviceDescriptionController
           .GetCurrentDeviceModel().ProductRangeID.ToUpperInvariant();
-        // The floor matches CreateTimeList, and both places must change together to keep the two
-        // lists consistent.
+        // The floor matches CreateTimeList.
         if (!(productRange == "AST"))
         {
           if (!(productRange == "SEQUOIA"))
@@ -168,7 +167,7 @@ namespace NorveRex.Views
         if (item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.VoltageDrop ||
             item.TransientType == NorveRex.PresentationEntities.Enums.TransientType.CurrentDrop)
         {
-          // Drop types set both slewtime and slew_time. CreateTimeList clears only slewtime.
+          // Drop types set both slewtime and slew_time.
           slewtime = true;
           slew_time = true;
         }
