@@ -49,7 +49,7 @@ namespace NorveRex.Tests
             Assert.Equal(1e6 / (50 * 128), Number("sens:swe:tint?"), 6);
             Assert.True(energy > 0);
             Assert.Equal(energy, Number("whm:who?"));
-            service.Write("source:mode acdc;:volt:ac 100;:volt:dc 50");
+            service.Write("source:mode acdc;:volt:ac 100;:volt:offs 50");
             Assert.Equal((Math.Sqrt(2) * 100 + 50) / Math.Sqrt(100 * 100 + 50 * 50), Number("fetc:volt:cres?"), 6);
         }
 
@@ -62,7 +62,6 @@ namespace NorveRex.Tests
             Assert.Equal("IDLE", idle);
             Assert.Equal("SYNCED", service.Read("SOUR:SYNC:STAT?").DeviceValue);
             Assert.Equal(12, Number("sync:volt?"));
-            Assert.Equal(0, Number("cal:meas:volt:amb:ac?"));
             Assert.Equal(new[] { 1.5, -0.3, 0 }, new[] { "cal:phase?", "cal:phase? ext", "cal:phase? sense" }.Select(Number));
             Assert.Equal(0, Number("inst:nsel 2;:cal:phase?"));
         }

@@ -25,7 +25,7 @@ namespace PowerSeries.Services.CommunicationService
     /// SYNC:STAT? answers IDLE, and SYNCED once SYNC:START was sent. A measurement (MEAS/FETC)
     /// reads what the output gives into a resistive load of <see cref="LoadResistance"/> ohms on
     /// each phase: with the output on, the voltage, frequency and phase angle as set (0 V with it
-    /// off), power factor 1 and reactive power 0, crest factor the peak over the RMS, the harmonic
+    /// off; in AC+DC mode the DC part is the offset, VOLT:OFFS), power factor 1 and reactive power 0, crest factor the peak over the RMS, the harmonic
     /// arrays the fundamental alone and the waveform arrays samples of the set sine, one period
     /// over <see cref="SamplesPerPeriod"/> samples (SENS:SWE:TINT? gives their interval in
     /// microseconds); the watt-hour meter (WHM:STAT, WHM:WHO?, WHM:ETIM?) adds up each phase's
@@ -369,7 +369,8 @@ namespace PowerSeries.Services.CommunicationService
         }
 
         /// <summary>
-        /// The phase's set DC voltage while the output is on in DC or AC+DC mode ("volt:dc"; in DC mode else "volt").
+        /// The phase's set DC voltage while the output is on in DC or AC+DC mode (in AC+DC the offset, "volt:offs";
+        /// in DC "volt:dc", else "volt").
         /// </summary>
         private double DcVoltage(int phase)
         {
@@ -378,7 +379,11 @@ namespace PowerSeries.Services.CommunicationService
             {
                 return 0;
             }
-            return Value(phase, "volt:dc", null).Length > 0 || mode != "dc" ? Setting(phase, "volt:dc") : Setting(phase, "volt");
+            if (mode != "dc")
+            {
+                return Setting(phase, "volt:offs");
+            }
+            return Value(phase, "volt:dc", null).Length > 0 ? Setting(phase, "volt:dc") : Setting(phase, "volt");
         }
 
         private string Mode(int phase)
