@@ -166,6 +166,7 @@ namespace NorveRex.Views
                 communicationService.Write(":init:cont 0;:trig:sync:sour imm");
             }
 
+            firstItemIndex = startPhaseIndex;
             for (int i = startPhaseIndex; i < viewModel.TransientListItems.Count; i++)
             {
                 TransientListItem item = viewModel.TransientListItems[i];
@@ -174,8 +175,13 @@ namespace NorveRex.Views
                     startPhaseIndex = i;
                     break;
                 }
+                // An Empty row sends nothing, and the next row begins the block in its place.
                 if (item.TransientType == TransientType.Empty)
                 {
+                    if (i == firstItemIndex)
+                    {
+                        firstItemIndex++;
+                    }
                     continue;
                 }
 

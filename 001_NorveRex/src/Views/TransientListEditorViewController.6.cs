@@ -64,7 +64,7 @@ namespace NorveRex.Views
                 {
                     // The first item of a phase has no earlier entry to read, so the current
                     // device frequency serves as the value to return to.
-                    if (viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
+                    if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                     {
                         prevFreq = deviceFrequency.ToString("0.00").ToString(CultureInfo.InvariantCulture);
                     }
@@ -103,7 +103,7 @@ namespace NorveRex.Views
             {
                 // A delay holds the frequency. On the first item of a phase that is the device
                 // frequency, and the early return keeps the list lookup below from running.
-                if (viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
+                if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                 {
                     frequencyBuilder.Append(deviceFrequency.ToString("0.00").ToString(CultureInfo.InvariantCulture) + ",");
                     return;
@@ -119,7 +119,7 @@ namespace NorveRex.Views
             {
                 // A voltage surge or sag takes two entries in every list, so the frequency list
                 // gets the unchanged frequency twice to stay aligned.
-                if (viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
+                if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                 {
                     string freq = deviceFrequency.ToString("0.0").ToString(CultureInfo.InvariantCulture);
                     frequencyBuilder.Append(freq + "," + freq + ",");
@@ -186,7 +186,7 @@ namespace NorveRex.Views
 
                 // The first item of a phase has no earlier list entry, so the starting level is
                 // the device voltage, or the nominal voltage in nominal percentage mode.
-                if (viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
+                if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                 {
                     if (DeviceContext.Instance.SteadyState.Phases[0] != null)
                     {
@@ -354,7 +354,7 @@ namespace NorveRex.Views
 
                 // The first item of a phase measures the slew from the device current, or from the
                 // nominal current in nominal percentage mode.
-                if (viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
+                if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                 {
                     if (DeviceContext.Instance.SteadyState.Phases[0] != null)
                     {

@@ -93,7 +93,7 @@ namespace NorveRex.Views
                 // On the first step of the sequence there is no previous entry, so the return
                 // level is the steady-state or nominal level. A phase missing from the steady
                 // state leaves its return value empty.
-                if (viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
+                if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                 {
                     if (DeviceContext.Instance.SteadyState.Phases[0] != null)
                     {
@@ -313,7 +313,7 @@ namespace NorveRex.Views
                 // Delay and frequency-only steps do not change voltage. On the first step they
                 // write the steady-state voltage, but only for phases present in the steady state,
                 // and twice for a frequency surge/sag, which takes two list entries.
-                if (viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
+                if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                 {
                     if (DeviceContext.Instance.SteadyState.Phases[0] != null)
                     {
@@ -515,7 +515,7 @@ namespace NorveRex.Views
                 // On the first step, the return level is the steady-state current, or the nominal
                 // current in nominal percentage mode. Phases missing from the steady state stay
                 // empty.
-                if (viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
+                if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                 {
                     if (DeviceContext.Instance.SteadyState.Phases[0] != null)
                     {

@@ -300,6 +300,11 @@ namespace NorveRex.Views
         private int numTransBlocks = 0;
 
         /// <summary>
+        /// The index of the block's first row that is not Empty: the list builders begin a block there.
+        /// </summary>
+        private int firstItemIndex = 0;
+
+        /// <summary>
         /// The total dwell time starts at zero and is only meaningful after the list steps have
         /// been summed.
         /// </summary>
