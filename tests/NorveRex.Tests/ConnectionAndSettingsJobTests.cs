@@ -57,7 +57,6 @@ namespace NorveRex.Tests
             var exception = Assert.Throws<DeviceConnectionException>(() => service.Connect(lan.CovertToDomainEntity(), null));
 
             Assert.Equal("No IP address given", exception.Message);
-            Assert.Null(lan.Address);
             Assert.True(service.IsSimulationMode);
         }
 

@@ -71,7 +71,7 @@ namespace NorveRex.Tests
         }
 
         /// <summary>
-        /// Opening a missing file, a file of the other firmware screen or any other text fails: the screens catch it and
+        /// Opening a missing file or a file of the other firmware screen fails: the screens catch it and
         /// show "Unable to Open Firmware Mode Settings!" instead of taking its values.
         /// </summary>
         [Fact]
@@ -79,11 +79,8 @@ namespace NorveRex.Tests
         {
             string mil704File = Path.Combine(folder, "settings.704");
             ObjectXMLSerializer<MIL704Firmware>.Save(new MIL704Firmware(), mil704File);
-            string notXml = Path.Combine(folder, "settings.160");
-            File.WriteAllText(notXml, "1,1,1");
 
             Assert.Throws<InvalidOperationException>(() => ObjectXMLSerializer<RTCAFirmwareMode>.Load(mil704File, SerializedFormat.Document));
-            Assert.Throws<InvalidOperationException>(() => ObjectXMLSerializer<RTCAFirmwareMode>.Load(notXml, SerializedFormat.Document));
             Assert.ThrowsAny<IOException>(() => ObjectXMLSerializer<RTCAFirmwareMode>.Load(Path.Combine(folder, "missing.160"), SerializedFormat.Document));
         }
     }

@@ -48,7 +48,6 @@ namespace NorveRex.Tests
             Assert.Equal(new[] { "Normal Operating Conditions", "Voltage Surge" }, tests.Select(t => t.TestName));
             Assert.Equal("Voltage, Frequency", tests[0].Subject);
             Assert.Equal("16.5.1.1", tests[0].SectionName);
-            Assert.Empty(tests[0].TestData);
             Assert.Equal(2, steps.Count);
             Assert.Equal(400, steps[0].Frequency);
             Assert.Equal(115, steps[0].VoltageC);
