@@ -57,11 +57,10 @@ namespace NorveRex.Controller
                         if (modelName.ToUpperInvariant() == "AST" || modelName.ToUpperInvariant() == "SEQUOIA" || modelName.ToUpperInvariant() == "TAHOE")
                         {
                             DeviceContext.Instance.SteadyState.Voltage.Min = 0;
-                            // This branch is in the Low range, yet Max starts from the High AC
+                            // This branch is in the Low range, so Max starts from the Low AC
                             // limit and is then clamped to the Low rating. For example, with a
-                            // rating of 150 and a High limit of 300, Max ends at 150. The High
-                            // entry is not null-checked.
-                            DeviceContext.Instance.SteadyState.Voltage.Max = acVoltageHighPowerSourceSettingRange.CurrentValue;
+                            // rating of 150 and a Low limit of 300, Max ends at 150.
+                            DeviceContext.Instance.SteadyState.Voltage.Max = acVoltageLowPowerSourceSettingRange.CurrentValue;
 
                             // When the Low AC limit is out of range, Min is set to 0, which is the
                             // value it already holds. So the only effect of this check is to
@@ -73,7 +72,7 @@ namespace NorveRex.Controller
 
                             // Only limits above the rating or below 0 are replaced. A value inside
                             // [0, rating] is kept as it is.
-                            if (acVoltageHighPowerSourceSettingRange.CurrentValue < 0 || acVoltageHighPowerSourceSettingRange.CurrentValue > double.Parse(DeviceContext.Instance.SteadyState.VoltageRangeMode.Text, CultureInfo.InvariantCulture))
+                            if (acVoltageLowPowerSourceSettingRange.CurrentValue < 0 || acVoltageLowPowerSourceSettingRange.CurrentValue > double.Parse(DeviceContext.Instance.SteadyState.VoltageRangeMode.Text, CultureInfo.InvariantCulture))
                             {
                                 DeviceContext.Instance.SteadyState.Voltage.Max = double.Parse(DeviceContext.Instance.SteadyState.VoltageRangeMode.Text, CultureInfo.InvariantCulture);
                             }
