@@ -157,11 +157,11 @@ namespace NorveRex.Controller
             }
             else
             {
-                // "lim:volt?" may return one field or a comma list. If the reply is null, Split
-                // throws.
+                // "lim:volt?" may return one field or a comma list. A null reply is treated as a
+                // single empty field.
                 string[] voltageLimits = new string[0];
                 readOperationResult = this.communicationService.Read("lim:volt?");
-                voltageLimits = readOperationResult.DeviceValue.Split(',');
+                voltageLimits = (readOperationResult.DeviceValue ?? string.Empty).Split(',');
 
                 // A single field means there is no limit list, so min and max are queried one by
                 // one, as in auto-range.
@@ -233,8 +233,8 @@ namespace NorveRex.Controller
             readOperationResult = this.communicationService.Read("lim:freq?");
 
             // This follows the same one-field or list pattern as the voltage limits. Only the
-            // first two fields are used, and a null reply throws.
-            string[] frequencyLimits = readOperationResult.DeviceValue.Split(',');
+            // first two fields are used, and a null reply is treated as a single empty field.
+            string[] frequencyLimits = (readOperationResult.DeviceValue ?? string.Empty).Split(',');
 
             if (frequencyLimits.Count() == 1)
             {
@@ -459,14 +459,14 @@ namespace NorveRex.Controller
         /// </summary>
         public void ReadDCSourceCurrent(PhaseEntity phaseEntity)
         {
+            // Select Phase
+            string command = "inst:nsel " + ((int)phaseEntity.Phase).ToString(CultureInfo.InvariantCulture);
+            this.communicationService.Write(command);
+
             // Read DC Voltage
             this.readOperationResult = this.communicationService.Read("volt:dc?");
             if (!string.IsNullOrEmpty(this.readOperationResult.DeviceValue) && !this.readOperationResult.DeviceValue.Contains("No Error"))
             {
-                // Select Phase
-                string command = "inst:nsel " + ((int)phaseEntity.Phase).ToString(CultureInfo.InvariantCulture);
-                this.communicationService.Write(command);
-
                 // Uses the last checked phase. If none is checked, the first phase is checked and
                 // used, which throws when Phases is empty.
                 var steadyStatePhase = steadyStateViewModel.SteadyState.Phases.LastOrDefault(x => x.IsChecked);
@@ -533,10 +533,11 @@ namespace NorveRex.Controller
             {
                 // For single phase voltage of phase B and phase C should be 0
                 ReadPhaseSettings(DeviceContext.Instance.SteadyState.Phases[0]);
-                // This assumes at least three phases exist, while the guard above only checks for
-                // one.
-                DeviceContext.Instance.SteadyState.Phases[1].Voltage = 0;
-                DeviceContext.Instance.SteadyState.Phases[2].Voltage = 0;
+                // Every phase after the first that exists is set to 0.
+                for (int i = 1; i < DeviceContext.Instance.SteadyState.Phases.Count; i++)
+                {
+                    DeviceContext.Instance.SteadyState.Phases[i].Voltage = 0;
+                }
             }
         }
     }
