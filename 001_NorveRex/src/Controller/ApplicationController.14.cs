@@ -70,7 +70,7 @@ namespace NorveRex.Controller
                     NumberStyles.Float, CultureInfo.InvariantCulture, out rp2);
 
                     double rp3;
-                    double.TryParse(regenCurrents[2],
+                    double.TryParse(regenCurrents.ElementAtOrDefault(2),
                     NumberStyles.Float, CultureInfo.InvariantCulture, out rp3);
 
                     DeviceContext.Instance.SteadyState.Phases[0].RegenCurrent = rp1;
@@ -144,7 +144,7 @@ namespace NorveRex.Controller
                     NumberStyles.Float, CultureInfo.InvariantCulture, out rp2);
 
                     double rp3;
-                    double.TryParse(regenCurrents[2],
+                    double.TryParse(regenCurrents.ElementAtOrDefault(2),
                     NumberStyles.Float, CultureInfo.InvariantCulture, out rp3);
 
                     DeviceContext.Instance.SteadyState.Phases[0].RegenCurrent = rp1;
@@ -197,7 +197,7 @@ namespace NorveRex.Controller
                     NumberStyles.Float, CultureInfo.InvariantCulture, out ps2);
 
                     double ps3;
-                    double.TryParse(phaseAngles[2],
+                    double.TryParse(phaseAngles.ElementAtOrDefault(2),
                     NumberStyles.Float, CultureInfo.InvariantCulture, out ps3);
 
                     DeviceContext.Instance.SteadyState.Phases[0].PhaseShift = ps1;
@@ -276,7 +276,7 @@ namespace NorveRex.Controller
                     NumberStyles.Float, CultureInfo.InvariantCulture, out pf2);
 
                     double pf3;
-                    double.TryParse(powerFactors[2],
+                    double.TryParse(powerFactors.ElementAtOrDefault(2),
                     NumberStyles.Float, CultureInfo.InvariantCulture, out pf3);
 
                     DeviceContext.Instance.SteadyState.Phases[0].PowerFactor = pf1;
@@ -350,7 +350,7 @@ namespace NorveRex.Controller
                     NumberStyles.Float, CultureInfo.InvariantCulture, out asp2);
 
                     double asp3;
-                    double.TryParse(activePowers[2],
+                    double.TryParse(activePowers.ElementAtOrDefault(2),
                     NumberStyles.Float, CultureInfo.InvariantCulture, out asp3);
 
                     steadyStateViewModel.SteadyState.Phases[0].ActivePower = asp1;
@@ -394,7 +394,7 @@ namespace NorveRex.Controller
                     NumberStyles.Float, CultureInfo.InvariantCulture, out asr2);
 
                     double asr3;
-                    double.TryParse(reactivePowers[2],
+                    double.TryParse(reactivePowers.ElementAtOrDefault(2),
                     NumberStyles.Float, CultureInfo.InvariantCulture, out asr3);
 
                     steadyStateViewModel.SteadyState.Phases[0].ReactivePower = asr1;
@@ -451,7 +451,7 @@ namespace NorveRex.Controller
                     NumberStyles.Float, CultureInfo.InvariantCulture, out asp2);
 
                     double asp3;
-                    double.TryParse(activePowers[2],
+                    double.TryParse(activePowers.ElementAtOrDefault(2),
                     NumberStyles.Float, CultureInfo.InvariantCulture, out asp3);
 
                     // Per-phase values go to the view model's phases, while the displayed value
@@ -521,7 +521,7 @@ namespace NorveRex.Controller
                     NumberStyles.Float, CultureInfo.InvariantCulture, out asr2);
 
                     double asr3;
-                    double.TryParse(reactivePowers[2],
+                    double.TryParse(reactivePowers.ElementAtOrDefault(2),
                     NumberStyles.Float, CultureInfo.InvariantCulture, out asr3);
 
                     steadyStateViewModel.SteadyState.Phases[0].ReactivePower = asr1;
