@@ -146,7 +146,9 @@ namespace NorveRex.Controller
                     phaseB.IsChecked = false;
                 }
 
-                if (checkedPhases.Count() == 2)
+                // A coupled write also needs A and C to match: R, L and C in LPN mode, only R otherwise.
+                if (checkedPhases.Count() == 2 && strResistValueA == strResistValueC &&
+                    (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.LPN || (strInductValueA == strInductValueC && strCapValueA == strCapValueC)))
                 {
                     success = true;
                 }
