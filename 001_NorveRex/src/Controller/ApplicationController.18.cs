@@ -122,7 +122,7 @@ namespace NorveRex.Controller
             }
             else if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PowerSeries.Common.Enums.PhaseMode.ThreePhase)
             {
-                if (checkedPhases.Count() == 3) isPhaseConfigValid = false;
+                if (checkedPhases.Count() == 3) isPhaseConfigValid = true;
             }
             // Invariant culture keeps a decimal point in the command argument.
             string strSyncPhaseValue = DeviceContext.Instance.SteadyState.SyncSettingsPhaseVal.CurrentValue.ToString(CultureInfo.InvariantCulture);
@@ -151,17 +151,11 @@ namespace NorveRex.Controller
                     if (x.IsChecked)
                     {
                         var intPhase = (int)x.Phase;
-                        // Phase A (1) is never written here. Only B and C receive a sync phase
-                        // value in the uncoupled path, and A keeps whatever the instrument already
-                        // holds.
-                        if (intPhase != 1)
-                        {
-                            communicationService.Write("inst:nsel " + intPhase.ToString(CultureInfo.InvariantCulture));
-                            var strCmd = syncPhaseCommand + " " + strSyncPhaseValue;
-                            communicationService.Write(strCmd);
-                            readOperationResult = communicationService.Read(syncPhaseCommand + "?");
-                            if (!string.IsNullOrEmpty(readOperationResult.DeviceValue)) x.SyncPhaseSeq = DoubleParse(readOperationResult.DeviceValue);
-                        }
+                        communicationService.Write("inst:nsel " + intPhase.ToString(CultureInfo.InvariantCulture));
+                        var strCmd = syncPhaseCommand + " " + strSyncPhaseValue;
+                        communicationService.Write(strCmd);
+                        readOperationResult = communicationService.Read(syncPhaseCommand + "?");
+                        if (!string.IsNullOrEmpty(readOperationResult.DeviceValue)) x.SyncPhaseSeq = DoubleParse(readOperationResult.DeviceValue);
                         //In any other case, Apply the individual phase with individual sync phase
                     }
                 });
@@ -184,10 +178,13 @@ namespace NorveRex.Controller
                     // limit to 0.
                     double.TryParse(limitValue[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double rLow);
                     double.TryParse(limitValue[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double lLow);
-                    double.TryParse(limitValue[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double cLow);
                     DeviceContext.Instance.SteadyState.ResistiveLoad.Min = rLow;
                     DeviceContext.Instance.SteadyState.InductiveLoad.Min = lLow;
-                    DeviceContext.Instance.SteadyState.CapacitiveLoad.Min = cLow;
+                    if (limitValue.Count() > 2)
+                    {
+                        double.TryParse(limitValue[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double cLow);
+                        DeviceContext.Instance.SteadyState.CapacitiveLoad.Min = cLow;
+                    }
                 }
                 else if (limitValue.Count() == 1)
                 {
@@ -207,10 +204,13 @@ namespace NorveRex.Controller
                 {
                     double.TryParse(limitValue[0], NumberStyles.Float, CultureInfo.InvariantCulture, out double rLow);
                     double.TryParse(limitValue[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double lLow);
-                    double.TryParse(limitValue[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double cLow);
                     DeviceContext.Instance.SteadyState.ResistiveLoad.Max = rLow;
                     DeviceContext.Instance.SteadyState.InductiveLoad.Max = lLow;
-                    DeviceContext.Instance.SteadyState.CapacitiveLoad.Max = cLow;
+                    if (limitValue.Count() > 2)
+                    {
+                        double.TryParse(limitValue[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double cLow);
+                        DeviceContext.Instance.SteadyState.CapacitiveLoad.Max = cLow;
+                    }
                 }
                 else if (limitValue.Count() == 1)
                 {
@@ -258,11 +258,11 @@ namespace NorveRex.Controller
             double returnValue = 0.0;
             // Taking the absolute value keeps acos in 0..90 degrees so the sign can be applied
             // separately. A |pf| above 1 yields NaN.
-            returnValue = Math.Acos(Math.Abs(Double.Parse(PfValue))) * 180 / Math.PI;
-            if (Double.Parse(PfValue) < 0)
+            returnValue = Math.Acos(Math.Abs(Double.Parse(PfValue, CultureInfo.InvariantCulture))) * 180 / Math.PI;
+            if (Double.Parse(PfValue, CultureInfo.InvariantCulture) < 0)
                 returnValue = -1 * returnValue;
             returnValue = Math.Round(returnValue, 2);
-            return returnValue.ToString();
+            return returnValue.ToString(CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// Converts a phase shift in degrees to a power factor, rounded to 6 places. The value is
@@ -272,11 +272,11 @@ namespace NorveRex.Controller
         public string SimuPfCal(string strPhaseShiftValue)
         {
             double returnValue = 0.0;
-            returnValue = Math.Cos((Math.Abs(Double.Parse(strPhaseShiftValue)) * Math.PI) / 180);
-            if (Double.Parse(strPhaseShiftValue) < 0)
+            returnValue = Math.Cos((Math.Abs(Double.Parse(strPhaseShiftValue, CultureInfo.InvariantCulture)) * Math.PI) / 180);
+            if (Double.Parse(strPhaseShiftValue, CultureInfo.InvariantCulture) < 0)
                 returnValue = -1 * returnValue;
             returnValue = Math.Round(returnValue, 6);
-            return returnValue.ToString();
+            return returnValue.ToString(CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// Applies the phase shift to the checked output phases and keeps the power factor
@@ -429,7 +429,7 @@ namespace NorveRex.Controller
             // Rounding to 6 places matches the precision produced by SimuPfCal. For example
             // 0.86602540 becomes 0.866025.
             DPF = Math.Round(DPF, 6);
-            strValue = DPF.ToString();
+            strValue = DPF.ToString(CultureInfo.InvariantCulture);
             string DeviceName = DeviceDescriptionController.GetCurrentDeviceModel().ProductRangeID;
 
             if (isPhaseConfigValid)
