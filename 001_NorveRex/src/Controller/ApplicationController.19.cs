@@ -46,12 +46,15 @@ namespace NorveRex.Controller
                         out var phase1PhaseShift);
                     double.TryParse(phaseShifts[1], NumberStyles.Float, CultureInfo.InvariantCulture,
                         out var phase2PhaseShift);
-                    double.TryParse(phaseShifts[2], NumberStyles.Float, CultureInfo.InvariantCulture,
+                    double.TryParse(phaseShifts.Count() > 2 ? phaseShifts[2] : null, NumberStyles.Float, CultureInfo.InvariantCulture,
                         out var phase3PhaseShift);
 
                     DeviceContext.Instance.SteadyState.Phases[0].PhaseShift = phase1PhaseShift;
                     DeviceContext.Instance.SteadyState.Phases[1].PhaseShift = phase2PhaseShift;
-                    DeviceContext.Instance.SteadyState.Phases[2].PhaseShift = phase3PhaseShift;
+                    if (phaseShifts.Count() > 2)
+                    {
+                        DeviceContext.Instance.SteadyState.Phases[2].PhaseShift = phase3PhaseShift;
+                    }
                 }
                 else if(phaseShifts.Count() == 1)
                 {
@@ -79,12 +82,15 @@ namespace NorveRex.Controller
                         out var phase1PowerFactor);
                     double.TryParse(powerFactors[1], NumberStyles.Float, CultureInfo.InvariantCulture,
                         out var phase2PowerFactor);
-                    double.TryParse(powerFactors[2], NumberStyles.Float, CultureInfo.InvariantCulture,
+                    double.TryParse(powerFactors.Count() > 2 ? powerFactors[2] : null, NumberStyles.Float, CultureInfo.InvariantCulture,
                         out var phase3PowerFactor);
 
                     DeviceContext.Instance.SteadyState.Phases[0].PowerFactor = phase1PowerFactor;
                     DeviceContext.Instance.SteadyState.Phases[1].PowerFactor = phase2PowerFactor;
-                    DeviceContext.Instance.SteadyState.Phases[2].PowerFactor = phase3PowerFactor;
+                    if (powerFactors.Count() > 2)
+                    {
+                        DeviceContext.Instance.SteadyState.Phases[2].PowerFactor = phase3PowerFactor;
+                    }
                 }
                 else if (powerFactors.Count() == 1)
                 {
