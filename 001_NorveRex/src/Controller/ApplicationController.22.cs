@@ -402,7 +402,7 @@ namespace NorveRex.Controller
                 // voltage mode is not DC.
                 if (!(eloadMode == true | steadyState.VoltageMode.Value == VoltageMode.DC))
                 {
-                    this.communicationService.Write("freq " + steadyState.Frequency.CurrentValue.ToString());
+                    this.communicationService.Write("freq " + steadyState.Frequency.CurrentValue.ToString(CultureInfo.InvariantCulture));
                 }
                 if (eloadMode == true)
                 {
@@ -429,7 +429,7 @@ namespace NorveRex.Controller
                     else
                     {
                         this.communicationService.Write("curr:prot:stat OFF");
-                        this.communicationService.Write("curr:prot:del " + steadyState.CurrentTripDelay.ToString());
+                        this.communicationService.Write("curr:prot:del " + steadyState.CurrentTripDelay.ToString(CultureInfo.InvariantCulture));
                     }
                 }
 
@@ -505,31 +505,31 @@ namespace NorveRex.Controller
                     // The phase must be selected before its per-phase values, since each later
                     // write applies to the selected channel.
                     this.communicationService.Write("inst:nsel " + (index + 1).ToString(CultureInfo.InvariantCulture));
-                    this.communicationService.Write("volt " + steadyState.Phases[index].Voltage.ToString());
+                    this.communicationService.Write("volt " + steadyState.Phases[index].Voltage.ToString(CultureInfo.InvariantCulture));
                     // For the product range checked here, current is written only in current-sink
                     // e-load mode. Every other model always gets it.
                     if (CheckModel("SEQUOIA"))
                     {
                         if (DeviceContext.Instance.SteadyState.ELoadMode.Value == ELoadMode.CurrentSink)
                         {
-                            this.communicationService.Write("curr " + steadyState.Phases[index].Current.ToString());
+                            this.communicationService.Write("curr " + steadyState.Phases[index].Current.ToString(CultureInfo.InvariantCulture));
                         }
                     }
                     else
                     {
-                        this.communicationService.Write("curr " + steadyState.Phases[index].Current.ToString());
+                        this.communicationService.Write("curr " + steadyState.Phases[index].Current.ToString(CultureInfo.InvariantCulture));
                     }
 
                     if (DeviceContext.Instance.SteadyState.IsAdvOptFeatEnabled && eloadMode == false & steadyState.VoltageMode.Value != VoltageMode.DC)
                     {
                         this.communicationService.Write("func " + steadyState.Phases[index].WaveformName.ToUpperInvariant());
-                        this.communicationService.Write("phase " + steadyState.Phases[index].PhaseAngle.ToString());
+                        this.communicationService.Write("phase " + steadyState.Phases[index].PhaseAngle.ToString(CultureInfo.InvariantCulture));
                     }
                     if (steadyState.VoltageMode.Value == VoltageMode.ACPlusDC)
                     {
-                        this.communicationService.Write("volt:offs " + steadyState.Phases[index].DcOffset.ToString());
+                        this.communicationService.Write("volt:offs " + steadyState.Phases[index].DcOffset.ToString(CultureInfo.InvariantCulture));
                         // Voltage is written again after the DC offset in AC+DC mode.
-                        this.communicationService.Write("volt " + steadyState.Phases[index].Voltage.ToString());
+                        this.communicationService.Write("volt " + steadyState.Phases[index].Voltage.ToString(CultureInfo.InvariantCulture));
                     }
                     // The regen and sync lists are read at the same index as Phases, so they must
                     // hold at least as many entries as the phases written.
@@ -537,29 +537,29 @@ namespace NorveRex.Controller
                     {
                         if (DeviceContext.Instance.SteadyState.OperatingMode.Value == OperatingMode.Monitoring)
                         {
-                            this.communicationService.Write("reg:curr " + steadyState.Phases[index].RegenCurrent.ToString());
-                            this.communicationService.Write("reg:und:volt " + steadyState.RegenPhaseSelection[index].RegenUVP.ToString());
-                            this.communicationService.Write("reg:over:volt " + steadyState.RegenPhaseSelection[index].RegenOVP.ToString());
+                            this.communicationService.Write("reg:curr " + steadyState.Phases[index].RegenCurrent.ToString(CultureInfo.InvariantCulture));
+                            this.communicationService.Write("reg:und:volt " + steadyState.RegenPhaseSelection[index].RegenUVP.ToString(CultureInfo.InvariantCulture));
+                            this.communicationService.Write("reg:over:volt " + steadyState.RegenPhaseSelection[index].RegenOVP.ToString(CultureInfo.InvariantCulture));
                         }
                         else if (DeviceContext.Instance.SteadyState.OperatingMode.Value == OperatingMode.ELoad)
                         {
-                            this.communicationService.Write("sour:sync:volt " + steadyState.SyncPhases[index].SyncVolt.ToString());
-                            this.communicationService.Write("sour:sync:phas " + steadyState.SyncPhases[index].SyncPhaseSeq.ToString());
+                            this.communicationService.Write("sour:sync:volt " + steadyState.SyncPhases[index].SyncVolt.ToString(CultureInfo.InvariantCulture));
+                            this.communicationService.Write("sour:sync:phas " + steadyState.SyncPhases[index].SyncPhaseSeq.ToString(CultureInfo.InvariantCulture));
                             if (DeviceContext.Instance.SteadyState.ELoadMode.Value == ELoadMode.Impedance)
                             {
-                                this.communicationService.Write("imp " + steadyState.Phases[index].ResistiveLoad.ToString()
-                                                                    + "," + steadyState.Phases[index].InductiveLoad.ToString() + "," +
-                                                                    steadyState.Phases[index].CapacitiveLoad.ToString());
+                                this.communicationService.Write("imp " + steadyState.Phases[index].ResistiveLoad.ToString(CultureInfo.InvariantCulture)
+                                                                    + "," + steadyState.Phases[index].InductiveLoad.ToString(CultureInfo.InvariantCulture) + "," +
+                                                                    steadyState.Phases[index].CapacitiveLoad.ToString(CultureInfo.InvariantCulture));
                             }
                             else if (DeviceContext.Instance.SteadyState.ELoadMode.Value == ELoadMode.CurrentSink)
                             {
-                                this.communicationService.Write("curr:phase " + steadyState.Phases[index].PhaseShift.ToString());
-                                this.communicationService.Write("curr:pf " + steadyState.Phases[index].PowerFactor.ToString());
+                                this.communicationService.Write("curr:phase " + steadyState.Phases[index].PhaseShift.ToString(CultureInfo.InvariantCulture));
+                                this.communicationService.Write("curr:pf " + steadyState.Phases[index].PowerFactor.ToString(CultureInfo.InvariantCulture));
                             }
                             else if (DeviceContext.Instance.SteadyState.ELoadMode.Value == ELoadMode.PowerSink)
                             {
-                                this.communicationService.Write("sour:pow:real " + steadyState.Phases[index].ActivePower.ToString());
-                                this.communicationService.Write("sour:pow:reac " + steadyState.Phases[index].ReactivePower.ToString());
+                                this.communicationService.Write("sour:pow:real " + steadyState.Phases[index].ActivePower.ToString(CultureInfo.InvariantCulture));
+                                this.communicationService.Write("sour:pow:reac " + steadyState.Phases[index].ReactivePower.ToString(CultureInfo.InvariantCulture));
                             }
                         }
                     }
@@ -570,13 +570,13 @@ namespace NorveRex.Controller
                 {
                     if (DeviceContext.Instance.SteadyState.OperatingMode.Value == OperatingMode.Monitoring)
                     {
-                        this.communicationService.Write("reg:dev:freq " + steadyState.RegenFreqVal.CurrentValue.ToString());
-                        this.communicationService.Write("reg:del:freq " + steadyState.RegenFreqDelayVal.CurrentValue.ToString());
-                        this.communicationService.Write("reg:del:outp " + steadyState.RegenOutDelayVal.CurrentValue.ToString());
+                        this.communicationService.Write("reg:dev:freq " + steadyState.RegenFreqVal.CurrentValue.ToString(CultureInfo.InvariantCulture));
+                        this.communicationService.Write("reg:del:freq " + steadyState.RegenFreqDelayVal.CurrentValue.ToString(CultureInfo.InvariantCulture));
+                        this.communicationService.Write("reg:del:outp " + steadyState.RegenOutDelayVal.CurrentValue.ToString(CultureInfo.InvariantCulture));
                     }
                     if (DeviceContext.Instance.SteadyState.OperatingMode.Value == OperatingMode.ELoad)
                     {
-                        this.communicationService.Write("sour:sync:freq " + steadyState.SyncSettingsFrequencyVal.CurrentValue.ToString());
+                        this.communicationService.Write("sour:sync:freq " + steadyState.SyncSettingsFrequencyVal.CurrentValue.ToString(CultureInfo.InvariantCulture));
                     }
                 }
 
