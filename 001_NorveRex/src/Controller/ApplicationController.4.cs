@@ -576,7 +576,7 @@ namespace NorveRex.Controller
                 {
                     if (menuBarButtonDataDCRipple != null)
                     {
-                        menuBarButtonDataDCRipple.IsEnabled = deviceOption_MIL704.isAvailable;
+                        menuBarButtonDataDCRipple.IsEnabled = deviceOption_MIL704.IsAvailable;
                     }
 
                     if (menuItem_MIL704_Firmware != null)
@@ -605,19 +605,19 @@ namespace NorveRex.Controller
                     {
                         if (menuBarButtonDataDCRipple != null)
                         {
-                            menuBarButtonDataDCRipple.IsEnabled = deviceOption_MIL704.isAvailable;
+                            menuBarButtonDataDCRipple.IsEnabled = deviceOption_MIL704 != null && deviceOption_MIL704.IsAvailable;
                         }
 
                         if (menuItem_MIL704_Firmware != null)
                         {
-                            menuItem_MIL704_Firmware.IsEnabled = deviceOption_MIL704.IsAvailable;
+                            menuItem_MIL704_Firmware.IsEnabled = deviceOption_MIL704 != null && deviceOption_MIL704.IsAvailable;
                         }
                     }
                     else
                     {
                         if (menuBarButtonDataDCRipple != null)
                         {
-                            menuBarButtonDataDCRipple.IsEnabled = deviceOption_ArbitraryWaveform.isAvailable;
+                            menuBarButtonDataDCRipple.IsEnabled = deviceOption_ArbitraryWaveform.IsAvailable;
                         }
 
                         if (menuItem_MIL704_Firmware != null)
