@@ -49,7 +49,7 @@ namespace NorveRex.Controller
                     // than -1, so that load is ticked and shown as 0.
                     double ResitiveLoad; double.TryParse(rclvalue[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ResitiveLoad);
                     double InductiveLoad; double.TryParse(rclvalue[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out InductiveLoad);
-                    double CapacitiveLoad; double.TryParse(rclvalue[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out CapacitiveLoad);
+                    double CapacitiveLoad; double.TryParse(rclvalue.ElementAtOrDefault(2), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out CapacitiveLoad);
                     // The view model's phase row receives the raw parsed value, including -1,
                     // while the DeviceContext settings below receive only readings above -1.
                     steadyStateViewModel.SteadyState.Phases[addindex].ResistiveLoad = ResitiveLoad;
