@@ -282,9 +282,10 @@ namespace NorveRex.Controller
                     }
                     catch (Exception)
                     {
-                        // Any read failure disconnects the device. The loop keeps running until
-                        // the connection status is no longer Live.
+                        // Any read failure disconnects the device and leaves Live, which ends
+                        // this loop.
                         communicationService.Disconnect();
+                        DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus = DeviceConnectionStatusMode.Simulation;
                     }
                 }
             else
@@ -313,13 +314,14 @@ namespace NorveRex.Controller
                 {
 
                     var response = communicationService.ReadWithoutUpdatingBusMonitor("disp:led?");
-                    // The sleep sits inside the try block, so after a failed read the loop retries
-                    // at once without waiting.
+                    // The sleep sits inside the try block; a failed read leaves Live, which ends
+                    // the loop.
                     Thread.Sleep(5000);
                 }
                 catch (Exception)
                 {
                     communicationService.Disconnect();
+                    DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus = DeviceConnectionStatusMode.Simulation;
                 }
             }
         }
@@ -689,10 +691,13 @@ namespace NorveRex.Controller
                         operationResult = communicationService.Read("lim:volt?");
                         // With the XVC option, the third comma-separated value of lim:volt?
                         // replaces the third AC voltage range entry, so the reply must hold at
-                        // least three fields.
-                        string[] voltageLimits = operationResult.DeviceValue.Split(',');
-                        DeviceSettingProvider.Instance.AcVoltageRange.DeviceSettingEnumaration.AllowedValues[2].DeviceValue = voltageLimits[2];
-                        DeviceSettingProvider.Instance.AcVoltageRange.DeviceSettingEnumaration.AllowedValues[2].Description = voltageLimits[2];
+                        // least three fields. An empty or missing reply leaves the entry as it is.
+                        if (!string.IsNullOrEmpty(operationResult.DeviceValue))
+                        {
+                            string[] voltageLimits = operationResult.DeviceValue.Split(',');
+                            DeviceSettingProvider.Instance.AcVoltageRange.DeviceSettingEnumaration.AllowedValues[2].DeviceValue = voltageLimits[2];
+                            DeviceSettingProvider.Instance.AcVoltageRange.DeviceSettingEnumaration.AllowedValues[2].Description = voltageLimits[2];
+                        }
                     }
 
                     if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == DeviceConnectionStatusMode.Live)
