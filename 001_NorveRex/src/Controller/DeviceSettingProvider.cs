@@ -412,9 +412,8 @@ namespace NorveRex.Controller
         /// </summary>
         public void UpdateSettings()
         {
-            // Each lookup throws NullReferenceException if the device description has no function
-            // with the searched ID, so a description missing any of the three functions aborts the
-            // whole refresh partway, leaving earlier properties updated and later ones stale.
+            // Each lookup returns null if the device description has no function with the searched
+            // ID, so a description missing any of the three functions leaves those settings null.
             VoltageMode = Instance.GetSteadyStateSetting(DeviceSettingIDInConfigFile.VOLTAGE_MODE);
             Voltage = Instance.GetSteadyStateSetting(DeviceSettingIDInConfigFile.VOLTAGE);
             AcVoltageRange = Instance.GetSteadyStateSetting(DeviceSettingIDInConfigFile.AC_VOLTAGE_RANGE);
@@ -495,40 +494,40 @@ namespace NorveRex.Controller
         /// Finds the function whose ID is "SteadyStateID", then the setting whose ID equals the
         /// enum member's name, e.g. VOLTAGE_MODE matches ID "VOLTAGE_MODE". Renaming an enum member
         /// therefore breaks the match with the config file. Returns null when the setting is
-        /// absent; throws when the function itself is absent. With duplicate IDs the first one
+        /// absent, or when the function itself is absent. With duplicate IDs the first one
         /// wins.
         /// </summary>
         public DeviceSetting GetSteadyStateSetting(DeviceSettingIDInConfigFile settingNameId)
         {
             return (from x in (from x in DeviceContext.Instance.DeviceFunctions
                               where (x.ID == "SteadyStateID")
-                              select x).FirstOrDefault().DeviceSettings
+                              select x).Take(1).SelectMany(f => f.DeviceSettings)
                     where x.ID == settingNameId.ToString()
                     select x).FirstOrDefault();
         }
 
         /// <summary>
-        /// Same as GetSteadyStateSetting but searches the "UserLimitID" function; the same null and
-        /// exception rules apply.
+        /// Same as GetSteadyStateSetting but searches the "UserLimitID" function; the same null
+        /// rules apply.
         /// </summary>
         public DeviceSetting GetUserLimitStateSetting(DeviceSettingIDInConfigFile settingNameId)
         {
             return (from x in (from x in DeviceContext.Instance.DeviceFunctions
                               where (x.ID == "UserLimitID")
-                              select x).FirstOrDefault().DeviceSettings
+                              select x).Take(1).SelectMany(f => f.DeviceSettings)
                     where x.ID == settingNameId.ToString()
                     select x).FirstOrDefault();
         }
 
         /// <summary>
         /// Same as GetSteadyStateSetting but searches the "HardwareLimitID" function; the same null
-        /// and exception rules apply.
+        /// rules apply.
         /// </summary>
         public DeviceSetting GetHardwareLimitStateSetting(DeviceSettingIDInConfigFile settingNameId)
         {
             return (from x in (from x in DeviceContext.Instance.DeviceFunctions
                               where (x.ID == "HardwareLimitID")
-                              select x).FirstOrDefault().DeviceSettings
+                              select x).Take(1).SelectMany(f => f.DeviceSettings)
                     where x.ID == settingNameId.ToString()
                     select x).FirstOrDefault();
         }
