@@ -126,14 +126,14 @@ namespace NorveRex.PresentationEntities
         }
 
         /// <summary>
-        /// The bound property name is EloadMode, while the notification raised below passes a
-        /// different name string.
+        /// The bound property name is EloadMode, and the notification raised below passes the
+        /// same name string.
         /// </summary>
         public ELoadMode EloadMode
         {
             get { return eloadMode; }
             set { eloadMode = value;
-            RaisePropertyChanged("ELoadMode");
+            RaisePropertyChanged("EloadMode");
             }
         }
 
