@@ -21,7 +21,7 @@ namespace VXI
         /// </summary>
         public byte[] GetBytes()
         {
-            var TermieChar = new byte[] { TerminationCharacter,0,0,0};
+            var TermieChar = new byte[] { 0,0,0,TerminationCharacter};
             var enumetarableBytes = new[] { XDR.Writer.ToUnsigned(DeviceLink), XDR.Writer.ToUnsigned(RequestSize), XDR.Writer.ToUnsigned(IOTimeout), XDR.Writer.ToUnsigned(LockTimeout), XDR.Writer.ToUnsigned(this.DeviceFlags.ToUint32()), TermieChar}.SelectMany(arr => arr);
             return enumetarableBytes.ToArray();
         }
