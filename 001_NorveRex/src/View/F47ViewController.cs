@@ -1171,12 +1171,18 @@ namespace NorveRex.View
                 // The cancellation token passed here only prevents the task from starting.
                 // Cancellation during the run relies on the ThrowIfCancellationRequested
                 // checkpoints inside OnStartCommand.
-                await Task.Factory.StartNew(OnStartCommand, cancelTokenSource.Token);
-                Application.Current.Dispatcher.Invoke(() =>
+                try
                 {
-                    DeviceContext.Instance.IsDeviceBusy = false;
-                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
-                }, DispatcherPriority.Send);
+                    await Task.Factory.StartNew(OnStartCommand, cancelTokenSource.Token);
+                }
+                finally
+                {
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        DeviceContext.Instance.IsDeviceBusy = false;
+                        controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                    }, DispatcherPriority.Send);
+                }
             }
             catch (Exception ex)
             {
@@ -2198,7 +2204,7 @@ namespace NorveRex.View
                     result = communicationService.Read("TRIG:STAT?");
                     Thread.Sleep(1000);
                 }
-                while (result.DeviceValue.Substring(0, 3).Contains("IDLE") && viewModel.IsTestRunning);
+                while (!result.DeviceValue.StartsWith("IDLE") && viewModel.IsTestRunning);
                 communicationService.Write("abort");
                 Thread.Sleep(500);
                 communicationService.Write("TRIG:ACQ:SOUR TTLT");
@@ -2265,7 +2271,7 @@ namespace NorveRex.View
                     result = communicationService.Read("TRIG:STAT?");
                     Thread.Sleep(1000);
                 }
-                while (result.DeviceValue.Substring(0, 3).Contains("IDLE") && viewModel.IsTestRunning);
+                while (!result.DeviceValue.StartsWith("IDLE") && viewModel.IsTestRunning);
 
                 // calculate wait time for sampling to complete
                 result = communicationService.Read("sens:swe:tint?"); // integration time in milliseconds
@@ -2352,9 +2358,8 @@ namespace NorveRex.View
                                            TestProgressItemType.Message);
                 }
             }
-            // After all three attempts, this waits once more for the trigger system to leave the
-            // state polled above. Then the TTLT output is restored to end-of-transient and
-            // switched off.
+            // After all three attempts, this waits once more until the trigger system is idle.
+            // Then the TTLT output is restored to end-of-transient and switched off.
             viewModel.TextProgress = "Waiting for Trigger state...";
             //wait....until complete
             do
@@ -2365,7 +2370,7 @@ namespace NorveRex.View
                 Thread.Sleep(1000);
 
             }
-            while (result.DeviceValue.Substring(0, 3).Contains("IDLE") && viewModel.IsTestRunning);
+            while (!result.DeviceValue.StartsWith("IDLE") && viewModel.IsTestRunning);
 
             communicationService.Write("OUTP:TTLT:SOUR EOT;:OUTP:TTLT 0");
             communicationService.CheckforErrorsinPowerSource();
@@ -2548,8 +2553,8 @@ namespace NorveRex.View
             foreach (TestDataF47File testDataF47 in DeviceContext.Instance.F47Mode.TestDataCollections)
             {
                 var f47Obj = new TestDataF47();
-                // StartPhase is not read from the file. Loaded rows always start at 0.
-                f47Obj.StartPhase = 0;
+                // StartPhase is read from the file.
+                f47Obj.StartPhase = testDataF47.StartPhase;
                 f47Obj.Cycle = testDataF47.Cycle;
                 f47Obj.Delay = testDataF47.Delay;
                 f47Obj.Gap = testDataF47.Gap;
@@ -2712,7 +2717,7 @@ namespace NorveRex.View
         }
 
         /// <summary>
-        /// Returns true when phase B already sits at 240° or after B and C are reprogrammed to 120°
+        /// Returns true when phase B already sits at 120° or after B and C are reprogrammed to 120°
         /// and 240°. It returns false only if the output is on and the user declines the relay
         /// cycle.
         /// </summary>
@@ -2725,7 +2730,7 @@ namespace NorveRex.View
             double bPhase = (DeviceContext.Instance.SteadyState.Phases.FirstOrDefault(x => x.Phase == Phase.B)).PhaseAngle;
 
             bool bphase =
-                (DeviceContext.Instance.SteadyState.Phases.FirstOrDefault(x => x.Phase == Phase.B).PhaseAngle == 240);
+                (DeviceContext.Instance.SteadyState.Phases.FirstOrDefault(x => x.Phase == Phase.B).PhaseAngle == 120);
             if (!bphase)
             {
                 // With the output off, the angles are written immediately and mirrored into the
