@@ -141,12 +141,12 @@ namespace NorveRex.Views
 
         /// <summary>
         /// Cancels the run token first so the trigger-state poll in StartTest stops. The device
-        /// abort is then sent off the UI thread. If Run was never pressed, the run token source is
-        /// null and Cancel throws.
+        /// abort is then sent off the UI thread. If Run was never pressed, there is no run token
+        /// to cancel.
         /// </summary>
         private async void OnAbortCommand(string commandParamter)
         {
-            runTaskCancellationTokenSource.Cancel();
+            runTaskCancellationTokenSource?.Cancel();
             abortTaskCancellationTokenSource = new CancellationTokenSource();
             await Task.Run(() =>
             {
@@ -169,7 +169,7 @@ namespace NorveRex.Views
         /// <summary>
         /// Marks the device busy and queries the output relay before starting. An open relay
         /// triggers a confirmation dialog. If the user declines, the run returns early and
-        /// IsDeviceBusy stays true.
+        /// IsDeviceBusy is cleared.
         /// </summary>
         private async void OnRunCommand(string commandParamter)
         {
@@ -212,6 +212,11 @@ namespace NorveRex.Views
                     if(bDontSwitchOnRelay)
                     {
                         bDontSwitchOnRelay = false;
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        {
+                            DeviceContext.Instance.IsDeviceBusy = false;
+                            controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                        }), DispatcherPriority.Send);
                         return;
                     }
                 }
@@ -219,6 +224,7 @@ namespace NorveRex.Views
             // The token only prevents StartTest from starting if it is already cancelled. Once
             // running, the token is honoured only by the trigger-state poll.
             await Task.Factory.StartNew(StartTest, runTaskCancellationTokenSource.Token);
+            viewModel.IsRunning = false;
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 DeviceContext.Instance.IsDeviceBusy = false;
