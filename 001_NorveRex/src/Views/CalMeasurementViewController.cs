@@ -29,6 +29,7 @@ namespace NorveRex.Views
 
         private CancellationTokenSource runTaskCancellationTokenSource;
         private CancellationTokenSource abortTaskCancellationTokenSource;
+        private Task runTask;
 
         private static DeviceCommunicationService communicationService;
         private const string CAL_USER_INPUT = "5000";
@@ -166,7 +167,7 @@ namespace NorveRex.Views
             // Cancelling the run token makes MeasureCalibrationOutput stop at its next
             // ThrowIfCancellationRequested check, either in the polling loop or before the write.
             abortTaskCancellationTokenSource = new CancellationTokenSource();
-            await Task.Run(() => runTaskCancellationTokenSource);
+            await Task.WhenAny(runTask);
 
             //Send Abort command.
 
@@ -200,7 +201,8 @@ namespace NorveRex.Views
             {
                 // MeasureCalibrationOutput handles its own OperationCanceledException, so after an
                 // abort this await normally completes without throwing.
-                await Task.Run(() => MeasureCalibrationOutput());
+                runTask = Task.Run(() => MeasureCalibrationOutput());
+                await runTask;
             }
             catch (TaskCanceledException ep)
             {
@@ -368,11 +370,11 @@ namespace NorveRex.Views
                 // SetInstructionToRunCalibration.
                 if (currentCalParamter.Value == CalibrationParameter.CurrentDcOffset || currentCalParamter.Value == CalibrationParameter.CurrentFullScale)
                 {
-                    communicationService.Write(scpiVoltageCommand +" "+ viewModel.Current.Value.ToString());
+                    communicationService.Write(scpiVoltageCommand +" "+ Convert.ToString(viewModel.Current.Value, System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    communicationService.Write(scpiVoltageCommand + " " + viewModel.Voltage.Value.ToString());
+                    communicationService.Write(scpiVoltageCommand + " " + Convert.ToString(viewModel.Voltage.Value, System.Globalization.CultureInfo.InvariantCulture));
                 }
 
                 WaitForPollStatus(runTaskCancellationTokenSource.Token);
@@ -523,8 +525,8 @@ namespace NorveRex.Views
                 {
                     scpiVoltageCommand = scpiVoltageCommand + ":" + scpiTemperatureCommand + ":dc:zero";
                     // The zero-offset step programs 2 V DC on the low range. The mode string here
-                    // is "ac".
-                    scpiCalParameterCommand = "source:mode ac;volt:rang min;:volt:dc 2.0";
+                    // is "dc".
+                    scpiCalParameterCommand = "source:mode dc;volt:rang min;:volt:dc 2.0";
                     viewModel.Voltage.Value = 2;
                     viewModel.CalibrationMessage = "Enter zero value";
                 }
@@ -564,22 +566,22 @@ namespace NorveRex.Views
             //setting phase A
             if (steadyStateVoltMode == VoltageMode.Dc)
             {
-                communicationService.Write("inst:nsel 1;:volt:dc " + steadyStateVoltA.ToString());
+                communicationService.Write("inst:nsel 1;:volt:dc " + steadyStateVoltA.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             else
             {
-                communicationService.Write("inst:nsel 1;:volt:ac " + steadyStateVoltA.ToString() + ";:func " + steadyStateWaveformA);
+                communicationService.Write("inst:nsel 1;:volt:ac " + steadyStateVoltA.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformA);
             }
             // setting phase C
             if (phaseMode == PhaseMode.PolyPhase)
             {
                 if (steadyStateVoltMode == VoltageMode.Dc)
                 {
-                    communicationService.Write("inst:nsel 3;:volt:dc " + steadyStateVoltC.ToString());
+                    communicationService.Write("inst:nsel 3;:volt:dc " + steadyStateVoltC.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    communicationService.Write("inst:nsel 3;:volt:ac " + steadyStateVoltC.ToString() + ";:func " + steadyStateWaveformC);
+                    communicationService.Write("inst:nsel 3;:volt:ac " + steadyStateVoltC.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformC);
                 }
             }
             // setting phase B and C
@@ -587,27 +589,27 @@ namespace NorveRex.Views
             {
                 if (steadyStateVoltMode == VoltageMode.Dc)
                 {
-                    communicationService.Write("inst:nsel 2;:volt:dc " + steadyStateVoltB.ToString());
+                    communicationService.Write("inst:nsel 2;:volt:dc " + steadyStateVoltB.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    communicationService.Write("inst:nsel 2;:volt:ac " + steadyStateVoltB.ToString() + ";:func " + steadyStateWaveformB);
+                    communicationService.Write("inst:nsel 2;:volt:ac " + steadyStateVoltB.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformB);
                 }
 
 
                 if (steadyStateVoltMode == VoltageMode.Dc)
                 {
-                    communicationService.Write("inst:nsel 3;:volt:dc " + steadyStateVoltC.ToString());
+                    communicationService.Write("inst:nsel 3;:volt:dc " + steadyStateVoltC.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    communicationService.Write("inst:nsel 3;:volt:ac " + steadyStateVoltC.ToString() + ";:func " + steadyStateWaveformC);
+                    communicationService.Write("inst:nsel 3;:volt:ac " + steadyStateVoltC.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformC);
                 }
             }
             // Frequency matters only for AC output, so it is left alone in DC mode.
             if (steadyStateVoltMode != VoltageMode.Dc)
             {
-                communicationService.Write("freq " + steadyStateFreq.ToString());
+                communicationService.Write("freq " + steadyStateFreq.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             communicationService.Write("inst:coup all");
         }
