@@ -270,10 +270,24 @@ namespace NorveRex.Views.Calibration
         #region Commands
         private async void OnAcquireCommand(string commandParamter)
         {
-            await Task.Run(() =>
+            try
             {
-                AcquireData();
-            });
+                await Task.Run(() =>
+                {
+                    AcquireData();
+                });
+            }
+            catch (Exception ex)
+            {
+                viewModel.IsAcquireDataRunning = false;
+                viewModel.IsAcquireDataNotRunning = true;
+                Application.Current.Dispatcher.Invoke(() =>
+                {
+                    DeviceContext.Instance.IsDeviceBusy = false;
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                }, System.Windows.Threading.DispatcherPriority.Send);
+                MessageBox.Show(ex.Message);
+            }
         }
 
 
@@ -311,7 +325,8 @@ namespace NorveRex.Views.Calibration
             communicationService.Write("inst:coup none");
             // The tab index is 0-based, and the instrument phase number is 1-based. Tab 0 selects
             // phase 1.
-            communicationService.Write("INST:NSEL " + (viewModel.SelectedTabIndex + 1).ToString(CultureInfo.InvariantCulture));
+            var selectedPhaseIndex = viewModel.SelectedTabIndex;
+            communicationService.Write("INST:NSEL " + (selectedPhaseIndex + 1).ToString(CultureInfo.InvariantCulture));
 
 
 
@@ -375,7 +390,7 @@ namespace NorveRex.Views.Calibration
                     result = communicationService.Read("MEAS:VOLT:AC?");
                 }
                 // Device replies are parsed with invariant culture. A reply that is not a number
-                // throws here and ends the sweep, and the busy flag stays set.
+                // throws here and ends the sweep, and the caller then clears the busy flag.
                 var voltageMeasured = Math.Round(Convert.ToDouble(result.DeviceValue, CultureInfo.InvariantCulture), 3);
 
                 // Current and power use FETC, which returns values from the acquisition already
@@ -407,9 +422,9 @@ namespace NorveRex.Views.Calibration
                 // gives delta 0.15 and percentFS 0.05. A rated range of zero never reaches this
                 // line, because the loop would not run.
                 var percentFS = Math.Round((delta / ratedVoltage) * 100, 3);
-                // Readings go to the collection of the tab that was selected when they arrive.
-                // Switching tabs mid-sweep sends later readings to a different phase's list.
-                switch (viewModel.SelectedTabIndex)
+                // Readings go to the collection of the tab that was selected when the sweep
+                // started, which is the phase addressed by NSEL above.
+                switch (selectedPhaseIndex)
                 {
                     case 0:
                         viewModel.CalibrationReadingCollectionPhaseA.Add(new CalibrationReading()
@@ -448,8 +463,8 @@ namespace NorveRex.Views.Calibration
                 }
 
             }
-            // Only reached when the loop ends normally or is aborted. An exception from the device
-            // leaves these flags and the busy state unchanged.
+            // Only reached when the loop ends normally or is aborted. After an exception from the
+            // device, the caller resets these flags and the busy state.
             viewModel.IsAcquireDataRunning = false;
             viewModel.IsAcquireDataNotRunning = true;
             Application.Current.Dispatcher.Invoke(() =>
