@@ -230,45 +230,45 @@ namespace NorveRex.Views.Calibration
                         // The AC measurement coefficients are sent after switching to AC mode
                         // below, so this order should be kept.
                         controller.SendScpiCommandToDevice("source:mode dc");
-                        // The coefficient values are concatenated with the current culture's
+                        // The coefficient values are concatenated with the invariant culture's
                         // number format.
-                        strCmd = "CAL:VOLT:LRAN:ZERO " + arrLowRangeCoefficients[i * 6];
+                        strCmd = "CAL:VOLT:LRAN:ZERO " + arrLowRangeCoefficients[i * 6].ToString(CultureInfo.InvariantCulture);
                         controller.SendScpiCommandToDevice(strCmd);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:LRAN " + arrLowRangeCoefficients[i * 6 + 1]);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:LRAN:HFR " + arrLowRangeCoefficients[i * 6 + 2]);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:LRAN:ZERO " + arrLowRangeCoefficients[i * 6 + 3]);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:LRAN:POS " + arrLowRangeCoefficients[i * 6 + 4]);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:LRAN:NEG " + arrLowRangeCoefficients[i * 6 + 5]);
+                        controller.SendScpiCommandToDevice("CAL:VOLT:LRAN " + arrLowRangeCoefficients[i * 6 + 1].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:VOLT:LRAN:HFR " + arrLowRangeCoefficients[i * 6 + 2].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:LRAN:ZERO " + arrLowRangeCoefficients[i * 6 + 3].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:LRAN:POS " + arrLowRangeCoefficients[i * 6 + 4].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:LRAN:NEG " + arrLowRangeCoefficients[i * 6 + 5].ToString(CultureInfo.InvariantCulture));
 
-                        controller.SendScpiCommandToDevice("CAL:VOLT:HRAN:ZERO " + arrHighRangeCoefficients[i * 6]);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:HRAN " + arrHighRangeCoefficients[i * 6 + 1]);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:HRAN:HFR " + arrHighRangeCoefficients[i * 6 + 2]);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:HRAN:ZERO " + arrHighRangeCoefficients[i * 6 + 3]);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:HRAN:POS " + arrHighRangeCoefficients[i * 6 + 4]);
-                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:HRAN:NEG " + arrHighRangeCoefficients[i * 6 + 5]);
+                        controller.SendScpiCommandToDevice("CAL:VOLT:HRAN:ZERO " + arrHighRangeCoefficients[i * 6].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:VOLT:HRAN " + arrHighRangeCoefficients[i * 6 + 1].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:VOLT:HRAN:HFR " + arrHighRangeCoefficients[i * 6 + 2].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:HRAN:ZERO " + arrHighRangeCoefficients[i * 6 + 3].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:HRAN:POS " + arrHighRangeCoefficients[i * 6 + 4].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:VOLT:DC:HRAN:NEG " + arrHighRangeCoefficients[i * 6 + 5].ToString(CultureInfo.InvariantCulture));
 
                         // Slots 1, 2, 4 and 5 are the DC measurement items. Slots 0 and 3 (AC)
                         // follow after the mode switch.
-                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:DC:FSC " + arrAmbientTempCoefficients[i * 6 + 1]);
-                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:DC:ZERO " + arrAmbientTempCoefficients[i * 6 + 2]);
-                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:DC:FSC " + arrAmbientTempCoefficients[i * 6 + 4]);
-                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:DC:ZERO " + arrAmbientTempCoefficients[i * 6 + 5]);
+                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:DC:FSC " + arrAmbientTempCoefficients[i * 6 + 1].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:DC:ZERO " + arrAmbientTempCoefficients[i * 6 + 2].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:DC:FSC " + arrAmbientTempCoefficients[i * 6 + 4].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:DC:ZERO " + arrAmbientTempCoefficients[i * 6 + 5].ToString(CultureInfo.InvariantCulture));
 
-                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:TEMP:DC:FSC " + arrHighTempCoefficients[i * 6 + 1]);
-                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:TEMP:DC:ZERO " + arrHighTempCoefficients[i * 6 + 2]);
-                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:TEMP:DC:FSC " + arrHighTempCoefficients[i * 6 + 4]);
-                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:TEMP:DC:ZERO " + arrHighTempCoefficients[i * 6 + 5]);
+                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:TEMP:DC:FSC " + arrHighTempCoefficients[i * 6 + 1].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:TEMP:DC:ZERO " + arrHighTempCoefficients[i * 6 + 2].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:TEMP:DC:FSC " + arrHighTempCoefficients[i * 6 + 4].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:TEMP:DC:ZERO " + arrHighTempCoefficients[i * 6 + 5].ToString(CultureInfo.InvariantCulture));
 
                         // The mode is switched to AC before the AC full-scale measurement
                         // coefficients are sent.
                         controller.SendScpiCommandToDevice("source:mode ac");
-                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:FSC " + arrAmbientTempCoefficients[i * 6 + 0]);
-                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:FSC " + arrAmbientTempCoefficients[i * 6 + 3]);
+                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:FSC " + arrAmbientTempCoefficients[i * 6 + 0].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:FSC " + arrAmbientTempCoefficients[i * 6 + 3].ToString(CultureInfo.InvariantCulture));
 
-                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:TEMP:FSC " + arrHighTempCoefficients[i * 6 + 0]);
-                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:TEMP:FSC " + arrHighTempCoefficients[i * 6 + 3]);
+                        controller.SendScpiCommandToDevice("CAL:MEAS:VOLT:TEMP:FSC " + arrHighTempCoefficients[i * 6 + 0].ToString(CultureInfo.InvariantCulture));
+                        controller.SendScpiCommandToDevice("CAL:MEAS:CURR:TEMP:FSC " + arrHighTempCoefficients[i * 6 + 3].ToString(CultureInfo.InvariantCulture));
                         // The phase-angle coefficient is indexed by phase, not by i * 6.
-                        controller.SendScpiCommandToDevice("CAL:PHASE " + arrPhases[i]);
+                        controller.SendScpiCommandToDevice("CAL:PHASE " + arrPhases[i].ToString(CultureInfo.InvariantCulture));
                     }
                 }
             });
@@ -823,10 +823,11 @@ namespace NorveRex.Views.Calibration
                 // The phase must be selected before reading, because the CAL queries return values
                 // for the selected phase only.
                 controller.SendScpiCommandToDevice("INST:COUP NONE;:INST:NSEL " + (i + 1).ToString(CultureInfo.InvariantCulture));
-                // These two reads are parsed without a success check. A failed or unparsable reply
+                // These three reads are parsed without a success check. A failed or unparsable reply
                 // makes TryParse store 0 in the slot.
                 double.TryParse(communicationService.Read("CAL:VOLT:LRAN:ZERO?").DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out arrLowRangeCoefficients[i * 6]);
                 double.TryParse(communicationService.Read("CAL:VOLT:LRAN?").DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out arrLowRangeCoefficients[i * 6 + 1]);
+                double.TryParse(communicationService.Read("CAL:VOLT:LRAN:HFR?").DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out arrLowRangeCoefficients[i * 6 + 2]);
                 ReadOperationResult vltLowRngZero = communicationService.Read("CAL:VOLT:DC:LRAN:ZERO?");
                 if (vltLowRngZero.IsOperationSuccessful)
                 {
@@ -991,66 +992,66 @@ namespace NorveRex.Views.Calibration
                 writer.WriteLine("------------------------------------------------------------------");
                 writer.WriteLine("AC Mode");
                 writer.WriteLine("----------");
-                writer.WriteLine("DC Offset Adjust : " + arrLowRangeCoefficients[i * 6].ToString());
-                writer.WriteLine("Full Scale 60 Hz : " + arrLowRangeCoefficients[i * 6 + 1].ToString());
-                writer.WriteLine("Full Scale 400 Hz : " + arrLowRangeCoefficients[i * 6 + 2].ToString());
+                writer.WriteLine("DC Offset Adjust : " + arrLowRangeCoefficients[i * 6].ToString(CultureInfo.InvariantCulture));
+                writer.WriteLine("Full Scale 60 Hz : " + arrLowRangeCoefficients[i * 6 + 1].ToString(CultureInfo.InvariantCulture));
+                writer.WriteLine("Full Scale 400 Hz : " + arrLowRangeCoefficients[i * 6 + 2].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("DC Mode");
                 writer.WriteLine("----------");
-                writer.WriteLine("DC Offset Adjust : " + arrLowRangeCoefficients[i * 6 + 3].ToString());
-                writer.WriteLine("Positive Full Scale : " + arrLowRangeCoefficients[i * 6 + 4].ToString());
-                writer.WriteLine("Negative Full Scale : " + arrLowRangeCoefficients[i * 6 + 5].ToString());
+                writer.WriteLine("DC Offset Adjust : " + arrLowRangeCoefficients[i * 6 + 3].ToString(CultureInfo.InvariantCulture));
+                writer.WriteLine("Positive Full Scale : " + arrLowRangeCoefficients[i * 6 + 4].ToString(CultureInfo.InvariantCulture));
+                writer.WriteLine("Negative Full Scale : " + arrLowRangeCoefficients[i * 6 + 5].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("------------------------------------------------------------------");
                 writer.WriteLine("Output Calibration Coefficients High Voltage Range:");
                 writer.WriteLine("------------------------------------------------------------------");
                 writer.WriteLine("AC Mode");
                 writer.WriteLine("----------");
-                writer.WriteLine("DC Offset Adjust : " + arrHighRangeCoefficients[i * 6].ToString());
-                writer.WriteLine("Full Scale 60 Hz : " + arrHighRangeCoefficients[i * 6 + 1].ToString());
-                writer.WriteLine("Full Scale 400 Hz : " + arrHighRangeCoefficients[i * 6 + 2].ToString());
+                writer.WriteLine("DC Offset Adjust : " + arrHighRangeCoefficients[i * 6].ToString(CultureInfo.InvariantCulture));
+                writer.WriteLine("Full Scale 60 Hz : " + arrHighRangeCoefficients[i * 6 + 1].ToString(CultureInfo.InvariantCulture));
+                writer.WriteLine("Full Scale 400 Hz : " + arrHighRangeCoefficients[i * 6 + 2].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("DC Mode");
                 writer.WriteLine("----------");
-                writer.WriteLine("DC Offset Adjust : " + arrHighRangeCoefficients[i * 6 + 3].ToString());
-                writer.WriteLine("Positive Full Scale : " + arrHighRangeCoefficients[i * 6 + 4].ToString());
-                writer.WriteLine("Negative Full Scale : " + arrHighRangeCoefficients[i * 6 + 5].ToString());
+                writer.WriteLine("DC Offset Adjust : " + arrHighRangeCoefficients[i * 6 + 3].ToString(CultureInfo.InvariantCulture));
+                writer.WriteLine("Positive Full Scale : " + arrHighRangeCoefficients[i * 6 + 4].ToString(CultureInfo.InvariantCulture));
+                writer.WriteLine("Negative Full Scale : " + arrHighRangeCoefficients[i * 6 + 5].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("------------------------------------------------------------------");
                 writer.WriteLine("Measurement Data Coefficients:");
                 writer.WriteLine("------------------------------------------------------------------");
                 writer.WriteLine("Ambient Temperature");
                 writer.WriteLine("--------------------");
-                writer.WriteLine("Volt AC Full Scale : " + arrAmbientTempCoefficients[i * 6 + 0].ToString());
+                writer.WriteLine("Volt AC Full Scale : " + arrAmbientTempCoefficients[i * 6 + 0].ToString(CultureInfo.InvariantCulture));
                 // The temperature lines are always written as 0.0. They are not taken from
                 // arrAmbTemperature.
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Volt DC Full Scale : " + arrAmbientTempCoefficients[i * 6 + 1].ToString());
+                writer.WriteLine("Volt DC Full Scale : " + arrAmbientTempCoefficients[i * 6 + 1].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Volt DC Offset : " + arrAmbientTempCoefficients[i * 6 + 2].ToString());
+                writer.WriteLine("Volt DC Offset : " + arrAmbientTempCoefficients[i * 6 + 2].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Curr AC Full Scale : " + arrAmbientTempCoefficients[i * 6 + 3].ToString());
+                writer.WriteLine("Curr AC Full Scale : " + arrAmbientTempCoefficients[i * 6 + 3].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Curr DC Full Scale : " + arrAmbientTempCoefficients[i * 6 + 4].ToString());
+                writer.WriteLine("Curr DC Full Scale : " + arrAmbientTempCoefficients[i * 6 + 4].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Curr DC Offset : " + arrAmbientTempCoefficients[i * 6 + 5].ToString());
+                writer.WriteLine("Curr DC Offset : " + arrAmbientTempCoefficients[i * 6 + 5].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
                 writer.WriteLine("Elevated Temperature");
                 writer.WriteLine("--------------------");
-                writer.WriteLine("Volt AC Full Scale : " + arrHighTempCoefficients[i * 6 + 0].ToString());
+                writer.WriteLine("Volt AC Full Scale : " + arrHighTempCoefficients[i * 6 + 0].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Volt DC Full Scale : " + arrHighTempCoefficients[i * 6 + 1].ToString());
+                writer.WriteLine("Volt DC Full Scale : " + arrHighTempCoefficients[i * 6 + 1].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Volt DC Offset : " + arrHighTempCoefficients[i * 6 + 2].ToString());
+                writer.WriteLine("Volt DC Offset : " + arrHighTempCoefficients[i * 6 + 2].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Curr AC Full Scale : " + arrHighTempCoefficients[i * 6 + 3].ToString());
+                writer.WriteLine("Curr AC Full Scale : " + arrHighTempCoefficients[i * 6 + 3].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Curr DC Full Scale : " + arrHighTempCoefficients[i * 6 + 4].ToString());
+                writer.WriteLine("Curr DC Full Scale : " + arrHighTempCoefficients[i * 6 + 4].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
-                writer.WriteLine("Curr DC Offset : " + arrHighTempCoefficients[i * 6 + 5].ToString());
+                writer.WriteLine("Curr DC Offset : " + arrHighTempCoefficients[i * 6 + 5].ToString(CultureInfo.InvariantCulture));
                 writer.WriteLine("Temp °C : 0.0");
             }
 
             writer.WriteLine("==================================================================================");
             // Line index 196. The format "Label :\tA = x,\tB = y,\tC = z" is parsed by splitting
             // on ':', then ',', then '='.
-            writer.WriteLine("Phase Angle Calibrations :\tA = " + arrPhases[0].ToString() + ",\tB = " + arrPhases[1].ToString() + ",\tC = " + arrPhases[2].ToString());
+            writer.WriteLine("Phase Angle Calibrations :\tA = " + arrPhases[0].ToString(CultureInfo.InvariantCulture) + ",\tB = " + arrPhases[1].ToString(CultureInfo.InvariantCulture) + ",\tC = " + arrPhases[2].ToString(CultureInfo.InvariantCulture));
             writer.Close();
         }
 
