@@ -168,6 +168,27 @@ namespace NorveRex.Views.Calibration
         }
 
         /// <summary>
+        /// Reads the coefficients with IsCalReportViewBusy set. A failed read is shown on the
+        /// status bar, and the busy flag is cleared either way.
+        /// </summary>
+        private void ReadCalCoefficientsWhileBusy()
+        {
+            viewModel.SteadyState.IsCalReportViewBusy = true;
+            try
+            {
+                ReadCalCoefficients();
+            }
+            catch (Exception ex)
+            {
+                controller.NotifyToStatusBar("Calibration report read failed: " + ex.Message);
+            }
+            finally
+            {
+                viewModel.SteadyState.IsCalReportViewBusy = false;
+            }
+        }
+
+        /// <summary>
         /// Selects one voltage range on the instrument, then fills the coefficient tables for that
         /// range for each active phase. Low range and high range fill different tables, and ELoad
         /// operating mode uses its own smaller set of tables. A range whose Value is neither
@@ -405,12 +426,7 @@ namespace NorveRex.Views.Calibration
                     // The read runs on a thread-pool task so the UI thread is not held by the
                     // one-second pauses. IsCalReportViewBusy brackets the read for the rest of the
                     // UI.
-                    var t1 = new Task(() =>
-                    {
-                        viewModel.SteadyState.IsCalReportViewBusy = true;
-                        ReadCalCoefficients();
-                        viewModel.SteadyState.IsCalReportViewBusy = false;
-                    });
+                    var t1 = new Task(ReadCalCoefficientsWhileBusy);
                     // Start returns at once, so the catch and finally blocks run before the read
                     // has finished.
                     t1.Start();
@@ -468,12 +484,7 @@ namespace NorveRex.Views.Calibration
         /// </summary>
         private async void OnRefreshCommand(string commandParamter)
         {
-            await Task.Run(() =>
-            {
-                    viewModel.SteadyState.IsCalReportViewBusy = true;
-                    ReadCalCoefficients();
-                    viewModel.SteadyState.IsCalReportViewBusy = false;
-            });
+            await Task.Run(() => ReadCalCoefficientsWhileBusy());
         }
 
         /// <summary>
@@ -1381,12 +1392,7 @@ namespace NorveRex.Views.Calibration
                 try
                 {
                     viewModel.IsRunning = true;
-                    var t1 = new Task(() =>
-                    {
-                        viewModel.SteadyState.IsCalReportViewBusy = true;
-                        ReadCalCoefficients();
-                        viewModel.SteadyState.IsCalReportViewBusy = false;
-                    });
+                    var t1 = new Task(ReadCalCoefficientsWhileBusy);
                     t1.Start();
                 }
                 catch (Exception)
