@@ -21,6 +21,7 @@ namespace NorveRex.Views
         private static CalOutputControl view;
         private CancellationTokenSource runTaskCancellationTokenSource;
         private CancellationTokenSource abortTaskCancellationTokenSource;
+        private Task runTask;
 
         private static CalibrationOutputViewModel viewModel;
         private static ApplicationController controller;
@@ -138,7 +139,7 @@ namespace NorveRex.Views
                 // Each slider change is written to the device at once, so the output follows the
                 // slider live. The command is rebuilt first so the adjust target matches the range
                 // and parameter currently checked.
-                communicationService.Write(this.scpiAdjustCommand +" "+ currentValue);
+                communicationService.Write(this.scpiAdjustCommand +" "+ currentValue.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -251,7 +252,7 @@ namespace NorveRex.Views
         {
             this.runTaskCancellationTokenSource.Cancel();
             this.abortTaskCancellationTokenSource = new CancellationTokenSource();
-            await Task.Run(() => this.runTaskCancellationTokenSource);
+            await Task.WhenAny(this.runTask);
             communicationService.Write("abort");
             controller.MakeOutputRelayOnOff(false, true);
             controller.NotifyToStatusBar("Output Calibration aborted");
@@ -275,7 +276,8 @@ namespace NorveRex.Views
             try
             {
                 viewModel.IsCalibrationInProgress = true;
-                await Task.Run(() => this.MeasureCalibrationOutput());
+                this.runTask = Task.Run(() => this.MeasureCalibrationOutput(), this.runTaskCancellationTokenSource.Token);
+                await this.runTask;
             }
             catch (TaskCanceledException)
             {
@@ -364,15 +366,19 @@ namespace NorveRex.Views
 
             // Phases are uncoupled so that only the selected phase is addressed. The output relay
             // is opened before the test point is applied and closed after it.
+            this.runTaskCancellationTokenSource.Token.ThrowIfCancellationRequested();
             communicationService.Write("inst:coup none");
             communicationService.Write("inst:nsel " + (int)selectedPhase.Value);
             controller.MakeOutputRelayOnOff(false, true);
 
+            this.runTaskCancellationTokenSource.Token.ThrowIfCancellationRequested();
             communicationService.Write(this.scpiCalParameterCommand);
+            this.runTaskCancellationTokenSource.Token.ThrowIfCancellationRequested();
             controller.MakeOutputRelayOnOff(true, true);
 
             // The calibration password is sent before the query, and the device's current
             // adjustment value is read back. That value becomes the starting point for the slider.
+            this.runTaskCancellationTokenSource.Token.ThrowIfCancellationRequested();
             communicationService.Write("cal:pass \"5000\"");
             ReadOperationResult adjustMentValue  = communicationService.Read(this.scpiAdjustCommand + "?");
             if (adjustMentValue.IsOperationSuccessful && !string.IsNullOrEmpty(adjustMentValue.DeviceValue.Trim()))
@@ -384,6 +390,7 @@ namespace NorveRex.Views
 
                 // Setting CurrentValue raises AdjustMent_PropertyChanged, which writes the value
                 // straight back to the device.
+                this.runTaskCancellationTokenSource.Token.ThrowIfCancellationRequested();
                 viewModel.AdjustMent.CurrentValue = value;
             }
         }
@@ -572,46 +579,46 @@ namespace NorveRex.Views
             communicationService.Write("inst:coup none");
             if (steadyStateVoltMode == VoltageMode.Dc)
             {
-                communicationService.Write("inst:nsel 1;:volt:dc " + steadyStateVoltA);
+                communicationService.Write("inst:nsel 1;:volt:dc " + steadyStateVoltA.ToString(CultureInfo.InvariantCulture));
             }
             else
             {
-                communicationService.Write("inst:nsel 1;:volt:ac " + steadyStateVoltA + ";:func " + steadyStateWaveformA);
+                communicationService.Write("inst:nsel 1;:volt:ac " + steadyStateVoltA.ToString(CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformA);
             }
             if (phaseMode == PhaseMode.Three)
             {
                 if (steadyStateVoltMode == VoltageMode.Dc)
                 {
-                    communicationService.Write("inst:nsel 3;:volt:dc " + steadyStateVoltC);
+                    communicationService.Write("inst:nsel 3;:volt:dc " + steadyStateVoltC.ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    communicationService.Write("inst:nsel 3;:volt:ac " + steadyStateVoltC + ";:func " + steadyStateWaveformC);
+                    communicationService.Write("inst:nsel 3;:volt:ac " + steadyStateVoltC.ToString(CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformC);
                 }
             }
             else if (phaseMode == PhaseMode.Split)
             {
                 if (steadyStateVoltMode == VoltageMode.Dc)
                 {
-                    communicationService.Write("inst:nsel 2;:volt:dc " + steadyStateVoltB);
+                    communicationService.Write("inst:nsel 2;:volt:dc " + steadyStateVoltB.ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    communicationService.Write("inst:nsel 2;:volt:ac " + steadyStateVoltB + ";:func " + steadyStateWaveformB);
+                    communicationService.Write("inst:nsel 2;:volt:ac " + steadyStateVoltB.ToString(CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformB);
                 }
                 if (steadyStateVoltMode == VoltageMode.Dc)
                 {
-                    communicationService.Write("inst:nsel 3;:volt:dc " + steadyStateVoltC);
+                    communicationService.Write("inst:nsel 3;:volt:dc " + steadyStateVoltC.ToString(CultureInfo.InvariantCulture));
                 }
                 else
                 {
-                    communicationService.Write("inst:nsel 3;:volt:ac " + steadyStateVoltC + ";:func " + steadyStateWaveformC);
+                    communicationService.Write("inst:nsel 3;:volt:ac " + steadyStateVoltC.ToString(CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformC);
                 }
             }
             // Frequency only applies to AC modes, so it is skipped when the saved mode is DC.
             if (steadyStateVoltMode != VoltageMode.Dc)
             {
-                communicationService.Write("freq " + steadyStateFreq);
+                communicationService.Write("freq " + steadyStateFreq.ToString(CultureInfo.InvariantCulture));
             }
             controller.WriteVoltageRangeToDevice(steadyStateVoltageRange);
 
