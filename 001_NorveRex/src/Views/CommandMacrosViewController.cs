@@ -407,33 +407,39 @@ namespace NorveRex.Views
                     viewModel.ResponseString = string.Empty;
                 }, DispatcherPriority.Send);
 
-                viewModel.Aborted = false;
-                viewModel.IsControlsEnabled = false;
-                // Loop mode repeats the whole list until Abort is pressed or Loop is cleared. A
-                // failed SendCommand also clears Loop.
-                if (viewModel.Loop)
+                try
                 {
-                    while (!viewModel.Aborted)
+                    viewModel.Aborted = false;
+                    viewModel.IsControlsEnabled = false;
+                    // Loop mode repeats the whole list until Abort is pressed or Loop is cleared. A
+                    // failed SendCommand also clears Loop.
+                    if (viewModel.Loop)
                     {
-                        if (!viewModel.Loop)
+                        while (!viewModel.Aborted)
                         {
-                            break;
-                        }
+                            if (!viewModel.Loop)
+                            {
+                                break;
+                            }
 
+                            RunCommandList();
+                        }
+                    }
+                    else
+                    {
                         RunCommandList();
                     }
                 }
-                else
+                finally
                 {
-                    RunCommandList();
-                }
-                viewModel.IsControlsEnabled = true;
+                    viewModel.IsControlsEnabled = true;
 
-                Application.Current.Dispatcher.Invoke(() =>
-                {
-                    DeviceContext.Instance.IsDeviceBusy = false;
-                    this.controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
-                }, DispatcherPriority.Send);
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        DeviceContext.Instance.IsDeviceBusy = false;
+                        this.controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                    }, DispatcherPriority.Send);
+                }
             }
         }
 
@@ -604,7 +610,7 @@ namespace NorveRex.Views
 
                         case "#READ":
                             {
-                                if (subStrings[1] != null)
+                                if (subStrings.Length > 1)
                                 {
                                     readString = controller.SendScpiCommandToDevice((subStrings[1]).TrimEnd(')'));
 
@@ -620,7 +626,7 @@ namespace NorveRex.Views
 
                         case "#WRITE":
                             {
-                                if (subStrings[1] != null)
+                                if (subStrings.Length > 1)
                                 {
                                     // Appends the value read by an earlier step to the command.
                                     readString = controller.SendCommandMacroToDevice((subStrings[1]).TrimEnd(')') + " " + readString, false);
@@ -636,7 +642,7 @@ namespace NorveRex.Views
 
                         case "#PROMPT":
                             {
-                                if (subStrings[1] != null)
+                                if (subStrings.Length > 1)
                                 {
                                     string msg = string.Empty;
                                     // Every token after the keyword is joined with spaces to form
@@ -660,7 +666,7 @@ namespace NorveRex.Views
 
                         case "#INPUT":
                             {
-                                if (subStrings[1] != null)
+                                if (subStrings.Length > 1)
                                 {
                                     string msg = string.Empty;
                                     // The last token is the command that receives the user's
@@ -682,7 +688,7 @@ namespace NorveRex.Views
 
                         case "#SAVE":
                             {
-                                if (subStrings[1] != null)
+                                if (subStrings.Length > 2)
                                 {
                                     // Format: #SAVE(file,query). The query result is appended to
                                     // the file after the query text, with no separator. For
@@ -824,7 +830,7 @@ namespace NorveRex.Views
 
                                 case "#READ":
                                     {
-                                        if (subStrings[1] != null)
+                                        if (subStrings.Length > 1)
                                         {
                                             readValue = controller.SendScpiCommandToDevice((subStrings[1]).TrimEnd(')'));
 
@@ -847,7 +853,7 @@ namespace NorveRex.Views
 
                                 case "#WRITE":
                                     {
-                                        if (subStrings[1] != null)
+                                        if (subStrings.Length > 1)
                                         {
                                             readValue = controller.SendCommandMacroToDevice((subStrings[1]).TrimEnd(')') + " " + readValue, false);
 
@@ -867,7 +873,7 @@ namespace NorveRex.Views
 
                                 case "#PROMPT":
                                     {
-                                        if (subStrings[1] != null)
+                                        if (subStrings.Length > 1)
                                         {
                                             string msg = string.Empty;
                                             for (int i = 1; i < subStrings.Count(); i++)
@@ -889,7 +895,7 @@ namespace NorveRex.Views
 
                                 case "#INPUT":
                                     {
-                                        if (subStrings[1] != null)
+                                        if (subStrings.Length > 1)
                                         {
                                             string msg = string.Empty;
                                             for (int i = 1; i < subStrings.Count() - 1; i++)
@@ -907,7 +913,7 @@ namespace NorveRex.Views
 
                                 case "#SAVE":
                                     {
-                                        if (subStrings[1] != null)
+                                        if (subStrings.Length > 2)
                                         {
                                             readValue = controller.SendScpiCommandToDevice((subStrings[2]).TrimEnd(')'));
                                             using (FileStream fs = new FileStream(subStrings[1], FileMode.Append, FileAccess.Write))
