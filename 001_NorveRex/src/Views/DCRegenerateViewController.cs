@@ -18,6 +18,7 @@ namespace NorveRex.Views
         private bool gl_regenModeFlag;
         private CancellationTokenSource cancelTokenSource;
         private Task runTask;
+        private readonly object runLock = new object();
         public static readonly DCRegenerateViewController Instance;
         /// <summary>
         /// Runs once from the static constructor, so the Loaded handler and commands are attached
@@ -101,7 +102,7 @@ namespace NorveRex.Views
         {
             this.cancelTokenSource = new CancellationTokenSource();
             // OnExecCommand runs off the UI thread, so the device writes do not block the screen.
-            this.runTask = new Task(this.OnExecCommand, this.cancelTokenSource.Token);
+            this.runTask = new Task(() => { lock (this.runLock) { this.OnExecCommand(); } }, this.cancelTokenSource.Token);
             await Task.Run(
                 () =>
                 {
@@ -111,7 +112,7 @@ namespace NorveRex.Views
         private async void RegenerateCommandHandlaer()
         {
             this.cancelTokenSource = new CancellationTokenSource();
-            this.runTask = new Task(this.OnRegenerateCommand, this.cancelTokenSource.Token);
+            this.runTask = new Task(() => { lock (this.runLock) { this.OnRegenerateCommand(); } }, this.cancelTokenSource.Token);
             await Task.Run(
                 () =>
                 {
@@ -121,7 +122,7 @@ namespace NorveRex.Views
         private async void QueryCommandHandler()
         {
             this.cancelTokenSource = new CancellationTokenSource();
-            this.runTask = new Task(this.OnQueryCommand, this.cancelTokenSource.Token);
+            this.runTask = new Task(() => { lock (this.runLock) { this.OnQueryCommand(); } }, this.cancelTokenSource.Token);
             await Task.Run(
                 () =>
                 {
