@@ -376,9 +376,9 @@ namespace NorveRex.Views.DeviceInterface
         {
             try
             {
-                // The discovered list is cleared from the calling thread, but new results are
+                // The discovered list is cleared on the dispatcher, and new results are also
                 // added on the dispatcher.
-                viewModel.DiscoveredLxiDevices.Clear();
+                Application.Current.Dispatcher.Invoke(new Action(() => viewModel.DiscoveredLxiDevices.Clear()));
                 // This can be null when no network is available or when the host has no IPv4
                 // address. The null is passed to ScanOn unchanged.
                 var localIp = GetLocalIPAddress();
@@ -427,7 +427,7 @@ namespace NorveRex.Views.DeviceInterface
         /// <summary>
         /// Re-reads the device settings on a background task, but only while the connection is
         /// live. The catch here only covers creating and starting the task. Exceptions thrown
-        /// inside the task are not caught here.
+        /// inside the task are caught and logged within the task.
         /// </summary>
         private void OnRefreshSteadyStateCommand(string param)
         {
@@ -438,8 +438,18 @@ namespace NorveRex.Views.DeviceInterface
                     if (DeviceContext.Instance.DeviceConnectionStatus.ConnectionStatus == DeviceConnectionStatusMode.Live)
                     {
                         controller.SteadyStateViewModel.IsSteadyStateBusy = true;
-                        controller.ReadDeviceSettingsFromDeviceAndUpdateUI();
-                        controller.SteadyStateViewModel.IsSteadyStateBusy = false;
+                        try
+                        {
+                            controller.ReadDeviceSettingsFromDeviceAndUpdateUI();
+                        }
+                        catch (Exception readEx)
+                        {
+                            Logger.Log(readEx, readEx.Message);
+                        }
+                        finally
+                        {
+                            controller.SteadyStateViewModel.IsSteadyStateBusy = false;
+                        }
                     }
                 });
                 taskRefresh.Start();
