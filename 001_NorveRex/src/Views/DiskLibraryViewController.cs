@@ -66,14 +66,15 @@ namespace NorveRex.Views
         }
 
         /// <summary>
-        /// Throws if no download has run yet, because the run token source is only created by the
+        /// Cancels nothing if no download has run yet, because the run token source is only created by the
         /// download commands.
         /// </summary>
         private async void OnAbortCommand(string commandParamter)
         {
             // Cancelling makes the next waveform's token check throw, so the waveform already
             // being written still finishes.
-            runTaskCancellationTokenSource.Cancel();
+            if (runTaskCancellationTokenSource != null)
+                runTaskCancellationTokenSource.Cancel();
             abortTaskCancellationTokenSource = new CancellationTokenSource();
             await Task.Run(() => { return runTaskCancellationTokenSource; });
             controller.NotifyToStatusBar("Downloading Waveform to device Stopped");
@@ -320,11 +321,10 @@ namespace NorveRex.Views
                         {
                             WaveformLibChartData chartData = new WaveformLibChartData();
                             chartData.ChartTitle = Path.GetFileNameWithoutExtension(file.Name);
-                            // The reader is never disposed, so the file handle stays open until
-                            // the finalizer runs.
-                            StreamReader sr = new StreamReader(file.FullName);
+                            // The reader is disposed once the file has been read.
                             string line;
                             int index = 1;
+                            using (StreamReader sr = new StreamReader(file.FullName))
                             while ((line = sr.ReadLine()) != null)
                             {
                                 string[] set = line.Split(',');
