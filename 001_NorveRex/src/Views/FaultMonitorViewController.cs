@@ -23,6 +23,7 @@ namespace NorveRex.Views
         private const string FMSuspendMessage = "Fault Monitor has been suspended";
         public static readonly FaultMonitorViewController Instance;
         private DeviceCommunicationService communicationService;
+        private int initGeneration;
 
         /// <summary>
         /// viewModel must exist before Instance is built, because the instance constructor
@@ -186,6 +187,7 @@ namespace NorveRex.Views
 
         private void InitScanFM()
         {
+            int generation = Thread.VolatileRead(ref initGeneration);
             ViewModel.FaultMessage = string.Empty;
             var response = communicationService.Write("SYST:FMON:INIT");
             if (response.IsOperationSuccessful)
@@ -194,7 +196,11 @@ namespace NorveRex.Views
                 // Waits 25 seconds after the init command before clearing faults and asking for
                 // the module summary.
                 Thread.Sleep(25000);
-                
+                if (generation != Thread.VolatileRead(ref initGeneration))
+                {
+                    return;
+                }
+
                 communicationService.Write("SYST:FAUL:CLE");
                 ViewModel.StatusMessage = FMScanMessage;
                 var result = communicationService.Read("SYST:FMON:SUMM?");
@@ -204,6 +210,10 @@ namespace NorveRex.Views
                     // bound colours.
                     Application.Current.Dispatcher.Invoke(() =>
                     {
+                        if (generation != Thread.VolatileRead(ref initGeneration) || !ViewModel.IsFaultMonitorEnabled)
+                        {
+                            return;
+                        }
                         UpdateCabinets(result.DeviceValue);
                         ViewModel.StatusMessage = FMRunningMessage;
                         Task task = new Task(CheckFaults);
@@ -376,6 +386,7 @@ namespace NorveRex.Views
         {
             if (e.PropertyName == "IsFaultMonitorEnabled")
             {
+                Interlocked.Increment(ref initGeneration);
                 if (!ViewModel.IsFaultMonitorEnabled)
                 {
                     Task task = new Task(StopFM);
