@@ -122,6 +122,7 @@ namespace NorveRex.Views.Harmonics.Analysis.Entities
             {
                 HarmonicNo = this.HarmonicNo,
                 HarmonicValue = this.HarmonicValue,
+                DCOffset = this.DCOffset,
                 HarmonicNoType = this.HarmonicNoType,
                 HarmonicRelativeValueInPercentage = this.HarmonicRelativeValueInPercentage,
                 PhaseValue = this.PhaseValue
