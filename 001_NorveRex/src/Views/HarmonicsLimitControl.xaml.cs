@@ -266,6 +266,17 @@ namespace NorveRex.Views
             // runTask is started from a pool thread, and the await finishes when Start returns,
             // not when the acquisition ends.
             await Task.Run(() => runTask.Start());
+            try
+            {
+                await runTask;
+            }
+            catch (Exception ex)
+            {
+                string message = "Unable to acquire harmonics!" + Environment.NewLine + Environment.NewLine + ex.Message;
+                ViewModel.HintMsg = message;
+
+                Logger.Log(ex, ex.Message);
+            }
         }
 
         /// <summary>
@@ -421,6 +432,7 @@ namespace NorveRex.Views
             bool x = false;
             if (viewModel.DisplayFunctions[0].IsChecked == true)
             {
+                int idx = this.ViewModel.VoltageHarmnicsData.Count - 1;
                 switch (phase)
                 {
                     case Phase.A:
@@ -546,15 +558,14 @@ namespace NorveRex.Views
                         break;
                     case Phase.B:
                         viewModel.HarmonicsDataCollectionB[0].Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
-                        viewModel.HarmonicsDataCollectionB[0].Actual = this.ViewModel.VoltageHarmnicsData[1].Data[0];
-                        // Phase B is looped over the length of phase A's data (index 0) but reads
-                        // values from index 1. The phase order in VoltageHarmnicsData therefore
-                        // has to match the order in which phases were fetched.
-                        for (int i = 1; i < this.ViewModel.VoltageHarmnicsData[0].Data.Count; i++)
+                        viewModel.HarmonicsDataCollectionB[0].Actual = this.ViewModel.VoltageHarmnicsData[idx].Data[0];
+                        // Phase B reads the entry most recently added to VoltageHarmnicsData,
+                        // which is the one just fetched for this phase.
+                        for (int i = 1; i < this.ViewModel.VoltageHarmnicsData[idx].Data.Count; i++)
                         {
                             if (i >= 40) break;
                             viewModel.HarmonicsDataCollectionB[i - 1].Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue * i;
-                            viewModel.HarmonicsDataCollectionB[i - 1].Actual = this.ViewModel.VoltageHarmnicsData[1].Data[i - 1];
+                            viewModel.HarmonicsDataCollectionB[i - 1].Actual = this.ViewModel.VoltageHarmnicsData[idx].Data[i - 1];
                             var testonitor = viewModel.HarmLimitCollection.ToList().Where(option => option.Sno == i).ToList();
                             if (testonitor.Count != 0)
                             {
@@ -564,7 +575,7 @@ namespace NorveRex.Views
                                         limitval = testonitor[0].Value;
                                         break;
                                     case 2:
-                                        limitval = viewModel.HarmonicsDataCollectionB[0].Actual * this.ViewModel.VoltageHarmnicsData[1].Data[i - 1] / 100;
+                                        limitval = viewModel.HarmonicsDataCollectionB[0].Actual * this.ViewModel.VoltageHarmnicsData[idx].Data[i - 1] / 100;
                                         break;
                                     case 3:
                                         if (viewModel.ClassDVisible == true)
@@ -639,14 +650,14 @@ namespace NorveRex.Views
                         break;
                     case Phase.C:
                         viewModel.HarmonicsDataCollectionC[0].Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
-                        viewModel.HarmonicsDataCollectionC[0].Actual = this.ViewModel.VoltageHarmnicsData[2].Data[0];
-                        // Phase C reads index 2 of the harmonics list, which exists only when all
-                        // three phases were fetched in order.
-                        for (int i = 1; i < this.ViewModel.VoltageHarmnicsData[0].Data.Count; i++)
+                        viewModel.HarmonicsDataCollectionC[0].Actual = this.ViewModel.VoltageHarmnicsData[idx].Data[0];
+                        // Phase C reads the entry most recently added to the harmonics list,
+                        // which is the one just fetched for this phase.
+                        for (int i = 1; i < this.ViewModel.VoltageHarmnicsData[idx].Data.Count; i++)
                         {
                             if (i >= 40) break;
                             viewModel.HarmonicsDataCollectionC[i - 1].Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue * i;
-                            viewModel.HarmonicsDataCollectionC[i - 1].Actual = this.ViewModel.VoltageHarmnicsData[2].Data[i - 1];
+                            viewModel.HarmonicsDataCollectionC[i - 1].Actual = this.ViewModel.VoltageHarmnicsData[idx].Data[i - 1];
                             var testonitor = viewModel.HarmLimitCollection.ToList().Where(option => option.Sno == i).ToList();
                             if (testonitor.Count != 0)
                             {                                
@@ -656,7 +667,7 @@ namespace NorveRex.Views
                                         limitval = testonitor[0].Value;
                                         break;
                                     case 2:
-                                        limitval = viewModel.HarmonicsDataCollectionC[0].Actual * this.ViewModel.VoltageHarmnicsData[2].Data[i - 1] / 100;
+                                        limitval = viewModel.HarmonicsDataCollectionC[0].Actual * this.ViewModel.VoltageHarmnicsData[idx].Data[i - 1] / 100;
                                         break;
                                     case 3:
                                         if (viewModel.ClassDVisible == true) 
@@ -732,6 +743,7 @@ namespace NorveRex.Views
             {
                 // When the first display function is unchecked, current harmonics are evaluated
                 // with the same rules as voltage.
+                int idx = this.ViewModel.CurrentHarmnicsData.Count - 1;
                 switch (phase)
                 {
                     case Phase.A:
@@ -822,12 +834,12 @@ namespace NorveRex.Views
                         break;
                     case Phase.B:
                         viewModel.HarmonicsDataCollectionB[0].Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
-                        viewModel.HarmonicsDataCollectionB[0].Actual = this.ViewModel.CurrentHarmnicsData[1].Data[0];
-                        for (int i = 1; i < this.ViewModel.CurrentHarmnicsData[0].Data.Count; i++)
+                        viewModel.HarmonicsDataCollectionB[0].Actual = this.ViewModel.CurrentHarmnicsData[idx].Data[0];
+                        for (int i = 1; i < this.ViewModel.CurrentHarmnicsData[idx].Data.Count; i++)
                         {
                             if (i >= 40) break;
                             viewModel.HarmonicsDataCollectionB[i - 1].Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue * i;
-                            viewModel.HarmonicsDataCollectionB[i - 1].Actual = this.ViewModel.CurrentHarmnicsData[1].Data[i - 1];
+                            viewModel.HarmonicsDataCollectionB[i - 1].Actual = this.ViewModel.CurrentHarmnicsData[idx].Data[i - 1];
                             var testonitor = viewModel.HarmLimitCollection.ToList().Where(option => option.Sno == i).ToList();
                             if (testonitor.Count != 0)
                             {
@@ -837,7 +849,7 @@ namespace NorveRex.Views
                                         limitval = testonitor[0].Value;
                                         break;
                                     case 2:
-                                        limitval = viewModel.HarmonicsDataCollectionB[0].Actual * this.ViewModel.CurrentHarmnicsData[1].Data[i - 1] / 100;
+                                        limitval = viewModel.HarmonicsDataCollectionB[0].Actual * this.ViewModel.CurrentHarmnicsData[idx].Data[i - 1] / 100;
                                         break;
                                     case 3:
                                         if (viewModel.ClassDVisible == true)
@@ -908,13 +920,13 @@ namespace NorveRex.Views
                         break;
                     case Phase.C:
                         viewModel.HarmonicsDataCollectionC[0].Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
-                        viewModel.HarmonicsDataCollectionC[0].Actual = this.ViewModel.CurrentHarmnicsData[2].Data[0];
-                        for (int i = 1; i < this.ViewModel.CurrentHarmnicsData[0].Data.Count; i++)
+                        viewModel.HarmonicsDataCollectionC[0].Actual = this.ViewModel.CurrentHarmnicsData[idx].Data[0];
+                        for (int i = 1; i < this.ViewModel.CurrentHarmnicsData[idx].Data.Count; i++)
                         {
                             if (i >= 40) break;
 
                             viewModel.HarmonicsDataCollectionC[i - 1].Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue * i;
-                            viewModel.HarmonicsDataCollectionC[i - 1].Actual = this.ViewModel.CurrentHarmnicsData[2].Data[i - 1];
+                            viewModel.HarmonicsDataCollectionC[i - 1].Actual = this.ViewModel.CurrentHarmnicsData[idx].Data[i - 1];
                             var testonitor = viewModel.HarmLimitCollection.ToList().Where(option => option.Sno == i).ToList();
                             if (testonitor.Count != 0)
                             {
@@ -924,7 +936,7 @@ namespace NorveRex.Views
                                         limitval = testonitor[0].Value;
                                         break;
                                     case 2:
-                                        limitval = viewModel.HarmonicsDataCollectionC[0].Actual * this.ViewModel.CurrentHarmnicsData[2].Data[i - 1] / 100;
+                                        limitval = viewModel.HarmonicsDataCollectionC[0].Actual * this.ViewModel.CurrentHarmnicsData[idx].Data[i - 1] / 100;
                                         break;
                                     case 3:
                                         if (viewModel.ClassDVisible == true)
