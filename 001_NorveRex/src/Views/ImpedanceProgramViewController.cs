@@ -264,19 +264,19 @@ namespace NorveRex.Views
             }
         }
         /// <summary>
-        /// Sends only values strictly between the minimum and 0.2, so typing either bound or
+        /// Sends only values from the minimum to the current maximum, both bounds included, so
         /// anything outside that range writes nothing.
         /// </summary>
         void numInductive_ValueChanged(object sender, Telerik.Windows.Controls.RadRangeBaseValueChangedEventArgs e)
         {
-            if (viewModel.Inductive < 0.2 && viewModel.Inductive > viewModel.InductiveMin)
+            if (viewModel.Inductive <= viewModel.InductiveMax && viewModel.Inductive >= viewModel.InductiveMin)
             {
                 updateInductance();
             }
         }
         void numResitive_ValueChanged(object sender, Telerik.Windows.Controls.RadRangeBaseValueChangedEventArgs e)
         {
-            if (viewModel.Resistive < 0.2 && viewModel.Resistive > viewModel.ResistiveMin)
+            if (viewModel.Resistive <= viewModel.ResistiveMax && viewModel.Resistive >= viewModel.ResistiveMin)
             {
                 updateResistance();
 
