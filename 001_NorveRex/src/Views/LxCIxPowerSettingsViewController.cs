@@ -111,15 +111,21 @@ namespace NorveRex.Views
         #endregion
 
         /// <summary>
-        /// async void: an exception inside the background save is not observed by the caller, and
-        /// the busy flag set inside may stay true if Write throws.
+        /// async void: an exception inside the background save is not observed by the caller, so it
+        /// is caught here; the busy flag set inside is cleared even if Write throws.
         /// </summary>
         private async void OnDownloadToDeviceCommand(string commandParamter)
         {
-            await Task.Run(() =>
+            try
             {
-                SaveRalvaLixSetttingsFromDevice();
-            });
+                await Task.Run(() =>
+                {
+                    SaveRalvaLixSetttingsFromDevice();
+                });
+            }
+            catch (Exception)
+            {
+            }
         }
 
         /// <summary>
@@ -267,27 +273,38 @@ namespace NorveRex.Views
             }),
             System.Windows.Threading.DispatcherPriority.Send);
 
-            var commandTxt = string.Empty;
-            commandTxt = "outp:pon ";
-            // Throws if no power-on option is checked, because FirstOrDefault returns null; the
-            // busy flag is then never cleared.
-            var isRCLEnabled = viewModel.RalvaLixTypes.FirstOrDefault(x => x.IsChecked).Value == RalvaLixType.Reset;
-            if (isRCLEnabled)
+            try
             {
-                // Reset is sent as "RST" and LastState as "rcl0", the same token the read side
-                // maps back to LastState.
-                communicationService.Write(commandTxt + "RST");
+                var commandTxt = string.Empty;
+                commandTxt = "outp:pon ";
+                // Nothing is written if no power-on option is checked; the busy flag is cleared
+                // in every case.
+                var selectedType = viewModel.RalvaLixTypes.FirstOrDefault(x => x.IsChecked);
+                if (selectedType == null)
+                {
+                    return;
+                }
+                var isRCLEnabled = selectedType.Value == RalvaLixType.Reset;
+                if (isRCLEnabled)
+                {
+                    // Reset is sent as "RST" and LastState as "rcl0", the same token the read side
+                    // maps back to LastState.
+                    communicationService.Write(commandTxt + "RST");
+                }
+                else
+                {
+                    communicationService.Write(commandTxt + "rcl0");
+                }
             }
-            else
+            finally
             {
-                communicationService.Write(commandTxt + "rcl0");
+                Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    DeviceContext.Instance.IsDeviceBusy = false;
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                }),
+                System.Windows.Threading.DispatcherPriority.Send);
             }
-            Application.Current.Dispatcher.Invoke(new Action(() =>
-            {
-                DeviceContext.Instance.IsDeviceBusy = false;
-                controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
-            }),
-            System.Windows.Threading.DispatcherPriority.Send);
 
         }
     }
