@@ -855,9 +855,19 @@ namespace NorveRex.Views
                                 // The busy flag brackets the device read, so the Steady State view
                                 // can show progress while settings are read back and pushed to the
                                 // UI.
-                                this.steadyStateViewModel.IsSteadyStateBusy = true;
-                                controller.ReadDeviceSettingsFromDeviceAndUpdateUI();
-                                this.steadyStateViewModel.IsSteadyStateBusy = false;
+                                try
+                                {
+                                    this.steadyStateViewModel.IsSteadyStateBusy = true;
+                                    controller.ReadDeviceSettingsFromDeviceAndUpdateUI();
+                                }
+                                catch (Exception ex)
+                                {
+                                    Logger.Log(ex, ex.Message);
+                                }
+                                finally
+                                {
+                                    this.steadyStateViewModel.IsSteadyStateBusy = false;
+                                }
                             });
                 task.Start();
             }
