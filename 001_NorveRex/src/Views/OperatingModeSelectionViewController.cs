@@ -102,17 +102,21 @@ namespace NorveRex.Views
             bool isCommandSuccessful = false;
             
             /*  Default case : only choosing mode - mains/generator  && Steady state overwrites */
-            SetModetoDevice(this.operatingModeSelected);
-            isCommandSuccessful = true;
+            if (this.operatingModeSelected.Value != OperatingMode.Eload)
+            {
+                SetModetoDevice(this.operatingModeSelected);
+                isCommandSuccessful = true;
+            }
 
             // In E-Load mode the command stays unsuccessful unless the output relay is open, so
-            // the sub-mode is not written and screens are not closed.
+            // neither the mode nor the sub-mode is written and screens are not closed.
             if (this.operatingModeSelected.Value == OperatingMode.Eload)
             {
                 isCommandSuccessful = false;
 
                 if (controller.GetOutputRelayStatus() == OutputRelayState.Open)
                 {
+                    SetModetoDevice(this.operatingModeSelected);
                     /* Additionally, writing to E-load settings  */
                     SetEloadModetoDevice(this.eloadModeSelected);
                     isCommandSuccessful = true;
@@ -130,8 +134,8 @@ namespace NorveRex.Views
 
             // A restart is requested whenever the mode involves leaving or entering E-Load; only
             // an E-Load to E-Load change applies without a restart.
-            if (DeviceContext.Instance.SteadyState.OperatingMode.Value != OperatingMode.Eload
-                || this.operatingModeSelected.Value != OperatingMode.Eload)
+            if (isCommandSuccessful && (DeviceContext.Instance.SteadyState.OperatingMode.Value != OperatingMode.Eload
+                || this.operatingModeSelected.Value != OperatingMode.Eload))
             {
                 RadWindow.Alert(
                     new DialogParameters
@@ -285,6 +289,7 @@ namespace NorveRex.Views
             // Copies the checked options into the shared steady state; a list with nothing checked
             // would throw here.
             Options<OperatingMode> operatingMode = viewModel.OperatingModes.FirstOrDefault(x => x.IsChecked);
+            this.operatingModeSelected = operatingMode;
             DeviceContext.Instance.SteadyState.OperatingMode.Text = operatingMode.Text;
             DeviceContext.Instance.SteadyState.OperatingMode.Value = operatingMode.Value;
 
