@@ -745,8 +745,8 @@ namespace NorveRex.Views
                         double b = 0;
                         double.TryParse(l[1], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out b);
 
-                        double c = 0;
-                        double.TryParse(l[2], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out c);
+                        double c = double.NaN;
+                        if (l.Count() > 2) double.TryParse(l[2], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out c);
 
                         // A value below -1 other than -1 matches neither branch, so that
                         // component's check state and value stay as they were.
@@ -816,8 +816,8 @@ namespace NorveRex.Views
                         double b2 = 0;
                         double.TryParse(l[1], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out b2);
 
-                        double c2 = 0;
-                        double.TryParse(l[2], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out c2);
+                        double c2 = double.NaN;
+                        if (l.Count() > 2) double.TryParse(l[2], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out c2);
 
                         if (a2 > -1)
                         {
@@ -880,8 +880,8 @@ namespace NorveRex.Views
                         double b3 = 0;
                         double.TryParse(l[1], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out b3);
 
-                        double c3 = 0;
-                        double.TryParse(l[2], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out c3);
+                        double c3 = double.NaN;
+                        if (l.Count() > 2) double.TryParse(l[2], System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out c3);
 
                         if (a3 > -1)
                         {
