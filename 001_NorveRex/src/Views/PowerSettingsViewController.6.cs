@@ -44,7 +44,7 @@ namespace NorveRex.Views
                 // Both bounds must be present to overwrite the displayed range. If either is
                 // missing, the min and max texts keep what they showed before, so one bound is
                 // never updated without the other.
-                if (minValue.DeviceValue != null && maxValue.DeviceValue != null)
+                if (minValue != null && maxValue != null && minValue.DeviceValue != null && maxValue.DeviceValue != null)
                 {
                     minimumRange.Text = minValue.DeviceValue;
                     maximumRange.Text = maxValue.DeviceValue;
