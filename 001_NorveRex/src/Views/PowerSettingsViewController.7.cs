@@ -225,13 +225,14 @@ namespace NorveRex.Views
                 {
                     var options = ReadResult.DeviceValue.Split(new char[] {','});
                     // The reply must have two or three comma-separated fields. Index 2 is read
-                    // unconditionally, so a two-field reply throws IndexOutOfRangeException.
+                    // only when present; otherwise the cached capacitance limit is kept.
                     if (options.Count() > 1 && options.Count() <= 3)
                     {
                         // A field that fails TryParse yields 0, and that 0 is stored as the limit.
                         double Res; double.TryParse(options[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Res);
                         double Ind; double.TryParse(options[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Ind);
-                        double Cap; double.TryParse(options[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Cap);
+                        double Cap = EloadLimits.CapacitanceMinQ;
+                        if (options.Count() > 2) double.TryParse(options[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Cap);
 
                         EloadLimits.ResistanceMinQ = Res;
                         EloadLimits.InductanceMinQ = Ind;
@@ -247,7 +248,8 @@ namespace NorveRex.Views
                     {
                         double Res; double.TryParse(options[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Res);
                         double Ind; double.TryParse(options[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Ind);
-                        double Cap; double.TryParse(options[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Cap);
+                        double Cap = EloadLimits.CapacitanceMaxQ;
+                        if (options.Count() > 2) double.TryParse(options[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Cap);
 
                         EloadLimits.ResistanceMaxQ = Res;
                         EloadLimits.InductanceMaxQ = Ind;
@@ -392,9 +394,9 @@ namespace NorveRex.Views
                 UpdateEloadParameterLimits(null);
             }
 
-            // The phase wiring passed in is the first enabled item, not the checked one. With none
-            // enabled it is null and the current max stays unscaled.
-            ChangeCurrentLimit(viewModel.VoltageRanges.FirstOrDefault(x => x.IsChecked), viewModel.PhaseModes.FirstOrDefault(x=>x.IsEnabled));
+            // The phase wiring passed in is the checked item. With none
+            // checked it is null and the current max stays unscaled.
+            ChangeCurrentLimit(viewModel.VoltageRanges.FirstOrDefault(x => x.IsChecked), viewModel.PhaseModes.FirstOrDefault(x=>x.IsChecked));
         }
     }
 }
