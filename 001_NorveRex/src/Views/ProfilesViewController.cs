@@ -121,7 +121,7 @@ namespace NorveRex.Views
         }
         
         /// <summary>
-        /// The combo box text becomes the profile name. It must be exactly "Profile0" to
+        /// The selected combo box item becomes the profile name. It must be exactly "Profile0" to
         /// "Profile9", or both mappings fall back to slot 1. The device read runs on the UI thread.
         /// </summary>
         private void profilesComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -130,7 +130,7 @@ namespace NorveRex.Views
 
             if (profilesComboBox != null)
             {
-                viewModel.ProfileName = profilesComboBox.Text;
+                viewModel.ProfileName = profilesComboBox.SelectedItem as string;
                 GetProfileFromDevice(viewModel.ProfileName);
             }
         }
@@ -299,7 +299,7 @@ namespace NorveRex.Views
                 strRelayValue = "0";
 
             communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":MOD:SETPOINTSAVE "
-                                       + strProfileNumber + " " + viewModel.VoltageProfile.CurrentValue.ToString() + " " + viewModel.CurrentProfile.CurrentValue.ToString() + " " + viewModel.OVPProfile.CurrentValue.ToString() + " " + strRelayValue);
+                                       + strProfileNumber + " " + viewModel.VoltageProfile.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + viewModel.CurrentProfile.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + viewModel.OVPProfile.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + strRelayValue);
         }
         /// <summary>
         /// Saves first, so the recall applies what is on screen rather than what was stored before.
