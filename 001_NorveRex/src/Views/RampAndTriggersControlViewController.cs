@@ -6,6 +6,7 @@ using PowerSeries.Core.Mvvm;
 using PowerSeries.Services;
 using PowerSeries.UiPlugin.Core;
 using System.ComponentModel;
+using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
@@ -246,9 +247,9 @@ namespace NorveRex.Views
         private void InitiateVoltageRampCommandHandler()
         {
             if (viewModel.IsVoltageTriggered)
-                this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP:TRIG " + viewModel.RampVoltage.CurrentValue.ToString() + "," + viewModel.RampVoltageTime.CurrentValue.ToString());
+                this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP:TRIG " + viewModel.RampVoltage.CurrentValue.ToString(CultureInfo.InvariantCulture) + "," + viewModel.RampVoltageTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
             else
-                this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP " + viewModel.RampVoltage.CurrentValue.ToString() + "," + viewModel.RampVoltageTime.CurrentValue.ToString());
+                this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP " + viewModel.RampVoltage.CurrentValue.ToString(CultureInfo.InvariantCulture) + "," + viewModel.RampVoltageTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
         }
 
         private bool CanExecuteInitiateVoltageRampCommandHandler()
@@ -263,9 +264,9 @@ namespace NorveRex.Views
         private void InitiateCurrentRampCommandHandler()
         {
             if (viewModel.IsCurrentTriggered)
-                this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP:TRIG " + viewModel.RampCurrent.CurrentValue.ToString() + "," + viewModel.RampCurrentTime.CurrentValue.ToString());
+                this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP:TRIG " + viewModel.RampCurrent.CurrentValue.ToString(CultureInfo.InvariantCulture) + "," + viewModel.RampCurrentTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
             else
-                this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP " + viewModel.RampCurrent.CurrentValue.ToString() + "," + viewModel.RampCurrentTime.CurrentValue.ToString());
+                this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP " + viewModel.RampCurrent.CurrentValue.ToString(CultureInfo.InvariantCulture) + "," + viewModel.RampCurrentTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
         }
 
         private bool CanExecuteInitiateCurrentRampCommandHandler()
@@ -279,7 +280,7 @@ namespace NorveRex.Views
         /// </summary>
         private void InitiateTriggeredVoltageCommandHandler()
         {
-            this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:TRIG " + viewModel.TriggerredVoltage.CurrentValue.ToString());
+            this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:TRIG " + viewModel.TriggerredVoltage.CurrentValue.ToString(CultureInfo.InvariantCulture));
         }
 
         private bool CanExecuteInitiateTriggeredVoltageCommandHandler()
@@ -289,7 +290,7 @@ namespace NorveRex.Views
 
         private void InitiateTriggeredCurrentCommandHandler()
         {
-            this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:TRIG " + viewModel.TriggerredCurrent.CurrentValue.ToString());
+            this.communicationService.Write("SOUR" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:TRIG " + viewModel.TriggerredCurrent.CurrentValue.ToString(CultureInfo.InvariantCulture));
         }
 
         private bool CanExecuteInitiateTriggeredCurrentCommandHandler()
@@ -303,6 +304,9 @@ namespace NorveRex.Views
         /// </summary>
         private void StartPulseCommandHandler()
         {
+            if (viewModel.PulseVoltageTime.CurrentValue <= 0)
+                return;
+
             viewModel.IsPulseButtonEnabled = false;
 
             if (pulseTimer != null)
@@ -312,8 +316,8 @@ namespace NorveRex.Views
             }
 
             pulseTimer = new System.Timers.Timer();
-            // The time is in seconds, so 2.5 gives 2500 ms. A time of 0 makes the Interval setter
-            // throw.
+            // The time is in seconds, so 2.5 gives 2500 ms. A time of 0 or less, which the
+            // Interval setter would refuse, returned above with the button still enabled.
             pulseTimer.Interval = viewModel.PulseVoltageTime.CurrentValue * 1000.0;
             pulseTimer.Elapsed += pulseTimer_Elapsed;
             bSendPulseVoltage1 = true;
