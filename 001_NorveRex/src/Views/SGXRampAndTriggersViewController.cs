@@ -146,12 +146,26 @@ namespace NorveRex.Views
         /// </summary>
         private async void OnInitializeVoltageRampCommand(string commandParamter)
         {
-             await Task.Run(() => InitializeVoltRamp());
+            try
+            {
+                await Task.Run(() => InitializeVoltRamp());
+            }
+            catch (Exception)
+            {
+
+            }
         }
 
         private async void OnInitializeCurrRampCommand(string commandParamter)
         {
-             await Task.Run(() => InitializeCurrRamp());
+            try
+            {
+                await Task.Run(() => InitializeCurrRamp());
+            }
+            catch (Exception)
+            {
+
+            }
         }
 
         private async void OnTrigOrAbortVoltageRampCommand(string commandParamter)
@@ -174,11 +188,31 @@ namespace NorveRex.Views
 
         private async void OnCurrRampCancelCommand(string commandParamter)
         {
-            await Task.Run(() => AbortRamp());
+            await Task.Run(() => AbortCurrRamp());
         }
 
         /// <summary>
-        /// common method to cancel either volt or curr ramp
+        /// cancels the curr ramp
+        /// </summary>
+        private void AbortCurrRamp()
+        {
+            if (viewModel.IsCurrRampSWTrigger)
+            {
+                communicationService.Write("TRIG" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":ABOR");
+                viewModel.CurrTriggerOrAbortText = "Trig. for Ramp";
+                viewModel.IsCurrRampAborted = true;
+            }
+            else if (viewModel.IsCurrRampHWTrigger)
+            {
+                communicationService.Write("HTRIG" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":ABOR");
+                viewModel.CurrTriggerOrAbortText = "Trig. for Ramp";
+                viewModel.IsCurrTrigOrAbortBtnEnabled = false;
+                viewModel.IsCurrRampAborted = true;
+            }
+        }
+
+        /// <summary>
+        /// cancels the volt ramp
         /// </summary>
         private void AbortRamp()
         {
