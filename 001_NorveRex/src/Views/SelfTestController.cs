@@ -204,12 +204,12 @@ namespace NorveRex.Views
                             }
                             else
                             {
+                                SetTestStatus(SelfTestStatus.Fail);
                                 readResult = communicationService.Read("syst:error?");
-                                // If the error query itself fails, no status is set, so the screen
-                                // keeps whatever it showed before this run.
+                                // If the error query itself fails, the status is still Fail but no
+                                // error message is added.
                                 if (readResult.IsOperationSuccessful == true)
                                 {
-                                    SetTestStatus(SelfTestStatus.Fail);
                                     AddTestprogressMessage("ERROR:" + readResult.DeviceValue, TestProgressItemType.Error);
                                 }
                             }
@@ -232,9 +232,11 @@ namespace NorveRex.Views
                 // Also cleared in catch and finally; the finally alone already covers every path.
                 viewModel.IsRunning = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 viewModel.IsRunning = false;
+                SetTestStatus(SelfTestStatus.Fail);
+                AddTestprogressMessage("ERROR:" + ex.Message, TestProgressItemType.Error);
             }
             finally
             {
