@@ -94,11 +94,21 @@ public class SyncSettingsViewController : IViewController
 
             var task = new System.Threading.Tasks.Task(() =>
             {
-                // Marks the sync view busy while the device call runs. If ProcessSyncVoltage
-                // throws, the flag stays true because there is no finally block.
+                // Marks the sync view busy while the device call runs. The flag is cleared
+                // even if ProcessSyncVoltage throws.
                 DeviceContext.Instance.SteadyState.IsSyncViewBusy = true;
-                controller.ProcessSyncVoltage();
-                DeviceContext.Instance.SteadyState.IsSyncViewBusy = false;
+                try
+                {
+                    controller.ProcessSyncVoltage();
+                }
+                catch (Exception err)
+                {
+                    Logger.Log(err, err.Message);
+                }
+                finally
+                {
+                    DeviceContext.Instance.SteadyState.IsSyncViewBusy = false;
+                }
             });
             task.Start();
         }
@@ -124,8 +134,18 @@ public class SyncSettingsViewController : IViewController
             new System.Threading.Tasks.Task(delegate
             {
                 DeviceContext.Instance.SteadyState.IsSyncViewBusy = true;
-                controller.ProcessSyncPhase();
-                DeviceContext.Instance.SteadyState.IsSyncViewBusy = false;
+                try
+                {
+                    controller.ProcessSyncPhase();
+                }
+                catch (Exception err)
+                {
+                    Logger.Log(err, err.Message);
+                }
+                finally
+                {
+                    DeviceContext.Instance.SteadyState.IsSyncViewBusy = false;
+                }
             }).Start();
 
         }
