@@ -103,8 +103,8 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 
         /// <summary>
         /// Starts the run on a new task with a fresh cancellation source; the abort handler cancels
-        /// this source. Because the task is not awaited, IsTransientNotRunning is set back to true
-        /// straight away, not when the run ends.
+        /// this source. The task is not awaited; IsTransientNotRunning is set back to true by a
+        /// continuation when the run ends.
         /// </summary>
         public void RunTransientTaskFunc()
         {
@@ -112,7 +112,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             runTransientAbortTokenSource = new CancellationTokenSource();
             runTransientTask = new Task(OnRunTransientList, runTransientAbortTokenSource.Token);
             runTransientTask.Start();
-            viewModel.IsTransientNotRunning = true;
+            runTransientTask.ContinueWith(t => Application.Current.Dispatcher.Invoke((Action)(() => viewModel.IsTransientNotRunning = true)));
         }
 
         #region Functions
@@ -324,15 +324,15 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                             count[(int)TxtIndex.OperatingMode] = (int)transientItem.TransientType;
                             count[(int)TxtIndex.DwellTimeMs] = (int)(transientItem.DwellTime != 0 ? ++dwellTimeCount : dwellTimeCount);
                             count[(int)TxtIndex.DelayTimeMs] = (int)(transientItem.DelayTime != 0 ? ++delayTimeCount : delayTimeCount);
-                            count[(int)TxtIndex.FrequencyHz] = (int)(transientItem.Frequency != 0 ? ++frequencyCount : frequencyCount);
+                            count[(int)TxtIndex.FrequencyHz] = (int)(transientItem.Frequency != null ? ++frequencyCount : frequencyCount);
                             count[(int)TxtIndex.FrequencySlew] = (int)(transientItem.FrequencySlew != 0 ? ++frequencySlewCount : frequencySlewCount);
-                            count[(int)TxtIndex.VoltageA] = (int)(transientItem.VoltageA != 0 ? ++voltageACount : voltageACount);
+                            count[(int)TxtIndex.VoltageA] = (int)(transientItem.VoltageA != null ? ++voltageACount : voltageACount);
                             count[(int)TxtIndex.VoltageSlewA] = (int)(transientItem.VoltageSlewA != 0 ? ++voltageSlewACount : voltageSlewACount);
                             count[(int)TxtIndex.FunctionA] = (int)(transientItem.FunctionA != null ? ++functionACount : functionACount);
-                            count[(int)TxtIndex.VoltageB] = (int)(transientItem.VoltageB != 0 ? ++voltageBCount : voltageBCount);
+                            count[(int)TxtIndex.VoltageB] = (int)(transientItem.VoltageB != null ? ++voltageBCount : voltageBCount);
                             count[(int)TxtIndex.VoltageSlewB] = (int)(transientItem.VoltageSlewB != 0 ? ++voltageSlewBCount : voltageSlewBCount);
                             count[(int)TxtIndex.FunctionB] = (int)(transientItem.FunctionB != null ? ++functionBCount : functionBCount);
-                            count[(int)TxtIndex.VoltageC] = (int)(transientItem.VoltageC != 0 ? ++voltageCCount : voltageCCount);
+                            count[(int)TxtIndex.VoltageC] = (int)(transientItem.VoltageC != null ? ++voltageCCount : voltageCCount);
                             count[(int)TxtIndex.VoltageSlewC] = (int)(transientItem.VoltageSlewC != 0 ? ++voltageSlewCCount : voltageSlewCCount);
                             count[(int)TxtIndex.FunctionC] = (int)(transientItem.FunctionC != null ? ++functionCCount : functionCCount);
                             count[(int)TxtIndex.Repeat] = (int)(transientItem.Repeat != 0 ? ++repeatCount : repeatCount);
@@ -340,7 +340,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                             // Slot 16 is written by number because the TxtIndex members used here
                             // stop at IsTriggerPulseApplicable; both arrays are sized 17 to make
                             // room for it.
-                            count[16] = (int)(transientItem.StartPhase != 0 ? ++startPhaseAngleCount : startPhaseAngleCount);
+                            count[16] = (int)(transientItem.StartPhase != null ? ++startPhaseAngleCount : startPhaseAngleCount);
                         }
 
                         for (int i = 0; i < count.Length; i++)
