@@ -444,7 +444,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 if (viewModel.TransientListItems[startPhaseIndex].StartPhase.ToString() == "")
                     valStartAngle = "0";
                 else
-                    valStartAngle = viewModel.TransientListItems[startPhaseIndex].StartPhase.ToString();
+                    valStartAngle = viewModel.TransientListItems[startPhaseIndex].StartPhase.Value.ToString(CultureInfo.InvariantCulture);
                 communicationService.Write(":init:cont 0;:trig:sync:phas " + valStartAngle + ";:trig:sync:sour phas");
             }
             else
@@ -571,7 +571,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     }
                 });
             }
-            communicationService.Write(transListBuilder2.ToString());
+            communicationService.Write(transListBuilder2.ToString().TrimStart(';', ':'));
         }
 
         /// <summary>
