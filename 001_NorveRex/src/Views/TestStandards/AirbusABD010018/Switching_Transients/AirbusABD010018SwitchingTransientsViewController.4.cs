@@ -84,7 +84,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                             frequencyValue = Math.Round(Math.Abs(viewModel.NominalFrequency - frequencyValue) / item.DwellTime, 3);
                         }
 
-                        frequencyValue = Math.Round(Math.Abs(frequencyValue - 0.1)/ item.DwellTime, 3); // Minus 0.1 to stay within NGat limits.
+                        frequencyValue = frequencyValue > 0 ? Math.Round(Math.Abs(frequencyValue - 0.1), 3) : 0; // Minus 0.1 to stay within NGat limits.
 
                         if(frequencyValue <= 0)
                         {
@@ -157,22 +157,27 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 {
                     // With no frequency set on the item, the live steady-state frequency is used
                     // instead.
-                    frequencyBuilder.Append((item.Frequency == null ? DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString("0.00").ToString(CultureInfo.InvariantCulture) : item.Frequency.Value.ToString("0.00").ToString(CultureInfo.InvariantCulture)) + ",");
+                    frequencyBuilder.Append((item.Frequency == null ? DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString("0.00", CultureInfo.InvariantCulture) : item.Frequency.Value.ToString("0.00", CultureInfo.InvariantCulture)) + ",");
                 }
                 else
                 {
                     // In percentage mode, steady state scales the live device frequency and
-                    // transient mode scales nominal. Example: live 400 at 98 gives 392.00.
-                    if(viewModel.IsSteadyState)
+                    // transient mode scales nominal. Example: live 400 at 98 gives 392.00. An empty
+                    // cell keeps the live frequency.
+                    if(item.Frequency == null)
                     {
-                        frequencyValue = DeviceContext.Instance.SteadyState.Frequency.CurrentValue * ((item.Frequency == null ? DeviceContext.Instance.SteadyState.Frequency.CurrentValue : item.Frequency.Value) / 100);
+                        frequencyValue = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
+                    }
+                    else if(viewModel.IsSteadyState)
+                    {
+                        frequencyValue = DeviceContext.Instance.SteadyState.Frequency.CurrentValue * (item.Frequency.Value / 100);
                     }
                     else
                     {
-                        frequencyValue = viewModel.NominalFrequency * ((item.Frequency == null ? DeviceContext.Instance.SteadyState.Frequency.CurrentValue : item.Frequency.Value) / 100);
+                        frequencyValue = viewModel.NominalFrequency * (item.Frequency.Value / 100);
                     }
 
-                    frequencyBuilder.Append(frequencyValue.ToString("0.00").ToString(CultureInfo.InvariantCulture) + ",");
+                    frequencyBuilder.Append(frequencyValue.ToString("0.00", CultureInfo.InvariantCulture) + ",");
                 }                
             }
             else if(item.TransientType == TransientType.FrequencySurgeOrSag)
@@ -188,7 +193,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     // last entry already in the list.
                     if(viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
                     {
-                        previousFrequencyValue = deviceFrequency.ToString("0.00").ToString(CultureInfo.InvariantCulture);
+                        previousFrequencyValue = deviceFrequency.ToString("0.00", CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -198,20 +203,24 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 
                 if (viewModel.DataModes[0].IsChecked)
                 {
-                    frequencyBuilder.Append((item.Frequency == null ? DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString("0.00").ToString(CultureInfo.InvariantCulture) : item.Frequency.Value.ToString("0.00").ToString(CultureInfo.InvariantCulture)) + ",");
+                    frequencyBuilder.Append((item.Frequency == null ? DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString("0.00", CultureInfo.InvariantCulture) : item.Frequency.Value.ToString("0.00", CultureInfo.InvariantCulture)) + ",");
                 }
                 else
                 {
-                    if(viewModel.IsSteadyState)
+                    if(item.Frequency == null)
                     {
-                        frequencyValue = DeviceContext.Instance.SteadyState.Frequency.CurrentValue * ((item.Frequency == null ? DeviceContext.Instance.SteadyState.Frequency.CurrentValue : item.Frequency.Value) / 100);
+                        frequencyValue = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
+                    }
+                    else if(viewModel.IsSteadyState)
+                    {
+                        frequencyValue = DeviceContext.Instance.SteadyState.Frequency.CurrentValue * (item.Frequency.Value / 100);
                     }
                     else
                     {
-                        frequencyValue = viewModel.NominalFrequency * ((item.Frequency == null ? DeviceContext.Instance.SteadyState.Frequency.CurrentValue : item.Frequency.Value) / 100);
+                        frequencyValue = viewModel.NominalFrequency * (item.Frequency.Value / 100);
                     }
 
-                    frequencyBuilder.Append(frequencyValue.ToString("0.00").ToString(CultureInfo.InvariantCulture) + ",");
+                    frequencyBuilder.Append(frequencyValue.ToString("0.00", CultureInfo.InvariantCulture) + ",");
                 }
 
                 frequencyBuilder.Append(previousFrequencyValue.ToString(CultureInfo.InvariantCulture) + ",");
@@ -222,7 +231,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 // first step, so the output frequency does not change during the wait.
                 if(viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
                 {
-                    frequencyBuilder.Append(deviceFrequency.ToString("0.00").ToString(CultureInfo.InvariantCulture) + ",");
+                    frequencyBuilder.Append(deviceFrequency.ToString("0.00", CultureInfo.InvariantCulture) + ",");
                 }
                 else
                 {
@@ -240,7 +249,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 // two voltage entries it adds.
                 if(viewModel.TransientListItems.IndexOf(item) == startPhaseIndex)
                 {
-                    var deviceFrequencyValue = deviceFrequency.ToString("0.00").ToString(CultureInfo.InvariantCulture);
+                    var deviceFrequencyValue = deviceFrequency.ToString("0.00", CultureInfo.InvariantCulture);
                     frequencyBuilder.Append(deviceFrequencyValue + "," + deviceFrequencyValue + ",");
                 }
                 else
@@ -257,7 +266,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             else // -- Dropouts --
             {
                 // Dropouts and any other types run at the device frequency.
-                frequencyBuilder.Append(deviceFrequency.ToString("0.00").ToString(CultureInfo.InvariantCulture) + ",");
+                frequencyBuilder.Append(deviceFrequency.ToString("0.00", CultureInfo.InvariantCulture) + ",");
             }
         }
 
