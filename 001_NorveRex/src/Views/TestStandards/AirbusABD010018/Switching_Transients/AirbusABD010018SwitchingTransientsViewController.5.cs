@@ -43,11 +43,10 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 if (viewModel.DataModes[0].IsChecked) // Absolute data
                 {
                     // In absolute mode the item's voltage is used as given, and a null falls back
-                    // to the device voltage. Formatting with "0.0" uses the current culture, so
-                    // the later InvariantCulture call on the string has no effect.
-                    voltA1 = ((item.VoltageA == null ? deviceVoltageA : (double)item.VoltageA)).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
-                    voltB1 = ((item.VoltageB == null ? deviceVoltageB : (double)item.VoltageB)).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
-                    voltC1 = ((item.VoltageC == null ? deviceVoltageC : (double)item.VoltageC)).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    // to the device voltage. Formatting with "0.0" uses the invariant culture.
+                    voltA1 = ((item.VoltageA == null ? deviceVoltageA : (double)item.VoltageA)).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+                    voltB1 = ((item.VoltageB == null ? deviceVoltageB : (double)item.VoltageB)).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+                    voltC1 = ((item.VoltageC == null ? deviceVoltageC : (double)item.VoltageC)).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -56,17 +55,17 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                         // In percent mode the item's value is a percentage of the base. Example: a
                         // base of 115 V with VoltageA = 80 gives 115 * 0.80 = 92.0. A null
                         // percentage yields 0.0 V here rather than the base voltage.
-                        voltA1 = (deviceVoltageA * ((item.VoltageA == null ? 0 : (double)item.VoltageA / 100.0))).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
-                        voltB1 = (deviceVoltageB * ((item.VoltageB == null ? 0 : (double)item.VoltageB / 100.0))).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
-                        voltC1 = (deviceVoltageC * ((item.VoltageC == null ? 0 : (double)item.VoltageC / 100.0))).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        voltA1 = (deviceVoltageA * ((item.VoltageA == null ? 0 : (double)item.VoltageA / 100.0))).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+                        voltB1 = (deviceVoltageB * ((item.VoltageB == null ? 0 : (double)item.VoltageB / 100.0))).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+                        voltC1 = (deviceVoltageC * ((item.VoltageC == null ? 0 : (double)item.VoltageC / 100.0))).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
                         // While a transient is still running, the percentage base is the nominal
                         // transient voltage rather than the device voltage.
-                        voltA1 = (viewModel.NominalVoltageTran * ((item.VoltageA == null ? 0 : (double)item.VoltageA / 100.0))).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
-                        voltB1 = (viewModel.NominalVoltageTran * ((item.VoltageB == null ? 0 : (double)item.VoltageB / 100.0))).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
-                        voltC1 = (viewModel.NominalVoltageTran * ((item.VoltageC == null ? 0 : (double)item.VoltageC / 100.0))).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        voltA1 = (viewModel.NominalVoltageTran * ((item.VoltageA == null ? 0 : (double)item.VoltageA / 100.0))).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+                        voltB1 = (viewModel.NominalVoltageTran * ((item.VoltageB == null ? 0 : (double)item.VoltageB / 100.0))).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+                        voltC1 = (viewModel.NominalVoltageTran * ((item.VoltageC == null ? 0 : (double)item.VoltageC / 100.0))).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -80,18 +79,18 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     {
                         if (viewModel.DataModes[0].IsChecked) // Absolute data
                         {
-                            voltA2 = (deviceVoltageA).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                            voltA2 = (deviceVoltageA).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
                             {
-                                voltA2 = deviceVoltageA.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                voltA2 = deviceVoltageA.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                             }
                             else
                             {
                                 //Transient still running
-                                voltA2 = viewModel.NominalVoltageTran.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                voltA2 = viewModel.NominalVoltageTran.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
 
@@ -100,18 +99,18 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     {
                         if (viewModel.DataModes[0].IsChecked) // Absolute data
                         {
-                            voltB2 = (deviceVoltageB).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                            voltB2 = (deviceVoltageB).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
                             {
-                                voltB2 = deviceVoltageB.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                voltB2 = deviceVoltageB.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                             }
                             else
                             {
                                 //Transient still running
-                                voltB2 = viewModel.NominalVoltageTran.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                voltB2 = viewModel.NominalVoltageTran.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
 
@@ -120,18 +119,18 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     {
                         if (viewModel.DataModes[0].IsChecked) // Absolute data
                         {
-                            voltC2 = (deviceVoltageC).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                            voltC2 = (deviceVoltageC).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
                             {
-                                voltC2 = deviceVoltageC.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                voltC2 = deviceVoltageC.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                             }
                             else
                             {
                                 //Transient still running
-                                voltC2 = viewModel.NominalVoltageTran.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                voltC2 = viewModel.NominalVoltageTran.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
                             }
                         }
 
@@ -182,9 +181,9 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             {
                 if (viewModel.DataModes[0].IsChecked) // Absolute data
                 {
-                    var voltA1 = ((item.VoltageA == null ? deviceVoltageA : (double)item.VoltageA)).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
-                    var voltB1 = ((item.VoltageB == null ? deviceVoltageB : (double)item.VoltageB)).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
-                    var voltC1 = ((item.VoltageC == null ? deviceVoltageC : (double)item.VoltageC)).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    var voltA1 = ((item.VoltageA == null ? deviceVoltageA : (double)item.VoltageA)).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+                    var voltB1 = ((item.VoltageB == null ? deviceVoltageB : (double)item.VoltageB)).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
+                    var voltC1 = ((item.VoltageC == null ? deviceVoltageC : (double)item.VoltageC)).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture);
 
                     // A voltage drop always writes 0 in absolute mode, whatever voltages the item
                     // holds.
@@ -225,9 +224,9 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                         voltC = viewModel.NominalVoltageTran * ((item.VoltageC == null ? 0 : (double)item.VoltageC / 100.0));
                     }
 
-                    voltABuilder.Append(voltA.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
-                    voltBBuilder.Append(voltB.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
-                    voltCBuilder.Append(voltC.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
+                    voltABuilder.Append(voltA.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ",");
+                    voltBBuilder.Append(voltB.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ",");
+                    voltCBuilder.Append(voltC.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ",");
                 }
 
             }
@@ -245,19 +244,31 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     // Since steady state does not have any repeat, that why index is 0.
                     if (DeviceContext.Instance.SteadyState.Phases[0] != null)
                     {
-                        // Unlike the surge branch, a phase whose steady state is null gets no
-                        // entry here at all, so that phase's list ends up shorter.
-                        voltABuilder.Append(deviceVoltageA.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
+                        // As in the surge branch, a phase whose steady state is null gets an
+                        // empty entry, so that phase's list stays aligned.
+                        voltABuilder.Append(deviceVoltageA.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ",");
+                    }
+                    else
+                    {
+                        voltABuilder.Append(",");
                     }
 
                     if (DeviceContext.Instance.SteadyState.Phases[1] != null)
                     {
-                        voltBBuilder.Append(deviceVoltageB.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
+                        voltBBuilder.Append(deviceVoltageB.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ",");
+                    }
+                    else
+                    {
+                        voltBBuilder.Append(",");
                     }
 
                     if (DeviceContext.Instance.SteadyState.Phases[2] != null)
                     {
-                        voltCBuilder.Append(deviceVoltageC.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
+                        voltCBuilder.Append(deviceVoltageC.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + ",");
+                    }
+                    else
+                    {
+                        voltCBuilder.Append(",");
                     }
                 }
                 else
@@ -301,9 +312,9 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             {
                 // Any other transient type writes the item's own voltage, or the device voltage
                 // when it is null, with no percent conversion.
-                voltABuilder.Append((item.VoltageA == null ? deviceVoltageA.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture) : ((double)item.VoltageA).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture)) + ",");
-                voltBBuilder.Append((item.VoltageB == null ? deviceVoltageB.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture) : ((double)item.VoltageB).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture)) + ",");
-                voltCBuilder.Append((item.VoltageC == null ? deviceVoltageC.ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture) : ((double)item.VoltageC).ToString("0.0").ToString(System.Globalization.CultureInfo.InvariantCulture)) + ",");
+                voltABuilder.Append((item.VoltageA == null ? deviceVoltageA.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) : ((double)item.VoltageA).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture)) + ",");
+                voltBBuilder.Append((item.VoltageB == null ? deviceVoltageB.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) : ((double)item.VoltageB).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture)) + ",");
+                voltCBuilder.Append((item.VoltageC == null ? deviceVoltageC.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) : ((double)item.VoltageC).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture)) + ",");
             }
 
         }
@@ -331,6 +342,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 {
                     // When time is given in cycles, seconds = cycles / frequency. Example: 10
                     // cycles at 400 Hz gives 0.025 s.
+                    freq = deviceFrequency;
                     time = dwellTime / (Convert.ToDouble((deviceFrequency).ToString(System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture));
 
                 }
@@ -350,17 +362,17 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     time = dwellTime / (freq);
                 }
                 // Rounded to 3 decimals, so dwell times under 0.5 ms are written as 0.000.
-                dwellTimeBuilder.Append(Math.Round(time, 3).ToString("0.000").ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
+                dwellTimeBuilder.Append(Math.Round(time, 3).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + ",");
             }
             else
             {
-                dwellTimeBuilder.Append(Math.Round(dwellTime, 3).ToString("0.000").ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
+                dwellTimeBuilder.Append(Math.Round(dwellTime, 3).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + ",");
             }
             if (item.TransientType == TransientType.VoltageSurgeOrSag || item.TransientType == TransientType.FrequencySurgeOrSag)
             {
-                // The delay entry is always written in seconds, even in cycle mode, and is not
-                // rounded.
-                dwellTimeBuilder.Append(item.DelayTime.ToString("0.000").ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
+                // The delay entry is written in seconds, converted from cycles in cycle mode, and
+                // is not rounded.
+                dwellTimeBuilder.Append((viewModel.IsTimeInCycles ? item.DelayTime / freq : item.DelayTime).ToString("0.000", System.Globalization.CultureInfo.InvariantCulture) + ",");
             }
             if (item.Repeat > 0)
             {
@@ -499,13 +511,13 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             {
                 communicationService.Write("inst:nsel 1;" +
                                   ":volt:mode fix;" +
-                                  ":volt:dc " + steadyStateVoltA.ToString());
+                                  ":volt:dc " + steadyStateVoltA.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
             else // AC
             {
                 communicationService.Write("inst:nsel 1;" +
                                   ":volt:mode fix;" +
-                                  ":volt:ac " + steadyStateVoltA.ToString() +
+                                  ":volt:ac " + steadyStateVoltA.ToString(System.Globalization.CultureInfo.InvariantCulture) +
                                   ";:func " + steadyStateWaveformA);
             }
 
@@ -519,13 +531,13 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     {
                         communicationService.Write("inst:nsel 2;" +
                                           ":volt:mode fix;" +
-                                          ":volt:dc " + steadyStateVoltB.ToString());
+                                          ":volt:dc " + steadyStateVoltB.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
                     else // AC
                     {
                         communicationService.Write("inst:nsel 2;" +
                                           ":volt:mode fix;" +
-                                          ":volt:ac " + steadyStateVoltB.ToString() +
+                                          ":volt:ac " + steadyStateVoltB.ToString(System.Globalization.CultureInfo.InvariantCulture) +
                                           ";:func " + steadyStateWaveformB);
                     }
                 }
@@ -535,13 +547,13 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 {
                     communicationService.Write("inst:nsel 3;" +
                                       ":volt:mode fix;" +
-                                      ":volt:dc " + steadyStateVoltC.ToString());
+                                      ":volt:dc " + steadyStateVoltC.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else // AC
                 {
                     communicationService.Write("inst:nsel 3;" +
                                       ":volt:mode fix;" +
-                                      ":volt:ac " + steadyStateVoltC.ToString() +
+                                      ":volt:ac " + steadyStateVoltC.ToString(System.Globalization.CultureInfo.InvariantCulture) +
                                       ";:func " + steadyStateWaveformC);
                 }
             }
@@ -550,7 +562,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             if (steadyStateVoltMode != VoltageMode.Dc)
             {
                 communicationService.Write("freq:mode fix;" +
-                                  ":freq " + steadyStateFreq.ToString());
+                                  ":freq " + steadyStateFreq.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 communicationService.Write("freq:slew:mode fix");
             }
 
