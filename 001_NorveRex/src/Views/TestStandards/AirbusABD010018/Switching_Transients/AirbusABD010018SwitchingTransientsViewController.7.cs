@@ -553,6 +553,13 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                             }
                         } 
                 });
+            }
+            catch (FileNotFoundException ex)
+            {
+                throw ex;
+            }
+            finally
+            {
                 // The busy flag is cleared and the status entry is removed by name once the
                 // background task has finished.
                 DeviceContext.Instance.IsDeviceBusy = false;
@@ -561,10 +568,6 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     IsFrequencyInRangeMessageBox.CommandsSource = IsFrequencyInRangeMessageBox.CommandsSource
                    .Where(x => x.Name != "Downloading Waveforms…");
                 }), DispatcherPriority.Send);
-            }
-            catch (FileNotFoundException ex)
-            {
-                throw ex;
             }
         }
 
@@ -595,7 +598,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 
                 // cycle counts from 0, but item Cycle is stored as 1-based text. For example,
                 // cycle 0 matches items whose Cycle is "1".
-                viewModel.TransientListItems.Where(x => x.TestType.Equals(testType) && x.IsActive && x.Cycle.Equals((cycle + 1).ToString(CultureInfo.InvariantCulture))).ToList()
+                viewModel.TransientListItems.Where(x => x.TestType == testType && x.IsActive && x.Cycle.Equals((cycle + 1).ToString(CultureInfo.InvariantCulture))).ToList()
                    .ForEach(cycleTest =>
                    {
                        if (cycleTest.Phase.Equals(phase))
