@@ -66,7 +66,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.DC)
                 {
                     // Only the first checked phase is reported.
-                    viewModel.ABD010018SwitchingTransientsReport.SelectedPhase = (viewModel.Phases.FirstOrDefault(x => x.IsChecked)).Text.ToString(CultureInfo.InvariantCulture);
+                    viewModel.ABD010018SwitchingTransientsReport.SelectedPhase = (viewModel.Phases.FirstOrDefault(x => x.IsChecked))?.Text.ToString(CultureInfo.InvariantCulture);
                     viewModel.ABD010018SwitchingTransientsReport.NominalFrequency = viewModel.Frequency;
                 }
                 else
@@ -75,6 +75,8 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     viewModel.ABD010018SwitchingTransientsReport.NominalFrequency = "N/A";
                 }
                 viewModel.ABD010018SwitchingTransientsReport.Pressure = ViewModel.UserData.Pressure;
+                viewModel.ABD010018SwitchingTransientsReport.ReportGraphCollection.Clear();
+                viewModel.ABD010018SwitchingTransientsReport.ReportGraphDataCollection.Clear();
                 ReportSource reportSource;
                 // Each grid row maps to one chart by its row number. Rows numbered outside 1 to 5
                 // add no graph.
@@ -107,7 +109,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 
                     else if (RowNumber == 2)
                     {
-                        view.tabPermutation2.Focusable = true;
+                        view.tabPermutation2.IsSelected = true;
                         int height, width;
                         // Charts 2 to 5 take their height from Height rather than
                         // RenderSize.Height, unlike chart 1.
@@ -126,7 +128,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     }
                     else if (RowNumber == 3)
                     {
-                        view.tabPermutation3.Focusable = true;
+                        view.tabPermutation3.IsSelected = true;
                         int height, width;
                         height = (Int32)view.chart3.Height + 100; ;
 
@@ -143,7 +145,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     }
                     else if (RowNumber == 4)
                     {
-                        view.tabPermutation4.Focusable = true;
+                        view.tabPermutation4.IsSelected = true;
                         int height, width;
                         height = (Int32)view.chart4.Height + 100; ;
 
