@@ -262,8 +262,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             {
                 if (File.Exists(waveformFile))
                 {
-                    // Errors from the download are swallowed, so Do still starts after a failed
-                    // download.
+                    // A failed download is reported to the user and Do is not started.
                     await DownloadWaveformsToDevice(waveformFile);
                 }
                 else
@@ -280,8 +279,16 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                     return;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                string errorMsg = "Waveform download to the device failed: " + ex.Message;
+
+                Application.Current.Dispatcher.Invoke(new Action(() => {
+                    Telerik.Windows.Controls.RadWindow.Alert(errorMsg);
+
+                }), DispatcherPriority.Send);
+
+                return;
                 
             }
 
