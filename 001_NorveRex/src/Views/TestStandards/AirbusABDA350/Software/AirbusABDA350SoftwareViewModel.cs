@@ -74,8 +74,7 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                                          }
 
                                          // 900 is appended after 880, so it is 20 Hz away from its
-                                         // neighbour rather than 40, and the index formula below
-                                         // only lines up with the 40 Hz steps.
+                                         // neighbour rather than 40.
                                          TestFrequencies.Add(900);
                                        
                                          {
@@ -85,21 +84,21 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                                              {
                                                  Frequency = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
 
-                                                 // Maps the frequency to a list index by dividing by
-                                                 // 40 and subtracting the start multiple. For
-                                                 // example, 400 Hz gives 10 - 9 = 1, which selects
-                                                 // 400. The integer cast truncates, so 430 Hz also
-                                                 // selects 400.
-                                                 testFrequarray = (int)(DeviceContext.Instance.SteadyState.Frequency.CurrentValue / 40) - 9;
+                                                 // Picks the index of the list entry nearest the
+                                                 // device frequency. For example, 430 Hz selects
+                                                 // 440 and 900 Hz selects 900.
+                                                 testFrequarray = 0;
+                                                 for (int j = 1; j < TestFrequencies.Count; j++)
+                                                 {
+                                                     if (Math.Abs(TestFrequencies[j] - DeviceContext.Instance.SteadyState.Frequency.CurrentValue) < Math.Abs(TestFrequencies[testFrequarray] - DeviceContext.Instance.SteadyState.Frequency.CurrentValue))
+                                                         testFrequarray = j;
+                                                 }
 
-                                                 // A frequency below 360 Hz gives a negative index,
-                                                 // so it selects the first entry, 360.
+                                                 // The index is kept at or above the first entry.
                                                  if (testFrequarray < 0)
                                                      testFrequarray = 0;
 
-                                                 // A frequency above the list's range selects the
-                                                 // last entry, 900. A frequency of 900 itself
-                                                 // computes index 13, which selects 880.
+                                                 // The index is kept at or below the last entry.
                                                  if (testFrequarray > TestFrequencies.Count - 1)
                                                      testFrequarray = TestFrequencies.Count - 1;
 
