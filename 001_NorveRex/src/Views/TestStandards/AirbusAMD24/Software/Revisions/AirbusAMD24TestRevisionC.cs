@@ -113,7 +113,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software.Revisions
             // The DC category sets a voltage range only and leaves FrequencyRange at its default.
             // It gets no phase mode and only the DC voltage modes.
             testEquipmentCategory.VoltageRange.Min = 0;
-            testEquipmentCategory.VoltageRange.Max = 20;
+            testEquipmentCategory.VoltageRange.Max = 28;
             iniFilePath = Path.Combine(assemblyPath, IniFolderPath) + $"\\{testEquipmentCategory.AssociateInifile}";
             AssignDCVoltageModes(testEquipmentCategory);
             AddEquipmentCategoryToList(testEquipmentCategory, iniFilePath);
