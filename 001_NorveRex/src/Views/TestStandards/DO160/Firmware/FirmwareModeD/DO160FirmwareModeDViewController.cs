@@ -729,20 +729,6 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                     }
                 }
             }
-            if (normalitem.Type == FirmwareTestTypes.VoltageSurge)
-            {
-                TimeSpan voltSurgeTime = new TimeSpan(0, 0, 330);
-                if (normalitem.IsChecked)
-                {
-                    TotalTime = TotalTime.Add(voltSurgeTime);
-                    dtTime = dtTime.Add(voltSurgeTime);
-                }
-                else
-                {
-                    TotalTime = TotalTime.Subtract(voltSurgeTime);
-                    dtTime = dtTime.Subtract(voltSurgeTime);
-                }
-            }
             if (normalitem.Type == FirmwareTestTypes.WaveformDistortion)
             {
                 // 1800 s is 30 minutes.
@@ -788,21 +774,6 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                     dtTime = dtTime.Subtract(minutetime);
                 }
             }
-            if (normalitem.Type == FirmwareTestTypes.WaveformDistortion)
-            {
-                TimeSpan wavedisTime = new TimeSpan(0, 0, 1800);
-                if (normalitem.IsChecked)
-                {
-                    TotalTime = TotalTime.Add(wavedisTime);
-                    dtTime = dtTime.Add(wavedisTime);
-                }
-                else
-                {
-                    TotalTime = TotalTime.Subtract(wavedisTime);
-                    dtTime = dtTime.Subtract(wavedisTime);
-                }
-
-            }
             // When checked, adds 3 s per interruption repeat. With a repeat of 3 that is 3 s plus
             // two more 3 s steps, 9 s in all. When unchecked, it removes the same amount using the
             // stored iIntrRepeat, so the stored value has to match the count that was added.
@@ -838,7 +809,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
 
                 }
             }
-            if (normalitem.Type == FirmwareTestTypes.FrequencyTransient)
+            if ((normalitem.Type == FirmwareTestTypes.FrequencyTransient) && !viewModel.TestStandards.Any(x => (x.Value == FirmwareTestRevision.EUROCAE) && (x.IsChecked)))
             {
                 TimeSpan freqTransTime = new TimeSpan(0, 0, 350);
                 if (normalitem.IsChecked)
@@ -852,7 +823,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                     dtTime = dtTime.Subtract(freqTransTime);
                 }
             }
-            if (normalitem.Type == FirmwareTestTypes.FrequencyVariation)
+            if ((normalitem.Type == FirmwareTestTypes.FrequencyVariation) && !viewModel.TestStandards.Any(x => (x.Value == FirmwareTestRevision.EUROCAE) && (x.IsChecked)))
             {
                 TimeSpan freqVarTime = new TimeSpan(0, 0, 345);
                 if (normalitem.IsChecked)
@@ -1189,7 +1160,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                 {
                     viewModel.NormalCollection.Add(new FirmwareType { Name = "Frequency Transients", Type = FirmwareTestTypes.FrequencyTransient, IsEnabled = true });
                 }
-                if (!(viewModel.AbnormalCollection.Any(x => x.Name.Equals("Frequency Transient"))))
+                if (!(viewModel.AbnormalCollection.Any(x => x.Type == FirmwareTestTypes.FrequencyTransient)))
                 {
                     viewModel.AbnormalCollection.Add(new FirmwareType { Name = "Frequency Transients", Type = FirmwareTestTypes.FrequencyTransient, IsEnabled = true });
                 }
@@ -1243,7 +1214,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                         {
                             viewModel.NormalCollection.Add(new FirmwareType { Name = "Frequency Transients", Type = FirmwareTestTypes.FrequencyTransient, IsEnabled = true });
                         }
-                        if (!(viewModel.AbnormalCollection.Any(x => x.Name.Equals("Frequency Transient"))))
+                        if (!(viewModel.AbnormalCollection.Any(x => x.Type == FirmwareTestTypes.FrequencyTransient)))
                         {
                             viewModel.AbnormalCollection.Add(new FirmwareType { Name = "Frequency Transients", Type = FirmwareTestTypes.FrequencyTransient, IsEnabled = true });
                         }
@@ -1384,6 +1355,16 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
 
             // Awaiting this only awaits the Start call, not the test run itself.
             await Task.Run(() => runTask.Start());
+            try
+            {
+                await runTask;
+            }
+            catch (Exception exception)
+            {
+                Logger.Log(exception, exception.Message);
+                ViewModel.TestStart = true;
+                ViewModel.IsTestRunning = false;
+            }
         }
 
         void OnStartCommand()
@@ -1544,8 +1525,8 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
             }
             else
             {
-                // This assigns the steady-state frequency object itself, not a copy of its value.
-                DeviceContext.Instance.RTCAFirmwareMode.Frequency = DeviceContext.Instance.SteadyState.Frequency;
+                // This copies the steady-state frequency value, not the object itself.
+                DeviceContext.Instance.RTCAFirmwareMode.Frequency.CurrentValue = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
             }
             DeviceContext.Instance.RTCAFirmwareMode.Voltage = DeviceContext.Instance.SteadyState.Voltage;
             DeviceContext.Instance.RTCAFirmwareMode.NormalCollection.Clear();
@@ -1989,7 +1970,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                     else if (test.Type == FirmwareTestTypes.VoltageDrop)
                     {
                         cancelTokenSource.Token.ThrowIfCancellationRequested();
-                        command = OPCCommandformat + ";::DO160:ABN:VOLT:UND";
+                        command = OPCCommandformat + ";:DO160:ABN:VOLT:UND";
                         RunSpecificTest(command, test.Name);
                     }
                     else if (test.Type == FirmwareTestTypes.VoltageSurge)
@@ -2073,7 +2054,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                     else if (test.Type == FirmwareTestTypes.VoltageUnbalance)
                     {
                         cancelTokenSource.Token.ThrowIfCancellationRequested();
-                        command = OPCCommandformat + ";: DO160:EMER:VOLT:UNB";
+                        command = OPCCommandformat + ";:DO160:EMER:VOLT:UNB";
                         RunSpecificTest(command, test.Name);
                     }
                 }
@@ -2141,7 +2122,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                     else if (test.Type == FirmwareTestTypes.VoltageSurge)
                     {
                         cancelTokenSource.Token.ThrowIfCancellationRequested();
-                        command = "*OPC 1;:DO160:NORM:VOLT:SURGE";
+                        command = OPCCommandformat + ";:DO160:NORM:VOLT:SURGE";
                         RunSpecificTest(command, test.Name);
                     }
                     else if (test.Type == FirmwareTestTypes.PowerInterruption)
@@ -2151,6 +2132,8 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                         for (int i = 1; i <= ViewModel.PowerRepeatationValue; i++)
                         {
                             cancelTokenSource.Token.ThrowIfCancellationRequested();
+                            if (bUserAborted)
+                                break;
                             command = OPCCommandformat + ";:DO160:NORM:VOLT:INT " + ViewModel.PowerSelectedValue.ToString(CultureInfo.InvariantCulture);
                             RunSpecificTest(command, test.Name);
                         }
@@ -2206,9 +2189,9 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
         }
 
         /// <summary>
-        /// Polls "*OPC?" once a second until the device answers "1" or "+1", or until the token is
-        /// cancelled. A failed read keeps the previous poll value. The one-second sleep runs before
-        /// each check, so every test takes at least one second.
+        /// Polls "*OPC?" once a second until the device answers "1" or "+1", until the token is
+        /// cancelled or until the user aborts. A failed read keeps the previous poll value. The
+        /// one-second sleep runs before each check, so every test takes at least one second.
         /// </summary>
         private void WaitForPollStatus()
         {
@@ -2233,7 +2216,7 @@ namespace NorveRex.Views.TestStandards.DO160.Firmware.FirmwareModeD
                 }
 
                 token = cancelTokenSource.Token;
-            } while (!cancelTokenSource.Token.IsCancellationRequested);
+            } while (!cancelTokenSource.Token.IsCancellationRequested && !bUserAborted);
         }
 
         /// <summary>
