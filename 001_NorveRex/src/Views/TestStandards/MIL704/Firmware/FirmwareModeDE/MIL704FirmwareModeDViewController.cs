@@ -207,8 +207,8 @@ namespace NorveRex.Views.TestStandards.MIL704.Firmware.FirmwareModeDE
             errorBuilder.AppendLine("MIL704 firmware mode test should meet below criteria to run test");
             errorBuilder.AppendLine("=============================================");
             // AC requires exactly 400 Hz, 114 to 116 V inclusive and sine waveforms. Single phase
-            // also needs phase A at 0°, and multi-phase needs A=0°, B=240°, C=120°. Any other
-            // setting blocks Start and sets HintMsg.
+            // also needs phase A at 0°, two-phase needs A=0° with C at 90° or 180°, and three-phase
+            // needs A=0°, B=240°, C=120°. Any other setting blocks Start and sets HintMsg.
             if (DeviceContext.Instance.SteadyState.VoltageMode.Value == VoltageMode.AC)
             {
                 ViewModel.ShowFirmwareMode = true;
@@ -239,8 +239,8 @@ namespace NorveRex.Views.TestStandards.MIL704.Firmware.FirmwareModeDE
                         controller.IsSineWaveform(DeviceContext.Instance.SteadyState.Phases[2].WaveformName) &&
                         controller.IsSineWaveform(DeviceContext.Instance.SteadyState.Phases[0].WaveformName) &&
                         DeviceContext.Instance.SteadyState.Phases[0].PhaseAngle == 0 &&
-                        DeviceContext.Instance.SteadyState.Phases[1].PhaseAngle == 240 &&
-                        DeviceContext.Instance.SteadyState.Phases[2].PhaseAngle == 120 &&
+                        (DeviceContext.Instance.SteadyState.Phases[2].PhaseAngle == 90 ||
+                        DeviceContext.Instance.SteadyState.Phases[2].PhaseAngle == 180) &&
                         DeviceContext.Instance.SteadyState.Voltage.CurrentValue >= 114 &&
                         DeviceContext.Instance.SteadyState.Voltage.CurrentValue <= 116)
                     {
@@ -924,6 +924,12 @@ namespace NorveRex.Views.TestStandards.MIL704.Firmware.FirmwareModeDE
             {
                 this.controller.NotifyToStatusBar("MIL 704 Firmware Test Cancelled");
             }
+            catch (Exception ex)
+            {
+                PowerSeries.Common.Logging.Logger.Log(ex, ex.Message);
+                ViewModel.TestStart = true;
+                ViewModel.IsTestRunning = false;
+            }
         }
 
         private async void AbortCommandHandler()
@@ -987,7 +993,7 @@ namespace NorveRex.Views.TestStandards.MIL704.Firmware.FirmwareModeDE
             if (DeviceContext.Instance.SteadyState.VoltageMode.Value == VoltageMode.DC)
                 DeviceContext.Instance.MIL704Firmware.Frequency.CurrentValue = 0;
             else
-                DeviceContext.Instance.MIL704Firmware.Frequency = DeviceContext.Instance.SteadyState.Frequency;
+                DeviceContext.Instance.MIL704Firmware.Frequency.CurrentValue = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
             DeviceContext.Instance.MIL704Firmware.Voltage = DeviceContext.Instance.SteadyState.Voltage;
             DeviceContext.Instance.MIL704Firmware.SteadyStateCollection.Clear();
 
@@ -1674,9 +1680,9 @@ namespace NorveRex.Views.TestStandards.MIL704.Firmware.FirmwareModeDE
         private void WaitForPollStatus()
         {
             // The loop polls "*OPC?" once a second until the device answers "1" or "+1". strStatus
-            // starts as "1", so if the first read fails the loop still exits after one second. A
-            // failed read keeps the last value, so it never prevents exit on its own.
-            string strStatus = "1";
+            // starts empty, so the loop exits only after a successful read reports completion. A
+            // failed read keeps the last value.
+            string strStatus = string.Empty;
             do
             {
                 // Throwing here, rather than only relying on the while condition, sends a cancel
