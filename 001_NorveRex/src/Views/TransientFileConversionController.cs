@@ -179,8 +179,8 @@ namespace NorveRex.Views
 
         /// <summary>
         /// Writes the converted file. Line 1 is the saved file name. The remaining layout depends
-        /// on the selected product range. Any exception during parsing is swallowed, which leaves a
-        /// partially written output file.
+        /// on the selected product range. Any exception during parsing removes the partially written
+        /// output file and is reported to the user.
         /// </summary>
         private void OnConvertFileCommand(string commandParamter)
         {
@@ -651,6 +651,8 @@ namespace NorveRex.Views
             }
             catch (Exception ex)
             {
+                File.Delete(PathofFile);
+                MessageBox.Show(ex.Message);
 
             }
             
