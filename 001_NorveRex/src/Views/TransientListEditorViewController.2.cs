@@ -270,21 +270,20 @@ namespace NorveRex.Views
             view.WaveFormContent.Content = viewModel.WaveFormViewController.GraphControl;
             view.WaveFormContent.DataContext = viewModel.WaveFormViewController.ViewModel;
 
-            // Copies each enable/check state onto every waveform phase entry, so the waveform list
-            // finishes with the state of the last phase in this list. The copy runs on the UI
-            // dispatcher because these items may be bound to controls.
-            viewModel.Phases.ToList().ForEach(
-                x => (viewModel.WaveFormViewController.ViewModel as WaveFormViewModel).PhaseList.ToList().ForEach(
-                   y =>
-                   {
-                       System.Windows.Application.Current.Dispatcher.Invoke(() =>
-                       {
-                           y.IsEnabled = x.IsEnabled;
-                           y.IsChecked = x.IsChecked;
-                       });
-                   }
-                                        )
-                        );
+            // Copies each enable/check state onto the waveform phase entry at the same position.
+            // The copy runs on the UI dispatcher because these items may be bound to controls.
+            var phaseItems = viewModel.Phases.ToList();
+            var waveformPhaseItems = (viewModel.WaveFormViewController.ViewModel as WaveFormViewModel).PhaseList.ToList();
+            for (int i = 0; i < Math.Min(phaseItems.Count, waveformPhaseItems.Count); i++)
+            {
+                var x = phaseItems[i];
+                var y = waveformPhaseItems[i];
+                System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                {
+                    y.IsEnabled = x.IsEnabled;
+                    y.IsChecked = x.IsChecked;
+                });
+            }
             viewModel.WaveFormViewController.OnPhaseSelection(DeviceContext.Instance.SteadyState.PhaseMode);
 
             // Waveforms are loaded before default selection so each item can pick from the
@@ -586,6 +585,10 @@ namespace NorveRex.Views
                 if (confirmationResponse == true)
                 {
                     TransientRun();
+                }
+                else
+                {
+                    viewModel.IsTransientNotRunning = true;
                 }
             }
             catch (System.Exception ex)
