@@ -346,9 +346,8 @@ namespace NorveRex.Views
                 runTransientAbortTokenSource = new CancellationTokenSource();
                 runTransientTask = new System.Threading.Tasks.Task(this.OnRunTransientList, runTransientAbortTokenSource.Token);
                 runTransientTask.Start();
-                // Runs right after Start without waiting for the task, so the flag is set back
-                // while the list may still be running.
-                viewModel.IsTransientNotRunning = true;
+                // The flag is set back when the user declines the run, when the run ends and on
+                // abort.
             }
             catch (Exception)
             {
