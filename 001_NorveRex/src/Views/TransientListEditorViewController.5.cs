@@ -288,11 +288,25 @@ namespace NorveRex.Views
                                 
                             }
 
-                            // The wait is (DelayTime + DwellTime) * (Repeat + 1) seconds, rounded
+                            // When times are in seconds, the wait is (DelayTime + DwellTime) * (Repeat + 1) seconds, rounded
                             // to three decimals and then turned into milliseconds. For example, a
                             // delay of 0.5, a dwell of 1.25 and a Repeat of 2 give 5.25 s, so the
                             // thread sleeps 5250 ms. A negative result makes Thread.Sleep throw.
-                            Thread.Sleep(Convert.ToInt32(Math.Round((viewModel.TransientListItems[index].DelayTime + viewModel.TransientListItems[index].DwellTime) * (viewModel.TransientListItems[index].Repeat + 1), 3) * 1000));
+                            if (viewModel.IsTimeInCycles)
+                            {
+                                if (controller.CheckSequoiaEloadCurrentMode())
+                                {
+                                    Thread.Sleep(Convert.ToInt32(Math.Round((viewModel.TransientListItems[index].DelayTime / DeviceContext.Instance.SteadyState.SyncSettingsFrequencyVal.CurrentValue + viewModel.TransientListItems[index].DwellTime / DeviceContext.Instance.SteadyState.SyncSettingsFrequencyVal.CurrentValue) * (viewModel.TransientListItems[index].Repeat + 1), 3) * 1000));
+                                }
+                                else
+                                {
+                                    Thread.Sleep(Convert.ToInt32(Math.Round((viewModel.TransientListItems[index].DelayTime / deviceFrequency + viewModel.TransientListItems[index].DwellTime / deviceFrequency) * (viewModel.TransientListItems[index].Repeat + 1), 3) * 1000));
+                                }
+                            }
+                            else
+                            {
+                                Thread.Sleep(Convert.ToInt32(Math.Round((viewModel.TransientListItems[index].DelayTime + viewModel.TransientListItems[index].DwellTime) * (viewModel.TransientListItems[index].Repeat + 1), 3) * 1000));
+                            }
 
                             // This is checked only after the full sleep for a step, so an abort
                             // takes effect only once the current step's wait has ended.
@@ -471,6 +485,7 @@ namespace NorveRex.Views
                 // that the controls become enabled again.
                 DeviceContext.Instance.IsDeviceBusy = false;
                 controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                viewModel.IsTransientNotRunning = true;
             }), System.Windows.Threading.DispatcherPriority.Send);
             
         }
