@@ -35,21 +35,23 @@ namespace NorveRex.Views
                 if (viewModel.DataModes[0].IsChecked)
                 {
                     frequencyBuilder.Append((item.Frequency.HasValue
-                        ? item.Frequency.Value.ToString("0.00").ToString(CultureInfo.InvariantCulture)
-                        : DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString("0.0").ToString(CultureInfo.InvariantCulture)) + ",");
+                        ? item.Frequency.Value.ToString("0.00", CultureInfo.InvariantCulture)
+                        : DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString("0.0", CultureInfo.InvariantCulture)) + ",");
                 }
                 else
                 {
                     // In percentage mode the value scales the steady-state or the nominal
                     // frequency. For example, 95 % of a nominal 60 Hz gives 57.00.
-                    if (viewModel.IsSteadyState)
+                    if (!item.Frequency.HasValue)
+                        tempFreq = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
+                    else if (viewModel.IsSteadyState)
                         tempFreq = DeviceContext.Instance.SteadyState.Frequency.CurrentValue *
-                                   ((item.Frequency.HasValue ? item.Frequency.Value : DeviceContext.Instance.SteadyState.Frequency.CurrentValue) / 100.0);
+                                   (item.Frequency.Value / 100.0);
                     else
                         tempFreq = viewModel.NominalFrequency *
-                                   ((item.Frequency.HasValue ? item.Frequency.Value : DeviceContext.Instance.SteadyState.Frequency.CurrentValue) / 100.0);
+                                   (item.Frequency.Value / 100.0);
 
-                    frequencyBuilder.Append(tempFreq.ToString("0.00").ToString(CultureInfo.InvariantCulture) + ",");
+                    frequencyBuilder.Append(tempFreq.ToString("0.00", CultureInfo.InvariantCulture) + ",");
                 }
             }
             else if (item.TransientType == TransientType.FrequencySurgeOrSag)
@@ -66,7 +68,7 @@ namespace NorveRex.Views
                     // device frequency serves as the value to return to.
                     if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                     {
-                        prevFreq = deviceFrequency.ToString("0.00").ToString(CultureInfo.InvariantCulture);
+                        prevFreq = deviceFrequency.ToString("0.00", CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -79,20 +81,22 @@ namespace NorveRex.Views
                 if (viewModel.DataModes[0].IsChecked)
                 {
                     frequencyBuilder.Append((item.Frequency != null
-                            ? item.Frequency.Value.ToString("0.00").ToString(CultureInfo.InvariantCulture)
-                            : DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString("0.00").ToString(CultureInfo.InvariantCulture)) +
+                            ? item.Frequency.Value.ToString("0.00", CultureInfo.InvariantCulture)
+                            : DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString("0.00", CultureInfo.InvariantCulture)) +
                         ",");
                 }
                 else
                 {
-                    if (viewModel.IsSteadyState)
+                    if (!item.Frequency.HasValue)
+                        tempFreq = DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
+                    else if (viewModel.IsSteadyState)
                         tempFreq = DeviceContext.Instance.SteadyState.Frequency.CurrentValue *
-                                   ((item.Frequency.HasValue ? item.Frequency.Value : DeviceContext.Instance.SteadyState.Frequency.CurrentValue) / 100.0);
+                                   (item.Frequency.Value / 100.0);
                     else
                         tempFreq = viewModel.NominalFrequency *
-                                   ((item.Frequency.HasValue ? item.Frequency.Value : DeviceContext.Instance.SteadyState.Frequency.CurrentValue) / 100.0);
+                                   (item.Frequency.Value / 100.0);
 
-                    frequencyBuilder.Append(tempFreq.ToString("0.00").ToString(CultureInfo.InvariantCulture) + ",");
+                    frequencyBuilder.Append(tempFreq.ToString("0.00", CultureInfo.InvariantCulture) + ",");
                 }
 
                 // Second entry: return to the previous frequency. This is why a surge or sag takes
@@ -105,7 +109,7 @@ namespace NorveRex.Views
                 // frequency, and the early return keeps the list lookup below from running.
                 if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                 {
-                    frequencyBuilder.Append(deviceFrequency.ToString("0.00").ToString(CultureInfo.InvariantCulture) + ",");
+                    frequencyBuilder.Append(deviceFrequency.ToString("0.00", CultureInfo.InvariantCulture) + ",");
                     return;
                 }
 
@@ -121,7 +125,7 @@ namespace NorveRex.Views
                 // gets the unchanged frequency twice to stay aligned.
                 if (viewModel.TransientListItems.IndexOf(item) == firstItemIndex)
                 {
-                    string freq = deviceFrequency.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                    string freq = deviceFrequency.ToString("0.0", CultureInfo.InvariantCulture);
                     frequencyBuilder.Append(freq + "," + freq + ",");
                     return;
                 }
@@ -137,7 +141,7 @@ namespace NorveRex.Views
             else
             {
                 // All other transient types leave the frequency at the device value.
-                frequencyBuilder.Append(deviceFrequency.ToString("0.00").ToString(CultureInfo.InvariantCulture) + ",");
+                frequencyBuilder.Append(deviceFrequency.ToString("0.00", CultureInfo.InvariantCulture) + ",");
             }
         }
 
