@@ -58,7 +58,7 @@ namespace XDR
 
         public static byte[] ToBoolean(bool data)
         {
-            return BitConverter.GetBytes(data ? 1 : 0);
+            return ToUnsigned(data ? 1u : 0u);
         }
 
         /// <summary>
