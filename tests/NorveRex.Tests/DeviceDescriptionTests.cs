@@ -39,12 +39,12 @@ namespace NorveRex.Tests
         }
 
         [Fact]
-        public void SelectingByIdGivesTheRangesFirstModelWithItsSettingsFunctionsAndOptions()
+        public void SelectingByIdGivesThatModelWithItsSettingsFunctionsAndOptions()
         {
             DeviceDescriptionController.SetDeviceModelByModelId("MX45-3");
 
             DeviceModel model = DeviceDescriptionController.GetCurrentDeviceModel();
-            Assert.Equal("MX15-1", model.ID);
+            Assert.Equal("MX45-3", model.ID);
             Assert.Equal("MX", DeviceDescriptionController.GetModelInfo().ProductRangeID);
             DeviceSetting voltage = DeviceDescriptionController.GetSteadyStateSettings().Single(x => x.ID == DeviceSettingIDInConfigFile.VOLTAGE.ToString());
             Assert.Equal("volt?", voltage.DeviceCommunicationSettings[0].ScpiQueryCommand);

@@ -34,8 +34,7 @@ namespace PowerSeries.Services.DeviceConfigurationService
         }
 
         /// <summary>
-        /// The ID is resolved to a range and the first model whose ID starts with the range name is
-        /// chosen, not necessarily the model with this ID.
+        /// The ID is resolved to a range and the model with this ID is chosen from that range.
         /// </summary>
         public static void SetDeviceModelByModelId(string modelId)
         {
@@ -43,12 +42,12 @@ namespace PowerSeries.Services.DeviceConfigurationService
             PowerDevice = DeviceDescriptionProvider.GetsDeviceDescription(productRangeName);
             // FirstOrDefault leaves deviceModel null when no model matches, and the getters below
             // then throw on it.
-            deviceModel = PowerDevice.DeviceModels.FirstOrDefault(x => x.ID.ToLowerInvariant().StartsWith(productRangeName.ToString().ToLowerInvariant()));
+            deviceModel = PowerDevice.DeviceModels.FirstOrDefault(x => x.ID.ToLowerInvariant() == modelId.ToLowerInvariant());
         }
        
         /// <summary>
-        /// Matches on Name rather than ID, but otherwise picks the first model of the range in the
-        /// same way.
+        /// Matches on Name and picks the first model of the range whose name starts with the
+        /// range name.
         /// </summary>
         public static void SetDeviceModelByModelName(string modelName)
         {
@@ -57,14 +56,14 @@ namespace PowerSeries.Services.DeviceConfigurationService
             deviceModel = PowerDevice.DeviceModels.FirstOrDefault(x => x.Name.ToLowerInvariant().StartsWith(productRangeName.ToString().ToLowerInvariant()));
         }
         /// <summary>
-        /// Throws a NullReferenceException if Initialize has not run or the range is missing from
-        /// DeviceCore, because productRange is then null.
+        /// Throws a NullReferenceException if Initialize has not run, because DeviceCore is then
+        /// null.
         /// </summary>
         public static void SetDeviceModel(ProductRangeName productRangeId, string modelId)
         {
             ProductRange productRange = DeviceCore.DeviceProductRanges.FirstOrDefault(x => x.ID.ToLowerInvariant() == productRangeId.ToString().ToLowerInvariant());
             PowerDevice = DeviceDescriptionProvider.GetsDeviceDescription(productRangeId);
-            deviceModel = PowerDevice.DeviceModels.FirstOrDefault(x => x.ID.ToLowerInvariant().StartsWith(productRange.Name.ToLowerInvariant()));
+            deviceModel = PowerDevice.DeviceModels.FirstOrDefault(x => x.ID.ToLowerInvariant() == modelId.ToLowerInvariant());
         }
         public static ProductRangeName GetProductRangeByModelName(string modelname)
         {
@@ -139,7 +138,7 @@ namespace PowerSeries.Services.DeviceConfigurationService
         {
             ProductRangeName productRangeName = DeviceDescriptionProvider.GetProductRangeByModelName(modelId);
             PowerDevice = DeviceDescriptionProvider.GetsDeviceDescription(productRangeName);
-            return PowerDevice.DeviceModels.FirstOrDefault(x => x.ID.ToLowerInvariant().StartsWith(productRangeName.ToString().ToLowerInvariant()));
+            return PowerDevice.DeviceModels.FirstOrDefault(x => x.ID.ToLowerInvariant() == modelId.ToLowerInvariant());
         }
         public static DeviceModel GetModelByName(string modelName)
         {
