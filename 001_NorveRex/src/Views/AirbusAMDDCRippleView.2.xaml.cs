@@ -204,10 +204,15 @@ namespace NorveRex.Views
                 });
 
                 // Set when this dialog was refused. It is reset here so only this run is
-                // skipped. The device stays marked busy on this return path.
+                // skipped, and the device is released on this return path.
                 if (bDontSwitchOnRelay)
                 {
                     bDontSwitchOnRelay = false;
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        DeviceContext.Instance.IsDeviceBusy = false;
+                        controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                    }, System.Windows.Threading.DispatcherPriority.Send);
                     return;
                 }
             }
@@ -217,6 +222,7 @@ namespace NorveRex.Views
             await Task.Factory.StartNew(
                 () => StartTest(),
             runTaskCancellationTokenSource.Token);
+            viewModel.IsRunning = false;
 
             Application.Current.Dispatcher.Invoke(() =>
             {
