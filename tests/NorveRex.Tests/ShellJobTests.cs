@@ -24,9 +24,9 @@ namespace NorveRex.Tests
         /// </summary>
         private static ExportedComponentProvider ComposeAsAssembleComponents()
         {
-            // tests/NorveRex.Tests/bin/<configuration>/net48 -> 001_NorveRex/bin/<configuration>/net48/plugins
+            // tests/NorveRex.Tests/bin/<configuration>/net48 -> NorveRex/bin/<configuration>/net48/plugins
             DirectoryInfo output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-            string plugins = Path.Combine(output.Parent.Parent.Parent.Parent.Parent.FullName, "001_NorveRex", "bin", output.Parent.Name, output.Name, "plugins");
+            string plugins = Path.Combine(output.Parent.Parent.Parent.Parent.Parent.FullName, "NorveRex", "bin", output.Parent.Name, output.Name, "plugins");
             Type[] types;
             try
             {

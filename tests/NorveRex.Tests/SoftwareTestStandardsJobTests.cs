@@ -28,11 +28,11 @@ namespace NorveRex.Tests
         private static string FindOutputFolder()
         {
             DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (folder != null && !Directory.Exists(Path.Combine(folder.FullName, "001_NorveRex", "Files", "TestLibrary")))
+            while (folder != null && !Directory.Exists(Path.Combine(folder.FullName, "NorveRex", "Files", "TestLibrary")))
             {
                 folder = folder.Parent;
             }
-            return Path.Combine(folder.FullName, "001_NorveRex", "Files");
+            return Path.Combine(folder.FullName, "NorveRex", "Files");
         }
 
         private static string LibraryPath(string programPath)
