@@ -1049,7 +1049,6 @@ namespace NorveRex.Views
             // its selection is visible.
             if (deviceProductRange.ToUpperInvariant() == "SEQUOIA" && viewModel.IsIEC413SelectionVisible)
                 {
-                    // Modified on 13 Dec 2011 for Issue ID 39196
                     strCommand = "pons:iec413:class?";
                     var iec413class = communicationService.Read(strCommand);
                     if (iec413class.IsOperationSuccessful && !String.IsNullOrEmpty(iec413class.DeviceValue) && !iec413class.DeviceValue.Contains("No Error"))
