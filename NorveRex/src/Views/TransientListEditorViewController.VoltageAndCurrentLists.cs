@@ -102,17 +102,17 @@ namespace NorveRex.Views
                         // voltage.
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            pha = deviceVoltageA.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                            pha = deviceVoltageA.ToString("0.0", CultureInfo.InvariantCulture);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
                             {
-                                pha = deviceVoltageA.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                pha = deviceVoltageA.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                pha = viewModel.NominalVoltage.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                pha = viewModel.NominalVoltage.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -121,17 +121,17 @@ namespace NorveRex.Views
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            phb = deviceVoltageB.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                            phb = deviceVoltageB.ToString("0.0", CultureInfo.InvariantCulture);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
                             {
-                                phb = deviceVoltageB.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                phb = deviceVoltageB.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                phb = viewModel.NominalVoltage.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                phb = viewModel.NominalVoltage.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -140,17 +140,17 @@ namespace NorveRex.Views
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            phc = deviceVoltageC.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                            phc = deviceVoltageC.ToString("0.0", CultureInfo.InvariantCulture);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
                             {
-                                phc = deviceVoltageC.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                phc = deviceVoltageC.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                phc = viewModel.NominalVoltage.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                phc = viewModel.NominalVoltage.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -298,9 +298,9 @@ namespace NorveRex.Views
                             voltc = viewModel.NominalVoltage*((item.VoltageC == null ? 0 : item.VoltageC.Value)/100);
                         }
                     }
-                    voltABuilder.Append(volta.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
-                    voltBBuilder.Append(voltb.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
-                    voltCBuilder.Append(voltc.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                    voltABuilder.Append(volta.ToString("0.0", CultureInfo.InvariantCulture) + ",");
+                    voltBBuilder.Append(voltb.ToString("0.0", CultureInfo.InvariantCulture) + ",");
+                    voltCBuilder.Append(voltc.ToString("0.0", CultureInfo.InvariantCulture) + ",");
 
                 }
             }
@@ -317,28 +317,28 @@ namespace NorveRex.Views
                 {
                     if (DeviceContext.Instance.SteadyState.Phases[0] != null)
                     {
-                        voltABuilder.Append(deviceVoltageA.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                        voltABuilder.Append(deviceVoltageA.ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         if (item.TransientType == TransientType.FrequencySurgeOrSag)
                         {
-                            voltABuilder.Append(deviceVoltageA.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                            voltABuilder.Append(deviceVoltageA.ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                     }
 
                     if (DeviceContext.Instance.SteadyState.Phases[1] != null)
                     {
-                        voltBBuilder.Append(deviceVoltageB.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                        voltBBuilder.Append(deviceVoltageB.ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         if (item.TransientType == TransientType.FrequencySurgeOrSag)
                         {
-                            voltBBuilder.Append(deviceVoltageB.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                            voltBBuilder.Append(deviceVoltageB.ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                     }
 
                     if (DeviceContext.Instance.SteadyState.Phases[2] != null)
                     {
-                        voltCBuilder.Append(deviceVoltageC.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                        voltCBuilder.Append(deviceVoltageC.ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         if (item.TransientType == TransientType.FrequencySurgeOrSag)
                         {
-                            voltCBuilder.Append(deviceVoltageC.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                            voltCBuilder.Append(deviceVoltageC.ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                     }
                 }
@@ -433,14 +433,14 @@ namespace NorveRex.Views
                 // Any other type writes the item's absolute value, or the device voltage when the
                 // phase is null, as one entry.
                 voltABuilder.Append((item.VoltageA == null
-                                         ? deviceVoltageA.ToString("0.0").ToString(CultureInfo.InvariantCulture)
-                                         : item.VoltageA.Value.ToString("0.0").ToString(CultureInfo.InvariantCulture)) + ",");
+                                         ? deviceVoltageA.ToString("0.0", CultureInfo.InvariantCulture)
+                                         : item.VoltageA.Value.ToString("0.0", CultureInfo.InvariantCulture)) + ",");
                 voltBBuilder.Append((item.VoltageB == null
-                                         ? deviceVoltageB.ToString("0.0").ToString(CultureInfo.InvariantCulture)
-                                         : item.VoltageB.Value.ToString("0.0").ToString(CultureInfo.InvariantCulture)) + ",");
+                                         ? deviceVoltageB.ToString("0.0", CultureInfo.InvariantCulture)
+                                         : item.VoltageB.Value.ToString("0.0", CultureInfo.InvariantCulture)) + ",");
                 voltCBuilder.Append((item.VoltageC == null
-                                         ? deviceVoltageC.ToString("0.0").ToString(CultureInfo.InvariantCulture)
-                                         : item.VoltageC.Value.ToString("0.0").ToString(CultureInfo.InvariantCulture)) + ",");
+                                         ? deviceVoltageC.ToString("0.0", CultureInfo.InvariantCulture)
+                                         : item.VoltageC.Value.ToString("0.0", CultureInfo.InvariantCulture)) + ",");
             }
         }
         /// <summary>
@@ -521,17 +521,17 @@ namespace NorveRex.Views
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            pha = deviceCurrentA.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                            pha = deviceCurrentA.ToString("0.0", CultureInfo.InvariantCulture);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
                             {
-                                pha = deviceCurrentA.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                pha = deviceCurrentA.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                pha = viewModel.NominalCurrent.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                pha = viewModel.NominalCurrent.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -540,17 +540,17 @@ namespace NorveRex.Views
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            phb = deviceCurrentB.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                            phb = deviceCurrentB.ToString("0.0", CultureInfo.InvariantCulture);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
                             {
-                                phb = deviceCurrentB.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                phb = deviceCurrentB.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                phb = viewModel.NominalCurrent.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                phb = viewModel.NominalCurrent.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -559,17 +559,17 @@ namespace NorveRex.Views
                     {
                         if (viewModel.DataModes[0].IsChecked)
                         {
-                            phc = deviceCurrentC.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                            phc = deviceCurrentC.ToString("0.0", CultureInfo.InvariantCulture);
                         }
                         else
                         {
                             if (viewModel.IsSteadyState)
                             {
-                                phc = deviceCurrentC.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                phc = deviceCurrentC.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                phc = viewModel.NominalCurrent.ToString("0.0").ToString(CultureInfo.InvariantCulture);
+                                phc = viewModel.NominalCurrent.ToString("0.0", CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -693,9 +693,9 @@ namespace NorveRex.Views
                             currc = viewModel.NominalCurrent*((item.CurrentC == null ? 0 : item.CurrentC.Value)/100);
                         }
                     }
-                    currABuilder.Append(curra.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
-                    currBBuilder.Append(currb.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
-                    currCBuilder.Append(currc.ToString("0.0").ToString(CultureInfo.InvariantCulture) + ",");
+                    currABuilder.Append(curra.ToString("0.0", CultureInfo.InvariantCulture) + ",");
+                    currBBuilder.Append(currb.ToString("0.0", CultureInfo.InvariantCulture) + ",");
+                    currCBuilder.Append(currc.ToString("0.0", CultureInfo.InvariantCulture) + ",");
 
                 }
             }
@@ -704,14 +704,14 @@ namespace NorveRex.Views
                 // Other types write the absolute current, or the device current when the phase is
                 // null.
                 currABuilder.Append((item.CurrentA == null
-                                         ? deviceCurrentA.ToString("0.0").ToString(CultureInfo.InvariantCulture)
-                                         : item.CurrentA.Value.ToString("0.0").ToString(CultureInfo.InvariantCulture)) + ",");
+                                         ? deviceCurrentA.ToString("0.0", CultureInfo.InvariantCulture)
+                                         : item.CurrentA.Value.ToString("0.0", CultureInfo.InvariantCulture)) + ",");
                 currBBuilder.Append((item.CurrentB == null
-                                         ? deviceCurrentB.ToString("0.0").ToString(CultureInfo.InvariantCulture)
-                                         : item.CurrentB.Value.ToString("0.0").ToString(CultureInfo.InvariantCulture)) + ",");
+                                         ? deviceCurrentB.ToString("0.0", CultureInfo.InvariantCulture)
+                                         : item.CurrentB.Value.ToString("0.0", CultureInfo.InvariantCulture)) + ",");
                 currCBuilder.Append((item.CurrentC == null
-                                        ? deviceCurrentC.ToString("0.0").ToString(CultureInfo.InvariantCulture)
-                                        : item.CurrentC.Value.ToString("0.0").ToString(CultureInfo.InvariantCulture)) + ",");
+                                        ? deviceCurrentC.ToString("0.0", CultureInfo.InvariantCulture)
+                                        : item.CurrentC.Value.ToString("0.0", CultureInfo.InvariantCulture)) + ",");
             }
         }
     }
