@@ -1,4 +1,3 @@
-using System.Linq;
 using System;
 using System.Text;
 
@@ -66,7 +65,7 @@ namespace XDR
         /// </summary>
         public static byte[] ToString(string text)
         {
-            return ToOpageVariable(Encoding.ASCII.GetBytes(text).Select(chars => chars).ToArray());
+            return ToOpageVariable(Encoding.ASCII.GetBytes(text));
         }
     }
 }
