@@ -89,6 +89,8 @@ namespace NorveRex.Tests
             LXIBrowseData instrument = Assert.Single(found);
             Assert.Equal(IPAddress.Loopback, instrument.IPAddress);
             Assert.Contains(model, instrument.Description);
+            // The read names its termination character as an XDR int, big-endian, as an instrument decodes it.
+            Assert.Equal(new byte[] { 0, 0, 0, (byte)'\n' }, new VXI.DeviceReadParms { DeviceFlags = new VXI.DeviceFlags(), TerminationCharacter = (byte)'\n' }.GetBytes().Skip(20));
         }
 
         [Fact]
