@@ -49,14 +49,11 @@ namespace NorveRex.Views
                 // device's steady-state voltage for that phase.
                 if (viewModel.DataModes[0].IsChecked)
                 {
-                    totalVoltA = (item.VoltageA == null ? deviceVoltageA : item.VoltageA.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    totalVoltA = (item.VoltageA == null ? deviceVoltageA : item.VoltageA.Value).ToString("0.0", CultureInfo.InvariantCulture);
 
-                    totalVoltB = (item.VoltageB == null ? deviceVoltageB : item.VoltageB.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    totalVoltB = (item.VoltageB == null ? deviceVoltageB : item.VoltageB.Value).ToString("0.0", CultureInfo.InvariantCulture);
 
-                    totalVoltC = (item.VoltageC == null ? deviceVoltageC : item.VoltageC.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    totalVoltC = (item.VoltageC == null ? deviceVoltageC : item.VoltageC.Value).ToString("0.0", CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -67,26 +64,20 @@ namespace NorveRex.Views
                     {
                         // Steady-state reference: each phase is scaled by its own device voltage.
                         totalVoltA = (deviceVoltageA
-                                      *((item.VoltageA == null ? 0 : item.VoltageA.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                                      *((item.VoltageA == null ? 0 : item.VoltageA.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                         totalVoltB = (deviceVoltageB
-                                      *((item.VoltageB == null ? 0 : item.VoltageB.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                                      *((item.VoltageB == null ? 0 : item.VoltageB.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                         totalVoltC = (deviceVoltageC
-                                      *((item.VoltageC == null ? 0 : item.VoltageC.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                                      *((item.VoltageC == null ? 0 : item.VoltageC.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                     }
                     else
                     {
                         // Nominal reference: all three phases use the same nominal voltage.
-                        totalVoltA = (viewModel.NominalVoltage*((item.VoltageA == null ? 0 : item.VoltageA.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                        totalVoltA = (viewModel.NominalVoltage*((item.VoltageA == null ? 0 : item.VoltageA.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                         totalVoltB = (viewModel.NominalVoltage
-                                      *((item.VoltageB == null ? 0 : item.VoltageB.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                                      *((item.VoltageB == null ? 0 : item.VoltageB.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                         totalVoltC = (viewModel.NominalVoltage
-                                      *((item.VoltageC == null ? 0 : item.VoltageC.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                                      *((item.VoltageC == null ? 0 : item.VoltageC.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -197,14 +188,11 @@ namespace NorveRex.Views
                 if (viewModel.DataModes[0].IsChecked)
                 {
                     
-                    string valueA = (item.VoltageA == null ? deviceVoltageA : item.VoltageA.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    string valueA = (item.VoltageA == null ? deviceVoltageA : item.VoltageA.Value).ToString("0.0", CultureInfo.InvariantCulture);
 
-                    string valueB = (item.VoltageB == null ? deviceVoltageB : item.VoltageB.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    string valueB = (item.VoltageB == null ? deviceVoltageB : item.VoltageB.Value).ToString("0.0", CultureInfo.InvariantCulture);
 
-                    string valueC = (item.VoltageC == null ? deviceVoltageC : item.VoltageC.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    string valueC = (item.VoltageC == null ? deviceVoltageC : item.VoltageC.Value).ToString("0.0", CultureInfo.InvariantCulture);
                     // A drop outputs 0 V on all phases unless slewtime is set. In that case the
                     // absolute values entered for the step are kept.
                     if (item.TransientType == TransientType.VoltageDrop)
@@ -227,8 +215,7 @@ namespace NorveRex.Views
                             // The remembered text is parsed back to a number so it is written with
                             // the same one-decimal format as the other entries.
                             double doubleVall = Convert.ToDouble(voltage_A);
-                            voltABuilder.Append(Math.Round(doubleVall, 3).ToString("0.0").ToString
-                                (CultureInfo.InvariantCulture) + ",");                           
+                            voltABuilder.Append(Math.Round(doubleVall, 3).ToString("0.0", CultureInfo.InvariantCulture) + ",");                           
                         }
                         else
                         {
@@ -237,8 +224,7 @@ namespace NorveRex.Views
                         if (voltage_B != "")
                         {
                             double doubleVall = Convert.ToDouble(voltage_B);
-                            voltBBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0").ToString
-                                (CultureInfo.InvariantCulture) + ",");
+                            voltBBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                         else
                         {
@@ -247,8 +233,7 @@ namespace NorveRex.Views
                         if (voltage_C != "")
                         {
                             double doubleVall = Convert.ToDouble(voltage_C);
-                            voltCBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0").ToString
-                                (CultureInfo.InvariantCulture) + ",");
+                            voltCBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                         else
                         {
@@ -353,37 +338,31 @@ namespace NorveRex.Views
                         if (voltage_A != "")
                         {
                             double doubleVall = Convert.ToDouble(voltage_A);
-                            voltABuilder.Append(Math.Round(doubleVall, 3).ToString("0.0").ToString
-                                (CultureInfo.InvariantCulture) + ",");
+                            voltABuilder.Append(Math.Round(doubleVall, 3).ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                         else if (voltage_A == "")
                         {
-                            string value1 = (item.VoltageA == null ? deviceVoltageA : item.VoltageA.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                            string value1 = (item.VoltageA == null ? deviceVoltageA : item.VoltageA.Value).ToString("0.0", CultureInfo.InvariantCulture);
                             voltABuilder.Append(value1 + ",");
                         }
                         if (voltage_B != "")
                         {
                             double doubleVall = Convert.ToDouble(voltage_B);
-                            voltBBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0").ToString
-                                (CultureInfo.InvariantCulture) + ",");
+                            voltBBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                         else if (voltage_B == "")
                         {
-                            string value2 = (item.VoltageB == null ? deviceVoltageB : item.VoltageB.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                            string value2 = (item.VoltageB == null ? deviceVoltageB : item.VoltageB.Value).ToString("0.0", CultureInfo.InvariantCulture);
                             voltBBuilder.Append(value2 + ",");
                         }
                         if (voltage_C != "")
                         {
                             double doubleVall = Convert.ToDouble(voltage_C);
-                            voltCBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0").ToString
-                                (CultureInfo.InvariantCulture) + ",");
+                            voltCBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                         else if (voltage_C == "")
                         {
-                            string value3 = (item.VoltageC == null ? deviceVoltageC : item.VoltageC.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                            string value3 = (item.VoltageC == null ? deviceVoltageC : item.VoltageC.Value).ToString("0.0", CultureInfo.InvariantCulture);
                             voltCBuilder.Append(value3 + ",");
                         }
                     }
@@ -477,14 +456,11 @@ namespace NorveRex.Views
                 string totalCurrC = string.Empty;
                 if (viewModel.DataModes[0].IsChecked)
                 {
-                    totalCurrA = (item.CurrentA == null ? deviceCurrentA : item.CurrentA.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    totalCurrA = (item.CurrentA == null ? deviceCurrentA : item.CurrentA.Value).ToString("0.0", CultureInfo.InvariantCulture);
 
-                    totalCurrB = (item.CurrentB == null ? deviceCurrentB : item.CurrentB.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    totalCurrB = (item.CurrentB == null ? deviceCurrentB : item.CurrentB.Value).ToString("0.0", CultureInfo.InvariantCulture);
 
-                    totalCurrC = (item.CurrentC == null ? deviceCurrentC : item.CurrentC.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    totalCurrC = (item.CurrentC == null ? deviceCurrentC : item.CurrentC.Value).ToString("0.0", CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -492,24 +468,18 @@ namespace NorveRex.Views
                     // null phase counts as 0 %.
                     if (viewModel.IsSteadyState)
                     {
-                        totalCurrA = (deviceCurrentA*((item.CurrentA == null ? 0 : item.CurrentA.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
-                        totalCurrB = (deviceCurrentB*((item.CurrentB == null ? 0 : item.CurrentB.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
-                        totalCurrC = (deviceCurrentC*((item.CurrentC == null ? 0 : item.CurrentC.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                        totalCurrA = (deviceCurrentA*((item.CurrentA == null ? 0 : item.CurrentA.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
+                        totalCurrB = (deviceCurrentB*((item.CurrentB == null ? 0 : item.CurrentB.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
+                        totalCurrC = (deviceCurrentC*((item.CurrentC == null ? 0 : item.CurrentC.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                     }
                     else
                     {
                         totalCurrA = (viewModel.NominalCurrent
-                                      *((item.CurrentA == null ? 0 : item.CurrentA.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                                      *((item.CurrentA == null ? 0 : item.CurrentA.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                         totalCurrB = (viewModel.NominalCurrent
-                                      *((item.CurrentB == null ? 0 : item.CurrentB.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                                      *((item.CurrentB == null ? 0 : item.CurrentB.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                         totalCurrC = (viewModel.NominalCurrent
-                                      *((item.CurrentC == null ? 0 : item.CurrentC.Value)/100)).ToString("0.0").ToString
-                            (CultureInfo.InvariantCulture);
+                                      *((item.CurrentC == null ? 0 : item.CurrentC.Value)/100)).ToString("0.0", CultureInfo.InvariantCulture);
                     }
                 }
                 // On the first step, the return level is the steady-state current, or the nominal
@@ -605,14 +575,11 @@ namespace NorveRex.Views
             {
                 if (viewModel.DataModes[0].IsChecked)
                 {
-                    string valueA = (item.CurrentA == null ? deviceCurrentA : item.CurrentA.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    string valueA = (item.CurrentA == null ? deviceCurrentA : item.CurrentA.Value).ToString("0.0", CultureInfo.InvariantCulture);
 
-                    string valueB = (item.CurrentB == null ? deviceCurrentB : item.CurrentB.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    string valueB = (item.CurrentB == null ? deviceCurrentB : item.CurrentB.Value).ToString("0.0", CultureInfo.InvariantCulture);
 
-                    string valueC = (item.CurrentC == null ? deviceCurrentC : item.CurrentC.Value).ToString("0.0").ToString
-                        (CultureInfo.InvariantCulture);
+                    string valueC = (item.CurrentC == null ? deviceCurrentC : item.CurrentC.Value).ToString("0.0", CultureInfo.InvariantCulture);
                     // A drop outputs 0 A unless slewtime is set.
                     if (item.TransientType == TransientType.CurrentDrop)
                     {
@@ -629,8 +596,7 @@ namespace NorveRex.Views
                         if (current_A != "")
                         {
                             double doubleVall = Convert.ToDouble(current_A);
-                            currABuilder.Append(Math.Round(doubleVall, 3).ToString("0.0").ToString
-                                (CultureInfo.InvariantCulture) + ",");
+                            currABuilder.Append(Math.Round(doubleVall, 3).ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                         else
                         {
@@ -639,8 +605,7 @@ namespace NorveRex.Views
                         if (current_B != "")
                         {
                             double doubleVall = Convert.ToDouble(current_B);
-                            currBBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0").ToString
-                                (CultureInfo.InvariantCulture) + ",");
+                            currBBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                         else
                         {
@@ -649,8 +614,7 @@ namespace NorveRex.Views
                         if (current_C != "")
                         {
                             double doubleVall = Convert.ToDouble(current_C);
-                            currCBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0").ToString
-                                (CultureInfo.InvariantCulture) + ",");
+                            currCBuilder.Append(Math.Round(doubleVall, 3).ToString("0.0", CultureInfo.InvariantCulture) + ",");
                         }
                         else
                         {
