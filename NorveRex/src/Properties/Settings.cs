@@ -5,7 +5,7 @@ namespace NorveRex.Properties
     /// <summary>
     /// The user's connection settings, kept between runs: the interface type last connected
     /// through and its address, baud rate, GPIB board and LAN port. Save() stores them in the
-    /// user's configuration file.
+    /// user's configuration file. The calibration codes are application settings.
     /// </summary>
     internal sealed class Settings : ApplicationSettingsBase
     {
@@ -73,6 +73,37 @@ namespace NorveRex.Properties
         {
             get { return (string)this["LanPortNo"]; }
             set { this["LanPortNo"] = value; }
+        }
+
+        /// <summary>
+        /// Gets the code that opens the calibration screens; the application's configuration file
+        /// can set another.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("5000")]
+        public string CalibrationPassword
+        {
+            get { return (string)this["CalibrationPassword"]; }
+        }
+
+        /// <summary>
+        /// Gets the code that opens the SGI external signal calibration.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("6867")]
+        public string SGICalibrationPassword
+        {
+            get { return (string)this["SGICalibrationPassword"]; }
+        }
+
+        /// <summary>
+        /// Gets the password the calibration report's entry is checked against, case ignored.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("calinst_lock")]
+        public string CalReportPassword
+        {
+            get { return (string)this["CalReportPassword"]; }
         }
     }
 }

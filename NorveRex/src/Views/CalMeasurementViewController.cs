@@ -32,7 +32,7 @@ namespace NorveRex.Views
         private Task runTask;
 
         private static DeviceCommunicationService communicationService;
-        private const string CAL_USER_INPUT = "5000";
+        private static readonly string CAL_USER_INPUT = NorveRex.Properties.Settings.Default.CalibrationPassword;
 
         private double steadyStateVoltA;
         private double steadyStateVoltB;

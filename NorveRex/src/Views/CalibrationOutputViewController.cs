@@ -30,7 +30,7 @@ namespace NorveRex.Views
         /// The communication service.
         /// </summary>
         private static DeviceCommunicationService communicationService;
-        private const string CAL_USER_INPUT = "5000";
+        private static readonly string CAL_USER_INPUT = NorveRex.Properties.Settings.Default.CalibrationPassword;
 
         double steadyStateVoltA;
         double steadyStateVoltB;

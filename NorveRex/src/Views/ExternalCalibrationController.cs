@@ -28,7 +28,7 @@ namespace NorveRex.Views
     /// </summary>
     public abstract class ExternalCalibrationController
     {
-        private const string CAL_USER_INPUT = "5000";
+        private static readonly string CAL_USER_INPUT = NorveRex.Properties.Settings.Default.CalibrationPassword;
         private readonly ExternalCalibrationControl view;
         private readonly IExternalCalibrationViewModel viewModel;
         private readonly DataTemplate calibrationPwdTemplate;

@@ -18,7 +18,7 @@ namespace NorveRex.Views
     /// </summary>
     public class IEC413CalViewController
     {
-        private const string CAL_USER_INPUT = "5000";
+        private static readonly string CAL_USER_INPUT = NorveRex.Properties.Settings.Default.CalibrationPassword;
         private static IEC413CalControl view;
         private static IEC413CalViewModel viewModel;
         private static ApplicationController controller;

@@ -27,7 +27,7 @@ namespace NorveRex.Views
     /// </summary>
     public abstract class MeasurementCalibrationController
     {
-        private const string CAL_USER_INPUT = "5000";
+        private static readonly string CAL_USER_INPUT = NorveRex.Properties.Settings.Default.CalibrationPassword;
         private readonly MeasurementCalibrationControl view;
         private readonly ASTCalMeasurementViewModel viewModel;
         private readonly DataTemplate calibrationPwdTemplate;

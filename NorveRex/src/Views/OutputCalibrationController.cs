@@ -31,7 +31,7 @@ namespace NorveRex.Views
     /// </summary>
     public abstract class OutputCalibrationController
     {
-        private const string CAL_USER_INPUT = "5000";
+        private static readonly string CAL_USER_INPUT = NorveRex.Properties.Settings.Default.CalibrationPassword;
         private readonly UserControl view;
         private readonly IOutputCalibrationViewModel viewModel;
         private readonly DataTemplate calibrationPwdTemplate;

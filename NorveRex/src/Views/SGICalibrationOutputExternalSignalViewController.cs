@@ -38,7 +38,7 @@ namespace NorveRex.Views
         private string scpiAdjustCommand = string.Empty;
         private string scpiCalParameterCommand = string.Empty;
 
-        private const string CAL_PASSWORD = "6867";
+        private static readonly string CAL_PASSWORD = NorveRex.Properties.Settings.Default.SGICalibrationPassword;
 
         private DataTemplate CalibrationPwdTemplate;
         private DataTemplate InitializeCalibrationemplate;

@@ -152,7 +152,7 @@ namespace NorveRex.Views.Calibration
                     {
                         return "Please enter valid Password";
                     }
-                    else if (Input_string.ToLowerInvariant() != "calinst_lock")
+                    else if (Input_string.ToLowerInvariant() != NorveRex.Properties.Settings.Default.CalReportPassword.ToLowerInvariant())
                     {
                         return "Please enter valid Password";
                     }

@@ -25,7 +25,7 @@ namespace NorveRex.Views.Calibration
     /// </summary>
     public abstract class CalibrationReportController
     {
-        private const string CAL_USER_INPUT = "5000";
+        private static readonly string CAL_USER_INPUT = NorveRex.Properties.Settings.Default.CalibrationPassword;
         private readonly SQCalReportControl view;
         private readonly ASTCalReportViewModel viewModel;
         private readonly DataTemplate calibrationPwdTemplate;

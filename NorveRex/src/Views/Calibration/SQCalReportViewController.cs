@@ -38,7 +38,7 @@ namespace NorveRex.Views.Calibration
 
         private DataTemplate CalibrationPwdTemplate;
         private DataTemplate CalibrationReportTemplate;
-        private const string CAL_USER_INPUT = "5000";
+        private static readonly string CAL_USER_INPUT = NorveRex.Properties.Settings.Default.CalibrationPassword;
 
         private List<OptionItem<VoltageRangeMode>> AcVoltageRanges;
         private List<OptionItem<VoltageRangeMode>> DcVoltageRanges;
