@@ -197,9 +197,9 @@ namespace NorveRex.Controller
         {
             string productRangeId = (DeviceConfigurationService.DeviceDescriptionController.GetCurrentDeviceModel().ProductRangeID);
 
-            // Every product other than SEQUOIA takes this branch, so the TAHOE test in the else-if
-            // is never reached and only SEQUOIA uses the high/low limit path.
-            if (productRangeId.ToUpperInvariant() != "SEQUOIA")
+            // Products other than SEQUOIA and TAHOE take this branch; those two use the high/low
+            // limit path.
+            if (productRangeId.ToUpperInvariant() != "SEQUOIA" && productRangeId.ToUpperInvariant() != "TAHOE")
             {
                 var result = communicationService.Read("curr?max");
                 if (!string.IsNullOrEmpty(result.DeviceValue))
@@ -264,15 +264,14 @@ namespace NorveRex.Controller
                     result = ReadFromDevice("reg:curr?min");
                     if (!string.IsNullOrEmpty(result))
                     {
-                        // double.Parse throws on a non-empty reply that is not a number, unlike
-                        // the TryParse calls above.
-                        DeviceContext.Instance.SteadyState.RegenCurrentVal.Min = double.Parse(result, CultureInfo.InvariantCulture);
+                        // A reply that is not a number gives 0, as with the TryParse calls above.
+                        DeviceContext.Instance.SteadyState.RegenCurrentVal.Min = DoubleParse(result);
                     }
                     //get reg:curr:max
                     result = ReadFromDevice("reg:curr?max");
                     if (!string.IsNullOrEmpty(result))
                     {
-                        DeviceContext.Instance.SteadyState.RegenCurrentVal.Max = double.Parse(result, CultureInfo.InvariantCulture);
+                        DeviceContext.Instance.SteadyState.RegenCurrentVal.Max = DoubleParse(result);
                     }
                 }
             }                
