@@ -209,14 +209,16 @@ public partial class ApplicationController : PropertyChangedBase
                 {
                     double dCurrentMax;
                     // A failed parse leaves dCurrentMax at 0, which triggers the early return
-                    // below.
+                    // below; the controls are unlocked before it.
                     double.TryParse(readOperationResult.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out dCurrentMax);
                     DeviceContext.Instance.SteadyState.Current.Max = Math.Round(dCurrentMax, 3);
 
-                    // This return skips re-enabling the user controls and resetting the user
-                    // action state at the end of the method.
                     if (dCurrentMax == 0)
+                    {
+                        this.UserControlEnableDisable(true);
+                        this.steadyStateViewModel.SetUserActionState(UserActionValue.FromUI);
                         return;
+                    }
 
                     readOperationResult = communicationService.Read("curr?");
                     double dCurrent;
@@ -264,14 +266,13 @@ public partial class ApplicationController : PropertyChangedBase
 
             if (!string.IsNullOrEmpty(readOperationResult.DeviceValue))
             {
-                // double.Parse throws on a reply that is not a number, unlike the TryParse calls
-                // above.
-                DeviceContext.Instance.SteadyState.RegenCurrentVal.Min = double.Parse(readOperationResult.DeviceValue, CultureInfo.InvariantCulture);
+                // A reply that is not a number gives 0, as with the TryParse calls above.
+                DeviceContext.Instance.SteadyState.RegenCurrentVal.Min = DoubleParse(readOperationResult.DeviceValue);
             }
             readOperationResult = communicationService.Read("reg:curr?max");
             if (!string.IsNullOrEmpty(readOperationResult.DeviceValue))
             {
-                DeviceContext.Instance.SteadyState.RegenCurrentVal.Max = double.Parse(readOperationResult.DeviceValue, CultureInfo.InvariantCulture);
+                DeviceContext.Instance.SteadyState.RegenCurrentVal.Max = DoubleParse(readOperationResult.DeviceValue);
             }
         }
 
