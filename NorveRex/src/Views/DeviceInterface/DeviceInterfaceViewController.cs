@@ -666,7 +666,7 @@ namespace NorveRex.Views.DeviceInterface
                     {
                         if (viewModel.SelectedConnection is IEEE488ConnectionSettings)
                         {
-                            PowerSeries.Communication.Contracts.Entities.IEEE488ConnectionSettings tempIeee488ConnSettings = IEEE488ConnectionSettings.CovertFromDomainEntity(_ieee488DeviceInfo.ConnectionSettings);
+                            IEEE488ConnectionSettings tempIeee488ConnSettings = IEEE488ConnectionSettings.CovertFromDomainEntity(_ieee488DeviceInfo.ConnectionSettings);
                             IEEE488ConnectionSettings selectedIeee488ConnSettings = viewModel.PossibleConnections.FirstOrDefault(x => x is IEEE488ConnectionSettings) as IEEE488ConnectionSettings;
                             selectedIeee488ConnSettings.BoardID = tempIeee488ConnSettings.BoardID;
                             selectedIeee488ConnSettings.PrimaryAddress = tempIeee488ConnSettings.PrimaryAddress;

@@ -82,9 +82,9 @@ namespace PowerSeries.PresentationEntities.DeviceInterface
             };
         }
 
-        public static PowerSeries.Communication.Contracts.Entities.IEEE488ConnectionSettings CovertFromDomainEntity(PowerSeries.Communication.Contracts.Entities.IEEE488ConnectionSettings domainEntity)
+        public static IEEE488ConnectionSettings CovertFromDomainEntity(PowerSeries.Communication.Contracts.Entities.IEEE488ConnectionSettings domainEntity)
         {
-            return new PowerSeries.Communication.Contracts.Entities.IEEE488ConnectionSettings()
+            return new IEEE488ConnectionSettings()
             {
                 BoardID = domainEntity.BoardID,
                 PrimaryAddress = domainEntity.PrimaryAddress,
