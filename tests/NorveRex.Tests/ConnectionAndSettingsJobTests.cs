@@ -91,6 +91,8 @@ namespace NorveRex.Tests
             Assert.Contains(model, instrument.Description);
             // The read names its termination character as an XDR int, big-endian, as an instrument decodes it.
             Assert.Equal(new byte[] { 0, 0, 0, (byte)'\n' }, new VXI.DeviceReadParms { DeviceFlags = new VXI.DeviceFlags(), TerminationCharacter = (byte)'\n' }.GetBytes().Skip(20));
+            // A denied reply (xid, REPLY, MSG_DENIED, AUTH_ERROR, auth status) has no verifier before its reject status.
+            Assert.Equal(RPC.RejectStatus.AUTH_ERROR, new RPC.ReplyMessage(new byte[] { 0, 0, 0, 7, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1 }, false).reject_stat);
         }
 
         [Fact]

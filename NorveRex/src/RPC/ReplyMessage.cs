@@ -69,10 +69,11 @@ namespace RPC
             index += 4;
             reply_stat = (ReplyStatus)ExtractInteger(tempData, index);
             index += 4;
-            // Skips the verifier flavor and length, which assumes the verifier body is empty.
-            index += 8;
             if (reply_stat == ReplyStatus.MSG_ACCEPTED)
             {
+                // Skips the verifier flavor and length, which assumes the verifier body is empty.
+                // A denied reply has no verifier: its reject status follows the reply status.
+                index += 8;
                 accept_stat = (AcceptStatus)ExtractInteger(tempData, index);
                 index += 4;
                 if (accept_stat == AcceptStatus.SUCCESS)
