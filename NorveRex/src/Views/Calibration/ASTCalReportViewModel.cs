@@ -231,13 +231,13 @@ namespace NorveRex.Views.Calibration
                 Type = ASTCalibrationReportTypeEnum.Phase
             };
 
-            // Both phase rows carry a query string, and Value is what tells External and Auxiliary
-            // apart.
+            // The External row reads the sense input's coefficients and the Auxiliary row the
+            // ext input's, as in the SQ report.
             item.AcCalibrationReportCoefficients.Add(new CalibrationReportItem<ASTCalibrationReportCoefficents>
             {
                 Text = "External(Freq1,Low1,High1,Freq2,Low2,High2,,Freq3,Low3,High3,Freq4,Low4,High4)",
                 Value = ASTCalibrationReportCoefficents.PhaseExternal,
-                ScpiCommand = "cal:phase?ext"
+                ScpiCommand = "cal:phase?sense"
 
             });
 
