@@ -500,11 +500,11 @@ namespace NorveRex.Views
             readOperationResult = communicationService.Read("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":MOD:RALVALIX?");
             if (!string.IsNullOrEmpty(readOperationResult.DeviceValue) && !readOperationResult.DeviceValue.Contains("No Error"))
             {
-                if (readOperationResult.DeviceValue == "ON,INIT")
+                if (readOperationResult.DeviceValue == "ON")
                     
-                    viewModel.IsPONSRelayOn = true;
+                    viewModel.IsPONSASTDCRelayOn = true;
                 else
-                    viewModel.IsPONSRelayOn = false;
+                    viewModel.IsPONSASTDCRelayOn = false;
             }
 
             // System Config Page
@@ -573,12 +573,12 @@ namespace NorveRex.Views
                 }
                 else if (readOperationResult.DeviceValue == "2")
                 {
-                    var item = viewModel.ASTDCPONSRegulationModes.FirstOrDefault(x => x.Value == ASTDCPONSRegulationMode.CONSTANTPOWER);
+                    var item = viewModel.ASTDCPONSRegulationModes.FirstOrDefault(x => x.Value == ASTDCPONSRegulationMode.CONSTANTVOLTAGE);
                     if (item != null) item.IsChecked = true;
                 }
                 else if (readOperationResult.DeviceValue == "3")
                 {
-                    var item = viewModel.ASTDCPONSRegulationModes.FirstOrDefault(x => x.Value == ASTDCPONSRegulationMode.CONSTANTVOLTAGE);
+                    var item = viewModel.ASTDCPONSRegulationModes.FirstOrDefault(x => x.Value == ASTDCPONSRegulationMode.CONSTANTPOWER);
                     if (item != null) item.IsChecked = true;
                 }
             }
