@@ -367,7 +367,7 @@ namespace NorveRex.Views
             {
                 // The transient and output trigger blocks set their own flag around the update,
                 // and the final block sets both to FromUI anyway.
-                DeviceContext.Instance.SteadyState.UserActionState.IsUserActionForTransientMode = UserActionValue.FromUI;
+                DeviceContext.Instance.SteadyState.UserActionState.IsUserActionForTransientMode = UserActionValue.FromCode;
 
                 var transientMode = this.TransientModes.FirstOrDefault(x => x.Value.ToString().ToUpperInvariant() == DeviceContext.Instance.SteadyState.TransientMode.Value.ToString().ToUpperInvariant());
                 if (transientMode != null)
@@ -376,7 +376,7 @@ namespace NorveRex.Views
                     transientMode.IsChecked = true;
                 }
 
-                DeviceContext.Instance.SteadyState.UserActionState.IsUserActionForTransientMode = UserActionValue.FromCode;
+                DeviceContext.Instance.SteadyState.UserActionState.IsUserActionForTransientMode = UserActionValue.FromUI;
             }
 
             if (DeviceSettingProvider.Instance.OutputTriggerMode != null)
