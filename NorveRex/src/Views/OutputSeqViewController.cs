@@ -505,11 +505,11 @@ namespace NorveRex.Views
                 FilterIndex = 1
             };
 
-            // Cancelling the dialog writes nothing.
-            if (dialog.ShowDialog().GetValueOrDefault() == true)
+            // Cancelling the dialog writes nothing. The dialog and the grid export touch UI
+            // elements, so they run on the dispatcher. This method can be reached from the worker
+            // thread through MeasureData.
+            if (Application.Current.Dispatcher.Invoke(() => dialog.ShowDialog()).GetValueOrDefault() == true)
             {
-                // Grid export touches UI elements, so it runs on the dispatcher. This method can
-                // be reached from the worker thread through MeasureData.
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     using (Stream stream = dialog.OpenFile())
