@@ -5,8 +5,7 @@ using System.Linq;
 namespace NorveRex.Views.TestStandards.Boeing787.Software.Revisions
 {
     /// <summary>
-    /// Revision B adds 235 V and ground handling AC categories and a sixth DC type; its 115 V
-    /// category is capped at 400 Hz.
+    /// Revision B adds 235 V and ground handling AC categories and a sixth DC type.
     /// </summary>
     public class Boeing787TestRevisionB : TestStandardRevision
     {
@@ -45,9 +44,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software.Revisions
             newCategory.VoltageRange.Min = 0;
             newCategory.VoltageRange.Max = 115;
             newCategory.FrequencyRange.Min = 0;
-            // The maximum here is 400 Hz, lower than the 360-800 Hz shown in the category name and
-            // lower than the 800 Hz used in revision A.
-            newCategory.FrequencyRange.Max = 400;
+            newCategory.FrequencyRange.Max = 800;
             // The structure file path is folder of the executable, then IniFolderPath, then the
             // category's ini file name, e.g.
             // ...\TestLibrary\Boeing787\B787_RevB\787_Structure_Tbl_115VAC.ini.

@@ -45,9 +45,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software.Revisions
             newCategory.VoltageRange.Min = 0;
             newCategory.VoltageRange.Max = 115;
             newCategory.FrequencyRange.Min = 0;
-            // The maximum here is 400 Hz, lower than the 360-800 Hz shown in the category name,
-            // matching revision B.
-            newCategory.FrequencyRange.Max = 400;
+            newCategory.FrequencyRange.Max = 800;
             // The structure file path is folder of the executable, then IniFolderPath, then the
             // category's ini file name, e.g.
             // ...\TestLibrary\Boeing787\B787_RevC\787_Structure_Tbl_115VAC.ini.
