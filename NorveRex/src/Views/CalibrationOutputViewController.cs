@@ -572,7 +572,7 @@ namespace NorveRex.Views
 
         /// <summary>
         /// Phases are uncoupled while each instrument is written and coupled again at the end.
-        /// Phase 1 is always restored. Split mode also restores 2 and 3, and Three mode only 3.
+        /// Phase 1 is always restored. Three mode also restores 2 and 3, and Split mode only 3.
         /// </summary>
         private void ReturnToSteadyStateSettings()
         {
@@ -585,7 +585,7 @@ namespace NorveRex.Views
             {
                 communicationService.Write("inst:nsel 1;:volt:ac " + steadyStateVoltA.ToString(CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformA);
             }
-            if (phaseMode == PhaseMode.Three)
+            if (phaseMode == PhaseMode.Split)
             {
                 if (steadyStateVoltMode == VoltageMode.Dc)
                 {
@@ -596,7 +596,7 @@ namespace NorveRex.Views
                     communicationService.Write("inst:nsel 3;:volt:ac " + steadyStateVoltC.ToString(CultureInfo.InvariantCulture) + ";:func " + steadyStateWaveformC);
                 }
             }
-            else if (phaseMode == PhaseMode.Split)
+            else if (phaseMode == PhaseMode.Three)
             {
                 if (steadyStateVoltMode == VoltageMode.Dc)
                 {
