@@ -1502,8 +1502,8 @@ namespace NorveRex.Views.TestStandards.Core
                                                 GraphImage = CurrGraphImagePhase.FirstOrDefault(x => x.PhaseNo == phaseNo).Image
                                             });
                                     }
-                                    phaseNo++;
                                 }
+                                phaseNo++;
                             });
 
                         }

@@ -1350,6 +1350,19 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                 controller.SetFMStatusToRestart();
                 controller.NotifyToStatusBar("Test Cancelled");
             }
+            catch (Exception ex)
+            {
+                // Any other error ends the run as a cancel does, and also stops the timer.
+                this.testTimer.Stop();
+                _viewModel.IsTestRunning = false;
+                DeviceContext.Instance.IsDeviceBusy = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                }));
+                controller.SetFMStatusToRestart();
+                controller.NotifyToStatusBar("Test failed: " + ex.Message);
+            }
             finally
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
@@ -1410,9 +1423,9 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                            {
                                if (p.IsChecked)
                                {
-                                   // phaseNo counts only checked phases, so with phase B unchecked
-                                   // phase C is fetched as image 1. FirstOrDefault returns null
-                                   // when no image has that number, and .Image then throws.
+                                   // phaseNo is the phase's own index, the number its image was
+                                   // captured under. FirstOrDefault returns null when no image has
+                                   // that number, and .Image then throws.
                                    if (WaveformImagePhase.Count > 0)
                                    {
                                        _viewModel.TestReportDataSource.WaveformData.Add(new ReportGraph()
@@ -1429,8 +1442,8 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                                            GraphImage = CurrGraphImagePhase.FirstOrDefault(x => x.PhaseNo == phaseNo).Image
                                        });
                                    }
-                                   phaseNo++;
                                }
+                               phaseNo++;
                            });
                     }
                     else

@@ -1425,8 +1425,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                 if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.ThreePhase || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Four_Wire)
                 {
                     // Four_Wire has no phase B, so images are taken only at indexes 0 and 2.
-                    // ShowTestReport pairs them with a running index, so the second checked phase
-                    // looks up index 1.
+                    // ShowTestReport pairs each checked phase with the image of its own index.
                     if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Four_Wire)
                     {
                         System.Windows.Application.Current.Dispatcher.Invoke((Action)(() => _viewModel.SelectedPhaseToPlotChartData = _viewModel.Phases[1]), DispatcherPriority.Render);
@@ -2046,10 +2045,8 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                                                 GraphImage = CurrGraphImagePhase.FirstOrDefault(x => x.PhaseNo == phaseNo).Image
                                             });
                                     }
-                                    // phaseNo counts only checked phases, so the image picked is
-                                    // the nth capture, not the phase's own index.
-                                    phaseNo++;
                                 }
+                                phaseNo++;
                             });
                         }
                         else

@@ -1113,32 +1113,32 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                             // Phases[0..2] map to instruments 1..3. In Split phase mode
                             // instrument 2 (phase B) is not written. With the advanced option the
                             // waveform is also reset to sine.
-                            scpistr = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString() + ";:func sin";
+                            scpistr = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                             this.communicationService.Write(scpistr);
                             if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Split)
                             {
-                                scpistr = "inst:nsel 2;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString() + ";:func sin";
+                                scpistr = "inst:nsel 2;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                                 this.communicationService.Write(scpistr);
                             }
-                            scpistr = "inst:nsel 3;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString() + ";:func sin";
+                            scpistr = "inst:nsel 3;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                             this.communicationService.Write(scpistr);
                         }
                         else
                         {
-                            scpistr = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                            scpistr = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                             this.communicationService.Write(scpistr);
                             if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Split)
                             {
-                                scpistr = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                                scpistr = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                                 this.communicationService.Write(scpistr);
                             }
-                            scpistr = "inst:nsel 3;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                            scpistr = "inst:nsel 3;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                             this.communicationService.Write(scpistr);
                         }
                     }
                     else
                     {
-                        scpistr = "volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        scpistr = "volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         this.communicationService.Write(scpistr);
                         if (bIsAdvOptFeatEnbled)
                         {
@@ -1148,26 +1148,26 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                     }
                     // Frequency, frequency slew and phase are fixed after the voltages, and only
                     // for non-DC modes.
-                    scpistr = "freq:mode fix;:freq:slew:mode fix;:phase:mode fix;:freq " + DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString();
+                    scpistr = "freq:mode fix;:freq:slew:mode fix;:phase:mode fix;:freq " + DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString(CultureInfo.InvariantCulture);
                     this.communicationService.Write(scpistr);
                 }
                 else
                 {
                     if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                     {
-                        scpistr = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        scpistr = "inst:coup none;:inst:nsel 1;:volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         this.communicationService.Write(scpistr);
                         if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Split)
                         {
-                            scpistr = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                            scpistr = "inst:nsel 2;:volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                             this.communicationService.Write(scpistr);
                         }
-                        scpistr = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                        scpistr = "inst:nsel 3;:volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                         this.communicationService.Write(scpistr);
                     }
                     else
                     {
-                        scpistr = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        scpistr = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         this.communicationService.Write(scpistr);
                     }
                 }
@@ -1333,6 +1333,19 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                 controller.NotifyToStatusBar("Test Cancelled");
                 
             }
+            catch (Exception ex)
+            {
+                // Any other error ends the run as a cancel does, and also stops the timer.
+                this.testTimer.Stop();
+                _viewModel.IsTestRunning = false;
+                DeviceContext.Instance.IsDeviceBusy = false;
+                System.Windows.Application.Current.Dispatcher.Invoke((Action)delegate
+                {
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                });
+                controller.SetFMStatusToRestart();
+                controller.NotifyToStatusBar("Test failed: " + ex.Message);
+            }
             finally
             {
                 System.Windows.Application.Current.Dispatcher.Invoke((Action)delegate { _viewModel.IsRunBtnEnable = true; });
@@ -1383,7 +1396,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                 {
                     if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Split)
                     {
-                        // PhaseNo counts only checked phases and selects the image with the same
+                        // PhaseNo is the phase's own index and selects the image with the same
                         // PhaseNo.
                         int PhaseNo = 0;
                         DeviceContext.Instance.SteadyState.Phases.ToList().ForEach(p =>
@@ -1409,8 +1422,8 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                                         GraphImage = CurrGraphImagePhase.FirstOrDefault(x => x.PhaseNo == PhaseNo).Image
                                     });
                                 }
-                                PhaseNo++;
                             }
+                            PhaseNo++;
                         });
                     }
                     else

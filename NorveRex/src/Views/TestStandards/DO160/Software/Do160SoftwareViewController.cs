@@ -1521,6 +1521,19 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                 controller.SetFMStatusToRestart();
                 controller.NotifyToStatusBar("Test Cancelled");
             }
+            catch (Exception ex)
+            {
+                // Any other error ends the run as a cancel does, and also stops the timer.
+                this.testTimer.Stop();
+                _viewModel.IsTestRunning = false;
+                DeviceContext.Instance.IsDeviceBusy = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                {
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                });
+                controller.SetFMStatusToRestart();
+                controller.NotifyToStatusBar("Test failed: " + ex.Message);
+            }
             finally
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(() =>
@@ -1617,9 +1630,9 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                     {
                         if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PowerSeries.Common.Enums.PhaseMode.Three || DeviceContext.Instance.SteadyState.PhaseMode.Value == PowerSeries.Common.Enums.PhaseMode.Split)
                         {
-                            // phaseNo counts only checked phases, so the n-th checked phase is
-                            // paired with the image whose PhaseNo is n. In split mode with phases
-                            // A and C checked, C gets image 1.
+                            // phaseNo is the phase's own index, so each checked phase is paired
+                            // with its own image. In split mode with phases A and C checked, C
+                            // gets image 2.
                             var phaseNo = 0;
 
                             DeviceContext.Instance.SteadyState.Phases.ToList().ForEach(p =>
@@ -1647,8 +1660,8 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                                                 GraphImage = CurrGraphImagePhase.FirstOrDefault(x => x.PhaseNo == phaseNo).Image
                                             });
                                     }
-                                    phaseNo++;
                                 }
+                                phaseNo++;
                             });
 
 
