@@ -776,18 +776,18 @@ namespace NorveRex.Views
         void SaveSettingsToDevice()
         {
             //Average Voltage
-            communicationService.Write("MEASURE" + DeviceContext.Instance.DeviceInfo.Channel + ":VOLT:AVERAGE " + viewModel.VoltageAvgSamples.CurrentValue.ToString());
+            communicationService.Write("MEASURE" + DeviceContext.Instance.DeviceInfo.Channel + ":VOLT:AVERAGE " + viewModel.VoltageAvgSamples.CurrentValue.ToString(CultureInfo.InvariantCulture));
 
             if (viewModel.SteadyState.IsCurrAvgSamplesVisible)
             {
                 //Average Current
-                communicationService.Write("MEASURE" + DeviceContext.Instance.DeviceInfo.Channel + ":CURR:AVERAGE " + viewModel.CurrentAvgSamples.CurrentValue.ToString());
+                communicationService.Write("MEASURE" + DeviceContext.Instance.DeviceInfo.Channel + ":CURR:AVERAGE " + viewModel.CurrentAvgSamples.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
 
             if (viewModel.SteadyState.IsTotalCurrentVisible)
             {
                 //Total Current
-                communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":MOD:TOTALCURR " + viewModel.TotalSystemCurrent.CurrentValue.ToString());
+                communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":MOD:TOTALCURR " + viewModel.TotalSystemCurrent.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
 
 
@@ -909,18 +909,18 @@ namespace NorveRex.Views
             {
                 if (viewModel.IsPONSRelayOn)
                     communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel +":MOD:SETPOINTSAVE 0 " + 
-                    viewModel.VoltagePONS.CurrentValue.ToString() + " " + 
-                    viewModel.CurrentPONS.CurrentValue.ToString() + " " +
-                    viewModel.OVPPONS.CurrentValue.ToString() + " 1");
+                    viewModel.VoltagePONS.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + 
+                    viewModel.CurrentPONS.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " +
+                    viewModel.OVPPONS.CurrentValue.ToString(CultureInfo.InvariantCulture) + " 1");
                 else
-                        communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":MOD:SETPOINTSAVE 0 " + viewModel.VoltagePONS.CurrentValue.ToString() + " " + viewModel.CurrentPONS.CurrentValue.ToString() + " " +
-                        viewModel.OVPPONS.CurrentValue.ToString() + " 0");  
+                        communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":MOD:SETPOINTSAVE 0 " + viewModel.VoltagePONS.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + viewModel.CurrentPONS.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " +
+                        viewModel.OVPPONS.CurrentValue.ToString(CultureInfo.InvariantCulture) + " 0");  
             }
             else
             {
-                communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INITIAL:VOLT " + viewModel.VoltagePONS.CurrentValue.ToString());
-                communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INITIAL:CURR " + viewModel.CurrentPONS.CurrentValue.ToString());
-                communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INITIAL:VOLTAGE:PROTECTION " + viewModel.OVPPONS.CurrentValue.ToString());
+                communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INITIAL:VOLT " + viewModel.VoltagePONS.CurrentValue.ToString(CultureInfo.InvariantCulture));
+                communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INITIAL:CURR " + viewModel.CurrentPONS.CurrentValue.ToString(CultureInfo.InvariantCulture));
+                communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INITIAL:VOLTAGE:PROTECTION " + viewModel.OVPPONS.CurrentValue.ToString(CultureInfo.InvariantCulture));
                 if (DeviceContext.Instance.SteadyState.IsCurrAvgSamplesVisible)
                 {
                     communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:MEAS:CURR:AVE " + viewModel.CurrAvgSamplesPONS.ToString());
@@ -947,26 +947,26 @@ namespace NorveRex.Views
         void SaveASTDCRalvaLixSetttingsFromDevice()
         {
             // Volatge
-            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLTAGE " + viewModel.VoltagePONSASTDC.CurrentValue.ToString());
+            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLTAGE " + viewModel.VoltagePONSASTDC.CurrentValue.ToString(CultureInfo.InvariantCulture));
             //Current
-            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:CURRENT " + viewModel.CurrentPONSASTDC.CurrentValue.ToString());
+            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:CURRENT " + viewModel.CurrentPONSASTDC.CurrentValue.ToString(CultureInfo.InvariantCulture));
             //OV
-            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:PROT " + viewModel.OvpPONSASTDC.CurrentValue.ToString());
+            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:PROT " + viewModel.OvpPONSASTDC.CurrentValue.ToString(CultureInfo.InvariantCulture));
             //Power
             if (viewModel.IsPONSPOWRefModeVisible)
             {
                 // The power setpoint is sent only when the power reference mode is shown, the same
                 // condition the read uses.
-                communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:POW " + viewModel.PowerPONSASTDC.CurrentValue.ToString());
+                communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:POW " + viewModel.PowerPONSASTDC.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
             // Volatge Soft Limit
-            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:LIM " + viewModel.VoltageSoftLimPONSASTDC.CurrentValue.ToString());
+            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:LIM " + viewModel.VoltageSoftLimPONSASTDC.CurrentValue.ToString(CultureInfo.InvariantCulture));
             //Current Limit
-            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:CURR:LIM " + viewModel.CurrentSoftLimPONSASTDC.CurrentValue.ToString());
+            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:CURR:LIM " + viewModel.CurrentSoftLimPONSASTDC.CurrentValue.ToString(CultureInfo.InvariantCulture));
             //Current Avg
-            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:MEAS:CURR:AVERAGE " + viewModel.CurrMeasAvgPONSASTDC.CurrentValue.ToString());
+            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:MEAS:CURR:AVERAGE " + viewModel.CurrMeasAvgPONSASTDC.CurrentValue.ToString(CultureInfo.InvariantCulture));
             //Volatge Avg
-            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:MEAS:VOLT:AVERAGE " + viewModel.VoltMeasAvgPONSASTDC.CurrentValue.ToString());
+            communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:MEAS:VOLT:AVERAGE " + viewModel.VoltMeasAvgPONSASTDC.CurrentValue.ToString(CultureInfo.InvariantCulture));
             //POwer ON
             if (viewModel.IsPONSASTDCRelayOn)
                 communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":MOD:RALVALIX ON");
@@ -1049,21 +1049,21 @@ namespace NorveRex.Views
                 // source, FSCR without OV for the resistive source, and nothing for 4-20mA.
                 if (item1.Value == ASTDCPONSExternalRefSource.VOLT)
                 {
-                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:CURR:PROG:FSC " + viewModel.ASTDCPONSCurrRefFSCRanges.CurrentValue.ToString());
-                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:PROT:FSC " + viewModel.ASTDCPONSOVRefFSCRanges.CurrentValue.ToString());
-                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:PROG:FSC " + viewModel.ASTDCPONSVoltRefFSCRanges.CurrentValue.ToString());
+                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:CURR:PROG:FSC " + viewModel.ASTDCPONSCurrRefFSCRanges.CurrentValue.ToString(CultureInfo.InvariantCulture));
+                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:PROT:FSC " + viewModel.ASTDCPONSOVRefFSCRanges.CurrentValue.ToString(CultureInfo.InvariantCulture));
+                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:PROG:FSC " + viewModel.ASTDCPONSVoltRefFSCRanges.CurrentValue.ToString(CultureInfo.InvariantCulture));
                     if (viewModel.IsPONSPOWRefModeVisible)
                     {
-                        communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:POW:PROG:FSC " + viewModel.ASTDCPONSPowRefFSCRanges.CurrentValue.ToString());
+                        communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:POW:PROG:FSC " + viewModel.ASTDCPONSPowRefFSCRanges.CurrentValue.ToString(CultureInfo.InvariantCulture));
                     }
                 }
                 else if (item1.Value == ASTDCPONSExternalRefSource.RESISTIVE)
                 {
-                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:CURR:PROG:FSCR " + viewModel.ASTDCPONSCurrRefFSCRanges.CurrentValue.ToString());
-                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:PROG:FSCR " + viewModel.ASTDCPONSVoltRefFSCRanges.CurrentValue.ToString());
+                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:CURR:PROG:FSCR " + viewModel.ASTDCPONSCurrRefFSCRanges.CurrentValue.ToString(CultureInfo.InvariantCulture));
+                    communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:VOLT:PROG:FSCR " + viewModel.ASTDCPONSVoltRefFSCRanges.CurrentValue.ToString(CultureInfo.InvariantCulture));
                     if (viewModel.IsPONSPOWRefModeVisible)
                     {
-                        communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:POW:PROG:FSCR " + viewModel.ASTDCPONSPowRefFSCRanges.CurrentValue.ToString());
+                        communicationService.Write("CAL" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:POW:PROG:FSCR " + viewModel.ASTDCPONSPowRefFSCRanges.CurrentValue.ToString(CultureInfo.InvariantCulture));
                     }
                 }
                 
@@ -1184,9 +1184,9 @@ namespace NorveRex.Views
             // Example: on channel 1, Profile3 with 10.5, 2, 12 and relay on sends
             // "CALIBRATE1:MOD:SETPOINTSAVE 3 10.5 2 12 1".
             communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":MOD:SETPOINTSAVE " + profile + " " +
-                viewModel.VoltageProfile.CurrentValue.ToString() + " " +
-                viewModel.CurrentProfile.CurrentValue.ToString() + " " +
-                viewModel.OVPProfile.CurrentValue.ToString() + " " + isPOnRelayOn);
+                viewModel.VoltageProfile.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " +
+                viewModel.CurrentProfile.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " +
+                viewModel.OVPProfile.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + isPOnRelayOn);
         }
 
         void ApplyProfileToDevice(string profileName)
