@@ -423,8 +423,8 @@ namespace NorveRex.Views
             }
             else
             {
-                communicationService.Write("freq:mode fix;:freq:slew:mode fix");
                 communicationService.Write("inst:coup all");
+                communicationService.Write("freq:mode fix;:freq:slew:mode fix");
                 communicationService.Write("volt:mode fix;:volt:slew:mode fix");
             }
 

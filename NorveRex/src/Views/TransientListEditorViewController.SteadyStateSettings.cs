@@ -100,9 +100,9 @@ namespace NorveRex.Views
                 this.communicationService.Write("inst:coup none");
 
                 if (this.steadyStateVoltMode == VoltageMode.DC)
-                    this.communicationService.Write("inst:nsel 1;:curr:mode fix;:volt:dc " + this.steadyStateCurrA.ToString());
+                    this.communicationService.Write("inst:nsel 1;:curr:mode fix;:volt:dc " + this.steadyStateCurrA.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 else
-                    this.communicationService.Write("inst:nsel 1;:curr:mode fix;:volt:ac " + this.steadyStateCurrA.ToString() + ";:func " + this.steadyStateWaveformA);
+                    this.communicationService.Write("inst:nsel 1;:curr:mode fix;:volt:ac " + this.steadyStateCurrA.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + this.steadyStateWaveformA);
 
                 if (this.phaseMode == PhaseMode.ThreePhase || this.phaseMode == PhaseMode.ThreePhase120)
                 {
@@ -111,15 +111,15 @@ namespace NorveRex.Views
                     if (this.phaseMode != PhaseMode.ThreePhase120)
                     {
                         if (this.steadyStateVoltMode == VoltageMode.DC)
-                            this.communicationService.Write("inst:nsel 2;:curr:mode fix;:volt:dc " + this.steadyStateCurrB.ToString());
+                            this.communicationService.Write("inst:nsel 2;:curr:mode fix;:volt:dc " + this.steadyStateCurrB.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         else
-                            this.communicationService.Write("inst:nsel 2;:curr:mode fix;:volt:ac " + this.steadyStateCurrB.ToString() + ";:func " + this.steadyStateWaveformB);
+                            this.communicationService.Write("inst:nsel 2;:curr:mode fix;:volt:ac " + this.steadyStateCurrB.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + this.steadyStateWaveformB);
                     }
 
                     if (this.steadyStateVoltMode == VoltageMode.DC)
-                        this.communicationService.Write("inst:nsel 3;:curr:mode fix;:volt:dc " + this.steadyStateCurrC.ToString());
+                        this.communicationService.Write("inst:nsel 3;:curr:mode fix;:volt:dc " + this.steadyStateCurrC.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     else
-                        this.communicationService.Write("inst:nsel 3;:curr:mode fix;:volt:ac " + this.steadyStateCurrC.ToString() + ";:func " + this.steadyStateWaveformC);
+                        this.communicationService.Write("inst:nsel 3;:curr:mode fix;:volt:ac " + this.steadyStateCurrC.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + this.steadyStateWaveformC);
                 }
 
                 // Coupling is restored, and the fixed modes are sent once for all phases, only
@@ -133,35 +133,35 @@ namespace NorveRex.Views
                 this.communicationService.Write("inst:coup none");
 
                 if (this.steadyStateVoltMode == VoltageMode.DC)
-                    this.communicationService.Write("inst:nsel 1;:volt:mode fix;:volt:dc " + this.steadyStateVoltA.ToString());
+                    this.communicationService.Write("inst:nsel 1;:volt:mode fix;:volt:dc " + this.steadyStateVoltA.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 else
-                    this.communicationService.Write("inst:nsel 1;:volt:mode fix;:volt:ac " + this.steadyStateVoltA.ToString() + ";:func " + this.steadyStateWaveformA);
+                    this.communicationService.Write("inst:nsel 1;:volt:mode fix;:volt:ac " + this.steadyStateVoltA.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + this.steadyStateWaveformA);
 
                 if (this.phaseMode == PhaseMode.ThreePhase || this.phaseMode == PhaseMode.ThreePhase120)
                 {
                     if (this.phaseMode != PhaseMode.ThreePhase120)
                     {
                         if (this.steadyStateVoltMode == VoltageMode.DC)
-                            this.communicationService.Write("inst:nsel 2;:volt:mode fix;:volt:dc " + this.steadyStateVoltB.ToString());
+                            this.communicationService.Write("inst:nsel 2;:volt:mode fix;:volt:dc " + this.steadyStateVoltB.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         else
-                            this.communicationService.Write("inst:nsel 2;:volt:mode fix;:volt:ac " + this.steadyStateVoltB.ToString() + ";:func " + this.steadyStateWaveformB);
+                            this.communicationService.Write("inst:nsel 2;:volt:mode fix;:volt:ac " + this.steadyStateVoltB.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + this.steadyStateWaveformB);
                     }
 
                     if (this.steadyStateVoltMode == VoltageMode.DC)
-                        this.communicationService.Write("inst:nsel 3;:volt:mode fix;:volt:dc " + this.steadyStateVoltC.ToString());
+                        this.communicationService.Write("inst:nsel 3;:volt:mode fix;:volt:dc " + this.steadyStateVoltC.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     else
-                        this.communicationService.Write("inst:nsel 3;:volt:mode fix;:volt:ac " + this.steadyStateVoltC.ToString() + ";:func " + this.steadyStateWaveformC);
+                        this.communicationService.Write("inst:nsel 3;:volt:mode fix;:volt:ac " + this.steadyStateVoltC.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";:func " + this.steadyStateWaveformC);
                 }
 
+                this.communicationService.Write("inst:coup all");
                 // Frequency is sent only for AC output; in DC mode no frequency command is written
                 // at all.
                 if (this.steadyStateVoltMode != VoltageMode.DC)
                 {
-                    this.communicationService.Write("freq:mode fix;:freq " + this.steadyStateFreq.ToString());
+                    this.communicationService.Write("freq:mode fix;:freq " + this.steadyStateFreq.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     this.communicationService.Write("freq:slew:mode fix");
                 }
 
-                this.communicationService.Write("inst:coup all");
                 this.communicationService.Write("volt:mode fix");
                 this.communicationService.Write("volt:slew:mode fix");
             }

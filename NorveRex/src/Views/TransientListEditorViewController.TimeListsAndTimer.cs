@@ -304,9 +304,9 @@ namespace NorveRex.Views
           communicationService.Write("inst:nsel 3;:volt:mode fix");
         }
 
+        communicationService.Write("inst:coup all");
         communicationService.Write("freq:mode fix");
         communicationService.Write("freq:slew:mode fix");
-        communicationService.Write("inst:coup all");
         communicationService.Write("volt:mode fix");
         communicationService.Write("volt:slew:mode fix");
       }

@@ -298,8 +298,8 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
             // the TTL output back to its normal source so later steady-state operation is not left
             // in list mode.
             communicationService.Write("abort");
-            communicationService.Write("freq:mode fix;:freq:slew:mode fix");
             communicationService.Write("inst:coup all");
+            communicationService.Write("freq:mode fix;:freq:slew:mode fix");
             communicationService.Write("volt:mode fix;:volt:slew:mode fix");
             if (DeviceContext.Instance.SteadyState.IsAdvOptFeatEnabled)
             {

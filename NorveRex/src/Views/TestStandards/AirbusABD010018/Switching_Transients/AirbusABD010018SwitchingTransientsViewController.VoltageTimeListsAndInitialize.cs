@@ -481,14 +481,14 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 communicationService.Write("inst:nsel 3;:volt:mode fix");
             }
 
+            // Set output coupling to current selection
+            communicationService.Write("inst:coup all");
+
             //Restore frequency mode
             communicationService.Write("freq:mode fix");
 
             //RestoreSlewMode
             communicationService.Write("freq:slew:mode fix");
-
-            // Set output coupling to current selection
-            communicationService.Write("inst:coup all");
 
             //Restore voltage mode
             communicationService.Write("volt:mode fix");
@@ -499,8 +499,8 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
 
         /// <summary>
         /// Writes the stored steady-state voltage, and for AC the waveform, back to each phase with
-        /// coupling off. The frequency is restored only in AC mode, and coupling is re-enabled at
-        /// the end.
+        /// coupling off. Coupling is then re-enabled, and the frequency is restored, for all phases,
+        /// only in AC mode.
         /// </summary>
         private void ReturnToSteadyStateSettings()
         {
@@ -558,6 +558,7 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 }
             }
 
+            communicationService.Write("inst:coup all");
             // DC output has no frequency, so frequency mode and slew are left unchanged.
             if (steadyStateVoltMode != VoltageMode.Dc)
             {
@@ -566,7 +567,6 @@ namespace NorveRex.Views.TestStandards.AirbusABD010018.Switching_Transients
                 communicationService.Write("freq:slew:mode fix");
             }
 
-            communicationService.Write("inst:coup all");
             communicationService.Write("volt:mode fix");
             communicationService.Write("volt:slew:mode fix");
 
