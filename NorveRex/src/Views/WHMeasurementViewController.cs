@@ -178,6 +178,7 @@ namespace NorveRex.Views
                     PlotInterval = viewModel.TimeInterval;
                     // For example, TimeInterval 2 gives a point every 30 ticks, or about 30 s.
                     PlotInterval = PlotInterval * 15;
+                    iInterval = 0;
                     timer1.Start();
                 }
                 else
@@ -222,6 +223,7 @@ namespace NorveRex.Views
                 viewModel.KWHPhaseA = Convert.ToDouble("0.000", System.Globalization.CultureInfo.InvariantCulture);
                 PlotInterval = viewModel.TimeInterval;
                 PlotInterval = PlotInterval * 15;
+                iInterval = 0;
                     // Sets the shared busy flag so other screens can lock out while metering runs;
                     // StopWHMProcess clears it.
                     DeviceContext.Instance.IsDeviceBusy = true;
@@ -261,12 +263,12 @@ namespace NorveRex.Views
                         String[] ElapsedTime;
                         ElapsedTime = strResponse.Split(',');
                         // The reply is split on commas and needs at least four fields (h,m,s,ms);
-                        // fewer fields throw. The hh:mm:ss part is parsed as a time of day, so 24
-                        // hours or more will not parse.
+                        // fewer fields throw. The h, m and s fields make an elapsed time span, so
+                        // 24 hours or more read as days, for example "1.02:00:05".
                         strPlotTime = ElapsedTime[0] + ":" + ElapsedTime[1] + ":" + ElapsedTime[2];
                         strTime = ElapsedTime[0] + ":" + ElapsedTime[1] + ":" + ElapsedTime[2] + ":" + ElapsedTime[3];
-                        DateTime dt = Convert.ToDateTime(strPlotTime);
-                        strPlotTime = dt.ToLongTimeString();
+                        TimeSpan dt = new TimeSpan(Convert.ToInt32(ElapsedTime[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToInt32(ElapsedTime[1], System.Globalization.CultureInfo.InvariantCulture), Convert.ToInt32(ElapsedTime[2], System.Globalization.CultureInfo.InvariantCulture));
+                        strPlotTime = dt.ToString();
                         viewModel.ElapsedTime = strTime;
                     }
 
