@@ -923,7 +923,7 @@ namespace NorveRex.Views
                 communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INITIAL:VOLTAGE:PROTECTION " + viewModel.OVPPONS.CurrentValue.ToString(CultureInfo.InvariantCulture));
                 if (DeviceContext.Instance.SteadyState.IsCurrAvgSamplesVisible)
                 {
-                    communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:MEAS:CURR:AVE " + viewModel.CurrAvgSamplesPONS.ToString());
+                    communicationService.Write("CALIBRATE" + DeviceContext.Instance.DeviceInfo.Channel + ":INIT:MEAS:CURR:AVE " + viewModel.CurrAvgSamplesPONS.ToString(CultureInfo.InvariantCulture));
                 }
                 // The relay state goes out as the quoted string "ON,INIT" or "OFF,INIT".
                 // GetRalvaLixSetttingsFromDevice compares its reply against that same "ON,INIT"

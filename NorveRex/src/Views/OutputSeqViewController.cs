@@ -722,7 +722,7 @@ namespace NorveRex.Views
                         {
                             if (row < OutputSequencerCollection.Count)
                             {
-                                this.Countdown(Convert.ToInt32(strDwell), TimeSpan.FromSeconds(1),
+                                this.Countdown(Convert.ToInt32(OutputSequencerCollection[row].DwellTime), TimeSpan.FromSeconds(1),
                                     new Action<Int32>(cur => viewModel.MessageText = "Executing " + cur + " of " + strDwell + " second(s) of step " + (row + 1) + "   "));
                             }
                         });
@@ -764,11 +764,11 @@ namespace NorveRex.Views
                         {
                             // Several settings go in one write, joined by ";:". DC mode sends no
                             // frequency.
-                            setValue = "VOLT:DC " + OutputSequencerCollection[row].VoltProgrammaed.ToString() + ";:CURR " + OutputSequencerCollection[row].CurrentLimitProgrammed.ToString();
+                            setValue = "VOLT:DC " + OutputSequencerCollection[row].VoltProgrammaed.ToString(CultureInfo.InvariantCulture) + ";:CURR " + OutputSequencerCollection[row].CurrentLimitProgrammed.ToString(CultureInfo.InvariantCulture);
                         }
                         else
                         {
-                            setValue = "FREQ " + OutputSequencerCollection[row].FrequencyProgrammed.ToString() + ";:VOLT:AC " + OutputSequencerCollection[row].VoltProgrammaed.ToString() + ";:CURR " + OutputSequencerCollection[row].CurrentLimitProgrammed.ToString();
+                            setValue = "FREQ " + OutputSequencerCollection[row].FrequencyProgrammed.ToString(CultureInfo.InvariantCulture) + ";:VOLT:AC " + OutputSequencerCollection[row].VoltProgrammaed.ToString(CultureInfo.InvariantCulture) + ";:CURR " + OutputSequencerCollection[row].CurrentLimitProgrammed.ToString(CultureInfo.InvariantCulture);
                         }
                         this.communicationService.Write(setValue);
                         if (this.isAborted)
@@ -876,7 +876,9 @@ namespace NorveRex.Views
                             setValue = "MEAS:CURR:AC?";
                         }
                         result = this.communicationService.Read(setValue);
-                        OutputSequencerCollection[row].CurrentMeasured = Convert.ToDouble(result.DeviceValue, CultureInfo.InvariantCulture);
+                        double currmeas;
+                        double.TryParse(result.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out currmeas);
+                        OutputSequencerCollection[row].CurrentMeasured = currmeas;
                         OutputSequencerCollection[row].IsValidCurrentLimit = true;
                         if (OutputSequencerCollection[row].CurrentMeasured < OutputSequencerCollection[row].CurrentLimitLow)
                         {
@@ -898,7 +900,9 @@ namespace NorveRex.Views
                         // current peak
                         setValue = "MEAS:CURR:AMPL:MAX?";
                         result = this.communicationService.Read(setValue);
-                        OutputSequencerCollection[row].CurrentPeakMeasured = Convert.ToDouble(result.DeviceValue, CultureInfo.InvariantCulture);
+                        double currpeakmeas;
+                        double.TryParse(result.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out currpeakmeas);
+                        OutputSequencerCollection[row].CurrentPeakMeasured = currpeakmeas;
                         OutputSequencerCollection[row].IsValidCurrentPeakLimit = true;
                         if (OutputSequencerCollection[row].CurrentPeakMeasured < OutputSequencerCollection[row].CurrentPeakLow)
                         {
@@ -927,7 +931,9 @@ namespace NorveRex.Views
                             setValue = "MEAS:POW:AC?";
                         }
                         result = this.communicationService.Read(setValue);
-                        OutputSequencerCollection[row].PowerMeasured = Convert.ToDouble(result.DeviceValue, CultureInfo.InvariantCulture);
+                        double powmeas;
+                        double.TryParse(result.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out powmeas);
+                        OutputSequencerCollection[row].PowerMeasured = powmeas;
                         OutputSequencerCollection[row].IsValidPowerLimit = true;
                         if (OutputSequencerCollection[row].PowerMeasured < OutputSequencerCollection[row].PowerLow)
                         {
@@ -949,7 +955,9 @@ namespace NorveRex.Views
                         // Power factor
                         setValue = "MEAS:POW:AC:PFAC?";
                         result = this.communicationService.Read(setValue);
-                        OutputSequencerCollection[row].PowerFactorMeasured = Convert.ToDouble(result.DeviceValue, CultureInfo.InvariantCulture);
+                        double pfmeas;
+                        double.TryParse(result.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out pfmeas);
+                        OutputSequencerCollection[row].PowerFactorMeasured = pfmeas;
                         OutputSequencerCollection[row].IsValidPowerFactorLimit = true;
                         if (OutputSequencerCollection[row].PowerFactorMeasured < OutputSequencerCollection[row].PowerFactorLow)
                         {

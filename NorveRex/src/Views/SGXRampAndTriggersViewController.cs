@@ -244,19 +244,19 @@ namespace NorveRex.Views
             viewModel.IsVoltTrigOrAbortBtnEnabled = false;
             viewModel.VoltTriggerOrAbortText = "Trig. for Ramp";
             controller.MakeOutputRelayOnOff(true, true);
-            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT  " + viewModel.FromVoltage.CurrentValue);
-            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR  " + viewModel.VoltRampCurrLim.CurrentValue);
+            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT  " + viewModel.FromVoltage.CurrentValue.ToString(CultureInfo.InvariantCulture));
+            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR  " + viewModel.VoltRampCurrLim.CurrentValue.ToString(CultureInfo.InvariantCulture));
             if (viewModel.IsVoltRampImmediateTrigger)
             {
-                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP  " + viewModel.ToVoltage.CurrentValue + " " + viewModel.VoltRampTime.CurrentValue);
+                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP  " + viewModel.ToVoltage.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + viewModel.VoltRampTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
             else if (viewModel.IsVoltRampSWTrigger)
             {
-                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP:TRIG  " + viewModel.ToVoltage.CurrentValue + " " + viewModel.VoltRampTime.CurrentValue);
+                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP:TRIG  " + viewModel.ToVoltage.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + viewModel.VoltRampTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
             else if (viewModel.IsVoltRampHWTrigger)
             {
-                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP:HTRIG  " + viewModel.ToVoltage.CurrentValue + " " + viewModel.VoltRampTime.CurrentValue);
+                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT:RAMP:HTRIG  " + viewModel.ToVoltage.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + viewModel.VoltRampTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
             if (viewModel.IsVoltRampSWTrigger)
             {
@@ -285,19 +285,19 @@ namespace NorveRex.Views
             viewModel.IsCurrTrigOrAbortBtnEnabled = false;
             viewModel.CurrTriggerOrAbortText = "Trig. for Ramp";
             controller.MakeOutputRelayOnOff(true, true);
-            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR  " + viewModel.FromCurrent.CurrentValue);
-            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT  " + viewModel.CurrRampVoltage.CurrentValue);
+            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR  " + viewModel.FromCurrent.CurrentValue.ToString(CultureInfo.InvariantCulture));
+            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLT  " + viewModel.CurrRampVoltage.CurrentValue.ToString(CultureInfo.InvariantCulture));
             if (viewModel.IsCurrRampImmediateTrigger)
             {
-                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP  " + viewModel.ToCurrent.CurrentValue + " " + viewModel.CurrRampTime.CurrentValue);
+                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP  " + viewModel.ToCurrent.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + viewModel.CurrRampTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
             else if (viewModel.IsCurrRampSWTrigger)
             {
-                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP:TRIG  " + viewModel.ToCurrent.CurrentValue + " " + viewModel.CurrRampTime.CurrentValue);
+                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP:TRIG  " + viewModel.ToCurrent.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + viewModel.CurrRampTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
             else if (viewModel.IsCurrRampHWTrigger)
             {
-                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP:HTRIG  " + viewModel.ToCurrent.CurrentValue + " " + viewModel.CurrRampTime.CurrentValue);
+                communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURR:RAMP:HTRIG  " + viewModel.ToCurrent.CurrentValue.ToString(CultureInfo.InvariantCulture) + " " + viewModel.CurrRampTime.CurrentValue.ToString(CultureInfo.InvariantCulture));
             }
             if (viewModel.IsCurrRampSWTrigger)
             {
@@ -344,7 +344,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if (viewModel.IsVoltReturnToStartVoltage)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
@@ -357,7 +357,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if (viewModel.IsVoltReturnToStartVoltage)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
@@ -372,7 +372,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if (viewModel.IsVoltReturnToStartVoltage)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
@@ -384,7 +384,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if (viewModel.IsVoltReturnToStartVoltage)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
@@ -402,7 +402,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if (viewModel.IsVoltReturnToStartVoltage)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":VOLTAGE " + origVoltage.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
@@ -435,7 +435,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if(viewModel.IsCurrReturnToStartCurrent)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
@@ -446,7 +446,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if (viewModel.IsCurrReturnToStartCurrent)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
@@ -461,7 +461,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if (viewModel.IsCurrReturnToStartCurrent)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
@@ -473,7 +473,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if (viewModel.IsCurrReturnToStartCurrent)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
@@ -489,7 +489,7 @@ namespace NorveRex.Views
                         Thread.Sleep(200);
                         if (viewModel.IsCurrReturnToStartCurrent)
                         {
-                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString());
+                            communicationService.Write("SOURCE" + DeviceContext.Instance.DeviceInfo.Channel.ToString() + ":CURRENT " + origCurrent.ToString(CultureInfo.InvariantCulture));
                         }
                         UpdateSteadyStateSettings();
                     }
