@@ -2220,12 +2220,12 @@ namespace NorveRex.Views.TestStandards.Core
         }
 
         /// <summary>
-        /// Outside DC a single measurement at the present frequency is taken. In DC mode a
-        /// frequency list is built from the checked category and each is measured in turn.
+        /// In DC mode a single measurement is taken. Outside DC a frequency list is built from the
+        /// checked category, and the source is set to each frequency and measured in turn.
         /// </summary>
         private void AcquireDataAtAllFrequencies()
         {
-            if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.Dc)
+            if (DeviceContext.Instance.SteadyState.VoltageMode.Value == VoltageMode.Dc)
             {
                 UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
                 testStandardCommonController.DisplayCurrentSpectrum();
@@ -2256,6 +2256,7 @@ namespace NorveRex.Views.TestStandards.Core
                 {
                     _viewModel.SelectedtestFrequency = freq;
                     _viewModel.Frequency = freq;
+                    communicationService.Write("freq " + freq.ToString(CultureInfo.InvariantCulture));
                     UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
                 }
             }

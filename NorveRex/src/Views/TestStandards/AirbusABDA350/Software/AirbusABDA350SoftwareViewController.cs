@@ -1062,10 +1062,22 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                     _viewModel.TestStatusText = "Updating Measurements";
                 }), System.Windows.Threading.DispatcherPriority.Render);
                 // Acquisition runs on a worker task. The busy and enable flags below are reset as
-                // soon as the task starts, not when it ends.
+                // soon as the task starts, not when it ends; the device busy flag is cleared when
+                // the acquisition ends.
                 Task task = new Task(() =>
                 {
-                    AcquireEUTData();
+                    try
+                    {
+                        AcquireEUTData();
+                    }
+                    finally
+                    {
+                        DeviceContext.Instance.IsDeviceBusy = false;
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
+                        {
+                            controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                        }), System.Windows.Threading.DispatcherPriority.Send);
+                    }
                 });
                 task.Start();
                 _viewModel.IsEnableButton = true;
@@ -1401,7 +1413,7 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                 _viewModel.TestReportDataSource.TestReportMetadata.ApplicationVersion = PresentationEntities.DeviceContext.Instance.DeviceInfo != null ? PresentationEntities.DeviceContext.Instance.DeviceInfo.Manufacturer : "Example Devices Virtual Panels";
                 _viewModel.TestReportDataSource.TestReportMetadata.EquipmentCategory = (_viewModel.EquipmentCategory.CategoryName);
                 _viewModel.TestReportDataSource.TestReportMetadata.TestRevision = (_viewModel.SelectedTestStandardRevision.RevisionName);
-                _viewModel.TestReportDataSource.TestReportMetadata.DeviceModel = (PresentationEntities.DeviceContext.Instance.DeviceInfo).ToString();
+                _viewModel.TestReportDataSource.TestReportMetadata.DeviceModel = (PresentationEntities.DeviceContext.Instance.DeviceInfo) + "";
                 if (_viewModel.TestSection != null)
                 {
                     _viewModel.TestReportDataSource.TestReportMetadata.SectionName = (_viewModel.TestSection.SectionName) + "," + (_viewModel.TestSection.Subject);
@@ -2102,7 +2114,7 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
         }
         private void AcquireDataAtAllFrequencies()
         {
-            if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.DC)
+            if (DeviceContext.Instance.SteadyState.VoltageMode.Value == VoltageMode.DC)
             {
                 UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
                 testStandardCommonController.DisplayCurrentSpectrum();
@@ -2136,9 +2148,10 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                 foreach (double freq in _viewModel.TestFrequencies)
                 {
                     // Setting the selected frequency before each update makes every saved file
-                    // carry that frequency in its name.
+                    // carry that frequency in its name; the source is set to it first.
                     _viewModel.SelectedtestFrequency = freq;
                     _viewModel.Frequency = freq;
+                    communicationService.Write("freq " + freq.ToString(CultureInfo.InvariantCulture));
                     UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
                 }
             }

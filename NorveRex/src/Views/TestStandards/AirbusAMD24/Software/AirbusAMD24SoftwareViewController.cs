@@ -1548,14 +1548,14 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
         }
 
         /// <summary>
-        /// With AC present, this only refreshes the measurement at the current frequency. In DcOnly
-        /// mode it builds a frequency list from the checked category: 360 Hz if the minimum allows
-        /// it, then 400 Hz in 50 Hz steps up to a maximum of 800 Hz. For example, Max 600 gives
-        /// 360?, 400, 450, 500, 550, 600.
+        /// In DcOnly mode, this only refreshes the measurement. With AC present it builds a
+        /// frequency list from the checked category: 360 Hz if the minimum allows it, then 400 Hz
+        /// in 50 Hz steps up to a maximum of 800 Hz, and sets the source to each in turn. For
+        /// example, Max 600 gives 360?, 400, 450, 500, 550, 600.
         /// </summary>
         private void AcquireDataAtAllFrequencies()
         {
-            if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.DcOnly)
+            if (DeviceContext.Instance.SteadyState.VoltageMode.Value == VoltageMode.DcOnly)
             {
                 UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
                 testStandardCommonController.DisplayCurrentSpectrum();
@@ -1595,6 +1595,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
             {
                 _viewModel.SelectedtestFrequency = Frequency;
                 _viewModel.Frequency = Frequency;
+                communicationService.Write("freq " + Frequency.ToString(CultureInfo.InvariantCulture));
 
                 UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
             }
@@ -2007,7 +2008,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                     _viewModel.TestReportDataSource.TestReportMetadata.ApplicationVersion = DeviceContext.Instance.DeviceInfo != null ? DeviceContext.Instance.DeviceInfo.Manufacturer : "Contoso Virtual Panels";
                     _viewModel.TestReportDataSource.TestReportMetadata.EquipmentCategory = _viewModel.EquipmentCategory.CategoryName;
                     _viewModel.TestReportDataSource.TestReportMetadata.TestRevision = _viewModel.SelectedTestStandardRevision.RevisionName;
-                    _viewModel.TestReportDataSource.TestReportMetadata.DeviceModel = DeviceContext.Instance.DeviceInfo.ToString();
+                    _viewModel.TestReportDataSource.TestReportMetadata.DeviceModel = DeviceContext.Instance.DeviceInfo + "";
                     if (_viewModel.TestSection != null)
                     {
                         _viewModel.TestReportDataSource.TestReportMetadata.SectionName = _viewModel.TestSection.SectionName + "," + _viewModel.TestSection.Subject;

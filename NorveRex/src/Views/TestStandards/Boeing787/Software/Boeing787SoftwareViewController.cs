@@ -2155,12 +2155,12 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
         }
 
         /// <summary>
-        /// In AC modes, measures once at the present frequency. Otherwise it builds a frequency
-        /// list from the checked equipment category and measures and saves at each frequency.
+        /// In DC mode, measures once. In AC modes it builds a frequency list from the checked
+        /// equipment category, and sets the source to, measures and saves at each frequency.
         /// </summary>
         private void AcquireDataAtAllFrequencies()
         {
-            if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.DC)//AC
+            if (DeviceContext.Instance.SteadyState.VoltageMode.Value == VoltageMode.DC)
             {
                 UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
                 this.testStandardCommonController.DisplayCurrentSpectrum();
@@ -2198,6 +2198,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                 {
                     _viewModel.SelectedtestFrequency = i;
                     _viewModel.Frequency = i;
+                    this.communicationService.Write("freq " + i.ToString(CultureInfo.InvariantCulture));
                     UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
                 }
             }

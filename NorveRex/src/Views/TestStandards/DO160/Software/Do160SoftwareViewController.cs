@@ -2445,12 +2445,12 @@ namespace NorveRex.Views.TestStandards.DO160.Software
         }
 
         /// <summary>
-        /// Outside DC a single measurement at the present frequency is taken. In DC mode a
-        /// frequency list is built from the checked category and each is measured in turn.
+        /// In DC mode a single measurement is taken. Outside DC a frequency list is built from the
+        /// checked category, and the source is set to each frequency and measured in turn.
         /// </summary>
         private void AcquireDataAtAllFrequencies()
         {
-            if (DeviceContext.Instance.SteadyState.VoltageMode.Value != VoltageMode.Dc)
+            if (DeviceContext.Instance.SteadyState.VoltageMode.Value == VoltageMode.Dc)
             {
                 UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
                 testStandardCommonController.DisplayCurrentSpectrum();
@@ -2483,10 +2483,10 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                 }
                 foreach (var freq in _viewModel.TestFrequencies)
                 {
-                    // Setting the frequency here does not write it to the device; each pass
-                    // measures what the source outputs.
+                    // Each pass sets the source to the frequency it measures and saves under.
                     _viewModel.SelectedtestFrequency = freq;
                     _viewModel.Frequency = freq;
+                    communicationService.Write("freq " + freq.ToString(CultureInfo.InvariantCulture));
                     UpdateMeasurement(DeviceContext.Instance.SteadyState.PhaseMode.Value);
                 }
             }
