@@ -142,11 +142,11 @@ namespace NorveRex.Controller
                         result = communicationService.Read("volt:rang? min");
                         if (!string.IsNullOrEmpty(result.DeviceValue))
                         {
-                            // Here the reply is parsed as a whole integer, so a reply with a
-                            // decimal part fails and gives 0 for this entry.
-                            int temp = 0, HVS_Min_Range;
-                            int.TryParse(result.DeviceValue, out temp);
-                            HVS_Min_Range = temp;
+                            // The reply is cut to its whole part, as in the HV branch; one that
+                            // is not a number gives 0 for this entry.
+                            double temp = 0; int HVS_Min_Range;
+                            double.TryParse(result.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out temp);
+                            HVS_Min_Range = (int)temp;
                             var voltageRangeItem = Utilities.GetRadioButtonOption<VoltageRangeMode>(new DeviceEnumValue() { ID = "LOW", DeviceValue = HVS_Min_Range.ToString(), Description = HVS_Min_Range.ToString() }, OpMode);
                             voltageRangeItem.IsChecked = false;
                             // These adds and the ones just below run on the calling thread, while
@@ -157,9 +157,9 @@ namespace NorveRex.Controller
                         result = communicationService.Read("volt:rang? max");
                         if (!string.IsNullOrEmpty(result.DeviceValue))
                         {
-                            int temp = 0, HVS_Max_Range;
-                            int.TryParse(result.DeviceValue, out temp);
-                            HVS_Max_Range = temp;
+                            double temp = 0; int HVS_Max_Range;
+                            double.TryParse(result.DeviceValue, NumberStyles.Float, CultureInfo.InvariantCulture, out temp);
+                            HVS_Max_Range = (int)temp;
                             var voltageRangeItem = Utilities.GetRadioButtonOption<VoltageRangeMode>(new DeviceEnumValue() { ID = "HIGH", DeviceValue = HVS_Max_Range.ToString(), Description = HVS_Max_Range.ToString() }, OpMode);
                             voltageRangeItem.IsChecked = false;
                             steadyStateViewModel.VoltageRanges.Add(voltageRangeItem);
@@ -229,11 +229,12 @@ namespace NorveRex.Controller
                 else
                 {
                     // A connected device answers the three queries in one round trip, split on ';'
-                    // into max, high and low in that order; offline each is read on its own.
+                    // into max, high and low in that order; offline each is read on its own. A
+                    // missing part reads as empty.
                     string[] commands = ReadFromDevice("curr?max;:curr:high?;:curr:low?").Split(';');
                     result = commands[0];
-                    valCurLimitHigh = commands[1];
-                    valCurLimitLow = commands[2];
+                    valCurLimitHigh = commands.Length > 1 ? commands[1] : "";
+                    valCurLimitLow = commands.Length > 2 ? commands[2] : "";
                 }
                 // All three replies must be non-empty or the stored maximum keeps its old value; a
                 // reply that does not parse counts as 0.0.
