@@ -1147,35 +1147,35 @@ namespace NorveRex.Views.TestStandards.Core
                     {
                         if (isAdvOptFeat)
                         {
-                            cmd = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString() + ";:func sin";
+                            cmd = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                             writeOperationResult = communicationService.Write(cmd);
 
                             if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PowerSeries.Common.Enums.PhaseMode.Split)
                             {
-                                cmd = "inst:nsel 2;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString() + ";:func sin";
+                                cmd = "inst:nsel 2;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                                 writeOperationResult = communicationService.Write(cmd);
                             }
-                            cmd = "inst:nsel 3;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString() + ";:func sin";
+                            cmd = "inst:nsel 3;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                             writeOperationResult = communicationService.Write(cmd);
 
                         }
                         else
                         {
-                            cmd = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                            cmd = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                             writeOperationResult = communicationService.Write(cmd);
                             if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PowerSeries.Common.Enums.PhaseMode.Split)
                             {
-                                cmd = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                                cmd = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                                 writeOperationResult = communicationService.Write(cmd);
                             }
-                            cmd = "inst:nsel 3;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                            cmd = "inst:nsel 3;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                             writeOperationResult = communicationService.Write(cmd);
                         }
 
                     }
                     else
                     {
-                        cmd = "volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        cmd = "volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         writeOperationResult = communicationService.Write(cmd);
                         if (isAdvOptFeat)
                         {
@@ -1184,7 +1184,7 @@ namespace NorveRex.Views.TestStandards.Core
                         }
 
                     }
-                    cmd = "freq:mode fix;:freq:slew:mode fix;:phase:mode fix;:freq " + DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString();
+                    cmd = "freq:mode fix;:freq:slew:mode fix;:phase:mode fix;:freq " + DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString(CultureInfo.InvariantCulture);
 
                     writeOperationResult = communicationService.Write(cmd);
 
@@ -1194,20 +1194,20 @@ namespace NorveRex.Views.TestStandards.Core
                     if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PowerSeries.Common.Enums.PhaseMode.Three ||
                         DeviceContext.Instance.SteadyState.PhaseMode.Value == PowerSeries.Common.Enums.PhaseMode.Split)
                     {
-                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         writeOperationResult = communicationService.Write(cmd);
                         if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PowerSeries.Common.Enums.PhaseMode.Split)
                         {
-                            cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                            cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                             writeOperationResult = communicationService.Write(cmd);
                         }
-                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                         writeOperationResult = communicationService.Write(cmd);
 
                     }
                     else
                     {
-                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         writeOperationResult = communicationService.Write(cmd);
                     }
                 }
@@ -1794,7 +1794,7 @@ namespace NorveRex.Views.TestStandards.Core
 
             for (var i = 0; i < items.Length; i++)
             {
-                dwellTimeList.Add(double.Parse(items[i].ToString(CultureInfo.InvariantCulture)));
+                dwellTimeList.Add(double.Parse(items[i], CultureInfo.InvariantCulture));
             }
         }
         /// <summary>
@@ -1811,7 +1811,7 @@ namespace NorveRex.Views.TestStandards.Core
                 var items = dwellList.Split(',');
                 for (var i = 0; i < items.Length; i++)
                 {
-                    dwellTotal = dwellTotal + double.Parse(items[i].ToString(CultureInfo.InvariantCulture));
+                    dwellTotal = dwellTotal + double.Parse(items[i], CultureInfo.InvariantCulture);
                 }
                 return dwellTotal * count;
             }

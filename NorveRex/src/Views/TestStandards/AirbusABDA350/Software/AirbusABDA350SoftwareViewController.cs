@@ -1127,7 +1127,7 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                             // With the advanced option the waveform function is also reset to
                             // sine. Without it, the voltage slew mode is reset to fixed instead.
                             redBackOutputCommand = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " +
-                                                    DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString() + ";:func sin";
+                                                    DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                             communicationService.Write(redBackOutputCommand);
                             if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.SinglePhaseLeftRight)
                             {
@@ -1144,23 +1144,23 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                         else
                         {
                             redBackOutputCommand = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " +
-                                                   DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                                                   DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                             communicationService.Write(redBackOutputCommand);
                             if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.SinglePhaseLeftRight)
                             {
                                 redBackOutputCommand = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " +
-                                                       DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                                                       DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                                 communicationService.Write(redBackOutputCommand);
                             }
                             redBackOutputCommand = "inst:nsel 3;:volt:mode fix;:volt:slew:mode fix;:volt:ac " +
-                                                   DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                                                   DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                             communicationService.Write(redBackOutputCommand);
                         }
                     }
                     else
                     {
                         redBackOutputCommand = "volt:mode fix;:volt:slew:mode fix;:volt:ac " +
-                                               DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                                               DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(redBackOutputCommand);
                         if (bAdvOpEnable)
                         {
@@ -1172,26 +1172,26 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                     // Frequency, frequency slew and phase modes are returned to fixed, and the
                     // frequency goes back to the steady-state value, for AC modes only.
                     redBackOutputCommand = "freq:mode fix;:freq:slew:mode fix;:phase:mode fix;:freq " +
-                                           DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
+                                           DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString(CultureInfo.InvariantCulture);
                     communicationService.Write(redBackOutputCommand);
                 }
                 else
                 {
                     if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.ThreePhase || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.SinglePhaseLeftRight)
                     {
-                        redBackOutputCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        redBackOutputCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(redBackOutputCommand);
                         if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.SinglePhaseLeftRight)
                         {
-                            redBackOutputCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                            redBackOutputCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                             communicationService.Write(redBackOutputCommand);
                         }
-                        redBackOutputCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                        redBackOutputCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(redBackOutputCommand);
                     }
                     else
                     {
-                        redBackOutputCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        redBackOutputCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(redBackOutputCommand);
                     }
                 }
@@ -1742,7 +1742,7 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
             string[] dwellArray = dwellList.Split(',');
             for (int i = 0; i < dwellArray.Length; i++)
             {
-                dwellTimeList.Add(double.Parse(dwellArray[i].ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                dwellTimeList.Add(double.Parse(dwellArray[i], System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
@@ -1757,7 +1757,7 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
             string[] dwellArray = dwellList.Split(',');
             for (int i = 0; i < dwellArray.Length; i++)
             {
-                totalDwell += double.Parse(dwellArray[i].ToString(System.Globalization.CultureInfo.InvariantCulture));
+                totalDwell += double.Parse(dwellArray[i], System.Globalization.CultureInfo.InvariantCulture);
             }
             // Total time is the sum of the dwells times the list count. For example, "LIST:DWELL
             // 0.5,1,2" with "LIST:COUNT 3" gives 3.5 × 3 = 10.5 s.

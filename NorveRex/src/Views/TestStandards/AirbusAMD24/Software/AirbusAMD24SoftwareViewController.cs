@@ -1187,7 +1187,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
 
             for (int i = 0; i < dwells.Length; i++)
             {
-                dwellTimeList.Add(double.Parse(dwells[i].ToString(CultureInfo.InvariantCulture)));
+                dwellTimeList.Add(double.Parse(dwells[i], CultureInfo.InvariantCulture));
             }
         }
 
@@ -1205,7 +1205,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
 
             for (int i = 0; i < dwells.Length; i++)
             {
-                totalDwell += double.Parse(dwells[i].ToString(CultureInfo.InvariantCulture));
+                totalDwell += double.Parse(dwells[i], CultureInfo.InvariantCulture);
             }
 
             // A loop count of 0 gives 0 here, so RunTransient does not sleep at all and relies
@@ -2172,27 +2172,27 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                         // With the advanced option enabled, the waveform is also set back to sine.
                         // Without it, the voltage slew mode is fixed instead.
                         if (bAdvOptSelected == true)
-                            strCommand = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString() + ";:func sin";
+                            strCommand = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                         else
-                            strCommand = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                            strCommand = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(strCommand);
                         if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Four_Wire)
                         {
                             if (bAdvOptSelected == true)
-                                strCommand = "inst:nsel 2;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString() + ";:func sin";
+                                strCommand = "inst:nsel 2;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                             else
-                                strCommand = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                                strCommand = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                             communicationService.Write(strCommand);
                         }
                         if (bAdvOptSelected == true)
-                            strCommand = "inst:nsel 3;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString() + ";:func sin";
+                            strCommand = "inst:nsel 3;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                         else
-                            strCommand = "inst:nsel 3;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                            strCommand = "inst:nsel 3;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(strCommand);
                     }
                     else
                     {
-                        strCommand = "volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        strCommand = "volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(strCommand);
                         if (bAdvOptSelected == true)
                         {
@@ -2200,28 +2200,26 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                             communicationService.Write(strCommand);
                         }
                     }
-                    // The frequency value is joined with the current culture's ToString, unlike
-                    // the invariant formatting used elsewhere in this class.
-                    strCommand = "freq:mode fix;:freq:slew:mode fix;:phase:mode fix;:freq " + DeviceContext.Instance.SteadyState.Frequency.CurrentValue;
+                    strCommand = "freq:mode fix;:freq:slew:mode fix;:phase:mode fix;:freq " + DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString(CultureInfo.InvariantCulture);
                     communicationService.Write(strCommand);
                 }
                 else
                 {
                     if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.ThreePhase || DeviceContext.Instance.SteadyState.PhaseMode.Value == PhaseMode.Four_Wire)
                     {
-                        strCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        strCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(strCommand);
                         if(DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.Four_Wire)
                         {
-                            strCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                            strCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                             communicationService.Write(strCommand);
                         }
-                        strCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                        strCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(strCommand);
                     }
                     else
                     {
-                        strCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        strCommand = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         communicationService.Write(strCommand);
                     }
                 }

@@ -1751,7 +1751,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
             string[] dwellarr = dwellList.Split(',');
             for (int i = 0; i < dwellarr.Length; i++)
             {
-                this.dwellTimeList.Add(double.Parse(dwellarr[i].ToString(CultureInfo.InvariantCulture)));
+                this.dwellTimeList.Add(double.Parse(dwellarr[i], CultureInfo.InvariantCulture));
             }
         }
 
@@ -1772,7 +1772,7 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
             string[] dwellarr = dwellList.Split(',');
             for (int i = 0; i < dwellarr.Length; i++)
             {
-                totalDwellTime += double.Parse(dwellarr[i].ToString(CultureInfo.InvariantCulture));
+                totalDwellTime += double.Parse(dwellarr[i], CultureInfo.InvariantCulture);
             }
             return (totalDwellTime * LoopCount);
         }

@@ -1271,38 +1271,36 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                         // each phase.
                         if (isAdvOptFeat)
                         {
-                            // Voltages are formatted with the current culture here, unlike the
-                            // invariant formatting used elsewhere.
-                            cmd = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString() + ";:func sin";
+                            cmd = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                             writeOperationResult = communicationService.Write(cmd);
 
                             if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PowerSeries.Common.Enums.PhaseMode.Split)
                             {
-                                cmd = "inst:nsel 2;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString() + ";:func sin";
+                                cmd = "inst:nsel 2;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                                 writeOperationResult = communicationService.Write(cmd);
                             }
-                            cmd = "inst:nsel 3;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString() + ";:func sin";
+                            cmd = "inst:nsel 3;:volt:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture) + ";:func sin";
                             writeOperationResult = communicationService.Write(cmd);
 
 
                         }
                         else
                         {
-                            cmd = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                            cmd = "inst:coup none;:inst:nsel 1;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                             writeOperationResult = communicationService.Write(cmd);
                             if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PowerSeries.Common.Enums.PhaseMode.Split)
                             {
-                                cmd = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                                cmd = "inst:nsel 2;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                                 writeOperationResult = communicationService.Write(cmd);
                             }
-                            cmd = "inst:nsel 3;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                            cmd = "inst:nsel 3;:volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                             writeOperationResult = communicationService.Write(cmd);
                         }
 
                     }
                     else
                     {
-                        cmd = "volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        cmd = "volt:mode fix;:volt:slew:mode fix;:volt:ac " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         writeOperationResult = communicationService.Write(cmd);
                         if (isAdvOptFeat)
                         {
@@ -1313,7 +1311,7 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                     }
                     // Frequency and phase are returned to fixed mode after the voltages, for AC
                     // and external modes only.
-                    cmd = "freq:mode fix;:freq:slew:mode fix;:phase:mode fix;:freq " + DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString();
+                    cmd = "freq:mode fix;:freq:slew:mode fix;:phase:mode fix;:freq " + DeviceContext.Instance.SteadyState.Frequency.CurrentValue.ToString(CultureInfo.InvariantCulture);
 
                     writeOperationResult = communicationService.Write(cmd);
 
@@ -1323,20 +1321,20 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                     if (DeviceContext.Instance.SteadyState.PhaseMode.Value == PowerSeries.Common.Enums.PhaseMode.Three ||
                         DeviceContext.Instance.SteadyState.PhaseMode.Value == PowerSeries.Common.Enums.PhaseMode.Split)
                     {
-                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         writeOperationResult = communicationService.Write(cmd);
                         if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PowerSeries.Common.Enums.PhaseMode.Split)
                         {
-                            cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString();
+                            cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture);
                             writeOperationResult = communicationService.Write(cmd);
                         }
-                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString();
+                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture);
                         writeOperationResult = communicationService.Write(cmd);
 
                     }
                     else
                     {
-                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString();
+                        cmd = "volt:dc " + DeviceContext.Instance.SteadyState.Phases[0].Voltage.ToString(CultureInfo.InvariantCulture);
                         writeOperationResult = communicationService.Write(cmd);
                     }
                 }
@@ -1993,7 +1991,7 @@ namespace NorveRex.Views.TestStandards.DO160.Software
             {
                 // Dwell values are parsed with the invariant culture; the string overload of
                 // ToString ignores the culture argument.
-                dwellTimeList.Add(double.Parse(items[i].ToString(CultureInfo.InvariantCulture)));
+                dwellTimeList.Add(double.Parse(items[i], CultureInfo.InvariantCulture));
             }
         }
         /// <summary>
@@ -2011,7 +2009,7 @@ namespace NorveRex.Views.TestStandards.DO160.Software
                 var items = dwellList.Split(',');
                 for (var i = 0; i < items.Length; i++)
                 {
-                    dwellTotal = dwellTotal + double.Parse(items[i].ToString(CultureInfo.InvariantCulture));
+                    dwellTotal = dwellTotal + double.Parse(items[i], CultureInfo.InvariantCulture);
                 }
                 return dwellTotal * count;
             }
