@@ -1237,7 +1237,15 @@ namespace NorveRex.Views.TestStandards.Core
             }
             catch (Exception ex)
             {
-                return;
+                // A failed write still releases the run and the device, and the status bar says
+                // the abort failed.
+                DeviceContext.Instance.IsDeviceBusy = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    _viewModel.IsTestRunning = false;
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                }));
+                controller.NotifyToStatusBar(statusName + " Test abort failed: " + ex.Message);
             }
             finally
 

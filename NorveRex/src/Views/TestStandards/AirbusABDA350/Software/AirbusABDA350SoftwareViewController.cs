@@ -1218,9 +1218,17 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
 
                 testStandardCommonController.ReturnToSteadyStateSettings();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return;
+                // A failed write still releases the run and the device, and the status bar says
+                // the abort failed.
+                DeviceContext.Instance.IsDeviceBusy = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    _viewModel.IsTestRunning = false;
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                }));
+                controller.NotifyToStatusBar("Airbus ABD A350 Test abort failed: " + ex.Message);
             }
             finally
             {

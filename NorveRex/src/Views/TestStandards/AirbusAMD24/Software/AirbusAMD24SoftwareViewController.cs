@@ -2242,9 +2242,17 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                 // RunTransient.
                 testStandardCommonController.ReturnToSteadyStateSettings();
             }
-            catch (System.Exception)
+            catch (Exception ex)
             {
-                return;
+                // A failed write still releases the run and the device, and the status bar says
+                // the abort failed.
+                DeviceContext.Instance.IsDeviceBusy = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    _viewModel.IsTestRunning = false;
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                }));
+                controller.NotifyToStatusBar("Airbus AMD Test abort failed: " + ex.Message);
             }
 
             finally

@@ -1194,8 +1194,17 @@ namespace NorveRex.Views.TestStandards.Boeing787.Software
                 });
                 this.testStandardCommonController.ReturnToSteadyStateSettings();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                // A failed write still releases the run and the device, and the status bar says
+                // the abort failed.
+                DeviceContext.Instance.IsDeviceBusy = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    _viewModel.IsTestRunning = false;
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                }));
+                controller.NotifyToStatusBar("Boeing 787 Test abort failed: " + ex.Message);
             }
             finally
             {

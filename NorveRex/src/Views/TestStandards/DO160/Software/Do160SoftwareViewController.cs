@@ -1368,7 +1368,15 @@ namespace NorveRex.Views.TestStandards.DO160.Software
             }
             catch (Exception ex)
             {
-                return;
+                // A failed write still releases the run and the device, and the status bar says
+                // the abort failed.
+                DeviceContext.Instance.IsDeviceBusy = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    _viewModel.IsTestRunning = false;
+                    controller.SteadyStateViewModel.NotifyProperty("IsDeviceBusy");
+                }));
+                controller.NotifyToStatusBar("DO 160 Test abort failed: " + ex.Message);
             }
             finally
 
