@@ -1041,7 +1041,7 @@ namespace NorveRex.Views.TestStandards.Core
         {
             if (testSetupControl.TestDataGrid.CurrentCellInfo != null)
             {
-                if (testSetupControl.testSectionGrid.CurrentCellInfo.Item != null)
+                if (testSetupControl.TestDataGrid.CurrentCellInfo.Item != null)
                 {
                     if (
                   _viewModel.TestSection.TestData.Contains(testSetupControl.TestDataGrid.CurrentCellInfo.Item as Mil704Do160AbdBoeing787TestDataSchema))

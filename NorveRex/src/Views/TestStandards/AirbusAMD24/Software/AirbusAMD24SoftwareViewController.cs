@@ -951,7 +951,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
         {
             if (_view.TestSetup.TestDataGrid.CurrentCellInfo != null)
             {
-                if (_view.TestSetup.testSectionGrid.CurrentCellInfo.Item != null)
+                if (_view.TestSetup.TestDataGrid.CurrentCellInfo.Item != null)
                 {
                     if (_viewModel.TestSection.TestData.Contains(_view.TestSetup.TestDataGrid.CurrentCellInfo.Item as Mil704Do160AbdBoeing787TestDataSchema))
                         _viewModel.TestSection.TestData.Remove(_view.TestSetup.TestDataGrid.CurrentCellInfo.Item as Mil704Do160AbdBoeing787TestDataSchema);

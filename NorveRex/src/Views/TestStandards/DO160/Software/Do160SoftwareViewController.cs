@@ -1157,9 +1157,7 @@ namespace NorveRex.Views.TestStandards.DO160.Software
         {
             if (_view.TestSetup.TestDataGrid.CurrentCellInfo != null)
             {
-                // This checks the current cell of the section grid, while the row removed is taken
-                // from the step grid.
-                if (_view.TestSetup.testSectionGrid.CurrentCellInfo.Item != null)
+                if (_view.TestSetup.TestDataGrid.CurrentCellInfo.Item != null)
                 {
                     if (
                   _viewModel.TestSection.TestData.Contains(_view.TestSetup.TestDataGrid.CurrentCellInfo.Item as Mil704Do160AbdBoeing787TestDataSchema))
