@@ -389,6 +389,8 @@ namespace NorveRex.Views
         /// </summary>
         private void MeasureData()
         {
+            // An abort pressed while no sequence ran must not stop this one.
+            this.isAborted = false;
             Application.Current.Dispatcher.Invoke(() =>
             {
                 DeviceContext.Instance.IsDeviceBusy = true;
@@ -1024,7 +1026,7 @@ namespace NorveRex.Views
 
         /// <summary>
         /// Inserts a blank step after the selected row of the active tab. With no selection, the
-        /// new step goes at position 1, after the first row.
+        /// new step goes at position 1, after the first row, or first in an empty grid.
         /// </summary>
         private void AddStepCommandHandler(string commandArgument)
         {
@@ -1036,7 +1038,7 @@ namespace NorveRex.Views
                     {
                         indexA = viewModel.OutputSequencerCollectionPhaseA.IndexOf(view.GridPhaseA.SelectedItem as OutputSequencerStep);
                     }
-                    viewModel.OutputSequencerCollectionPhaseA.Insert(indexA + 1, new OutputSequencerStep());
+                    viewModel.OutputSequencerCollectionPhaseA.Insert(Math.Min(indexA + 1, viewModel.OutputSequencerCollectionPhaseA.Count), new OutputSequencerStep());
                     break;
                 case 1:
                     int indexB = 0;
@@ -1044,7 +1046,7 @@ namespace NorveRex.Views
                     {
                         indexB = viewModel.OutputSequencerCollectionPhaseB.IndexOf(view.GridPhaseB.SelectedItem as OutputSequencerStep);
                     }
-                    viewModel.OutputSequencerCollectionPhaseB.Insert(indexB + 1, new OutputSequencerStep());
+                    viewModel.OutputSequencerCollectionPhaseB.Insert(Math.Min(indexB + 1, viewModel.OutputSequencerCollectionPhaseB.Count), new OutputSequencerStep());
                     break;
                 case 2:
                     int indexC = 0;
@@ -1052,7 +1054,7 @@ namespace NorveRex.Views
                     {
                         indexC = viewModel.OutputSequencerCollectionPhaseC.IndexOf(view.GridPhaseC.SelectedItem as OutputSequencerStep);
                     }
-                    viewModel.OutputSequencerCollectionPhaseC.Insert(indexC + 1, new OutputSequencerStep());
+                    viewModel.OutputSequencerCollectionPhaseC.Insert(Math.Min(indexC + 1, viewModel.OutputSequencerCollectionPhaseC.Count), new OutputSequencerStep());
                     break;
                 default:
                     break;

@@ -1132,12 +1132,12 @@ namespace NorveRex.Views.TestStandards.AirbusABDA350.Software
                             if (DeviceContext.Instance.SteadyState.PhaseMode.Value != PhaseMode.SinglePhaseLeftRight)
                             {
                                 redBackOutputCommand = "inst:nsel 2;:volt:mode fix;:volt:ac " +
-                                                        DeviceContext.Instance.SteadyState.Phases[1].Voltage +
+                                                        DeviceContext.Instance.SteadyState.Phases[1].Voltage.ToString(CultureInfo.InvariantCulture) +
                                                         ";:func sin";
                                 communicationService.Write(redBackOutputCommand);
                             }
                             redBackOutputCommand = "inst:nsel 3;:volt:mode fix;:volt:ac " +
-                                                    DeviceContext.Instance.SteadyState.Phases[2].Voltage +
+                                                    DeviceContext.Instance.SteadyState.Phases[2].Voltage.ToString(CultureInfo.InvariantCulture) +
                                                     ";:func sin";
                             communicationService.Write(redBackOutputCommand);
                         }

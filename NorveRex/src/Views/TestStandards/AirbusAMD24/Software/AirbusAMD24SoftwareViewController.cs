@@ -1674,8 +1674,7 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
 
         /// <summary>
         /// This loads a saved measurement snapshot back into the view model's per-phase arrays.
-        /// Harmonics come from the view model's current measurement object, not from the file that
-        /// was read.
+        /// Harmonics also come from the file that was read.
         /// </summary>
         private void FetachDataFromFile(string FileName)
         {
@@ -1711,8 +1710,8 @@ namespace NorveRex.Views.TestStandards.AirbusAMD24.Software
                 _viewModel.powerFactor[2] = settings.PhaseC.PowerFactor;
                 _viewModel.currentDistortion[2] = settings.PhaseC.CurrentDistortion;
                 _viewModel.voltageDistoration[2] = settings.PhaseC.VoltageDistortion;
-                _viewModel.CurrentHarmnicsData = _viewModel.TestStandardSoftwareMeasurementsData.CurrentHarmnicsData;
-                _viewModel.VoltageHarmnicsData = _viewModel.TestStandardSoftwareMeasurementsData.VoltageHarmnicsData;
+                _viewModel.CurrentHarmnicsData = settings.CurrentHarmnicsData;
+                _viewModel.VoltageHarmnicsData = settings.VoltageHarmnicsData;
                 _viewModel.LoadEUTParametrs();
                 var loadfrequency = new Task(() => _viewModel.LoadFrequencies());
                 loadfrequency.Start();
